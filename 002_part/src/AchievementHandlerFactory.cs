@@ -1,0 +1,11 @@
+using UnityEngine;
+
+#region Achievement Handler
+public static class AchievementHandlerFactory
+{
+	public static IAchievementHandler Instantiate()
+	{
+		return null;
+	}
+}
+#endregion

@@ -1,0 +1,65 @@
+using UnityEngine;
+
+public class BoolExperiment : ABTestingExperiment
+{
+    public string element;
+    [SerializeField]
+    protected bool _value;
+
+    #region Properties
+
+    public bool Value
+    {
+        get { return _value; }
+        set
+        {
+            if (!_didInit)
+            {
+                _value = value;
+            }
+            else
+            {
+                Debug.LogWarning("EXPERIMENT: Attempted to set Value after init");
+            }
+        }
+    }
+
+	#endregion
+
+	#region Callbacks
+
+    public override void Activate()
+    {
+        if (_didInit) return;
+
+        if (_variant == null)
+        {
+            _variant = GetComponent<ABTestingVariant>();
+        }
+        
+        if (_variant != null)
+        {
+            if (!_variant.DidInit)
+            {
+                _variant.Activate();
+            }
+
+            if (string.IsNullOrEmpty(element))
+            {
+                element = (_variant as SplitforceVariant).variantName;
+            }
+
+            _value = _variant.GetDataBool(element, _value);
+
+            _didInit = true;
+            Debug.Log("EXPERIMENT: Element " + element + " Init SUCCESS => " + _value, this.gameObject);
+        }
+    }
+
+    public override void Deactivate()
+    {
+
+    }
+
+	#endregion
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class CrossController : MonoBehaviour {
+	public bool pressed = false;
+	void OnPress(bool pressed){
+		this.pressed = pressed;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DesktopEnabler : MonoBehaviour
+{
+	void Start ()
+	{
+		gameObject.active = !Input.multiTouchEnabled;
+	}
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class DigAnimation : MonoBehaviour {
+
+	public string[] digAnimationName;
+
+	public string idleAnimationName;
+
+	private Digger digger;
+
+	private Hoe hoe;
+
+	void Start () {
+		animation[idleAnimationName].layer = -1;
+	}
+
+	public void AssignDigger (GameObject obj) {
+		digger = obj.GetComponent<Digger>();
+		hoe = obj.GetComponent<Hoe>();
+	}
+
+	void Update () {
+		if((digger != null && digger.percentage > 0.01f) || (hoe != null && hoe.percentage > 0.01f)) {
+			animation.CrossFade(digAnimationName[(Random.Range(0, digAnimationName.Length))], 0.1f);
+		} else {
+			animation.CrossFade(idleAnimationName, 0.3f);
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class IFLite : MonoBehaviour
+{
+    void Awake() {
+		if(IfPremium.Enabled())
+			Destroy(this.gameObject);
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class IfChartboost : MonoBehaviour
+{
+	void Awake() {
+		Destroy(this);
+	}
+}

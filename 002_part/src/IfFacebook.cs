@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class IfFacebook : MonoBehaviour 
+{
+    void Awake()
+    {
+    }
+
+    void OnEnable()
+    {
+    }
+}

@@ -1,0 +1,13 @@
+public class QuestOptionAction : QuestOptionNode {
+    protected Quest quest;
+    protected bool ignore;
+    protected bool reset;
+
+    protected QuestOptionAction(QuestXml.Action actionXml, Quest quest) {
+        this.quest = quest;
+
+        ignore = actionXml.ignore != null;
+        reset = actionXml.reset != null;
+
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[RequireComponent (typeof (UIRadios))]
+public class ResolutionInitializer : MonoBehaviour {
+	
+	void Awake ()
+	{
+	}
+}
