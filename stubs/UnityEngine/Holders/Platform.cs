@@ -1,0 +1,110 @@
+// Stand-in of the Unity engine: platform services. This is not an Android device, there is no network,
+// no Social platform and no profiler: each answers as such a player would, and keeps what is set.
+using System;
+
+namespace UnityEngine
+{
+	public delegate void AndroidJavaRunnable();
+
+	public class AndroidJavaObject : IDisposable
+	{
+		public AndroidJavaObject(string className, params object[] args) { }
+		public void Call(string methodName, params object[] args) { if (methodName == "runOnUiThread" && args.Length == 1 && args[0] is AndroidJavaRunnable r) r(); }
+		public T Call<T>(string methodName, params object[] args) { return default(T); }
+		public T Get<T>(string fieldName) { return default(T); }
+		public T GetStatic<T>(string fieldName) { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName) : default(T); }
+		public void CallStatic(string methodName, params object[] args) { }
+		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
+		public void Dispose() { }
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+	}
+
+	public static class Handheld
+	{
+		public static void Vibrate() { }
+	}
+
+	public class TouchScreenKeyboard
+	{
+		public string text { get; set; }
+		public bool active { get; set; }
+		public bool done { get; set; }
+		public static TouchScreenKeyboard Open(string text) { return new TouchScreenKeyboard { text = text, active = true }; }
+	}
+
+	public static class SystemInfo
+	{
+		public static bool supportsImageEffects { get { return true; } }
+		public static int graphicsShaderLevel { get { return 30; } }
+		public static bool SupportsRenderTextureFormat(RenderTextureFormat format) { return true; }
+	}
+
+	public static class Profiler
+	{
+		public static bool enabled { get; set; }
+		public static string logFile { get; set; }
+		public static uint usedHeapSize { get { return (uint)GC.GetTotalMemory(false); } }
+		public static int GetRuntimeMemorySize(Object o) { return 0; }
+	}
+
+	public class WWW : IDisposable
+	{
+		public WWW(string url) : this(url, null, null) { }
+		public WWW(string url, byte[] postData, System.Collections.Hashtable headers)
+		{
+			this.url = url;
+			if (url.StartsWith("file://"))
+			{
+				string path = url.Substring(7);
+				if (System.IO.File.Exists(path)) bytes = System.IO.File.ReadAllBytes(path);
+				else error = "Couldn't open file " + path;
+			}
+			else error = "Cannot connect to destination host";
+		}
+		public string url { get; }
+		public bool isDone { get { return true; } }
+		public string error { get; }
+		public byte[] bytes { get; } = new byte[0];
+		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
+		public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
+		public int size { get { return bytes.Length; } }
+		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
+		public void Dispose() { }
+	}
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+	public interface ILocalUser
+	{
+		bool authenticated { get; }
+		void Authenticate(Action<bool> callback);
+	}
+
+	public interface IAchievement
+	{
+		string id { get; set; }
+		double percentCompleted { get; set; }
+		bool completed { get; }
+		DateTime lastReportedDate { get; }
+	}
+}
+
+namespace UnityEngine
+{
+	/// <summary>No social platform is signed in here: sign-in answers false and there are no achievements.</summary>
+	public static class Social
+	{
+		class LocalUser : SocialPlatforms.ILocalUser
+		{
+			public bool authenticated { get { return false; } }
+			public void Authenticate(Action<bool> callback) { callback(false); }
+		}
+		public static SocialPlatforms.ILocalUser localUser { get; } = new LocalUser();
+		public static void LoadAchievements(Action<SocialPlatforms.IAchievement[]> callback) { callback(new SocialPlatforms.IAchievement[0]); }
+	}
+}

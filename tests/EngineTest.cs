@@ -1,0 +1,20 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts the engine stand-in anew, with an empty data folder of its own.</summary>
+public abstract class EngineTest : IDisposable
+{
+	protected readonly string dataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+
+	protected EngineTest() { EngineLoop.Reset(dataFolder); }
+
+	public void Dispose()
+	{
+		EngineLoop.Reset(Path.GetTempPath());
+		try { Directory.Delete(dataFolder, true); } catch (IOException) { }
+	}
+}
