@@ -61,7 +61,7 @@ namespace UnityEngine
 			{
 				if (enabledValue == value) return;
 				enabledValue = value;
-				if (owner != null && !owner.isAsset && owner.activeInHierarchy)
+				if (owner != null && !owner.isAsset && Scene.deferLifecycle == 0 && owner.activeInHierarchy)
 				{
 					if (value) Scene.Awaken(this); else Scene.Disable(this);
 				}
