@@ -18,7 +18,7 @@ public class ApplePlant : GrowingPlant
 
     public ApplePlant(Vector3i position) : base(new AppleData(position))
     {
-        data = rawData as AppleData;
+        data = ro as AppleData;
         data.Init();
     }
 

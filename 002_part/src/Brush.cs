@@ -20,7 +20,7 @@ public class Brush : Placer
     {
         if (TerrainLoader.Mode == WorldMode.Survival)
         {
-            reach = 20f;
+            reach = 20;
         }
         
         if (handTool != null)

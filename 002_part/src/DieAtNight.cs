@@ -46,7 +46,7 @@ public class DieAtNight : MonoBehaviour {
 			burnEffect = (GameObject)Instantiate(fireEffect, transform.position, transform.rotation);
 			burnEffect.transform.parent = transform;
 		}
-		eh.Attacked(-damage);
+		eh.Attacked(-damage, null, null);
 	}
 	
 	private void StopBurn() {

@@ -37,7 +37,7 @@ public class EnemyAttack : MonoBehaviour {
 		
 		if(dist < 4.0f && direction > 0.0f){
 			target.SendMessage("Attack", -attackDamage);
-			BroadcastMessage("AttackAnim");
+			BroadcastMessage("AttackAnim", -1);
 			attackTimer = coolDown;
 		}
 	}

@@ -33,7 +33,7 @@ public class FollowController : MonoBehaviour
 	void moveTowards (Vector3 direction) {
 		transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(direction), rotationSpeed * Time.deltaTime);
 		transform.eulerAngles = new Vector3(0f, transform.eulerAngles.y, 0f);
-		motor.SetInputMoveDirection(CharacterMotor.Input.Forward, direction);
+		motor.SetInputMoveDirection(CharacterMotor.INPUT_AI, direction);
 	}
 	
 	void Patrol() {

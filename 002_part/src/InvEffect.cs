@@ -43,6 +43,7 @@ public class InvEffect
 		RadialDamage,
 		AllergyDamage,
 		IceMagic,
+		MOB_ATTACKED,
 		ATTRIBUTE_TYPES = 0x19,
 		HealthMagic,
 		HealthRegenMagic,

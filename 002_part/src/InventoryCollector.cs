@@ -60,7 +60,7 @@ public class InventoryCollector : MonoBehaviour {
 		return count;
 	}
 
-	public int Count(string name, int data) {
+	public int Count(string name, int data = -1) {
 		InvBaseItem baseItem = InvDatabase.FindByName(name);
 		int count = 0;
 
@@ -164,7 +164,7 @@ public class InventoryCollector : MonoBehaviour {
 	/// <param name="name">Name.</param>
 	/// <param name="data">Data.</param>
 	/// <param name="count">Count.</param>
-	public bool Consume(string name, int data, int count) {
+	public bool Consume(string name, int data = -1, int count = 1) {
 		InvBaseItem baseItem = InvDatabase.FindByName(name);
 		foreach (ItemStorage itemStorage in storage) {
 			for (int i = 0; i < itemStorage.size; i++) {
@@ -548,7 +548,7 @@ public class InventoryCollector : MonoBehaviour {
 		DropLoot(currentBlock, item.name, item.data, item.count, pickup);
 	}
 
-	public void DropLoot(Vector3i currentBlock, string name, byte data, int count, bool pickup) {
+	public void DropLoot(Vector3i currentBlock, string name, byte data, int count, bool pickup = true) {
 		InvBaseItem baseItem = InvDatabase.FindByName( name );
 		if (baseItem != null && baseItem.collectable) {
 			Vector3 currPos = new Vector3(currentBlock.X, currentBlock.Y, currentBlock.Z);

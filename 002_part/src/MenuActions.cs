@@ -201,6 +201,10 @@ public class MenuActions : MonoBehaviour
 		};
 	}
 
+	// WorldRemuver closes the question when a world is deleted, or fails to be (Ex).
+	private void HideQuestion(){ question.gameObject.SetActive(false); }
+	private void HideQuestionEx(){ HideQuestion(); }
+
 	private void ShowResetQuestion(){
 		string question = T.UI("Are you sure you want to reset all\nPlayer progress and settings?\n\nThis cannot be undone!!!");
 		// Declining does nothing beyond closing the dialog.

@@ -22,6 +22,8 @@ public class RecipeBookManager : MonoBehaviour {
 	public List<Storage> storage;
 	private Storage lastStore;
 
+	public void Set(RecipieBookRecipe.eRecipeType type) { Set((int)type); }
+
 	public void Set(int index) {
 		Storage s = storage[index];
 

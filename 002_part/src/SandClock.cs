@@ -30,7 +30,7 @@ public class SandClock : MonoBehaviour {
 			Debug.Log("Used sand clock");
 			handToolObj.BroadcastMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			item.ApplyEffects(health.gameObject, health.gameObject);
-			effect = health.FindTimedEffect(InvEffect.Identifier.SlowTime) as InvEffectSlowTime;
+			effect = health.FindTimedEffect(InvEffect.Identifier.SlowTime, InvEffect.Modifier.Added) as InvEffectSlowTime;
 			effect.OnComplete += OnComplete;
 			collector.ConsumeLeftHand();
 		}

@@ -1,0 +1,9 @@
+public enum ArrowType
+{
+	Regular,
+	Poisoned,
+	Fire,
+	Magic,
+	Explosive,
+	Teleport,
+}
