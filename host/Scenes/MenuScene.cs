@@ -1,7 +1,7 @@
 // The Menu scene: what Unity would load from the scene file, at its plainest, for the jobs that run in it.
 using UnityEngine;
 
-public static class MenuScene
+public static partial class MenuScene
 {
 	public static void Build()
 	{
@@ -13,7 +13,12 @@ public static class MenuScene
 		langLoader.Key = "Language";
 		langLoader.DefaultValue = "N";
 		langLoader.functionName = "SetLanguage";
+
+		BuildPanels(menu);
 	}
+
+	/// <summary>The menu's panels (MenuPanels.cs), once their scripts are in the build.</summary>
+	static partial void BuildPanels(GameObject menu);
 
 	internal static GameObject Child(GameObject parent, string name)
 	{
