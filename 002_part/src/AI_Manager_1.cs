@@ -1,11 +1,5 @@
-using RAIN.Action;
 using RAIN.BehaviorTrees;
-using RAIN.Container;
 using RAIN.Core;
-using RAIN.Navigation.NavMesh;
-using RAIN.Navigation.Targets;
-using RAIN.Perception.Memory;
-using RAIN.Perception.Sensors;
 using UnityEngine;
 #pragma warning disable 05007
 // manager

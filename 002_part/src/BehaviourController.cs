@@ -17,7 +17,6 @@ using System.Linq;
 using Blocksters.Terrain.chunk;
 using Blocksters.MathLib;
 using Behave.Runtime;
-using Behave.Runtime.Serialization;
 using Tree = Behave.Runtime.Tree;
 
 /// <summary>

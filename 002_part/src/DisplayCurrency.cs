@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Boxit;
-using Boxit.Persistence;
 
 public class DisplayCurrency : MonoBehaviour {
 	private const float	minIncSpeed = 30.0f;

@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Runtime.InteropServices;
-using SA.Android.Gallery;
-using SA;
-using SA.Android;
 
 public class HiResScreenShots : MonoBehaviour {
 	public UnityEngine.GameObject mainCamera;

@@ -8,15 +8,9 @@
  * second.
  */
 using UnityEngine;
-using RAIN.Navigation;
-using RAIN.Action;
-using RAIN.Representation;
 using RAIN.Core;
-using Boxit.Block;
 using Boxit;
-using RAIN.Navigation.Targets;
 using System.Collections;
-using Pathfinding;
 using System.Collections.Generic;
 
 public class Loot : MonoBehaviour 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Blocksters.Terrain.chunk;
 using Blocksters.MathLib;
-using ModestTree.Zenject;
 using System;
 using System.Collections.Generic;
 

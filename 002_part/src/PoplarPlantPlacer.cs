@@ -4,7 +4,6 @@ using Blocksters.Terrain.RayTracer;
 using UnityEngine;
 using Blocksters.Terrain.NPCSpawner;
 using Blocksters.MathLib;
-using ModestTree.Zenject;
 
 public class PoplarPlantPlacer : PlantPlacer
 {

@@ -6,7 +6,6 @@
 using Blocksters.MathLib;
 using Blocksters.Terrain;
 
-using Boxit.Block;
 
 using System;
 using System.Collections.Generic;
