@@ -16,7 +16,7 @@ public static class Host
 
 	static void Main(string[] args)
 	{
-		Start(args.Length > 0 ? args[0] : Path.Combine(Environment.CurrentDirectory, "userdata"));
+		Start(args.Length > 0 ? args[0] : System.IO.Path.Combine(Environment.CurrentDirectory, "userdata"));
 		string line;
 		while (!Application.quitRequested && (line = Console.ReadLine()) != null)
 			if (!Command(line, Console.Out)) break;
@@ -44,13 +44,31 @@ public static class Host
 				{
 					GameObject go = Find(rest, output);
 					if (go == null) return true;
-					// NGUI's tap: the touch goes down and up on the object, then it is clicked.
-					go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-					go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-					go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+					Tap(go);
 					EngineLoop.Frame(Step);
 					return true;
 				}
+			case "type":
+				{
+					// The field is tapped (which selects it), the text is typed into it, and Return submits it.
+					string path = words.Length > 1 ? words[1] : "";
+					GameObject go = Find(path, output);
+					if (go == null) return true;
+					UIInput input = go.GetComponent<UIInput>();
+					if (input == null) { output.WriteLine("not an input field: " + path); return true; }
+					Tap(go);
+					input.text = rest.Substring(path.Length).Trim();
+					EngineLoop.SetKey(KeyCode.Return, true);
+					EngineLoop.Frame(Step);
+					EngineLoop.SetKey(KeyCode.Return, false);
+					EngineLoop.Frame(Step);
+					return true;
+				}
+			case "labels":
+				foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
+					if (label.enabled && label.gameObject.activeInHierarchy && label.text != "")
+						output.WriteLine(Path(label.transform) + ": " + label.text);
+				return true;
 			case "key":
 				{
 					if (words.Length < 2 || !Enum.TryParse(words[1], true, out KeyCode key)) { output.WriteLine("unknown key: " + rest); return true; }
@@ -84,9 +102,29 @@ public static class Host
 		}
 	}
 
+	/// <summary>NGUI's tap: the touch goes down on the object (which selects it) and up, then it is clicked.</summary>
+	static void Tap(GameObject go)
+	{
+		UICamera.currentTouch.current = UICamera.currentTouch.pressed = go;
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		UICamera.selectedObject = go;
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		UICamera.currentTouch.pressed = null;
+	}
+
+	static bool Shows(Transform t, string text)
+	{
+		UILabel label = t.GetComponentInChildren<UILabel>();
+		return label != null && label.text == text;
+	}
+
+	static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
+
 	static float Number(string text) { return float.Parse(text, CultureInfo.InvariantCulture); }
 
-	/// <summary>An active object by its path from a root object, each step a child's name.</summary>
+	/// <summary>An active object by its path from a root object, each step a child's name or the text that it shows
+	/// (a list's rows are copies of one row, told apart by their labels).</summary>
 	static GameObject Find(string path, TextWriter output)
 	{
 		string[] steps = path.Trim('/').Split('/');
@@ -96,7 +134,8 @@ public static class Host
 			var candidates = current == null
 				? UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)
 				: current.Cast<Transform>();
-			current = candidates.FirstOrDefault(t => t.gameObject.activeInHierarchy && t.name == step);
+			Transform[] active = candidates.Where(t => t.gameObject.activeInHierarchy).ToArray();
+			current = active.FirstOrDefault(t => t.name == step) ?? active.FirstOrDefault(t => Shows(t, step));
 			if (current == null) { output.WriteLine("no active object: " + path); return null; }
 		}
 		return current.gameObject;
