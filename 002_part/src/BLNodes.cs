@@ -52,10 +52,13 @@ public class BLNodes
 	public Node AnimOnce(string clip) { return Act(a.InitStartAnimationOnceAction, Own("TickWaitAnimationOnceAction"), clip); }
 	public Node Wait(string timer, float seconds) { return Act(a.InitWaitAction, a.TickWaitAction, timer, seconds); }
 
-	/// <summary>The tree of a living creature: its body while alive, then death.</summary>
+	/// <summary>
+	/// The tree of a living creature: its body again and again while alive (a body that fails stops the creature), then
+	/// death. The root runs until death is over, as BehaviourController stops ticking a tree whose root has ended.
+	/// </summary>
 	public Tree Root(float frequency, Node body, Node death)
 	{
-		return new Tree(frequency, Tree.Selector(While(a.TickWhileAliveDecorator, 0f, body), death));
+		return new Tree(frequency, Tree.Selector(While(a.TickWhileAliveDecorator, 0f, Tree.Selector(body, Stop())), death));
 	}
 
 	public Node Die()
