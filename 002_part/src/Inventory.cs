@@ -5,7 +5,6 @@ using System;
 using System.Text;
 using System.Collections;
 using System.Collections.Generic;
-using Event = BlockStory.Event;
 
 using Blocksters.Terrain.chunk;
 
