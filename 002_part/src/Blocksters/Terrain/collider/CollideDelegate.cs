@@ -1,0 +1,4 @@
+namespace Blocksters.Terrain.collider
+{
+	public delegate void CollideDelegate(TerrainColliderHit hit);
+}
