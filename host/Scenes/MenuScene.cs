@@ -1,0 +1,29 @@
+// The Menu scene: what Unity would load from the scene file, at its plainest, for the jobs that run in it.
+using UnityEngine;
+
+public static partial class MenuScene
+{
+	public static void Build()
+	{
+		var menu = new GameObject("Menu");
+
+		// The language chosen in the settings comes back on start.
+		GameObject language = Child(menu, "Language");
+		var langLoader = language.AddComponent<LangLoader>();
+		langLoader.Key = "Language";
+		langLoader.DefaultValue = "N";
+		langLoader.functionName = "SetLanguage";
+
+		BuildPanels(menu);
+	}
+
+	/// <summary>The menu's panels (MenuPanels.cs), once their scripts are in the build.</summary>
+	static partial void BuildPanels(GameObject menu);
+
+	internal static GameObject Child(GameObject parent, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+}
