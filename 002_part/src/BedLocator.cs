@@ -126,7 +126,7 @@ public class BedLocator : MonoBehaviour {
 		var position = new Vector3i(0, 0, 0);
 		try {
 			if (beds.Count > 0) {
-				var v = terrain.world.persistence.Load("spawn.pos");
+				var v = terrain.world.persistence.Load<Vector3>("spawn.pos");
 				position = new Vector3i(Mathf.FloorToInt(v.x), Mathf.FloorToInt(v.y), Mathf.FloorToInt(v.z));
 			}
 		} catch {

@@ -7,7 +7,7 @@ using Blocksters.Terrain.renderer;
 
 using UnityEngine;
 
-using RayTracer = Blocksters.Terrain.RayTracer;
+using RayTracer = Blocksters.MathLib.RayTracer;
 
 public class Brush : Placer
 {

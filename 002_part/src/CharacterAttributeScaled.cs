@@ -31,7 +31,7 @@ public class CharacterAttributeScaled : CharacterAttribute {
 	
 	public override void Load() {
 		// In Legacy world mode nothing is loaded or saved.
-		if (TerrainLoader.Mode != Syravia.Terrain.chunk.WorldMode.Legacy)
+		if (TerrainLoader.Mode != Blocksters.Terrain.chunk.WorldMode.Legacy)
 		{
 			_value = CharPrefs.Current().GetFloat("Current " + gameObject.name, _value);
 			base.Load();
@@ -39,7 +39,7 @@ public class CharacterAttributeScaled : CharacterAttribute {
 	}
 	
 	public override void Save() {
-		if (TerrainLoader.Mode != Syravia.Terrain.chunk.WorldMode.Legacy)
+		if (TerrainLoader.Mode != Blocksters.Terrain.chunk.WorldMode.Legacy)
 		{
 			CharPrefs.Current().SetFloat("Current " + gameObject.name, _value);
 			base.Save();

@@ -2,8 +2,8 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Syravia.MathLib;
-using Syravia.Terrain;
+using Blocksters.MathLib;
+using Blocksters.Terrain;
 
 public class CraftingOutputSlotSpeedUp : CraftingOutputSlot {
 	public PurchaseSpeedUp	speedUp;		// Speed Up button underneath the slot

@@ -93,16 +93,15 @@ public class MenuActions : MonoBehaviour
 		try {
 			IWorldPersistence persistance;
 			// Story is the default, so with no box checked the world is still Story. The boxes are
-			// tested in order, so Story wins if several are checked, and the Hardcore box maps to
-			// WorldMode.Archade.
-			WorldMode mode = WorldMode.Story;
+			// tested in order, so Story wins if several are checked.
+			WorldMode mode = WorldMode.Survival;
 
 			if(worldTypeStory.isChecked){
-				mode = WorldMode.Story;
+				mode = WorldMode.Survival;
 			}else if(worldTypeCreative.isChecked){
 				mode = WorldMode.Creative;
 			}else if(worldTypeHardcore.isChecked){
-				mode = WorldMode.Archade;
+				mode = WorldMode.Hardcore;
 			}
 
 			persistance = worldManager.Create(worldName.text, worldSeed.text, mode);

@@ -306,7 +306,7 @@ public class Mount : MonoBehaviour {
         if(target == null)
             return false;
 
-        if(TerrainLoader.Mode == Blocksters.Terrain.chunk.WorldMode.MODE_CREATIVE)
+        if(TerrainLoader.Mode == Blocksters.Terrain.chunk.WorldMode.Creative)
             return false;
 
         Vector3 relativePosition = target.transform.position - transform.position;

@@ -43,7 +43,7 @@ public class Placer : MonoBehaviour
 	
     public virtual void OnEnable()
     {
-        if (TerrainLoader.Mode == WorldMode.SURVIVAL)
+        if (TerrainLoader.Mode == WorldMode.Survival)
             reach = 20;
         if (handTool != null)
         {

@@ -220,7 +220,7 @@ public class PlayerHealth : HealthBase
 
             var langPostfix = string.Empty;
 
-            if (TerrainLoader.Mode == WorldMode.Story)
+            if (TerrainLoader.Mode == WorldMode.Survival)
             {
                 if (hearthCount > 0)
                 {

@@ -81,7 +81,7 @@ public class RecipeManager : MonoBehaviour {
 		settings.ProhibitDtd = true;
 		settings.XmlResolver = null;
 		RecipeXml x = (RecipeXml)serializer.Deserialize(XmlReader.Create(text, settings));
-		if (x.creative != null && TerrainLoader.Mode != Blocksters.Terrain.chunk.WorldMode.CREATIVE) {
+		if (x.creative != null && TerrainLoader.Mode != Blocksters.Terrain.chunk.WorldMode.Creative) {
 			return null;
 		}
 		if (x.result == null) {

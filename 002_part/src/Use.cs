@@ -1,5 +1,6 @@
 using Blocksters.MathLib;
 using Blocksters.Terrain;
+using Blocksters.Terrain.chunk;
 using UnityEngine;
 
 public class Use : MonoBehaviour {

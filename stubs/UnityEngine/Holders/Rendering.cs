@@ -36,6 +36,7 @@ namespace UnityEngine
 		public Vector2[] uv { get; set; } = new Vector2[0];
 		public Vector4[] tangents { get; set; } = new Vector4[0];
 		public Color[] colors { get; set; } = new Color[0];
+		public Color32[] colors32 { get; set; } = new Color32[0];
 		public int[] triangles { get; set; } = new int[0];
 		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; tangents = new Vector4[0]; colors = new Color[0]; triangles = new int[0]; }
 		public void RecalculateNormals() { normals = new Vector3[vertices.Length]; }
@@ -139,6 +140,7 @@ namespace UnityEngine
 		[System.Obsolete] public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
 		public float nearClipPlane { get; set; } = 0.3f;
 		public float farClipPlane { get; set; } = 1000f;
+		public bool orthographic { get; set; }
 		public float depth { get; set; }
 		public float orthographicSize { get; set; } = 5f;
 		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);

@@ -35,7 +35,7 @@ namespace Blocksters.Terrain.collider
 			Vector3 result = Vector3.zero;
 			int[] order = { 1, 0, 2 };
 			foreach (int axis in order) {
-				float d = delta[axis];
+				float d = Get(delta, axis);
 				if (d == 0f) {
 					continue;
 				}
@@ -47,10 +47,21 @@ namespace Blocksters.Terrain.collider
 						flags |= CollisionFlags.Sides;
 					}
 				}
-				pos[axis] += moved;
-				result[axis] = moved;
+				pos = Add(pos, axis, moved);
+				result = Add(result, axis, moved);
 			}
 			return result;
+		}
+
+		private static float Get(Vector3 v, int axis)
+		{
+			return axis == 0 ? v.x : (axis == 1 ? v.y : v.z);
+		}
+
+		private static Vector3 Add(Vector3 v, int axis, float d)
+		{
+			if (axis == 0) v.x += d; else if (axis == 1) v.y += d; else v.z += d;
+			return v;
 		}
 
 		private float MoveAxis(Vector3 pos, int axis, float d)
@@ -59,9 +70,9 @@ namespace Blocksters.Terrain.collider
 			Vector3 max = pos + aabb.max;
 			Vector3 tmin = min, tmax = max;
 			if (d > 0) {
-				tmax[axis] += d;
+				tmax = Add(tmax, axis, d);
 			} else {
-				tmin[axis] += d;
+				tmin = Add(tmin, axis, d);
 			}
 			float allowed = d;
 			TerrainColliderHit stop = null;
@@ -79,7 +90,7 @@ namespace Blocksters.Terrain.collider
 						Vector3i cell = new Vector3i(x, y, z);
 						float lo = cell.Y, hi = cell.Y + 1;
 						if (axis == 0) { lo = x; hi = x + 1; } else if (axis == 2) { lo = z; hi = z + 1; }
-						if (max[axis] - Skin > lo && min[axis] + Skin < hi) {
+						if (Get(max, axis) - Skin > lo && Get(min, axis) + Skin < hi) {
 							// Already inside this cell: it does not block.
 							if (overlaps == null) {
 								overlaps = new List<TerrainColliderHit>();
@@ -87,13 +98,12 @@ namespace Blocksters.Terrain.collider
 							overlaps.Add(new TerrainColliderHit { voxel = cell, block = block, point = pos, overlap = true });
 							continue;
 						}
-						float can = d > 0 ? lo - max[axis] : hi - min[axis];
+						float can = d > 0 ? lo - Get(max, axis) : hi - Get(min, axis);
 						if (d > 0 ? can < allowed : can > allowed) {
 							allowed = can;
 							Vector3i n = Vector3i.Zero;
 							if (axis == 0) n.X = d > 0 ? -1 : 1; else if (axis == 1) n.Y = d > 0 ? -1 : 1; else n.Z = d > 0 ? -1 : 1;
-							Vector3 point = pos;
-							point[axis] = d > 0 ? lo : hi;
+							Vector3 point = Add(pos, axis, (d > 0 ? lo : hi) - Get(pos, axis));
 							stop = new TerrainColliderHit { voxel = cell, block = block, normal = n, point = point };
 						}
 					}
