@@ -20,6 +20,7 @@ namespace UnityEngine
 		public static Vector2 one { get { return new Vector2(1f, 1f); } }
 
 		public float sqrMagnitude { get { return x * x + y * y; } }
+		public float SqrMagnitude() { return x * x + y * y; }
 
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
