@@ -175,6 +175,7 @@ namespace UnityEngine
 	{
 		public Collider collider { get; set; }
 		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
 		public Vector3 point { get; set; }
 		public Vector3 normal { get; set; }
 		public Vector3 moveDirection { get; set; }

@@ -7,8 +7,16 @@ namespace Blocksters.Terrain.chunk
 	{
 		public enum Shape { Cube, Ramp, Model, Door }
 
-		/// <summary>Digger picks its clip by this, in this order (NONE plays nothing).</summary>
-		public enum DigSound { Clay, Dirt, Glass, Grass, Normal, Plastic, Snow, Stone, Wood, Sand, NONE }
+		/// <summary>
+		/// Digger picks its clip by this, in this order (NONE plays nothing). The footstep sounds
+		/// name the same sounds with a DigSound prefix; Ice and Iron have footsteps only.
+		/// </summary>
+		public enum DigSound
+		{
+			Clay, Dirt, Glass, Grass, Normal, Plastic, Snow, Stone, Wood, Sand, NONE, Ice, Iron,
+			DigSoundGrass = Grass, DigSoundDirt = Dirt, DigSoundStone = Stone, DigSoundSand = Sand, DigSoundWood = Wood,
+			DigSoundSnow = Snow, DigSoundGlas = Glass, DigSoundIce = Ice, DigSoundIron = Iron
+		}
 
 		public byte id;
 		public string name;
