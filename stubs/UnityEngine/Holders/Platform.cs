@@ -23,6 +23,16 @@ namespace UnityEngine
 		public AndroidJavaClass(string className) : base(className) { }
 	}
 
+	/// <summary>The second touch surface of some Android devices; there is none here.</summary>
+	public static class AndroidInput
+	{
+		public static bool secondaryTouchEnabled { get { return false; } }
+		public static int touchCountSecondary { get { return 0; } }
+		public static int secondaryTouchWidth { get { return 0; } }
+		public static int secondaryTouchHeight { get { return 0; } }
+		public static Touch GetSecondaryTouch(int index) { throw new System.ArgumentOutOfRangeException("index"); }
+	}
+
 	public static class Handheld
 	{
 		public static void Vibrate() { }
@@ -54,7 +64,7 @@ namespace UnityEngine
 	public class WWW : IDisposable
 	{
 		public WWW(string url) : this(url, null, null) { }
-		public WWW(string url, byte[] postData, System.Collections.Hashtable headers)
+		public WWW(string url, byte[] postData, System.Collections.Generic.Dictionary<string, string> headers)
 		{
 			this.url = url;
 			if (url.StartsWith("file://"))

@@ -34,6 +34,11 @@ namespace UnityEngine
 			}
 		}
 
+		public void Normalize()
+		{
+			this = normalized;
+		}
+
 		public void Scale(Vector2 scale)
 		{
 			x *= scale.x;
