@@ -12,7 +12,7 @@ public abstract class EngineTest : IDisposable
 
 	protected EngineTest() { EngineLoop.Reset(dataFolder); }
 
-	public void Dispose()
+	public virtual void Dispose()
 	{
 		EngineLoop.Reset(Path.GetTempPath());
 		try { Directory.Delete(dataFolder, true); } catch (IOException) { }

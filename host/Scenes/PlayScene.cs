@@ -10,8 +10,16 @@ public static partial class PlayScene
 		camera.AddComponent<Camera>();
 
 		BuildWorld(camera);
+		BuildHud(camera);
+		if (player != null) player.SetActive(true);
 	}
+
+	/// <summary>The player, built asleep until the scene is complete.</summary>
+	static GameObject player;
 
 	/// <summary>The terrain and the player (PlayWorld.cs), once their scripts are in the build.</summary>
 	static partial void BuildWorld(GameObject camera);
+
+	/// <summary>The in-game hub, the player's inventory, tools and looks (PlayHud.cs).</summary>
+	static partial void BuildHud(GameObject camera);
 }

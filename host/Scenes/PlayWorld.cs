@@ -15,12 +15,16 @@ public static partial class PlayScene
 
 		// The terrain: the world around the player, its chunk objects and structures.
 		var terrainObject = new GameObject("Terrain");
+		terrainObject.tag = "Terrain";
 		terrainObject.AddComponent<FGWorker>();
 		var structures = terrainObject.AddComponent<StructureLoader>();
 		structures.Structures = new StructureLoader.StructureSpec[0];
 		var manager = terrainObject.AddComponent<WorldManager>();
 		var player = new GameObject("Player");
 		player.tag = "Player";
+		// Its scripts wake once the whole scene is built, as Unity wakes a loaded scene.
+		player.SetActive(false);
+		PlayScene.player = player;
 		var terrain = terrainObject.AddComponent<TerrainLoader>();
 		terrain.player = player.transform;
 		terrain.manager = manager;

@@ -1,0 +1,36 @@
+using Blocksters.Terrain.chunk;
+using UnityEngine;
+using Xunit;
+
+public class DiggingTests : PlayTest
+{
+	[Fact]
+	public void HoldingTheMouseOnABlockDigsItAfterItsStrengthTime()
+	{
+		// Dig particles off, as the settings box sets them: their prefabs need the block textures' materials.
+		GameSettings.enableDigParticles = false;
+		Play();
+		Transform eye = Camera.main.transform;
+		Vector3 at = eye.position + eye.forward * 2f;
+		int x = Mathf.FloorToInt(at.x), y = Mathf.FloorToInt(at.y), z = Mathf.FloorToInt(at.z);
+		terrain.world[x, y, z] = new Block(BlockTypes.Rock);
+		int destroyed = 0;
+		Digger.OnDestroyBlock += (block, pos) => destroyed++;
+
+		EngineLoop.SetKey(KeyCode.Mouse0, true);
+		EngineLoop.Run(0.9f);
+		Assert.Equal(BlockTypes.Rock, terrain.world[x, y, z].type);
+		EngineLoop.Run(0.6f);
+		EngineLoop.SetKey(KeyCode.Mouse0, false);
+
+		Assert.Equal(BlockTypes.None, terrain.world[x, y, z].type);
+		Assert.Equal(1, destroyed);
+		Assert.Equal("Rock", Object.FindObjectOfType<BlockLoot>().item.name);
+	}
+
+	public override void Dispose()
+	{
+		GameSettings.enableDigParticles = true;
+		base.Dispose();
+	}
+}
