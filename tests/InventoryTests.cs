@@ -26,12 +26,18 @@ public class InventoryTests : PlayTest
 			Assert.True(collector.Collect("Rock", (byte)i, 1));
 		Assert.False(collector.Collect("Glass", 0, 1));
 
-		// Loot that the full inventory can't take stays on the ground beside the player.
-		collector.DropLoot(player.transform.position + new Vector3(2, 0, 0), "Glass", 0, 1, true);
-		EngineLoop.Run(2f);
+		// Loot dropped at the player's feet stays on the ground while the inventory is full...
+		collector.DropLoot(player.transform.position, "Glass", 0, 1, true);
+		EngineLoop.Run(1f);
 		var loot = Object.FindObjectOfType<BlockLoot>();
-		Assert.NotNull(loot);
 		Assert.Equal("Glass", loot.item.name);
 		Assert.Equal(0, collector.Count("Glass"));
+
+		// ...and flies in when a slot is free.
+		bag[5].item = null;
+		collector.DropLoot(player.transform.position, "Sand", 0, 2, true);
+		EngineLoop.Run(1f);
+		Assert.Equal(2, collector.Count("Sand"));
+		Assert.True(loot != null);
 	}
 }
