@@ -11,6 +11,7 @@ public static partial class PlayScene
 
 		BuildWorld(camera);
 		BuildHud(camera);
+		BuildCreatures(camera);
 		if (player != null) player.SetActive(true);
 	}
 
@@ -22,4 +23,7 @@ public static partial class PlayScene
 
 	/// <summary>The in-game hub, the player's inventory, tools and looks (PlayHud.cs).</summary>
 	static partial void BuildHud(GameObject camera);
+
+	/// <summary>The creatures' manager (PlayCreatures.cs).</summary>
+	static partial void BuildCreatures(GameObject camera);
 }
