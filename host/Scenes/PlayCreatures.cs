@@ -32,7 +32,7 @@ public static partial class PlayScene
 			health.barObject = MenuScene.Child(body, "Bar");
 			health.barObject.AddComponent<UISlicedSprite>();
 			health.NameLabel = MenuScene.Child(body, "Name").AddComponent<UILabel>();
-			body.AddComponent<AICharacterMotor>();
+			body.AddComponent<AICharacterMotor>().rotationSpeed = 5f;
 			var behaviour = body.AddComponent<BehaviourController>();
 			behaviour.libraryType = library;
 			behaviour.tree = tree;
