@@ -1,16 +1,19 @@
 using Blocksters.Terrain.chunk;
 using UnityEngine;
 
-/// <summary>Tests that play in the PlayingMobile scene, on a flat world, as the host builds it.</summary>
+/// <summary>Tests that play in the PlayingMobile scene, on a flat world with a new character, as the host builds it.</summary>
 public abstract class PlayTest : EngineTest
 {
 	protected TerrainLoader terrain;
 	protected GameObject player;
 
-	protected void Play()
+	/// <summary>Builds the scene, lets the test set what the scene file would hold (before any frame), and plays 3 s.</summary>
+	protected void Play(System.Action beforeStart = null)
 	{
+		CharPrefs.Load("Tester");
 		TerrainLoader.GlobalPersistence = new GameObject("Worlds").AddComponent<WorldManager>().Create("Test", "flat", WorldMode.Survival);
 		PlayScene.Build();
+		if (beforeStart != null) beforeStart();
 		EngineLoop.Run(3f);
 		terrain = Object.FindObjectOfType<TerrainLoader>();
 		player = GameObject.FindWithTag("Player");

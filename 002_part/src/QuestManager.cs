@@ -170,6 +170,9 @@ public class QuestManager : MonoBehaviour
 		closeWindow = false;
 		showWindow = true;
 		ClearPrefabs();
+		// Starting the shown step again makes its objectives check the player's state afresh: a
+		// collect step re-counts the inventory, whose stacks grow without an item-change event.
+		quest.Start();
 		quest.Activate();
 	}
 

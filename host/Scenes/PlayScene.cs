@@ -12,6 +12,7 @@ public static partial class PlayScene
 		BuildWorld(camera);
 		BuildHud(camera);
 		BuildCreatures(camera);
+		BuildQuests(camera);
 		if (player != null) player.SetActive(true);
 	}
 
@@ -26,4 +27,7 @@ public static partial class PlayScene
 
 	/// <summary>The creatures' manager (PlayCreatures.cs).</summary>
 	static partial void BuildCreatures(GameObject camera);
+
+	/// <summary>The quest manager and the NPC quest window (PlayQuests.cs).</summary>
+	static partial void BuildQuests(GameObject camera);
 }
