@@ -12,7 +12,7 @@ public static class Host
 	/// <summary>Game time of one frame.</summary>
 	public const float Step = 1f / 30f;
 
-	public const string Usage = "commands: click <object path> | type <object path> <text> | key <KeyCode> [seconds] | mouse <dx> <dy> | wait <seconds> | labels | quit";
+	public const string Usage = "commands: click <object path> | type <object path> <text> | key <KeyCode> [seconds] | mouse <dx> <dy> | wait <seconds> | labels | where | quit";
 
 	static void Main(string[] args)
 	{
@@ -69,6 +69,15 @@ public static class Host
 					if (label.enabled && label.gameObject.activeInHierarchy && label.text != "")
 						output.WriteLine(Path(label.transform) + ": " + label.text);
 				return true;
+			case "where":
+				{
+					// What the view shows: where the player stands and how much of the land is around.
+					GameObject player = GameObject.FindWithTag("Player");
+					TerrainLoader terrain = UnityEngine.Object.FindObjectOfType<TerrainLoader>();
+					if (player == null) { output.WriteLine("no player in " + Application.loadedLevelName); return true; }
+					output.WriteLine("player at " + player.transform.position.ToString("F2") + (terrain != null && terrain.world != null ? ", chunks loaded: " + terrain.world.ChunkCount : ""));
+					return true;
+				}
 			case "key":
 				{
 					if (words.Length < 2 || !Enum.TryParse(words[1], true, out KeyCode key)) { output.WriteLine("unknown key: " + rest); return true; }

@@ -9,7 +9,6 @@ public static partial class MenuScene
 		var camera = Child(menu, "Camera");
 		camera.AddComponent<Camera>();
 		camera.AddComponent<UICamera>();
-		Child(menu, "Cursor").AddComponent<UICustomCursor>();
 		var music = Child(menu, "Music");
 		music.AddComponent<AudioSource>();
 
@@ -104,7 +103,9 @@ public static partial class MenuScene
 		actions.target = new[] { created };
 		actions.targetMethod = "OnClick";
 		actions.tweenWorld = Child(menu, "WorldTween");
-		actions.tweenWorld.AddComponent<UIButtonTween>().tweenTarget = actions.tweenWorld;
+		var worldTween = actions.tweenWorld.AddComponent<UIButtonTween>();
+		worldTween.tweenTarget = actions.tweenWorld;
+		worldTween.trigger = AnimationOrTween.Trigger.OnActivate;
 		actions.tweenWorld.SetActive(false);
 
 		// The characters: one row for each, then a row that opens the name panel.
@@ -117,7 +118,9 @@ public static partial class MenuScene
 		profileList.defaultKey = Button(profiles, "Back", "Back", null, null).AddComponent<UIAutoButtonKey>();
 		Switch(profileList.defaultKey.gameObject, profiles, worlds);
 		Switch(profileRows, profiles, profileName);
-		profiles.AddComponent<UIButtonTween>().tweenTarget = profiles;
+		var profilesTween = profiles.AddComponent<UIButtonTween>();
+		profilesTween.tweenTarget = profiles;
+		profilesTween.trigger = AnimationOrTween.Trigger.OnActivate;
 
 		// A new character: its name, then create.
 		var profileInput = Child(profileName, "Name").AddComponent<UIInput>();
@@ -145,7 +148,7 @@ public static partial class MenuScene
 		return panel;
 	}
 
-	static UILabel Label(GameObject parent, string name, string text)
+	internal static UILabel Label(GameObject parent, string name, string text)
 	{
 		var label = Child(parent, name).AddComponent<UILabel>();
 		label.text = text;
@@ -153,7 +156,7 @@ public static partial class MenuScene
 	}
 
 	/// <summary>A button showing text; a tap sends functionName to target (none: the button only tweens).</summary>
-	static GameObject Button(GameObject parent, string name, string text, GameObject target, string functionName)
+	internal static GameObject Button(GameObject parent, string name, string text, GameObject target, string functionName)
 	{
 		GameObject button = Child(parent, name);
 		button.AddComponent<BoxCollider>();
@@ -230,7 +233,7 @@ public static partial class MenuScene
 		return row;
 	}
 
-	static GameObject ProgressBar()
+	internal static GameObject ProgressBar()
 	{
 		var bar = new GameObject("Progress");
 		var progress = bar.AddComponent<LoadWithProgress>();

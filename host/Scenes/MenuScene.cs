@@ -5,6 +5,10 @@ public static partial class MenuScene
 {
 	public static void Build()
 	{
+		// The one cursor, kept across scene loads (a later scene's cursor gives way to it).
+		var cursor = new GameObject("Cursor");
+		cursor.AddComponent<UICustomCursor>();
+		Object.DontDestroyOnLoad(cursor);
 		var menu = new GameObject("Menu");
 
 		// The language chosen in the settings comes back on start.

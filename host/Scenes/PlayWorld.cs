@@ -1,20 +1,23 @@
 // The PlayingMobile scene's terrain and player: the chosen world streams around the player, who spawns on
-// its surface, walks with the keys, and saves with the world.
+// its surface, walks with the keys, and saves with the world; the settings window leads back to the menu.
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 public static partial class PlayScene
 {
 	static partial void BuildWorld(GameObject camera)
 	{
-		// What the player's scripts look up by tag.
-		var settings = new GameObject("Settings");
-		settings.tag = "Settings";
+		// The player's attributes (none set: every modifier keeps its base value) and the cursor.
 		var attributes = new GameObject("Attributes");
 		attributes.tag = "Attributes";
-		attributes.AddComponent<CharacterAttributeList>();
+		attributes.AddComponent<CharacterAttributeList>().attributesReference = new List<CharacterAttributeList.Reference>();
+		new GameObject("Cursor").AddComponent<UICustomCursor>();
 
 		// The terrain: the world around the player, its chunk objects and structures.
+		var database = new GameObject("MasterDatabase").AddComponent<MasterDatabase>();
 		var terrainObject = new GameObject("Terrain");
+		terrainObject.tag = "Terrain";
 		terrainObject.AddComponent<FGWorker>();
 		var structures = terrainObject.AddComponent<StructureLoader>();
 		structures.Structures = new StructureLoader.StructureSpec[0];
@@ -26,26 +29,102 @@ public static partial class PlayScene
 		terrain.manager = manager;
 		terrain.structureLoader = structures;
 		terrain.chunkPrefab = EngineLoop.Asset(() => new GameObject("Chunk")).AddComponent<ChunkLoader>();
-		var database = new GameObject("MasterDatabase").AddComponent<MasterDatabase>();
 		database.terrain = terrain;
 
 		// The player: walks on the terrain with the keys, spawns on its surface, saves its state.
 		player.AddComponent<CharacterController>();
 		player.AddComponent<AABBCharacterController>();
-		player.AddComponent<CharacterMotor>();
-		player.AddComponent<FPSInputController>();
-		player.AddComponent<TouchControl>();
-		player.AddComponent<Experience>();
+		var motor = player.AddComponent<CharacterMotor>();
+		var input = player.AddComponent<FPSInputController>();
+		input.motor = motor;
+		input.playerCamera = camera.transform;
+		var touch = player.AddComponent<TouchControl>();
+		touch.motor = motor;
+		touch.toolsEffect.handTools = MenuScene.Child(camera, "Tools").transform;
+		var stats = player.AddComponent<StatsCollector>();
+		stats.attributes = attributes.GetComponent<CharacterAttributeList>();
+		stats.skillPointCost = player.AddComponent<NumberExperiment>();
+		stats.skillPointResetCost = player.AddComponent<NumberExperiment>();
+		stats.purchaseSkillLabel = new UILabel[0];
+		stats.skillPointsLabel = MenuScene.Child(player, "Skill Points").AddComponent<UILabel>();
+		var experience = player.AddComponent<Experience>();
+		experience.stats = stats;
+		stats.experience = experience;
 		camera.transform.parent = player.transform;
 		camera.transform.localPosition = new Vector3(0f, 0.7f, 0f);
 		var spawner = player.AddComponent<TerrainAwareSpawner>();
 		spawner.terrain = terrain;
+		var time = new GameObject("DayTime").AddComponent<DayTimeManager>();
+		time.worldLoader = terrain;
+		time.player = player.transform;
+		time.morningSoundsSource = time.gameObject.AddComponent<AudioSource>();
+		time.morningSounds = new[] { new AudioClip() };
+		// The weather (a job of its own) stays off here: the sky is dry.
+		time.weather = time.gameObject.AddComponent<WeatherController>();
+		time.weather.enabled = false;
 		var state = player.AddComponent<PlayerStateSave>();
 		state.player = player.transform;
 		state.terrain = terrain;
 		state.playerSpawner = spawner;
-		state.stats = player.AddComponent<StatsCollector>();
-		state.time = new GameObject("DayTime").AddComponent<DayTimeManager>();
+		state.stats = stats;
+		state.time = stats.time = time;
 		spawner.state = state;
+
+		state.inventory = BuildInventory(touch, motor);
+		state.inventory.openWindowBlur = camera.AddComponent<BlurEffect>();
+	}
+
+	/// <summary>The game's windows (tagged Settings): each window is a panel, closed; the settings window has the
+	/// button back to the menu.</summary>
+	static Inventory BuildInventory(TouchControl touch, CharacterMotor motor)
+	{
+		var gui = new GameObject("GUI");
+		gui.tag = "Settings";
+		var inventory = gui.AddComponent<Inventory>();
+		gui.AddComponent<InventoryAccess>();
+		foreach (FieldInfo field in typeof(Inventory).GetFields())
+			if (field.FieldType == typeof(GameObject) && field.GetValue(inventory) == null)
+			{
+				GameObject window = MenuScene.Child(gui, field.Name);
+				window.SetActive(false);
+				field.SetValue(inventory, window);
+			}
+		inventory.settingsCamera = MenuScene.Child(gui, "Settings").AddComponent<Camera>();
+		inventory.settingsCamera.gameObject.SetActive(false);
+		inventory.hud.SetActive(true);
+		inventory.quickSlotBar.SetActive(true);
+		// The settings button on the screen; in the settings window, the way back to the menu.
+		MenuScene.Button(inventory.hud, "Settings", "Settings", gui, "MainSettings");
+		MenuScene.Button(inventory.settingsCamera.gameObject, "Menu", "Exit to Menu", gui, "ExitToMenu");
+		inventory.control = touch;
+		inventory.motor = motor;
+		inventory.progressBar = EngineLoop.Asset(MenuScene.ProgressBar);
+		inventory.guiCamera = MenuScene.Child(gui, "Camera").AddComponent<Camera>();
+		inventory.guiCameraScript = inventory.guiCamera.gameObject.AddComponent<UICamera>();
+		inventory.guiCameraPanel = inventory.guiCamera.gameObject.AddComponent<UIPanel>();
+		inventory.messageWindow = MenuScene.Child(gui, "Message").AddComponent<MessageWindowModifier>();
+		inventory.messageWindow.gameObject.SetActive(false);
+		inventory.verifyPurchaseWindow = MenuScene.Child(gui, "Verify Purchase").AddComponent<VerifyPurchase>();
+		inventory.verifyPurchaseWindow.gameObject.SetActive(false);
+		inventory.moga = gui.AddComponent<MogaManager>();
+		var diamondDrop = new GameObject("Diamond Mine Drop");
+		diamondDrop.tag = "DiamondMineDrop";
+		diamondDrop.AddComponent<ItemDropLoot>().lootDrop = new LootDrop();
+		// The quick slots: as many show as fit beside the modifier's box.
+		inventory.quickSlotModifier.AddComponent<BoxCollider>();
+		inventory.quickSlotStorage = inventory.quickSlotBar.AddComponent<QuickSlotStorage>();
+		inventory.quickslotTable = inventory.quickSlotBar.AddComponent<UITable>();
+		inventory.quickSlots = new List<GameObject>();
+		for (int i = 0; i < 10; i++)
+		{
+			GameObject slot = MenuScene.Child(inventory.quickSlotBar, "Slot " + i);
+			slot.AddComponent<BoxCollider>();
+			var storageSlot = slot.AddComponent<UIQuickStorageSlot>();
+			storageSlot.storage = inventory.quickSlotStorage;
+			storageSlot.SlotIndex = i;
+			storageSlot.icon = MenuScene.Child(slot, "Icon").AddComponent<UISprite>();
+			inventory.quickSlots.Add(slot);
+		}
+		return inventory;
 	}
 }

@@ -103,6 +103,11 @@ public class UIButtonTween : MonoBehaviour
 		if (enabled && (trigger == Trigger.OnPress || trigger == (isPressed ? Trigger.OnPressTrue : Trigger.OnPressFalse))) Play(isPressed);
 	}
 
+	void OnActivate(bool isActive)
+	{
+		if (enabled && trigger == Trigger.OnActivate) Play(isActive);
+	}
+
 	void OnHover(bool isOver)
 	{
 		if (enabled && (trigger == Trigger.OnHover || trigger == (isOver ? Trigger.OnHoverTrue : Trigger.OnHoverFalse))) Play(isOver);

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace AnimationOrTween
 {
-	public enum Trigger { OnClick, OnHover, OnPress, OnHoverTrue, OnHoverFalse, OnPressTrue, OnPressFalse }
+	public enum Trigger { OnClick, OnHover, OnPress, OnHoverTrue, OnHoverFalse, OnPressTrue, OnPressFalse, OnActivate }
 	public enum Direction { Reverse = -1, Toggle = 0, Forward = 1 }
 	public enum EnableCondition { DoNothing = 0, EnableThenPlay, IgnoreDisabledState }
 	public enum DisableCondition { DisableAfterReverse = -1, DoNotDisable = 0, DisableAfterForward = 1 }
