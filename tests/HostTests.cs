@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using Blocksters.Terrain.chunk;
 using UnityEngine;
 using Xunit;
@@ -18,94 +17,138 @@ public class HostTests : EngineTest
 		return screen.ToString();
 	}
 
-	void CreateWorld(string name, string seed)
+	string World(string file) { return File.ReadAllText(Path.Combine(dataFolder, "worlds", "Hill", file)); }
+
+	void CreateWorld(string name)
 	{
-		Do("click Menu/Main/Play", "click Menu/Worlds/List/New World/Button",
-			"type Menu/NewWorld/Name " + name, "type Menu/NewWorld/Seed " + seed, "click Menu/NewWorld/Create");
+		Do("click Menu/Main/Play", "click Menu/Worlds/List/New World/Button", "type Menu/NewWorld/Name " + name,
+			"type Menu/NewWorld/Seed flat", "click Menu/NewWorld/Create");
 	}
 
-	void CreateCharacterAndPlay(string name)
-	{
-		Do("click Menu/Profiles/List/New Character/Play", "type Menu/ProfileName/Name " + name, "click Menu/ProfileName/Create", "wait 6");
-	}
-
-	[Fact]
-	public void CreateWorldMakesItsFolderAndRefusesTheSameNameAgain()
+	/// <summary>A new world, then a new character, which starts the play scene.</summary>
+	Transform Play()
 	{
 		Host.Start(dataFolder);
-		CreateWorld("Hill", "flat");
-		Assert.True(Directory.Exists(Path.Combine(dataFolder, "worlds", "Hill")));
-		Assert.Equal("Hill", PlayerPrefs.GetString("DefaultWorld"));
-		Assert.Equal("flat", TerrainLoader.GlobalPersistence.seed);
+		CreateWorld("Hill");
+		Do("click Menu/Profiles/List/New Character/Play", "type Menu/ProfileName/Name Ann", "click Menu/ProfileName/Create", "wait 6");
+		return GameObject.FindWithTag("Player").transform;
+	}
 
-		Do("click Menu/Profiles/Back", "click Menu/Worlds/List/New World/Button", "type Menu/NewWorld/Name Hill", "click Menu/NewWorld/Create");
-		Assert.Contains("Menu/Error/Message: World: [00FF00]Hill[-], already exists", Labels());
+	static Block At(Vector3 p) { return Object.FindObjectOfType<TerrainLoader>().world[Mathf.FloorToInt(p.x), Mathf.FloorToInt(p.y), Mathf.FloorToInt(p.z)]; }
+
+	[Fact]
+	public void CreateWorldWritesItsFolderAndRefusesTheSameNameAgain()
+	{
+		Host.Start(dataFolder);
+		Do("click Menu/Main/Play", "click Menu/Worlds/List/New World/Button", "type Menu/NewWorld/Name Hill",
+			"type Menu/NewWorld/Seed flat", "click Menu/NewWorld/Mode/Creative", "click Menu/NewWorld/Create");
+		Assert.Equal("flat", World("seed"));
+		Assert.Equal("Creative", World("mode"));
+		Assert.Contains("\"2\"", World("version"));
+		Assert.Equal("Hill", PlayerPrefs.GetString("DefaultWorld"));
+
+		Do("click Menu/Profiles/Back");
+		CreateWorld("Hill");
+		Assert.Contains("Menu/Error/Message: World: [00FF00]Hill[-], already exists. Pick a different name.", Labels());
 	}
 
 	[Fact]
 	public void WorldsAreListedLoadedAndDeletedAfterConfirming()
 	{
 		Host.Start(dataFolder);
-		CreateWorld("Hill", "flat");
-		Do("click Menu/Profiles/Back", "click Menu/Worlds/List/New World/Button", "type Menu/NewWorld/Name Dale", "click Menu/NewWorld/Create", "click Menu/Profiles/Back");
-		string listed = Labels();
-		Assert.Contains(": Hill", listed);
-		Assert.Contains(": Dale", listed);
+		CreateWorld("Hill");
+		Do("click Menu/Profiles/Back");
+		CreateWorld("Dale");
+		Do("click Menu/Profiles/Back");
+		Assert.Contains("/Name: Hill", Labels());
+		Assert.Contains("/Name: Dale", Labels());
 
 		Do("click Menu/Worlds/List/Hill/Play");
-		Assert.Equal("Hill", WorldManager.loadedWorldName);
-		Do("click Menu/Profiles/Back", "click Menu/Worlds/List/Dale/Delete", "click Menu/Question/Yes");
+		Assert.Equal("flat", TerrainLoader.GlobalPersistence.seed);
+		Do("click Menu/Profiles/Back", "click Menu/Worlds/List/Dale/Delete");
+		Assert.True(Directory.Exists(Path.Combine(dataFolder, "worlds", "Dale")));
+		Do("click Menu/Question/Yes");
 		Assert.False(Directory.Exists(Path.Combine(dataFolder, "worlds", "Dale")));
-		Assert.DoesNotContain(": Dale", Labels());
+		Assert.DoesNotContain("/Name: Dale", Labels());
 	}
 
 	[Fact]
-	public void CharactersAreCreatedListedAndRefusedTwice()
+	public void CharactersAreCreatedListedRefusedTwiceAndDeleted()
 	{
-		Host.Start(dataFolder);
-		CreateWorld("Hill", "flat");
-		Do("click Menu/Profiles/List/New Character/Play", "type Menu/ProfileName/Name Ann", "click Menu/ProfileName/Create");
+		Play();
 		Assert.True(File.Exists(Path.Combine(dataFolder, "characters", "Ann.chr")));
 		Assert.Equal("Ann", PlayerPrefs.GetString("DefaultCharacter"));
 
 		Host.Start(dataFolder);
 		Do("click Menu/Main/Play", "click Menu/Worlds/List/Hill/Play");
-		Assert.Contains(": Ann", Labels());
+		Assert.Contains("/Name: Ann", Labels());
 		Do("click Menu/Profiles/List/New Character/Play", "type Menu/ProfileName/Name Ann", "click Menu/ProfileName/Create");
 		Assert.Contains("Menu/ProfileName/Error: Character: [FF0000]Ann[-], already exists!", Labels());
+
+		Do("click Menu/ProfileName/Back", "click Menu/Profiles/List/Ann/Delete", "click Menu/Question/Yes");
+		Assert.False(File.Exists(Path.Combine(dataFolder, "characters", "Ann.chr")));
+		Assert.DoesNotContain("/Name: Ann", Labels());
 	}
 
 	[Fact]
-	public void PlayingStreamsTheWorldAroundThePlayerOnItsSurface()
+	public void TheWorldStreamsAroundThePlayerAndDropsWhatIsLeftBehind()
+	{
+		Transform player = Play();
+		IWorld world = Object.FindObjectOfType<TerrainLoader>().world;
+		Vector3 start = player.position;
+		Assert.True(world.ChunkCount > 0);
+		Assert.Equal(BlockTypes.Unknown, At(start + new Vector3(0f, 0f, 120f)).type);
+
+		Do("key W 40");
+		Assert.NotEqual(BlockTypes.Unknown, At(start + new Vector3(0f, 0f, 120f)).type);
+		Assert.Equal(BlockTypes.Unknown, At(start).type);
+	}
+
+	[Fact]
+	public void ThePlayerSpawnsOnTheSurfaceAndWalksWithTheKeys()
+	{
+		Transform player = Play();
+		Vector3 start = player.position;
+		Assert.True(At(start + Vector3.down * 1.5f).IsSolid);
+		Assert.False(At(start).IsSolid);
+
+		Do("key W 2", "key D 1");
+		Assert.True(player.position.z - start.z > 5f);
+		Assert.True(player.position.x - start.x > 1.5f);
+		Assert.Equal(start.y, player.position.y, 2);
+		Assert.False(At(player.position).IsSolid);
+	}
+
+	[Fact]
+	public void ThePlayScenesFadeInAndTheSettingsLeadBackToTheMenu()
 	{
 		Host.Start(dataFolder);
-		CreateWorld("Hill", "flat");
-		CreateCharacterAndPlay("Ann");
+		CreateWorld("Hill");
+		Do("click Menu/Profiles/List/New Character/Play", "type Menu/ProfileName/Name Ann", "click Menu/ProfileName/Create", "wait 1");
+		Assert.Equal("Menu", Application.loadedLevelName);
+		Do("wait 5");
 		Assert.Equal("PlayingMobile", Application.loadedLevelName);
-		TerrainLoader terrain = Object.FindObjectOfType<TerrainLoader>();
-		Assert.True(terrain.world.ChunkCount > 0);
-		Transform player = GameObject.FindWithTag("Player").transform;
-		Assert.False(terrain.world[Mathf.FloorToInt(player.position.x), Mathf.FloorToInt(player.position.y), Mathf.FloorToInt(player.position.z)].IsSolid);
+		Assert.Null(GameObject.Find("Fade"));
 
-		Vector3 start = player.position;
-		Do("key W 2");
-		Assert.True(Vector3.Distance(start, player.position) > 1f);
+		Do("click GUI/hud/Settings", "click GUI/Settings/Menu", "wait 1");
+		Assert.Equal("PlayingMobile", Application.loadedLevelName);
+		Do("wait 6");
+		Assert.Equal("Menu", Application.loadedLevelName);
+		Assert.Contains("Menu/Main/Play/Label: Play", Labels());
 	}
 
 	[Fact]
 	public void LeavingSavesThePlayerAndTheWorldAndLoadingGivesThemBack()
 	{
-		Host.Start(dataFolder);
-		CreateWorld("Hill", "flat");
-		CreateCharacterAndPlay("Ann");
+		Transform player = Play();
 		Do("key W 2");
-		Vector3 left = GameObject.FindWithTag("Player").transform.position;
-		GameObject.FindWithTag("Settings").SendMessage("ExitToMenu");
-		Do("wait 8");
-		Assert.Equal("Menu", Application.loadedLevelName);
+		Vector3 left = player.position;
+		Object.FindObjectOfType<TerrainLoader>().world[0, 0, 0] = new Block(BlockTypes.Glass);
+		Do("click GUI/hud/Settings", "click GUI/Settings/Menu", "wait 8");
 
 		Do("click Menu/Main/Play", "click Menu/Worlds/List/Hill/Play", "click Menu/Profiles/List/Ann/Play", "wait 6");
 		Assert.Equal("PlayingMobile", Application.loadedLevelName);
-		Assert.True(Vector3.Distance(left, GameObject.FindWithTag("Player").transform.position) < 0.5f);
+		Assert.True(Vector3.Distance(left, GameObject.FindWithTag("Player").transform.position) < 0.2f);
+		Assert.Equal(BlockTypes.Glass, Object.FindObjectOfType<TerrainLoader>().world[0, 0, 0].type);
 	}
 }
