@@ -3,6 +3,8 @@ using UnityEngine;
 
 public class vp_Spring
 {
+	/// <summary>Position and Rotation set the transform to the state; the additive kinds add the state on top of what the
+	/// transform was set to since (a second spring on a transform that a first one sets each step).</summary>
 	public enum TransformType
 	{
 		Position,
@@ -68,13 +70,13 @@ public class vp_Spring
 			transform.localPosition = State;
 			break;
 		case TransformType.PositionAdditive:
-			transform.localPosition += velocity * fadeInCap;
+			transform.localPosition += State;
 			break;
 		case TransformType.Rotation:
 			transform.localEulerAngles = State;
 			break;
 		case TransformType.RotationAdditive:
-			transform.localEulerAngles += velocity * fadeInCap;
+			transform.localEulerAngles += State;
 			break;
 		}
 	}
