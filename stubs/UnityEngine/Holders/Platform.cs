@@ -51,9 +51,20 @@ namespace UnityEngine
 		public static int GetRuntimeMemorySize(Object o) { return 0; }
 	}
 
+	/// <summary>The Android secondary touch pad: this machine has none.</summary>
+	public static class AndroidInput
+	{
+		public static bool secondaryTouchEnabled { get { return false; } }
+		public static int touchCountSecondary { get { return 0; } }
+		public static int secondaryTouchWidth { get { return 0; } }
+		public static int secondaryTouchHeight { get { return 0; } }
+		public static Touch GetSecondaryTouch(int index) { throw new IndexOutOfRangeException(); }
+	}
+
 	public class WWW : IDisposable
 	{
-		public WWW(string url) : this(url, null, null) { }
+		public WWW(string url) : this(url, null, (System.Collections.Hashtable)null) { }
+		public WWW(string url, byte[] postData, System.Collections.Generic.Dictionary<string, string> headers) : this(url, postData, (System.Collections.Hashtable)null) { }
 		public WWW(string url, byte[] postData, System.Collections.Hashtable headers)
 		{
 			this.url = url;

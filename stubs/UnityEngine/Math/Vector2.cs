@@ -33,6 +33,7 @@ namespace UnityEngine
 				return m > 1e-5f ? new Vector2(x / m, y / m) : zero;
 			}
 		}
+		public void Normalize() { this = normalized; }
 
 		public void Scale(Vector2 scale)
 		{
