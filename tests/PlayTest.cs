@@ -18,4 +18,12 @@ public abstract class PlayTest : EngineTest
 		terrain = Object.FindObjectOfType<TerrainLoader>();
 		player = GameObject.FindWithTag("Player");
 	}
+
+	/// <summary>A window left open pauses the game through statics; the next test starts unpaused, as a new run does.</summary>
+	public override void Dispose()
+	{
+		Inventory.isPaused = false;
+		InventoryAccess.isPaused = false;
+		base.Dispose();
+	}
 }

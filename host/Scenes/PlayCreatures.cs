@@ -10,11 +10,11 @@ public static partial class PlayScene
 		mobs.tag = "MOBManager";
 		mobs.SetActive(false);
 		var manager = mobs.AddComponent<MOBManagement>();
-		manager.terrainLoader = MasterDatabase.instance.terrain;
+		manager.terrainLoader = Object.FindObjectOfType<MasterDatabase>().terrain;
 		manager.player = player.transform;
 		manager.mobs = new MOBManagement.MobSpec[0];
 		manager.damageBarPrefab = EngineLoop.Asset(() => new GameObject("DamageBar").AddComponent<UISlicedSprite>().gameObject);
-		MasterDatabase.instance.mobManager = manager;
+		Object.FindObjectOfType<MasterDatabase>().mobManager = manager;
 		mobs.SetActive(true);
 	}
 

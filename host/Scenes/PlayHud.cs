@@ -7,7 +7,7 @@ public static partial class PlayScene
 {
 	static partial void BuildHud(GameObject camera)
 	{
-		TerrainLoader terrain = MasterDatabase.instance.terrain;
+		TerrainLoader terrain = Object.FindObjectOfType<MasterDatabase>().terrain;
 		// The digging speed factor that the tools read (1: a block takes its strength in seconds).
 		var digSpeed = MenuScene.Child(GameObject.FindWithTag("Attributes"), "DigSpeed").AddComponent<CharacterAttributeMin>();
 		digSpeed.baseMaxValue = 1f;

@@ -18,8 +18,8 @@ public static partial class PlayScene
 		manager.collector = player.transform.Find("Inventory").GetComponent<InventoryCollector>();
 		manager.playerExp = player.GetComponent<Experience>();
 		manager.motor = player.GetComponent<CharacterMotor>();
-		manager.terrain = MasterDatabase.instance.terrain;
-		manager.mobManager = MasterDatabase.instance.mobManager;
+		manager.terrain = Object.FindObjectOfType<MasterDatabase>().terrain;
+		manager.mobManager = Object.FindObjectOfType<MasterDatabase>().mobManager;
 
 		// The window: the dialog text and up to three option buttons.
 		manager.panel = inventory.questNPCGameObject;
