@@ -11,6 +11,8 @@ public static partial class PlayScene
 		mobs.SetActive(false);
 		var manager = mobs.AddComponent<MOBManagement>();
 		manager.terrainLoader = Object.FindObjectOfType<MasterDatabase>().terrain;
+		// Creatures go with the chunk they stand in when it is dropped.
+		manager.terrainLoader.mobManager = mobs;
 		manager.player = player.transform;
 		manager.mobs = new MOBManagement.MobSpec[0];
 		manager.damageBarPrefab = EngineLoop.Asset(() => new GameObject("DamageBar").AddComponent<UISlicedSprite>().gameObject);
