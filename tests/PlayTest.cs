@@ -7,12 +7,13 @@ public abstract class PlayTest : EngineTest
 	protected TerrainLoader terrain;
 	protected GameObject player;
 
-	/// <summary>Builds the scene, lets the test set what the scene file would hold (before any frame), and plays 3 s.</summary>
+	/// <summary>Builds the scene, lets the test set what the scene file would hold (before the first frame), and plays 3 s.</summary>
 	protected void Play(System.Action beforeStart = null)
 	{
 		CharPrefs.Load("Tester");
 		TerrainLoader.GlobalPersistence = new GameObject("Worlds").AddComponent<WorldManager>().Create("Test", "flat", WorldMode.Survival);
-		PlayScene.Build();
+		EngineLoop.RegisterScene("PlayingMobile", PlayScene.Build);
+		EngineLoop.LoadScene("PlayingMobile");
 		if (beforeStart != null) beforeStart();
 		EngineLoop.Run(3f);
 		terrain = Object.FindObjectOfType<TerrainLoader>();
