@@ -7,8 +7,6 @@ public class DiggingTests : PlayTest
 	[Fact]
 	public void HoldingTheMouseOnABlockDigsItAfterItsStrengthTime()
 	{
-		// Dig particles off, as the settings box sets them: their prefabs need the block textures' materials.
-		GameSettings.enableDigParticles = false;
 		Play();
 		Transform eye = Camera.main.transform;
 		Vector3 at = eye.position + eye.forward * 2f;
@@ -26,11 +24,6 @@ public class DiggingTests : PlayTest
 		Assert.Equal(BlockTypes.None, terrain.world[x, y, z].type);
 		Assert.Equal(1, destroyed);
 		Assert.Equal("Rock", Object.FindObjectOfType<BlockLoot>().item.name);
-	}
-
-	public override void Dispose()
-	{
-		GameSettings.enableDigParticles = true;
-		base.Dispose();
+		Assert.NotNull(Object.FindObjectOfType<ParticlesTexture>());
 	}
 }

@@ -45,11 +45,23 @@ public static partial class PlayScene
 		digger.inventoryCollector = collector;
 		digger.selectorMaterial = new Material(Shader.Find("Diffuse"));
 		digger.digSounds = new AudioClip[0];
+		digger.particleEffect = EngineLoop.Asset(BlockBreakPrefab);
 		pickaxe.SetActive(true);
 
 		// The desktop looks: the player turns about Y and works the tools, the camera pitches.
 		player.AddComponent<MouseLook>().axes = InputLook.RotationAxes.MouseX;
 		camera.AddComponent<MouseLook>().axes = InputLook.RotationAxes.MouseY;
+	}
+
+	/// <summary>The pieces of a broken block: a cube in the block's look (blank materials, one per surface material) that goes after a second.</summary>
+	static GameObject BlockBreakPrefab()
+	{
+		var pieces = new GameObject("BlockBreak");
+		pieces.AddComponent<MeshFilter>();
+		pieces.AddComponent<MeshRenderer>();
+		pieces.AddComponent<ParticlesTexture>().materials = new[] { new Material((Shader)null), new Material((Shader)null), new Material((Shader)null) };
+		pieces.AddComponent<destroyThisTimed>().destroyTime = 1f;
+		return pieces;
 	}
 
 	/// <summary>Loot on the ground, a block or the named item: it falls with its motor and shows its count.</summary>
