@@ -26,12 +26,12 @@ public class WorldDisplay : MonoBehaviour
                 typeSprite.gameObject.transform.localScale = new Vector3(1, .9f, 1);
                 backgroundSprite.color = Color.green;
                 break;
-            case WorldMode.Normal:
+            case WorldMode.Hardcore:
                 typeSprite.spriteName ="SkullDie";
                 typeSprite.gameObject.transform.localScale = new Vector3(.9f, 1.0f, 1);
                 backgroundSprite.color = Color.black;
                 break;
-            case WorldMode.Adventure:
+            case WorldMode.Survival:
                 typeSprite.spriteName = "ScrollColor";
                 typeSprite.gameObject.transform.localScale = new Vector3(.8f, 1.0f, 1);
                 backgroundSprite.color = Color.red;
