@@ -26,10 +26,22 @@ public static class Host
 	public static void Start(string dataFolder)
 	{
 		EngineLoop.Reset(dataFolder);
+		LoadInputSettings();
 		EngineLoop.RegisterScene("Menu", MenuScene.Build);
 		EngineLoop.RegisterScene("PlayingMobile", PlayScene.Build);
 		EngineLoop.LoadScene("Menu");
 		EngineLoop.Frame(Step);
+	}
+
+	/// <summary>The project's input settings (ProjectSettings/InputManager.txt): its buttons and axes, handed to the engine's Input.</summary>
+	public static void LoadInputSettings()
+	{
+		foreach (string line in File.ReadAllLines(System.IO.Path.Combine(AppContext.BaseDirectory, "ProjectSettings", "InputManager.txt")))
+		{
+			if (line.StartsWith("#") || !line.Contains(':')) continue;
+			string[] keys = line.Substring(line.IndexOf(':') + 1).Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			EngineLoop.DefineButton(line.Substring(0, line.IndexOf(':')), Enum.Parse<KeyCode>(keys[0]), keys.Length > 1 ? Enum.Parse<KeyCode>(keys[1]) : KeyCode.None);
+		}
 	}
 
 	/// <summary>Runs one typed command; false when the person quits.</summary>

@@ -151,4 +151,18 @@ public class HostTests : EngineTest
 		Assert.True(Vector3.Distance(left, GameObject.FindWithTag("Player").transform.position) < 0.2f);
 		Assert.Equal(BlockTypes.Glass, Object.FindObjectOfType<TerrainLoader>().world[0, 0, 0].type);
 	}
+
+	[Fact]
+	public void TheGamesOwnButtonsFromTheInputSettingsReachTheHub()
+	{
+		Play();
+		Inventory hub = GameObject.FindWithTag("Settings").GetComponent<Inventory>();
+		Do("key I");
+		Assert.True(hub.inventoryGameObject.activeInHierarchy);
+		Do("key Backspace");
+		Assert.False(hub.inventoryGameObject.activeInHierarchy);
+		EngineLoop.SetKey(KeyCode.Keypad4, true);
+		Assert.Equal(-1f, Input.GetAxis("DPad X"));
+		EngineLoop.SetKey(KeyCode.Keypad4, false);
+	}
 }

@@ -10,6 +10,7 @@ public abstract class PlayTest : EngineTest
 	/// <summary>Builds the scene, lets the test set what the scene file would hold (before the first frame), and plays 3 s.</summary>
 	protected void Play(System.Action beforeStart = null)
 	{
+		Host.LoadInputSettings();
 		CharPrefs.Load("Tester");
 		TerrainLoader.GlobalPersistence = new GameObject("Worlds").AddComponent<WorldManager>().Create("Test", "flat", WorldMode.Survival);
 		EngineLoop.RegisterScene("PlayingMobile", PlayScene.Build);

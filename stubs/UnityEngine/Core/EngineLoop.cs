@@ -127,6 +127,12 @@ namespace UnityEngine
 
 		// ---- Input: what a person's keys, mouse and touches would set.
 		public static void SetKey(KeyCode key, bool down) { if (down) Input.held.Add(key); else Input.held.Remove(key); }
+		/// <summary>A button or axis of the project's input settings, as Unity loads them: held while its positive key is
+		/// held; as an axis, 1 with the positive key and -1 with the negative one.</summary>
+		public static void DefineButton(string name, KeyCode positive, KeyCode negative = KeyCode.None)
+		{
+			Input.definedButtons[name] = negative == KeyCode.None ? new[] { positive } : new[] { positive, negative };
+		}
 		public static void SetButton(string name, bool down) { if (down) Input.buttons.Add(name); else Input.buttons.Remove(name); }
 		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
 		public static void SetMouse(Vector3 position) { Input.mouse = position; }

@@ -1,5 +1,6 @@
 // Stand-in of the Unity engine: Input. There is no device: it answers from the state that the host's
-// typed commands or a test set through EngineLoop. Axes and buttons follow Unity's default input manager.
+// typed commands or a test set through EngineLoop. Axes and buttons follow Unity's default input manager and
+// the buttons that the project's input settings define (EngineLoop.DefineButton).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -24,6 +25,8 @@ namespace UnityEngine
 			{ "Submit", new[] { KeyCode.Return } },
 			{ "Cancel", new[] { KeyCode.Escape } },
 		};
+		/// <summary>The project's own buttons and axes: a positive key and, for an axis, a negative one.</summary>
+		internal static readonly Dictionary<string, KeyCode[]> definedButtons = new Dictionary<string, KeyCode[]>();
 
 		internal static void Clear()
 		{
@@ -55,7 +58,8 @@ namespace UnityEngine
 
 		static bool Button(string name, HashSet<string> named, HashSet<KeyCode> keys)
 		{
-			return named.Contains(name) || defaultButtons.TryGetValue(name, out KeyCode[] k) && k.Any(keys.Contains);
+			return named.Contains(name) || defaultButtons.TryGetValue(name, out KeyCode[] k) && k.Any(keys.Contains)
+				|| definedButtons.TryGetValue(name, out KeyCode[] d) && keys.Contains(d[0]);
 		}
 		public static bool GetButton(string name) { return Button(name, buttons, held); }
 		public static bool GetButtonDown(string name) { return Button(name, buttonsDown, down); }
@@ -68,7 +72,9 @@ namespace UnityEngine
 			{
 				case "Horizontal": return Keys(KeyCode.RightArrow, KeyCode.D) - Keys(KeyCode.LeftArrow, KeyCode.A);
 				case "Vertical": return Keys(KeyCode.UpArrow, KeyCode.W) - Keys(KeyCode.DownArrow, KeyCode.S);
-				default: return GetButton(name) ? 1f : 0f;
+				default:
+					if (definedButtons.TryGetValue(name, out KeyCode[] d) && d.Length > 1) return Keys(d[0], d[0]) - Keys(d[1], d[1]);
+					return GetButton(name) ? 1f : 0f;
 			}
 		}
 		public static float GetAxisRaw(string name) { return GetAxis(name); }
@@ -113,6 +119,7 @@ namespace UnityEngine
 		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
 		RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308,
 		LeftCommand = 310,
+		Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
 		Mouse0 = 323, Mouse1, Mouse2,
 		JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5,
 		JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9, JoystickButton10, JoystickButton11,
