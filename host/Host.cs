@@ -12,7 +12,7 @@ public static class Host
 	/// <summary>Game time of one frame.</summary>
 	public const float Step = 1f / 30f;
 
-	public const string Usage = "commands: click <object path> | type <object path> <text> | key <KeyCode> [seconds] | mouse <dx> <dy> | wait <seconds> | labels | where | quit";
+	public const string Usage = "commands: click <object path> | type <object path> <text> | key <KeyCode> [seconds] | mouse <dx> <dy> | wait <seconds> | labels | where | creatures | quit";
 
 	static void Main(string[] args)
 	{
@@ -88,6 +88,19 @@ public static class Host
 					TerrainLoader terrain = UnityEngine.Object.FindObjectOfType<TerrainLoader>();
 					if (player == null) { output.WriteLine("no player in " + Application.loadedLevelName); return true; }
 					output.WriteLine("player at " + player.transform.position.ToString("F2") + (terrain != null && terrain.world != null ? ", chunks loaded: " + terrain.world.ChunkCount : ""));
+					return true;
+				}
+			case "creatures":
+				{
+					// What the view shows of the creatures around: each one's kind, where it stands, how far from the player, its health.
+					GameObject player = GameObject.FindWithTag("Player");
+					foreach (Health creature in UnityEngine.Object.FindObjectsOfType<Health>())
+					{
+						Vector3 at = creature.transform.position;
+						output.WriteLine(creature.name.Replace("(Clone)", "") + " (" + creature.tag + ") at " + at.ToString("F1")
+							+ (player != null ? ", " + Vector3.Distance(at, player.transform.position).ToString("F1", CultureInfo.InvariantCulture) + " m away" : "")
+							+ ", health " + Mathf.FloorToInt(creature.curHealth) + "/" + Mathf.FloorToInt(creature.maxHealth) + (creature.IsDead() ? ", dead" : ""));
+					}
 					return true;
 				}
 			case "key":

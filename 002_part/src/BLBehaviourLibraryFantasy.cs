@@ -21,7 +21,7 @@ public class BLBehaviourLibraryFantasy
 			return n.Root(5f, Tree.Selector(
 				n.While(agent.TickWhileNotHealthDecorator, 0.3f, n.Cast("Heal", 20f, 2f)),
 				n.Hunt(4f, n.Cast("MagicBlast", 0f, 2f)),
-				n.InReach(15f, n.Cast("Fireball", 0f, 2f)),
+				n.InReach(15f, Tree.Sequence(n.Act(agent.InitSpawnChildAction, null, "MobsPrefabs/Zombie", 2f), n.Cast("Fireball", 0f, 2f))),
 				n.Wander(0.4f)),
 				n.Die());
 		case TreeType.Snowman:

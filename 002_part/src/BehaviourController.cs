@@ -483,11 +483,13 @@ public class BehaviourController : BABehaviourLibrary_BehaviourImpl
 		return false;
 	}
 	/// <summary>
-	/// Reruns the whole Start sequence, including a fresh tree and fresh side coroutines. Unity
-	/// cannot start coroutines on an inactive object, hence the check.
+	/// Reruns the whole Start sequence, including a fresh tree and fresh side coroutines; the
+	/// earlier ones are stopped first, so each restart leaves one of each. Unity cannot start
+	/// coroutines on an inactive object, hence the check.
 	/// </summary>
 	public void RestartAI() {
 		if(gameObject.activeSelf) {
+			StopAllCoroutines();
 			StartCoroutine(Start());
 		}
 	}
@@ -1567,7 +1569,7 @@ public class BehaviourController : BABehaviourLibrary_BehaviourImpl
 		yield return new WaitForSeconds(0.5f);
 		gameObject.transform.position = pos;
 		if (target != null) {
-			Vector3 direction = target.transform.position;
+			Vector3 direction = target.transform.position - transform.position;
 			if (!seekUpDown) {
 				direction.y = 0;
 			}
@@ -1586,7 +1588,7 @@ public class BehaviourController : BABehaviourLibrary_BehaviourImpl
 			* UnityEngine.Random.Range(sender.ActiveFloatParameter, sender.ActiveFloatParameter + 2);
 		Vector3 pos = new Vector3 (randpos.x, 0.0f, randpos.y) + player.transform.position;
 		gameObject.transform.position = pos;
-		Vector3 direction = player.transform.position;
+		Vector3 direction = player.transform.position - transform.position;
 		if (!seekUpDown) {
 			direction.y = 0;
 		}

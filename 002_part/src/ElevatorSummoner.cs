@@ -114,6 +114,7 @@ public class ElevatorSummoner : Summoner
     {
         Collider[] colliders = Physics.OverlapSphere(attachPosition,0.2f);
 
+        pipeOrientation = null;
         foreach (Collider a in colliders)
         {
             if (a.CompareTag("Pipe"))

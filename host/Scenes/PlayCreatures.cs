@@ -1,5 +1,8 @@
-// The PlayingMobile scene's creatures: their manager (no kinds to spawn yet) and the creature prefab that a
-// kind is built from, a body moved by its behaviour tree through its AI motor, with its health bar and name.
+// The PlayingMobile scene's creatures: their manager, which spawns the kinds below by biome, light and
+// distance, and the kinds' prefabs under Resources/<resource>/<kind>, each a body moved by its behaviour tree
+// through its AI motor, with its health bar and name (blank art). The kinds are examples.
+using Blocksters.Terrain;
+using Blocksters.Terrain.chunk;
 using UnityEngine;
 
 public static partial class PlayScene
@@ -14,33 +17,182 @@ public static partial class PlayScene
 		// Creatures go with the chunk they stand in when it is dropped.
 		manager.terrainLoader.mobManager = mobs;
 		manager.player = player.transform;
-		manager.mobs = new MOBManagement.MobSpec[0];
+		manager.timeManager = Object.FindObjectOfType<DayTimeManager>();
+		manager.summonEffect = EngineLoop.Asset(() => Effect("Summon", 2f, false));
 		manager.damageBarPrefab = EngineLoop.Asset(() => new GameObject("DamageBar").AddComponent<UISlicedSprite>().gameObject);
+		manager.poisonDamagePrefab = EngineLoop.Asset(() => Effect("Poison", 0f, true));
+		manager.fireDamagePrefab = EngineLoop.Asset(() => Effect("Fire", 0f, true));
+		manager.darkDamagePrefab = EngineLoop.Asset(() => Effect("Dark", 0f, true));
+		manager.iceDamagePrefab = EngineLoop.Asset(() => Effect("Ice", 0f, true));
+		manager.lightingDamagePrefab = EngineLoop.Asset(() => Effect("Lightning", 0f, true));
+		manager.magicDamagePrefab = EngineLoop.Asset(() => Effect("Magic", 0f, true));
+
+		// The kinds, in MOBTypes' order. Light is read at the spawn place as the sun lights it: about 240 at
+		// midday, 20 at night, 0 out of the sky (a cave, under a roof).
+		var day = new Color32(100, 100, 100, 255);
+		var dark = new Color32(64, 64, 64, 255);
+		manager.mobs = new[] {
+			new MOBManagement.MobSpec(),                                                // None
+			new MOBManagement.MobSpec { MinLight = day },                               // HUMMINGBIRD
+			new MOBManagement.MobSpec(),                                                // BlackBirdSpawner (no prefab)
+			new MOBManagement.MobSpec { MaxLight = dark, maxCount = 4 },                // Zombie
+			new MOBManagement.MobSpec { MinLight = day },                               // Deer
+			new MOBManagement.MobSpec { MinLight = day, maxCount = 2 },                 // Horse
+			new MOBManagement.MobSpec { MaxLight = dark, maxCount = 1 },                // Wizard
+			new MOBManagement.MobSpec { MaxLight = dark, maxCount = 2 },                // Ghost
+			new MOBManagement.MobSpec { resource = MOBManagement.ResourceType.PetPrefabs }, // Dog
+		};
+		EngineLoop.RegisterPrefab("MobsPrefabs/HUMMINGBIRD", () => Creature("HUMMINGBIRD", BehaviourController.LibraryType.Byrds, "Bird", BehaviourController.MobType.Animal, 60f, 0f, 20));
+		EngineLoop.RegisterPrefab("MobsPrefabs/Zombie", Zombie);
+		EngineLoop.RegisterPrefab("MobsPrefabs/Deer", () => Creature("Deer", BehaviourController.LibraryType.Countryside, "Farm", BehaviourController.MobType.Animal, 100f, 0f, 30));
+		EngineLoop.RegisterPrefab("MobsPrefabs/Horse", () => Creature("Horse", BehaviourController.LibraryType.Terrestrial, "Passive", BehaviourController.MobType.Animal, 150f, 0f, 30));
+		EngineLoop.RegisterPrefab("MobsPrefabs/Wizard", Wizard);
+		EngineLoop.RegisterPrefab("MobsPrefabs/Ghost", () => Creature("Ghost", BehaviourController.LibraryType.Fantasy, "Teleporter", BehaviourController.MobType.Enemy, 150f, 40f, 80));
+
+		// Where each kind lives, by Biome: the cold lands (tundra, taiga, boreal forest) have deer and horses by
+		// day, zombies, a wizard and ghosts by night; the warm ones (elven forest and space, rain forest, desert,
+		// mesa) hummingbirds by day and zombies by night; caves zombies and ghosts.
+		var spawner = mobs.AddComponent<BiomeSpawner>();
+		spawner.terrainLoader = manager.terrainLoader;
+		spawner.mobManager = manager;
+		spawner.player = player.transform;
+		BiomeSpawner.Fauna cold = Fauna(Chance(MOBTypes.Zombie, 0.3f), Chance(MOBTypes.Wizard, 0.05f), Chance(MOBTypes.Ghost, 0.1f), Chance(MOBTypes.Deer, 0.3f), Chance(MOBTypes.Horse, 0.1f));
+		BiomeSpawner.Fauna warm = Fauna(Chance(MOBTypes.Zombie, 0.3f), Chance(MOBTypes.HUMMINGBIRD, 0.4f));
+		spawner.fauna = new[] { cold, cold, cold, warm, warm, warm, warm, warm, Fauna(Chance(MOBTypes.Zombie, 0.5f), Chance(MOBTypes.Ghost, 0.3f)) };
 		Object.FindObjectOfType<MasterDatabase>().mobManager = manager;
 		mobs.SetActive(true);
+
+		// The eyes that look at the player from far away at night.
+		var eyes = new GameObject("Eyes").AddComponent<EyeManager>();
+		eyes.eyes = new[] { "Eyes" };
+		eyes.player = player.transform;
+		eyes.timeManager = manager.timeManager;
+		EngineLoop.RegisterPrefab("Eyes", () => new GameObject("Eyes"));
 	}
 
-	/// <summary>A creature prefab named after its kind, run by the given tree of the given library.</summary>
-	public static GameObject Creature(string name, BehaviourController.LibraryType library, string tree, BehaviourController.MobType type)
+	static BiomeSpawner.Fauna Fauna(params BiomeSpawner.MobSpec[] mobs) { return new BiomeSpawner.Fauna { mobs = mobs }; }
+
+	static BiomeSpawner.MobSpec Chance(MOBTypes kind, float probability) { return new BiomeSpawner.MobSpec { name = kind, probability = probability }; }
+
+	/// <summary>A blank effect that goes after the given seconds (0: stays until its owner removes it); one made
+	/// inactive waits for the code that places it to show it.</summary>
+	static GameObject Effect(string name, float seconds, bool active)
 	{
-		return EngineLoop.Asset(() => {
-			var body = new GameObject(name);
-			body.tag = type.ToString();
-			body.AddComponent<CharacterController>();
-			body.AddComponent<AABBCharacterController>();
-			var health = body.AddComponent<Health>();
-			health.maxHealth = health.curHealth = 20f;
-			health.allergies = new Allergy.Effect[0];
-			health.barObject = MenuScene.Child(body, "Bar");
-			health.barObject.AddComponent<UISlicedSprite>();
-			health.NameLabel = MenuScene.Child(body, "Name").AddComponent<UILabel>();
-			body.AddComponent<AICharacterMotor>().rotationSpeed = 5f;
-			var behaviour = body.AddComponent<BehaviourController>();
-			behaviour.libraryType = library;
-			behaviour.tree = tree;
-			behaviour.mobType = type;
-			behaviour.animation = body.AddComponent<Animation>();
-			return body;
+		var effect = new GameObject(name);
+		if (seconds > 0f) effect.AddComponent<destroyThisTimed>().destroyTime = seconds;
+		effect.SetActive(active);
+		return effect;
+	}
+
+	/// <summary>A creature prefab named after its kind, run by the given tree of the given library: its health (scaled
+	/// by its level, MobLvl) with bar, figures, name and hit figures, the experience it gives, its bite, its death, its
+	/// sounds and the food it drops.</summary>
+	static GameObject Creature(string name, BehaviourController.LibraryType library, string tree, BehaviourController.MobType type, float health, float damage, int experience)
+	{
+		var body = new GameObject(name);
+		body.tag = type.ToString();
+		body.AddComponent<CharacterController>();
+		body.AddComponent<AABBCharacterController>();
+		var life = body.AddComponent<Health>();
+		life.maxHealth = life.curHealth = health;
+		life.allergies = new Allergy.Effect[0];
+		life.barObject = MenuScene.Child(body, "Bar");
+		life.barObject.AddComponent<UISlicedSprite>();
+		life.HPLabel = MenuScene.Child(body, "HP").AddComponent<UILabel>();
+		life.NameLabel = MenuScene.Child(body, "Name").AddComponent<UILabel>();
+		life.hitLable = EngineLoop.Asset(HitFigure);
+		life.loot = new[] { new Health.LootDrop { prefab = EngineLoop.Asset(() => CreatureLoot("Food")) } };
+		body.AddComponent<AICharacterMotor>().rotationSpeed = 5f;
+		var behaviour = body.AddComponent<BehaviourController>();
+		behaviour.libraryType = library;
+		behaviour.tree = tree;
+		behaviour.mobType = type;
+		behaviour.animation = body.AddComponent<Animation>();
+		behaviour.attackDamage = damage;
+		behaviour.experienceGain = experience;
+		behaviour.dieEffect = EngineLoop.Asset(() => Effect("Die", 1f, false));
+		body.AddComponent<AudioSource>();
+		body.AddComponent<MobsSoundController>().sounds = new[] { new AudioClip() };
+		if (type != BehaviourController.MobType.Pet) body.AddComponent<MobLvl>();
+		return body;
+	}
+
+	/// <summary>The hostile one of night and the dark: it burns in daylight.</summary>
+	static GameObject Zombie()
+	{
+		GameObject body = Creature("Zombie", BehaviourController.LibraryType.Terrestrial, "Hostile", BehaviourController.MobType.Enemy, 200f, 50f, 50);
+		var burn = body.AddComponent<DieAtNight>();
+		burn.MaxLight = new Color32(64, 64, 64, 255);
+		burn.fireEffect = EngineLoop.Asset(() => Effect("Burning", 0f, true));
+		return body;
+	}
+
+	/// <summary>A wizard of the night: heals itself, blasts what is near, calls up zombies and throws homing
+	/// fireballs from its hand; it speaks as it goes.</summary>
+	static GameObject Wizard()
+	{
+		GameObject body = Creature("Wizard", BehaviourController.LibraryType.Fantasy, "Wizard", BehaviourController.MobType.Enemy, 300f, 60f, 150);
+		var behaviour = body.GetComponent<BehaviourController>();
+		behaviour.attackRange = 4f;
+		behaviour.fireball.fireBalls = new[] { EngineLoop.Asset(Fireball) };
+		behaviour.fireball.spawnPoint = MenuScene.Child(body, "Hand").transform;
+		behaviour.fireball.spawnPoint.localPosition = new Vector3(0f, 1f, 1f);
+		behaviour.fireball.demage = 40f;
+		behaviour.childRange = 2f;
+		Speaks(body, new[] { "The night is mine." }, new[] { "Burn!" });
+		return body;
+	}
+
+	/// <summary>Gives a creature its speech bubble and its lines: at random, when it chases and when it flees.</summary>
+	static void Speaks(GameObject body, string[] random, string[] attack)
+	{
+		var bubbles = body.AddComponent<AISpeakBubbleControl>();
+		bubbles.speakBubbleOffset = 2.5f;
+		bubbles.speakBubble = EngineLoop.Asset(() => {
+			var bubble = new GameObject("SpeakBubble");
+			bubble.AddComponent<AISpeakBubble>().lable = MenuScene.Child(bubble, "Text").AddComponent<UILabel>();
+			return bubble;
 		});
+		var speech = body.AddComponent<SpeakBubbleControl>();
+		speech.speakBubble = bubbles;
+		speech.randomSpeak = random;
+		speech.attackSpeak = attack;
+		speech.scarySpeak = speech.killSpeak = speech.collectLoot = speech.lvlUp = speech.hungerSpeak = new string[0];
+	}
+
+	/// <summary>A homing fireball: it flies at its target, falls, and bursts where it lands, hurting what is near.</summary>
+	static GameObject Fireball()
+	{
+		var ball = new GameObject("Fireball");
+		ball.AddComponent<AABBCharacterController>();
+		ball.AddComponent<FireballMotor>();
+		ball.AddComponent<BoxCollider>();
+		ball.AddComponent<AudioSource>();
+		var homing = ball.AddComponent<Homing>();
+		homing.hitEffect = EngineLoop.Asset(() => Effect("Burst", 1f, true));
+		homing.ball = MenuScene.Child(ball, "Ball");
+		homing.trail = MenuScene.Child(ball, "Trail");
+		return ball;
+	}
+
+	/// <summary>The figure of a hit that rises over a creature.</summary>
+	static GameObject HitFigure()
+	{
+		var figure = new GameObject("HitFigure");
+		MenuScene.Child(figure, "Text").AddComponent<UILabel>();
+		figure.AddComponent<HealthLable>().upSpeed = 1f;
+		figure.AddComponent<destroyThisTimed>().destroyTime = 1f;
+		return figure;
+	}
+
+	/// <summary>The named item dropped by a creature: it falls with its motor and flies to the player.</summary>
+	static GameObject CreatureLoot(string name)
+	{
+		var drop = new GameObject(name);
+		drop.AddComponent<AABBCharacterController>();
+		drop.AddComponent<ItemMotor>();
+		drop.AddComponent<BoxCollider>();
+		drop.AddComponent<Loot>().countLabel = MenuScene.Child(drop, "Count").AddComponent<UILabel>();
+		return drop;
 	}
 }

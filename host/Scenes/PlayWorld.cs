@@ -57,9 +57,13 @@ public static partial class PlayScene
 		camera.transform.localPosition = new Vector3(0f, 0.7f, 0f);
 		var spawner = player.AddComponent<TerrainAwareSpawner>();
 		spawner.terrain = terrain;
-		var time = new GameObject("DayTime").AddComponent<DayTimeManager>();
+		var time = new GameObject("DaynightCycleMobile").AddComponent<DayTimeManager>();
 		time.worldLoader = terrain;
 		time.player = player.transform;
+		// The sun's colour through the day: it lights the open air (creatures spawn and burn by it).
+		time.sunColors.NightAmbientLight = new Color(0.2f, 0.2f, 0.3f);
+		time.sunColors.MorningAmbientLight = time.sunColors.DuskAmbientLight = new Color(0.8f, 0.7f, 0.6f);
+		time.sunColors.MiddayAmbientLight = Color.white;
 		time.morningSoundsSource = time.gameObject.AddComponent<AudioSource>();
 		time.morningSounds = new[] { new AudioClip() };
 		// The weather (a job of its own) stays off here: the sky is dry.

@@ -1,4 +1,5 @@
-// Stand-in of the Unity engine: legacy Animation. Nothing moves; Play and CrossFade mark the state playing.
+// Stand-in of the Unity engine: legacy Animation. Nothing moves; Play and CrossFade mark the state playing, and a
+// clip that plays once stops at its end.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,6 +23,7 @@ namespace UnityEngine
 		public bool enabled { get; set; }
 		public WrapMode wrapMode { get; set; }
 		public int layer { get; set; }
+		internal float startTime;
 	}
 
 	public class Animation : Behaviour, IEnumerable
@@ -41,8 +43,15 @@ namespace UnityEngine
 		public void AddClip(AnimationClip clip, string newName) { State(newName).clip = clip; }
 		public AnimationClip GetClip(string name) { return states.TryGetValue(name, out AnimationState s) ? s.clip : null; }
 		public int GetClipCount() { return states.Count; }
-		public bool isPlaying { get { return states.Values.Any(s => s.enabled); } }
-		public bool IsPlaying(string name) { return states.TryGetValue(name, out AnimationState s) && s.enabled; }
+		public bool isPlaying { get { return states.Values.Any(Playing); } }
+		public bool IsPlaying(string name) { return states.TryGetValue(name, out AnimationState s) && Playing(s); }
+		/// <summary>A state whose wrap mode (its own, else its clip's, else the component's) is Once ends after its length.</summary>
+		bool Playing(AnimationState s)
+		{
+			WrapMode wrap = s.wrapMode != WrapMode.Default ? s.wrapMode : s.clip != null && s.clip.wrapMode != WrapMode.Default ? s.clip.wrapMode : wrapMode;
+			if (s.enabled && wrap == WrapMode.Once && Time.time - s.startTime >= s.length / s.speed) s.enabled = false;
+			return s.enabled;
+		}
 		public bool Play() { return clipValue != null && Play(clipValue.name); }
 		public bool Play(string animation)
 		{
@@ -51,6 +60,7 @@ namespace UnityEngine
 			state.enabled = true;
 			state.weight = 1f;
 			state.time = 0f;
+			state.startTime = Time.time;
 			return true;
 		}
 		public bool Play(PlayMode mode) { return Play(); }

@@ -8,6 +8,12 @@ namespace Blocksters.Terrain.chunk
 	{
 		None = 0,
 		HUMMINGBIRD,
-		BlackBirdSpawner
+		BlackBirdSpawner,
+		Zombie,
+		Deer,
+		Horse,
+		Wizard,
+		Ghost,
+		Dog
 	}
 }
