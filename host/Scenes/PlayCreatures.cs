@@ -48,6 +48,7 @@ public static partial class PlayScene
 		EngineLoop.RegisterPrefab("MobsPrefabs/Horse", () => Creature("Horse", BehaviourController.LibraryType.Terrestrial, "Passive", BehaviourController.MobType.Animal, 150f, 0f, 30));
 		EngineLoop.RegisterPrefab("MobsPrefabs/Wizard", Wizard);
 		EngineLoop.RegisterPrefab("MobsPrefabs/Ghost", () => Creature("Ghost", BehaviourController.LibraryType.Fantasy, "Teleporter", BehaviourController.MobType.Enemy, 150f, 40f, 80));
+		EngineLoop.RegisterPrefab("PetPrefabs/Dog", Dog);
 
 		// Where each kind lives, by Biome: the cold lands (tundra, taiga, boreal forest) have deer and horses by
 		// day, zombies, a wizard and ghosts by night; the warm ones (elven forest and space, rain forest, desert,
@@ -62,12 +63,35 @@ public static partial class PlayScene
 		Object.FindObjectOfType<MasterDatabase>().mobManager = manager;
 		mobs.SetActive(true);
 
+		// The pets' names, kept with the character, on the camera's tool pivot (tagged Tools).
+		GameObject tools = camera.transform.Find("Tools").gameObject;
+		tools.tag = "Tools";
+		tools.AddComponent<PetNames>().mobManager = mobs;
+		BuildPetName(tools.GetComponent<PetNames>());
+		var eatSounds = new GameObject("EatSounds");
+		eatSounds.tag = "EatSounds";
+		eatSounds.AddComponent<AudioSource>();
+
 		// The eyes that look at the player from far away at night.
 		var eyes = new GameObject("Eyes").AddComponent<EyeManager>();
 		eyes.eyes = new[] { "Eyes" };
 		eyes.player = player.transform;
 		eyes.timeManager = manager.timeManager;
 		EngineLoop.RegisterPrefab("Eyes", () => new GameObject("Eyes"));
+	}
+
+	/// <summary>The hub's name window (petNameWindow), which names a new pet: its title, the name typed, and OK, whose
+	/// message for a pet goes to the pet names (the window's bed and coupon messages are their jobs').</summary>
+	static void BuildPetName(PetNames names)
+	{
+		Inventory hub = GameObject.FindWithTag("Settings").GetComponent<Inventory>();
+		hub.petNameTitle = MenuScene.Label(hub.petNameWindow, "Title", "");
+		var input = MenuScene.Child(hub.petNameWindow, "Name").AddComponent<UIInput>();
+		input.label = names.petInputLabel = hub.petNameWindowLabel = MenuScene.Label(input.gameObject, "Label", "");
+		GameObject ok = MenuScene.Button(hub.petNameWindow, "OK", "OK", names.gameObject, "OnChangePetName");
+		hub.petNameMessage = ok.GetComponent<UIButtonMessage>();
+		hub.bedNameMessage = ok.AddComponent<UIButtonMessage>();
+		hub.couponMessage = ok.AddComponent<UIButtonMessage>();
 	}
 
 	static BiomeSpawner.Fauna Fauna(params BiomeSpawner.MobSpec[] mobs) { return new BiomeSpawner.Fauna { mobs = mobs }; }
@@ -93,7 +117,7 @@ public static partial class PlayScene
 		body.tag = type.ToString();
 		body.AddComponent<CharacterController>();
 		body.AddComponent<AABBCharacterController>();
-		var life = body.AddComponent<Health>();
+		Health life = type == BehaviourController.MobType.Pet ? body.AddComponent<PetHealth>() : body.AddComponent<Health>();
 		life.maxHealth = life.curHealth = health;
 		life.allergies = new Allergy.Effect[0];
 		life.barObject = MenuScene.Child(body, "Bar");
@@ -102,6 +126,7 @@ public static partial class PlayScene
 		life.NameLabel = MenuScene.Child(body, "Name").AddComponent<UILabel>();
 		life.hitLable = EngineLoop.Asset(HitFigure);
 		life.loot = new[] { new Health.LootDrop { prefab = EngineLoop.Asset(() => CreatureLoot("Food")) } };
+		life.loot = type == BehaviourController.MobType.Pet ? new Health.LootDrop[0] : life.loot;
 		body.AddComponent<AICharacterMotor>().rotationSpeed = 5f;
 		var behaviour = body.AddComponent<BehaviourController>();
 		behaviour.libraryType = library;
@@ -114,6 +139,47 @@ public static partial class PlayScene
 		body.AddComponent<AudioSource>();
 		body.AddComponent<MobsSoundController>().sounds = new[] { new AudioClip() };
 		if (type != BehaviourController.MobType.Pet) body.AddComponent<MobLvl>();
+		return body;
+	}
+
+	/// <summary>The pet: it follows the player (and comes to the player's side when far), fights what is near, picks up
+	/// loot into its own inventory, gains experience and levels, gets hungry and eats food, speaks, answers to its name and
+	/// opens its inventory when tapped.</summary>
+	static GameObject Dog()
+	{
+		GameObject body = Creature("Dog", BehaviourController.LibraryType.Pets, "Pet", BehaviourController.MobType.Pet, 100f, 10f, 0);
+		GameObject bag = MenuScene.Child(body, "PetInv");
+		bag.tag = "PetInv";
+		bag.AddComponent<SphereCollider>().isTrigger = true;
+		var storage = bag.AddComponent<InventoryStorage>();
+		storage.storageName = "Dog";
+		storage.size = 9;
+		var collector = bag.AddComponent<InventoryCollector>();
+		collector.storage = new System.Collections.Generic.List<ItemStorage> { storage };
+		collector.playerPanelSlots = new UIPlayerPanelSlot[0];
+		body.GetComponent<BehaviourController>().inventory = collector;
+		body.AddComponent<PetList>().inventory = collector;
+		var experience = body.AddComponent<PetExperience>();
+		experience.expBar = MenuScene.Child(body, "Experience");
+		experience.label = MenuScene.Child(body, "Level").AddComponent<UILabel>();
+		experience.levelUpEffect = EngineLoop.Asset(() => Effect("Level Up", 1f, true));
+		var hunger = body.AddComponent<Hunger>();
+		hunger.type = PetNames.Type.Dog;
+		hunger.maxHunger = 100f;
+		hunger.hungerPerSec = 0.2f;
+		hunger.hungerBarObject = MenuScene.Child(body, "Hunger");
+		hunger.hungerBarIcon = MenuScene.Child(body, "Hungry");
+		hunger.hitLable = body.GetComponent<Health>().hitLable;
+		hunger.collector = collector;
+		hunger.foodDesired = new System.Collections.Generic.List<string> { "Food" };
+		Speaks(body, new string[0], new[] { "Woof!" });
+		SpeakBubbleControl speech = body.GetComponent<SpeakBubbleControl>();
+		speech.hungerSpeak = new[] { "I could eat.", "I am hungry!", "Food, please!" };
+		speech.lvlUp = new[] { "I am stronger now!" };
+		var button = body.AddComponent<PetInventoryButton>();
+		button.type = PetNames.Type.Dog;
+		button.petInventory = storage;
+		button.nameLabel = body.GetComponent<Health>().NameLabel;
 		return body;
 	}
 
