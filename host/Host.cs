@@ -12,7 +12,7 @@ public static class Host
 	/// <summary>Game time of one frame.</summary>
 	public const float Step = 1f / 30f;
 
-	public const string Usage = "commands: click <object path> | type <object path> <text> | key <KeyCode> [seconds] | mouse <dx> <dy> | wait <seconds> | labels | where | quit";
+	public const string Usage = "commands: click [right|middle] <object path> | type <object path> <text> | key <KeyCode> [seconds] | mouse <dx> <dy> [wheel] | wait <seconds> | labels | where | quit";
 
 	static void Main(string[] args)
 	{
@@ -54,9 +54,13 @@ public static class Host
 		{
 			case "click":
 				{
-					GameObject go = Find(rest, output);
+					// A tap with the left mouse button, or with the right or middle one (NGUI's touch ids -2, -3).
+					int button = words.Length > 2 ? Array.IndexOf(new[] { "right", "middle" }, words[1]) + 1 : 0;
+					GameObject go = Find(button == 0 ? rest : rest.Substring(words[1].Length).Trim(), output);
 					if (go == null) return true;
+					UICamera.currentTouchID = -1 - button;
 					Tap(go);
+					UICamera.currentTouchID = -1;
 					EngineLoop.Frame(Step);
 					return true;
 				}
@@ -107,9 +111,11 @@ public static class Host
 					EngineLoop.SetMouse(Input.mousePosition + new Vector3(dx, dy, 0f));
 					EngineLoop.SetAxis("Mouse X", dx);
 					EngineLoop.SetAxis("Mouse Y", dy);
+					EngineLoop.SetAxis("Mouse ScrollWheel", words.Length > 3 ? Number(words[3]) : 0f);
 					EngineLoop.Frame(Step);
 					EngineLoop.SetAxis("Mouse X", 0f);
 					EngineLoop.SetAxis("Mouse Y", 0f);
+					EngineLoop.SetAxis("Mouse ScrollWheel", 0f);
 					return true;
 				}
 			case "wait":

@@ -8,6 +8,8 @@ public class DiggingTests : PlayTest
 	public void HoldingTheMouseOnABlockDigsItAfterItsStrengthTime()
 	{
 		Play();
+		GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>().Collect("Pickaxe", 0, 100);
+		Host.Command("click GUI/quickSlotBar/Slot 0", System.IO.TextWriter.Null);
 		Transform eye = Camera.main.transform;
 		Vector3 at = eye.position + eye.forward * 2f;
 		int x = Mathf.FloorToInt(at.x), y = Mathf.FloorToInt(at.y), z = Mathf.FloorToInt(at.z);

@@ -21,11 +21,13 @@ public abstract class PlayTest : EngineTest
 		player = GameObject.FindWithTag("Player");
 	}
 
-	/// <summary>A window left open pauses the game through statics; the next test starts unpaused, as a new run does.</summary>
+	/// <summary>A window left open pauses the game through statics, and the one cursor is kept in a static; the next test
+	/// starts unpaused and makes its cursor, as a new run does.</summary>
 	public override void Dispose()
 	{
 		Inventory.isPaused = false;
 		InventoryAccess.isPaused = false;
+		UICustomCursor.hasInit = false;
 		base.Dispose();
 	}
 }

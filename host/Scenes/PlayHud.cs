@@ -1,6 +1,15 @@
-// The PlayingMobile scene's player inventory (InventoryCollector with its bag, loot that falls and flies to
-// it), the tools in hand that the looks drive (a pickaxe Digger) and the desktop mouse looks.
+// The PlayingMobile scene's player inventory (InventoryCollector with the quick slots, the bag and what is worn and held,
+// loot that falls and flies to it), the tools that the hand takes up (InvEquipment shows the held item's tool: the bare
+// hand, a pickaxe, blocks), the hub's bag window (PlayInventory.cs) and the desktop mouse looks.
+//
+// A tool for another item (a placer, a weapon, food, a bucket...) is added from a job's own scene file with Tool:
+//     var sword = Tool("Sword", out GameObject hand);   // shown while a Sword is held, its model in hand is `hand`
+//     var attack = sword.AddComponent<SwordAttack>();   // the tool's script, which gets the looks' and the Use key's
+//     attack.handTool = hand;                           // messages while it is held, and its fields
+// The item is then taken up when it is chosen in the quick slots; every block item holds the block tool unless a job
+// gives it a tool of its own (a later Tool call for its name).
 using System.Collections.Generic;
+using Blocksters.Terrain.chunk;
 using UnityEngine;
 
 public static partial class PlayScene
@@ -9,20 +18,34 @@ public static partial class PlayScene
 	{
 		TerrainLoader terrain = Object.FindObjectOfType<MasterDatabase>().terrain;
 		// The digging speed factor that the tools read (1: a block takes its strength in seconds).
-		var digSpeed = MenuScene.Child(GameObject.FindWithTag("Attributes"), "DigSpeed").AddComponent<CharacterAttributeMin>();
+		var attributes = GameObject.FindWithTag("Attributes").GetComponent<CharacterAttributeList>();
+		var digSpeed = MenuScene.Child(attributes.gameObject, "DigSpeed").AddComponent<CharacterAttributeMin>();
 		digSpeed.baseMaxValue = 1f;
-		GameObject.FindWithTag("Attributes").GetComponent<CharacterAttributeList>()[InvStat.Identifier.DigSpeed] = digSpeed;
+		attributes[InvStat.Identifier.DigSpeed] = digSpeed;
 
-		// The player's inventory: a trigger around the player that loot flies to.
+		// The player's inventory: a trigger around the player that loot flies to. It holds the quick slots, the bag (its
+		// first four slots are the old quick slots, which hand their items on) and the equipment with the hands, each kept
+		// with the character; the hands' choice is kept by slot key (quick slots 0-9, bag 10-38).
 		var bag = new GameObject("Inventory");
 		bag.tag = "Inventory";
 		bag.transform.parent = player.transform;
 		bag.transform.localPosition = Vector3.zero;
 		bag.AddComponent<SphereCollider>().isTrigger = true;
-		var storage = bag.AddComponent<PlayerItemStorage>();
+		var quickSlots = bag.AddComponent<QuickSlotStorage>();
+		quickSlots.storageName = "Quick Slots";
+		quickSlots.size = quickSlots.unlocked = 10;
+		var storage = bag.AddComponent<PlayerInventoryStorage>();
 		storage.storageName = "Inventory";
+		storage.size = 29;
+		storage.baseKey = 10;
+		var equipment = bag.AddComponent<InvEquipment>();
+		equipment.storageName = "Equipment";
+		equipment.size = 8;
+		equipment.baseKey = 39;
+		equipment.attributes = attributes;
 		var collector = bag.AddComponent<InventoryCollector>();
-		collector.storage = new List<ItemStorage> { storage };
+		collector.storage = new List<ItemStorage> { quickSlots, storage };
+		collector.equipment = equipment;
 		collector.playerPanelSlots = new UIPlayerPanelSlot[0];
 		collector.drops = EngineLoop.Asset(() => LootPrefab("BlockLoot"));
 		// The diamond that digging may turn up (at the drop's chance).
@@ -30,27 +53,76 @@ public static partial class PlayScene
 		var lootSounds = new GameObject("LootSounds");
 		lootSounds.tag = "LootSounds";
 		lootSounds.AddComponent<AudioSource>();
+		// The install's version, which decides whether a character's bag starts with locked rows.
+		var version = new GameObject("InstallVersion").AddComponent<InstallVersion>();
+		version.version = TextAsset.FromText("9.1");
+		version.worldManager = terrain.manager;
 
-		// The tools in hand show while no window is open.
+		// The tools in hand show while no window is open; the one for the held item is active.
 		Inventory inventory = GameObject.FindWithTag("Settings").GetComponent<Inventory>();
 		inventory.tools.SetActive(true);
+		inventory.quickSlotStorage = quickSlots;
+		GameObject hand;
 
-		// The tool in hand: a pickaxe that digs the block the player looks at.
-		var pickaxe = MenuScene.Child(inventory.tools, "Pickaxe");
-		pickaxe.SetActive(false);
-		pickaxe.AddComponent<MeshRenderer>();
-		pickaxe.AddComponent<AudioSource>();
-		var digger = pickaxe.AddComponent<Digger>();
-		digger.terrain = terrain;
-		digger.inventoryCollector = collector;
-		digger.selectorMaterial = new Material(Shader.Find("Diffuse"));
-		digger.digSounds = new AudioClip[0];
-		digger.particleEffect = EngineLoop.Asset(BlockBreakPrefab);
-		pickaxe.SetActive(true);
+		// The bare hand, held when the right hand is empty: it digs, at half a pickaxe's speed.
+		equipment.handTool = Tool("Hand", out hand);
+		Digger(equipment.handTool, hand, terrain, collector).diggerPower = 2f;
+
+		// A pickaxe digs the block the player looks at, and wears by one for each block.
+		Digger(Tool("Pickaxe", out hand), hand, terrain, collector).canConsume = true;
+
+		// A block in hand shows as a cube of its look (HandBlock), which the block placer selects when it is taken up.
+		GameObject blocks = Tool("Block", out hand);
+		hand.AddComponent<MeshFilter>();
+		hand.AddComponent<MeshRenderer>();
+		var handBlock = hand.AddComponent<HandBlock>();
+		handBlock.cubeMesh = new Mesh();
+		handBlock.materials = new[] { new Material((Shader)null), new Material((Shader)null), new Material((Shader)null) };
+		blocks.AddComponent<MeshRenderer>();
+		var placer = blocks.AddComponent<BlockPlacer>();
+		placer.collector = collector;
+		placer.equipment = equipment;
+		placer.handTool = hand;
+		placer.selectorMaterial = new Material(Shader.Find("Diffuse"));
+		foreach (BlockType type in BlockTypes.blocks)
+		{
+			InvBaseItem item = InvDatabase.FindByName(type.name);
+			if (item != null && item.slot == InvBaseItem.Slot.Weapon && item.attachment == null) item.attachment = blocks;
+		}
+
+		BuildBag(inventory, collector);
 
 		// The desktop looks: the player turns about Y and works the tools, the camera pitches.
 		player.AddComponent<MouseLook>().axes = InputLook.RotationAxes.MouseX;
 		camera.AddComponent<MouseLook>().axes = InputLook.RotationAxes.MouseY;
+	}
+
+	/// <summary>The tool that the hand takes up while the named item is in the right hand: an object under the hub's tools
+	/// that the equipment shows only then (the item's attachment), with the tool's model in hand (HandTools) as `hand`.</summary>
+	internal static GameObject Tool(string name, out GameObject hand)
+	{
+		GameObject tool = MenuScene.Child(GameObject.FindWithTag("Settings").GetComponent<Inventory>().tools, name);
+		tool.SetActive(false);
+		hand = MenuScene.Child(tool, "Hand");
+		hand.AddComponent<HandTools>();
+		InvBaseItem item = InvDatabase.FindByName(name);
+		if (item != null) item.attachment = tool;
+		return tool;
+	}
+
+	/// <summary>A digging tool: its selector box goes to the block looked at, which breaks after its strength time.</summary>
+	static Digger Digger(GameObject tool, GameObject hand, TerrainLoader terrain, InventoryCollector collector)
+	{
+		tool.AddComponent<MeshRenderer>();
+		tool.AddComponent<AudioSource>();
+		var digger = tool.AddComponent<Digger>();
+		digger.terrain = terrain;
+		digger.inventoryCollector = collector;
+		digger.handTool = hand;
+		digger.selectorMaterial = new Material(Shader.Find("Diffuse"));
+		digger.digSounds = new AudioClip[0];
+		digger.particleEffect = EngineLoop.Asset(BlockBreakPrefab);
+		return digger;
 	}
 
 	/// <summary>The pieces of a broken block: a cube in the block's look (blank materials, one per surface material) that goes after a second.</summary>

@@ -113,21 +113,6 @@ public static partial class PlayScene
 		var diamondDrop = new GameObject("Diamond Mine Drop");
 		diamondDrop.tag = "DiamondMineDrop";
 		diamondDrop.AddComponent<ItemDropLoot>().lootDrop = new LootDrop();
-		// The quick slots: as many show as fit beside the modifier's box.
-		inventory.quickSlotModifier.AddComponent<BoxCollider>();
-		inventory.quickSlotStorage = inventory.quickSlotBar.AddComponent<QuickSlotStorage>();
-		inventory.quickslotTable = inventory.quickSlotBar.AddComponent<UITable>();
-		inventory.quickSlots = new List<GameObject>();
-		for (int i = 0; i < 10; i++)
-		{
-			GameObject slot = MenuScene.Child(inventory.quickSlotBar, "Slot " + i);
-			slot.AddComponent<BoxCollider>();
-			var storageSlot = slot.AddComponent<UIQuickStorageSlot>();
-			storageSlot.storage = inventory.quickSlotStorage;
-			storageSlot.SlotIndex = i;
-			storageSlot.icon = MenuScene.Child(slot, "Icon").AddComponent<UISprite>();
-			inventory.quickSlots.Add(slot);
-		}
 		return inventory;
 	}
 }

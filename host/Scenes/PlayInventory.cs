@@ -1,0 +1,120 @@
+// The PlayingMobile scene's bag window and quick slots: the hub's inventory window (inventoryGameObject) holds its panels,
+// so that each shows only while the window is open; the bag (invInventory) shows the player's bag slots, the tool panel
+// (invPlayerTool) the info slot and the description it gives, the tabs (invPlayerTabs) switch between the equipment
+// (invPlayerSlots) and the player's crafting grid (invCraftPlayer). The jobs of other windows fill their own panel
+// (invCrafting, invCraftTable, invFurnace, invCauldron, invAnvil, invColoringBlock, invChest, invPetInventory,
+// invPetStorage, invItemStore). The quick slots choose the item in hand, as do the HUD's three bag slots (Quick Slot 5/6/7),
+// and the cursor shows what a tap picked up.
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+public static partial class PlayScene
+{
+	static void BuildBag(Inventory hub, InventoryCollector collector)
+	{
+		GameObject gui = hub.gameObject;
+		foreach (GameObject panel in new[] { hub.invPlayerSlots, hub.invPlayerTabs, hub.invInventory, hub.invPlayerTool, hub.invCrafting,
+			hub.invCraftPlayer, hub.invCraftTable, hub.invFurnace, hub.invCauldron, hub.invAnvil, hub.invColoringBlock, hub.invChest,
+			hub.invPetInventory, hub.invPetStorage, hub.invItemStore })
+			panel.transform.parent = hub.inventoryGameObject.transform;
+		MenuScene.Button(hub.hud, "Inventory", "Inventory", gui, "ShowInventory");
+		var cursor = MenuScene.Child(gui, "Cursor").AddComponent<UICursor>();
+		MenuScene.Child(cursor.gameObject, "Icon").AddComponent<UISprite>();
+		MenuScene.Child(cursor.gameObject, "Name").AddComponent<UILabel>();
+
+		// The tabs: the equipment or the crafting grid beside the bag.
+		hub.invPlayerSlots.SetActive(true);
+		hub.invTabs = new GameObject[2];
+		string[] tabs = { "Equipment", "Crafting" };
+		GameObject[] targets = { hub.invPlayerSlots, hub.invCraftPlayer };
+		for (int i = 0; i < tabs.Length; i++)
+		{
+			GameObject tab = MenuScene.Child(hub.invPlayerTabs, tabs[i]);
+			MenuScene.Label(tab, "Label", tabs[i]);
+			tab.AddComponent<BoxCollider>();
+			var check = tab.AddComponent<UICheckbox>();
+			check.radioButtonRoot = hub.invPlayerTabs.transform;
+			check.startsChecked = i == 0;
+			tab.AddComponent<UICheckboxControlledObject>().target = targets[i];
+			hub.invTabs[i] = tab;
+		}
+
+		// The bag: the storage's slots after the four old quick slots.
+		ItemStorage bag = collector.storage[1];
+		var bagView = hub.invInventory.AddComponent<UIItemStorageCustom>();
+		bagView.storage = bag;
+		bagView.slotIndex = 4;
+		var slots = new List<UIStorageSlot>();
+		for (int i = 0; i < bag.size - 4; i++)
+			slots.Add(Slot<UIStorageSlot>(hub.invInventory, "Slot " + i));
+		typeof(UIItemStorageCustom).GetField("slots", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(bagView, slots);
+
+		// The info slot: an item dropped or tapped on it is described.
+		var info = Slot<UIInfoSlot>(hub.invPlayerTool, "Info", "Info");
+		GameObject description = MenuScene.Child(hub.invPlayerTool, "Description");
+		info.info = description.AddComponent<RecipeItemDescription>();
+		info.info.collector = collector;
+		info.info.panel = description;
+		info.info.itemIcon = MenuScene.Child(description, "Icon").AddComponent<UISlicedSprite>();
+		info.info.itemName = MenuScene.Label(description, "Name", "");
+		info.info.itemDescription = MenuScene.Label(description, "Text", "");
+		info.info.itemCost = MenuScene.Label(description, "Cost", "");
+		info.info.purchaseButton = MenuScene.Child(description, "Buy");
+		description.SetActive(false);
+
+		// The quick slots, on a bar as wide as the modifier's box (all ten fit): a tap, the Quick Slot Prev/Next keys or
+		// the mouse wheel takes up a slot's item (UIEquip) and marks the slot.
+		hub.quickSlotModifier.AddComponent<BoxCollider>().size = new Vector3(1000f, 100f, 1f);
+		hub.quickslotTable = hub.quickSlotBar.AddComponent<UITable>();
+		hub.quickSlots = new List<GameObject>();
+		var selector = hub.quickSlotBar.AddComponent<UISlotSelector>();
+		selector.inventory = hub;
+		selector.slots = new UIItemSlot[10];
+		for (int i = 0; i < 10; i++)
+		{
+			var slot = Slot<UIQuickStorageSlot>(hub.quickSlotBar, "Slot " + i);
+			slot.transform.localPosition = new Vector3(45f * i - 200f, 0f, 0f);
+			slot.GetComponent<BoxCollider>().size = new Vector3(40f, 40f, 1f);
+			slot.storage = hub.quickSlotStorage;
+			slot.SlotIndex = i;
+			Equip(slot, collector.equipment);
+			hub.quickSlots.Add(slot.gameObject);
+			selector.slots[i] = slot;
+		}
+
+		// The HUD's bag slots: the bag's first three, which the Quick Slot 5, 6 and 7 keys take up.
+		var hudBag = MenuScene.Child(hub.hud, "Bag").AddComponent<UIBagSlotStorage>();
+		hudBag.storage = bag;
+		hudBag.slotIndex = 4;
+		hudBag.maxItemCount = hudBag.maxColumns = 3;
+		hudBag.maxRows = 1;
+		hudBag.template = EngineLoop.Asset(() => Equip(Slot<UIStorageSlot>(null, "Slot"), collector.equipment).gameObject);
+	}
+
+	/// <summary>A slot: a box to tap, the item's icon, name (the text shown while empty, as its label says) and count, and a
+	/// tool's durability bar.</summary>
+	static T Slot<T>(GameObject parent, string name, string text = "Empty") where T : UIItemSlot
+	{
+		GameObject go = parent == null ? new GameObject(name) : MenuScene.Child(parent, name);
+		go.AddComponent<BoxCollider>();
+		T slot = go.AddComponent<T>();
+		slot.icon = MenuScene.Child(go, "Icon").AddComponent<UISprite>();
+		slot.label = MenuScene.Label(go, "Name", text);
+		slot.countLabel = MenuScene.Child(go, "Count").AddComponent<UILabel>();
+		slot.durabilityBar = MenuScene.Child(go, "Durability");
+		slot.filledBar = slot.durabilityBar.AddComponent<UIFilledSprite>();
+		return slot;
+	}
+
+	/// <summary>A tap on the slot takes its item in hand (or puts it away); the mark shows while it is held.</summary>
+	static T Equip<T>(T slot, InvEquipment equipment) where T : UIItemSlot
+	{
+		var equip = slot.gameObject.AddComponent<UIEquip>();
+		equip.equipment = equipment;
+		equip.indicator = MenuScene.Child(slot.gameObject, "Held");
+		equip.indicator.AddComponent<UISprite>();
+		equip.indicator.SetActive(false);
+		return slot;
+	}
+}
