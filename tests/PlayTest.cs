@@ -14,6 +14,8 @@ public abstract class PlayTest : EngineTest
 		Host.LoadInputSettings();
 		CharPrefs.Load("Tester");
 		TerrainLoader.GlobalPersistence = new GameObject("Worlds").AddComponent<WorldManager>().Create("Test", seed, WorldMode.Survival);
+		// As the menu makes a world: it holds the version of its generator (listing the worlds reads it again).
+		TerrainLoader.GlobalPersistence.Save("version", "2");
 		EngineLoop.RegisterScene("PlayingMobile", PlayScene.Build);
 		EngineLoop.LoadScene("PlayingMobile");
 		if (beforeStart != null) beforeStart();
