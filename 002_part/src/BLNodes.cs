@@ -146,7 +146,8 @@ public class BLNodes
 			Tree.Sequence(Stop(), Anim("idle"), Act(a.InitFacePlayerAction, a.TickFacePlayerAction)));
 	}
 
-	/// <summary>Comes back to the player: teleports when far, runs when away, picks loot and fights nearby.</summary>
+	/// <summary>Comes back to the player: teleports when far, runs when away, picks loot and fights nearby; beside the
+	/// player it stands a second at a time, so that loot or a foe that comes is seen.</summary>
 	public Node Follow(Node attack)
 	{
 		return Tree.Selector(
@@ -156,6 +157,6 @@ public class BLNodes
 				Tree.Sequence(Anim("run"), Act(null, a.TickSeekTargetAction), Act(a.InitPetExperienceAction)))),
 			While(a.TickWhileTargetIsMobDecorator, 0f, Hunt(8f, attack)),
 			While(a.TickWhilePlayerNotInRangeDecorator, 3f, Tree.Sequence(Anim("walk"), Act(null, a.TickSeekPlayerAction))),
-			Greet(3f));
+			For("greet", 1f, Greet(3f)));
 	}
 }

@@ -68,6 +68,8 @@ public static partial class PlayScene
 		tools.tag = "Tools";
 		tools.AddComponent<PetNames>().mobManager = mobs;
 		BuildPetName(tools.GetComponent<PetNames>());
+		BuildPetInventory();
+		BuildSummoners(manager);
 		var eatSounds = new GameObject("EatSounds");
 		eatSounds.tag = "EatSounds";
 		eatSounds.AddComponent<AudioSource>();
@@ -92,6 +94,75 @@ public static partial class PlayScene
 		hub.petNameMessage = ok.GetComponent<UIButtonMessage>();
 		hub.bedNameMessage = ok.AddComponent<UIButtonMessage>();
 		hub.couponMessage = ok.AddComponent<UIButtonMessage>();
+	}
+
+	/// <summary>The hub's pet inventory window (invPetInventory, with invPetStorage in it): the pet's slots beside the bag,
+	/// filled from the storage of the pet tapped, and its name.</summary>
+	static void BuildPetInventory()
+	{
+		Inventory hub = GameObject.FindWithTag("Settings").GetComponent<Inventory>();
+		hub.invPetStorage.transform.parent = hub.invPetInventory.transform;
+		hub.invPetStorage.SetActive(true);
+		var slots = hub.invPetStorage.AddComponent<UIInventoryItemStorage>();
+		slots.template = EngineLoop.Asset(() => Slot<UIStorageSlot>(null, "Slot").gameObject);
+		slots.maxItemCount = 9;
+		slots.maxRows = slots.maxColumns = 3;
+		var rows = hub.invPetStorage.AddComponent<ABTestingStorageExperiment>();
+		rows.experiment = new ABTestingExperiment[0];
+		rows.variant = new ABTestingVariant[] { hub.invPetStorage.AddComponent<SplitforceVariant>(), hub.invPetStorage.AddComponent<SplitforceVariant>(), hub.invPetStorage.AddComponent<SplitforceVariant>() };
+		hub.petLockedRows = hub.invPetInventory.AddComponent<StorageLockedRows>();
+		hub.petLockedRows.storageRows = new StorageLockedRows.StorageRow[0];
+		hub.petNameInvLabel = MenuScene.Label(hub.invPetInventory, "Name", "");
+	}
+
+	/// <summary>The tools in hand that summon (a pet from its egg): the right mouse button (Placing) puts the pet where the
+	/// player looks, and the HUD's summon button (GUI/hud/Summon) summons it before the player or sends it away. A pet that
+	/// dies comes back after its revival time (or for diamonds, GUI/hud/Revive).</summary>
+	static void BuildSummoners(MOBManagement manager)
+	{
+		Inventory hub = GameObject.FindWithTag("Settings").GetComponent<Inventory>();
+		GameObject summon = MenuScene.Button(hub.hud, "Summon", "Summon", null, "UseButton");
+		var icon = MenuScene.Child(summon, "Icon").AddComponent<UISlicedSprite>();
+		var active = MenuScene.Child(summon, "Active").AddComponent<UISlicedSprite>();
+		summon.SetActive(false);
+
+		GameObject hand;
+		var revive = MenuScene.Child(hub.hud, "Revive").AddComponent<PurchaseSpeedUp>();
+		revive.displayTime = revive.gameObject.AddComponent<UIDisplayTime>();
+		revive.displayTime.label = MenuScene.Label(revive.gameObject, "Time", "");
+		revive.labelCost = MenuScene.Label(revive.gameObject, "Cost", "");
+		revive.settings = hub;
+		revive.gameObject.AddComponent<BoxCollider>();
+		var purchase = revive.gameObject.AddComponent<UIButtonMessage>();
+		purchase.target = revive.gameObject;
+		purchase.functionName = "UseButton";
+		revive.gameObject.SetActive(false);
+		var dog = Summoner<SummonerRevive>(Tool("Dog Egg", out hand), hand, AutoLoadResource.ResourceType.PetPrefabs, "Dog", summon, icon, active);
+		dog.revivalSpeedUp = revive;
+		dog.revivalMinutes = 1;
+		dog.revivalCost = 2;
+	}
+
+	static T Summoner<T>(GameObject tool, GameObject hand, AutoLoadResource.ResourceType type, string prefab, GameObject button, UISlicedSprite icon, UISlicedSprite active) where T : Summoner
+	{
+		tool.AddComponent<MeshRenderer>();
+		var placer = tool.AddComponent<SpawnPlacer>();
+		InventoryCollector collector = player.transform.Find("Inventory").GetComponent<InventoryCollector>();
+		placer.collector = collector;
+		placer.equipment = collector.equipment;
+		placer.handTool = hand;
+		placer.selectorMaterial = new Material(Shader.Find("Diffuse"));
+		placer.placeSound = new AudioClip();
+		var summoner = tool.AddComponent<T>();
+		summoner.type = type;
+		summoner.prefabName = prefab;
+		summoner.summonEffect = EngineLoop.Asset(() => Effect("Summon", 2f, false));
+		summoner.tool = hand;
+		summoner.player = player.transform;
+		summoner.summonMessage = button.GetComponent<UIButtonMessage>();
+		summoner.summonSprite = icon;
+		summoner.summonActive = active;
+		return summoner;
 	}
 
 	static BiomeSpawner.Fauna Fauna(params BiomeSpawner.MobSpec[] mobs) { return new BiomeSpawner.Fauna { mobs = mobs }; }
@@ -150,7 +221,10 @@ public static partial class PlayScene
 		GameObject body = Creature("Dog", BehaviourController.LibraryType.Pets, "Pet", BehaviourController.MobType.Pet, 100f, 10f, 0);
 		GameObject bag = MenuScene.Child(body, "PetInv");
 		bag.tag = "PetInv";
-		bag.AddComponent<SphereCollider>().isTrigger = true;
+		var reach = bag.AddComponent<SphereCollider>();
+		reach.isTrigger = true;
+		reach.radius = 1f;
+		bag.AddComponent<Rigidbody>().isKinematic = true;
 		var storage = bag.AddComponent<InventoryStorage>();
 		storage.storageName = "Dog";
 		storage.size = 9;
@@ -202,7 +276,7 @@ public static partial class PlayScene
 		behaviour.attackRange = 4f;
 		behaviour.fireball.fireBalls = new[] { EngineLoop.Asset(Fireball) };
 		behaviour.fireball.spawnPoint = MenuScene.Child(body, "Hand").transform;
-		behaviour.fireball.spawnPoint.localPosition = new Vector3(0f, 1f, 1f);
+		behaviour.fireball.spawnPoint.localPosition = new Vector3(0f, 1f, 1.5f);
 		behaviour.fireball.demage = 40f;
 		behaviour.childRange = 2f;
 		Speaks(body, new[] { "The night is mine." }, new[] { "Burn!" });
@@ -232,7 +306,7 @@ public static partial class PlayScene
 		var ball = new GameObject("Fireball");
 		ball.AddComponent<AABBCharacterController>();
 		ball.AddComponent<FireballMotor>();
-		ball.AddComponent<BoxCollider>();
+		ball.AddComponent<BoxCollider>().isTrigger = true;
 		ball.AddComponent<AudioSource>();
 		var homing = ball.AddComponent<Homing>();
 		homing.hitEffect = EngineLoop.Asset(() => Effect("Burst", 1f, true));
@@ -255,6 +329,7 @@ public static partial class PlayScene
 	static GameObject CreatureLoot(string name)
 	{
 		var drop = new GameObject(name);
+		drop.tag = "Loot";
 		drop.AddComponent<AABBCharacterController>();
 		drop.AddComponent<ItemMotor>();
 		drop.AddComponent<BoxCollider>();

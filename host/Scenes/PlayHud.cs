@@ -143,6 +143,7 @@ public static partial class PlayScene
 		drop.AddComponent<AABBCharacterController>();
 		drop.AddComponent<ItemMotor>();
 		var child = MenuScene.Child(drop, name);
+		child.tag = "Loot";
 		child.AddComponent<BoxCollider>();
 		Loot loot = name == "BlockLoot" ? child.AddComponent<BlockLoot>() : child.AddComponent<Loot>();
 		loot.countLabel = MenuScene.Child(child, "Count").AddComponent<UILabel>();

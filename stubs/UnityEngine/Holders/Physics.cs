@@ -1,6 +1,6 @@
 // Stand-in of the Unity engine: physics. Queries answer from the colliders in the scene, tested against
 // their bounds; no bodies are simulated. CharacterController.Move moves by the offset (the game's own
-// terrain controller does the voxel collision).
+// terrain controller does the voxel collision). Triggers tell when a collider comes into or goes out of them.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -10,6 +10,36 @@ namespace UnityEngine
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+
+		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+		/// <summary>After the physics steps of a frame: as Unity does, a trigger that another collider comes into (or goes
+		/// out of) tells both objects, OnTriggerEnter (OnTriggerExit) with the other collider, when one of the two moves as
+		/// a body (it has a Rigidbody, or it is a CharacterController) and neither belongs to the other's object.</summary>
+		internal static void Contacts()
+		{
+			Collider[] live = Colliders(-1).ToArray();
+			var now = new HashSet<(Collider, Collider)>();
+			foreach (Collider a in live)
+				foreach (Collider b in live)
+					if (a.GetInstanceID() < b.GetInstanceID() && (a.isTrigger || b.isTrigger) && (Body(a) || Body(b))
+						&& !a.transform.IsChildOf(b.transform) && !b.transform.IsChildOf(a.transform) && a.bounds.Intersects(b.bounds))
+						now.Add((a, b));
+			HashSet<(Collider, Collider)> was = touching;
+			touching = now;
+			foreach ((Collider a, Collider b) in now)
+				if (!was.Contains((a, b))) Tell(a, b, "OnTriggerEnter");
+			foreach ((Collider a, Collider b) in was)
+				if (!now.Contains((a, b)) && a != null && b != null) Tell(a, b, "OnTriggerExit");
+		}
+
+		static bool Body(Collider c) { return c is CharacterController || c.attachedRigidbody != null; }
+
+		static void Tell(Collider a, Collider b, string message)
+		{
+			Messages.Send(a.gameObject, message, b, true);
+			if (b != null && a != null) Messages.Send(b.gameObject, message, a, true);
+		}
 
 		static IEnumerable<Collider> Colliders(int layerMask)
 		{
@@ -57,7 +87,7 @@ namespace UnityEngine
 	{
 		[SerializeField] bool enabledValue = true;
 		public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
-		public bool isTrigger { get; set; }
+		[field: SerializeField] public bool isTrigger { get; set; }
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		protected virtual Bounds LocalBounds { get { return new Bounds(Vector3.zero, Vector3.one); } }
 		public Bounds bounds
@@ -102,15 +132,15 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; }
-		public Vector3 size { get; set; } = Vector3.one;
+		[field: SerializeField] public Vector3 center { get; set; }
+		[field: SerializeField] public Vector3 size { get; set; } = Vector3.one;
 		protected override Bounds LocalBounds { get { return new Bounds(center, size); } }
 	}
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center { get; set; }
-		public float radius { get; set; } = 0.5f;
+		[field: SerializeField] public Vector3 center { get; set; }
+		[field: SerializeField] public float radius { get; set; } = 0.5f;
 		protected override Bounds LocalBounds { get { return new Bounds(center, Vector3.one * radius * 2f); } }
 	}
 
