@@ -8,7 +8,13 @@ public class CreatureTests : PlayTest
 {
 	static Health[] Creatures() { return Object.FindObjectsOfType<Health>(); }
 
-	static GameObject Spawn(string kind, Vector3 at) { return (GameObject)Object.Instantiate(Resources.Load<GameObject>("MobsPrefabs/" + kind), at, Quaternion.identity); }
+	/// <summary>A creature of the kind, as the manager spawns it.</summary>
+	static GameObject Spawn(string kind, Vector3 at)
+	{
+		var creature = (GameObject)Object.Instantiate(Resources.Load<GameObject>("MobsPrefabs/" + kind), at, Quaternion.identity);
+		creature.transform.parent = Object.FindObjectOfType<MOBManagement>().transform;
+		return creature;
+	}
 
 	[Fact]
 	public void CreaturesSpawnAroundThePlayerByLightWithinTheLimitsAndGoWhenFar()

@@ -146,17 +146,17 @@ public class BLNodes
 			Tree.Sequence(Stop(), Anim("idle"), Act(a.InitFacePlayerAction, a.TickFacePlayerAction)));
 	}
 
-	/// <summary>Comes back to the player: teleports when far, runs when away, picks loot and fights nearby; beside the
-	/// player it stands a second at a time, so that loot or a foe that comes is seen.</summary>
+	/// <summary>Comes back to the player: teleports when far, runs when away, picks loot and fights nearby. It weighs
+	/// these again each second, so that a player gone far, loot or a foe that comes is seen.</summary>
 	public Node Follow(Node attack)
 	{
-		return Tree.Selector(
+		return For("follow", 1f, Tree.Selector(
 			While(a.TickWhilePlayerNotInRangeDecorator, 30f, Act(a.InitTeleportToPlayerAction, null, "", 3f)),
 			While(a.TickWhilePlayerNotInRangeDecorator, 12f, Tree.Sequence(Anim("run"), Act(null, a.TickSeekPlayerAction))),
 			While(a.TickWhileTargetIsLootDecorator, 0f, While(a.TickWhileTargetInRangeDecorator, 8f,
 				Tree.Sequence(Anim("run"), Act(null, a.TickSeekTargetAction), Act(a.InitPetExperienceAction)))),
 			While(a.TickWhileTargetIsMobDecorator, 0f, Hunt(8f, attack)),
 			While(a.TickWhilePlayerNotInRangeDecorator, 3f, Tree.Sequence(Anim("walk"), Act(null, a.TickSeekPlayerAction))),
-			For("greet", 1f, Greet(3f)));
+			Greet(3f)));
 	}
 }

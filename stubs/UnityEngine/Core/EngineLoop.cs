@@ -99,9 +99,9 @@ namespace UnityEngine
 				Coroutines.AfterFixedUpdate();
 				Time.inFixedStep = false;
 			}
-			Physics.Contacts();
 			foreach (Behaviour b in Scene.LiveBehaviours().Where(b => !b.started).ToArray())
 				if (b.enabled && !b.destroyed && !b.started) { b.started = true; Messages.Call(b, "Start"); }
+			Physics.Contacts();
 			foreach (Behaviour b in Scene.LiveBehaviours().Where(b => b.started).ToArray()) if (Live(b)) Messages.Call(b, "Update");
 			Coroutines.AfterUpdate();
 			foreach (Behaviour b in Scene.LiveBehaviours().Where(b => b.started).ToArray()) if (Live(b)) Messages.Call(b, "LateUpdate");
