@@ -152,6 +152,54 @@ public class HostTests : EngineTest
 		Assert.Equal(BlockTypes.Glass, Object.FindObjectOfType<TerrainLoader>().world[0, 0, 0].type);
 	}
 
+	void LeaveAndPlay(string character)
+	{
+		Do("click GUI/hud/Settings", "click GUI/Settings/Menu", "wait 8", "click Menu/Main/Play", "click Menu/Worlds/List/Hill/Play");
+		if (character == "Bob")
+			Do("click Menu/Profiles/List/New Character/Play", "type Menu/ProfileName/Name Bob", "click Menu/ProfileName/Create", "wait 6");
+		else
+			Do("click Menu/Profiles/List/" + character + "/Play", "wait 6");
+	}
+
+	[Fact]
+	public void TheBagBelongsToTheCharacterAndComesBackInItsSlots()
+	{
+		Play();
+		var collector = GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>();
+		collector.Collect("Pickaxe", 0, 60);
+		collector.Collect("Dirt", 0, 5);
+		Do("key I", "click right GUI/quickSlotBar/Dirt", "click right GUI/inventoryGameObject/invInventory/Slot 7", "key I");
+
+		LeaveAndPlay("Bob");
+		Do("key I");
+		Assert.DoesNotContain("Name: Dirt", Labels());
+		Assert.DoesNotContain("Name: Pickaxe", Labels());
+
+		Do("key I");
+		LeaveAndPlay("Ann");
+		Do("key I");
+		System.Console.WriteLine("LABELS " + Labels() + Application.loadedLevelName + " open " + Inventory.Instance.isWindowOpen() + " bar " + Inventory.Instance.quickSlotBar.activeInHierarchy + " " + Inventory.Instance.quickSlots.Count + " input " + (UIInput.current != null));
+		Assert.Contains("GUI/inventoryGameObject/invInventory/Slot 7/Count: 5", Labels());
+		Assert.Contains("GUI/quickSlotBar/Slot 0/Name: Pickaxe", Labels());
+		Assert.Equal(0.6f, GameObject.Find("GUI/quickSlotBar/Slot 0").GetComponent<UIItemSlot>().filledBar.fillAmount);
+	}
+
+	[Fact]
+	public void AChestOpensWithATapAndKeepsWhatIsPutInItAtItsPlace()
+	{
+		Play();
+		Transform eye = Camera.main.transform;
+		Vector3 at = eye.position + eye.forward * 2f;
+		Object.FindObjectOfType<TerrainLoader>().world[Mathf.FloorToInt(at.x), Mathf.FloorToInt(at.y), Mathf.FloorToInt(at.z)] = new Block(BlockTypes.Safebox);
+		GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>().Collect("Sand", 0, 4);
+		Do("wait 0.2", "key Mouse0", "click right GUI/quickSlotBar/Sand", "click right GUI/inventoryGameObject/invChest/Slot 3", "key Backspace");
+		Assert.DoesNotContain("Name: Sand", Labels());
+
+		LeaveAndPlay("Ann");
+		Do("key Mouse0");
+		Assert.Contains("GUI/inventoryGameObject/invChest/Slot 3/Count: 4", Labels());
+	}
+
 	[Fact]
 	public void TheGamesOwnButtonsFromTheInputSettingsReachTheHub()
 	{

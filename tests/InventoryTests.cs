@@ -75,6 +75,85 @@ public class InventoryTests : PlayTest
 	}
 
 	[Fact]
+	public void AWornItemChangesTheAttributesUntilItIsTakenOff()
+	{
+		Play();
+		Collector.Collect("Iron Helmet", 0, 200);
+		CharacterAttribute armor = GameObject.FindWithTag("Attributes").GetComponent<CharacterAttributeList>()[InvStat.Identifier.Armor];
+		Do("key I", "click right GUI/quickSlotBar/Iron Helmet", "click right GUI/inventoryGameObject/invPlayerSlots/Hat");
+		Assert.Equal(2f, armor.maxValue);
+		Assert.Contains("invPlayerSlots/Hat/Name: Iron Helmet", Labels());
+		Do("click GUI/inventoryGameObject/invPlayerSlots/Hat");
+		Assert.Equal(0f, armor.maxValue);
+		Assert.Contains("GUI/quickSlotBar/Slot 0/Name: Iron Helmet", Labels());
+	}
+
+	[Fact]
+	public void ItemsOfEarlierVersionsAreConvertedWhenTheBagLoads()
+	{
+		Play(() => {
+			CharPrefs.Current().SetString("Quick Slots_name_2", "Blue Dye");
+			CharPrefs.Current().SetInt("Quick Slots_count_2", 3);
+		});
+		Assert.Equal(3, Collector.Count("Dye", 1));
+		Assert.Equal("Dye", CharPrefs.Current().GetString("Quick Slots_name_2"));
+	}
+
+	[Fact]
+	public void ANewInstallsBagHasLockedRowsUnlessItemsLieThere()
+	{
+		PlayerPrefs.SetString("Install Version", "9.1");
+		Play();
+		var bag = (InventoryStorage)Collector.storage[1];
+		Assert.True(bag[9].Locked);
+		Assert.False(bag[8].Locked);
+		bag.Unlock(5);
+		Assert.False(bag[13].Locked);
+		Assert.Equal(14, CharPrefs.Current().GetInt("InventoryUnlocked", 0));
+
+		// A character whose bag has an item past its rows (from an older device) has every row open, the item in place.
+		CharPrefs.Load("Old");
+		CharPrefs.Current().SetString("Inventory_name_20", "Sand");
+		CharPrefs.Current().SetInt("Inventory_count_20", 2);
+		EngineLoop.LoadScene("PlayingMobile");
+		EngineLoop.Run(3f);
+		bag = (InventoryStorage)Collector.storage[1];
+		Assert.Equal(bag.size, bag.unlocked);
+		Assert.Equal("Sand", bag[20].item.name);
+	}
+
+	[Fact]
+	public void LootLiesOnTheGroundWithItsCountAndFliesToThePlayerNearby()
+	{
+		Play();
+		Vector3 ahead = player.transform.position + new Vector3(0f, 0f, 4f);
+		Collector.DropLoot(ahead, "Dirt", 0, 3, true);
+		Do("wait 1");
+		Assert.Contains("BlockLoot(Clone)/Count: 3", Labels());
+		Assert.Equal(0, Collector.Count("Dirt"));
+		Do("key W 1", "wait 1");
+		Assert.Equal(3, Collector.Count("Dirt"));
+		Assert.Null(Object.FindObjectOfType<BlockLoot>());
+	}
+
+	[Fact]
+	public void LootCountsItsItemsWhetherDroppedByTheBagOrByALootDrop()
+	{
+		Play();
+		Vector3 far = player.transform.position + new Vector3(6f, 0f, 0f);
+		Collector.DropLoot(far, "Pickaxe", 0, 300, false);
+		Collector.DropLoot(far, "Dirt", 0, 5, false);
+		LootDrop drop = GameObject.FindWithTag("DiamondMineDrop").GetComponent<ItemDropLoot>().lootDrop;
+		drop.chance = 1f;
+		drop.count = 2;
+		drop.AttemptDrop(far, Quaternion.identity);
+		Do("wait 0.5");
+		Assert.Contains("Pickaxe(Clone)/Count: 3", Labels());
+		Assert.Contains("BlockLoot(Clone)/Count: 5", Labels());
+		Assert.Contains("Diamond(Clone)/Count: 2", Labels());
+	}
+
+	[Fact]
 	public void ItemsStackByStackSizeAndAFullInventoryLeavesLootOnTheGround()
 	{
 		Play();

@@ -509,8 +509,6 @@ public class InventoryCollector : MonoBehaviour {
 
 		GameObject loot = null;
 		
-		int normalizedCount = (count - 1) / baseItem.durability + 1;
-
 		Debug.Log("Dropping loot: " + name + "; Data: " + data + "; Count: " + count);
 
 		// First check if the baseItem has its own drops; if so, use it
@@ -536,7 +534,7 @@ public class InventoryCollector : MonoBehaviour {
 			loot.BroadcastMessage("SelectBlock", block);
 		}
 		loot.BroadcastMessage("SetCount", count);
-		loot.BroadcastMessage("SetCountLabel", normalizedCount, SendMessageOptions.DontRequireReceiver);
+		loot.BroadcastMessage("SetCountLabel", count, SendMessageOptions.DontRequireReceiver);
 		loot.BroadcastMessage("SetPickup", pickup);
 	}
 

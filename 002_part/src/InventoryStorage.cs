@@ -15,10 +15,10 @@ public class InventoryStorage : PlayerItemStorage {
 	IEnumerator _Load(){
 		yield return new WaitForEndOfFrame();	
 		base.Load();
-		LoadUnlock();
 		//Wait till the storage is completely loaded
 		yield return new WaitForEndOfFrame();	
 		yield return new WaitForEndOfFrame();	//If second frame is not waited for equipment loads null sometimes
+		LoadUnlock();
 		InvEquipment equipment = GetComponent<InvEquipment>();
 		if(equipment != null){
 			int rh =  CharPrefs.Current().GetInt("RightHand",-1);

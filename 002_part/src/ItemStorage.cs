@@ -32,6 +32,13 @@ public abstract class ItemStorage : MonoBehaviour, IEnumerable<ItemSlot> {
 		Init();
 		Load();
 		SaveOnChange();
+		ConvertItems();
+	}
+	
+	/// <summary>
+	/// Items of earlier versions become what they are now. A storage that loads its items later runs this again then.
+	/// </summary>
+	protected void ConvertItems() {
 		Convert("Blue Dye", -1, "Dye", 1);
 		Convert("Yellow Dye", -1, "Dye", 4);
 		Convert("Red Dye", -1, "Dye", 16);

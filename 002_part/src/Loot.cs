@@ -121,6 +121,12 @@ public class Loot : MonoBehaviour
 			sprite.color = Blocksters.Terrain.renderer.RYBUtil.ToColor(data);
 		}
 		
+		// The count as the item counts it, now that the item is known (a drop may have sent only its count).
+		
+		if (countLabel != null) {
+			SetCountLabel(count);
+		}
+		
 		// Apply Count Hack
 		
 		if (applyCountHack && countLabel != null) {

@@ -1,6 +1,6 @@
 /*
  * Persists each slot in CharPrefs under storageName plus _name_, _data_ or _count_ and the slot
- * index, restoring them a frame after Load. Once restored, items left in locked slots are moved
+ * index, restoring them a frame after Load (items of earlier versions are converted and saved then). Once restored, items left in locked slots are moved
  * into the InventoryCollector. The move is retried on every ItemSlot.OnAnyItemChange with a null
  * item until no locked item remains, and then the handler detaches.
  */
@@ -72,6 +72,7 @@ public class PlayerItemStorage : ItemStorage
 		}
 		
 		hasLoaded = true;
+		ConvertItems();
 	}
 	
 	protected void OnDestroy ()

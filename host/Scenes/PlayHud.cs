@@ -1,6 +1,7 @@
 // The PlayingMobile scene's player inventory (InventoryCollector with the quick slots, the bag and what is worn and held,
 // loot that falls and flies to it), the tools that the hand takes up (InvEquipment shows the held item's tool: the bare
-// hand, a pickaxe, blocks), the hub's bag window (PlayInventory.cs) and the desktop mouse looks.
+// hand, a pickaxe, blocks), a tap's use of what is looked at (chests), the hub's bag window (PlayInventory.cs) and the
+// desktop mouse looks.
 //
 // A tool for another item (a placer, a weapon, food, a bucket...) is added from a job's own scene file with Tool:
 //     var sword = Tool("Sword", out GameObject hand);   // shown while a Sword is held, its model in hand is `hand`
@@ -9,6 +10,7 @@
 // The item is then taken up when it is chosen in the quick slots; every block item holds the block tool unless a job
 // gives it a tool of its own (a later Tool call for its name).
 using System.Collections.Generic;
+using System.Linq;
 using Blocksters.Terrain.chunk;
 using UnityEngine;
 
@@ -22,6 +24,8 @@ public static partial class PlayScene
 		var digSpeed = MenuScene.Child(attributes.gameObject, "DigSpeed").AddComponent<CharacterAttributeMin>();
 		digSpeed.baseMaxValue = 1f;
 		attributes[InvStat.Identifier.DigSpeed] = digSpeed;
+		// The armour that worn items add to (none of its own).
+		attributes[InvStat.Identifier.Armor] = MenuScene.Child(attributes.gameObject, "Armor").AddComponent<CharacterAttributeMax>();
 
 		// The player's inventory: a trigger around the player that loot flies to. It holds the quick slots, the bag (its
 		// first four slots are the old quick slots, which hand their items on) and the equipment with the hands, each kept
@@ -30,7 +34,9 @@ public static partial class PlayScene
 		bag.tag = "Inventory";
 		bag.transform.parent = player.transform;
 		bag.transform.localPosition = Vector3.zero;
-		bag.AddComponent<SphereCollider>().isTrigger = true;
+		var trigger = bag.AddComponent<SphereCollider>();
+		trigger.isTrigger = true;
+		trigger.radius = 1.5f;
 		var quickSlots = bag.AddComponent<QuickSlotStorage>();
 		quickSlots.storageName = "Quick Slots";
 		quickSlots.size = quickSlots.unlocked = 10;
@@ -47,7 +53,13 @@ public static partial class PlayScene
 		collector.storage = new List<ItemStorage> { quickSlots, storage };
 		collector.equipment = equipment;
 		collector.playerPanelSlots = new UIPlayerPanelSlot[0];
+		// Loot: a block's is the block loot (it takes the block's look), every other item has its own prefab.
 		collector.drops = EngineLoop.Asset(() => LootPrefab("BlockLoot"));
+		for (int id = 1; InvDatabase.FindByID(id) != null; id++)
+		{
+			InvBaseItem item = InvDatabase.FindByID(id);
+			if (!BlockTypes.blocks.Any(type => type.name == item.name)) item.loot = EngineLoop.Asset(() => LootPrefab(item.name));
+		}
 		// The diamond that digging may turn up (at the drop's chance).
 		GameObject.FindWithTag("DiamondMineDrop").GetComponent<ItemDropLoot>().lootDrop.prefab = EngineLoop.Asset(() => LootPrefab("Diamond"));
 		var lootSounds = new GameObject("LootSounds");
@@ -90,7 +102,20 @@ public static partial class PlayScene
 			if (item != null && item.slot == InvBaseItem.Slot.Weapon && item.attachment == null) item.attachment = blocks;
 		}
 
-		BuildBag(inventory, collector);
+		// A tap works the thing looked at (Use): a chest's model opens its window, a block its action (UseBlock: the jobs
+		// of usable blocks add theirs to blockAction).
+		inventory.tools.AddComponent<Use>().terrain = terrain;
+		new GameObject("UseBlock").AddComponent<UseBlock>().blockAction = new UseBlock.BlockAction[0];
+		// The chests: a chest block shows its model (its chunk places it), which the chest storage loads when tapped.
+		terrain.chunkPrefab.models = new GameObject[BlockTypes.blocks.Count()];
+		terrain.chunkPrefab.models[BlockTypes.Safebox.model] = EngineLoop.Asset(ChestPrefab);
+		var chests = new GameObject("ChestStorage");
+		chests.tag = "ChestStorage";
+		var chestStorage = chests.AddComponent<ChestStorage>();
+		chestStorage.terrain = terrain;
+		chestStorage.size = 20;
+
+		BuildBag(inventory, collector, chestStorage);
 
 		// The desktop looks: the player turns about Y and works the tools, the camera pitches.
 		player.AddComponent<MouseLook>().axes = InputLook.RotationAxes.MouseX;
@@ -125,6 +150,18 @@ public static partial class PlayScene
 		return digger;
 	}
 
+	/// <summary>A chest's model: a box to tap (on the layer that Use's ray hits), which opens the hub's chest window.</summary>
+	static GameObject ChestPrefab()
+	{
+		var chest = new GameObject("Chest");
+		chest.layer = 20;
+		chest.AddComponent<BoxCollider>();
+		var component = chest.AddComponent<ChestComponent>();
+		component.message = "ShowChest";
+		component.animation = chest.AddComponent<Animation>();
+		return chest;
+	}
+
 	/// <summary>The pieces of a broken block: a cube in the block's look (blank materials, one per surface material) that goes after a second.</summary>
 	static GameObject BlockBreakPrefab()
 	{
@@ -136,16 +173,19 @@ public static partial class PlayScene
 		return pieces;
 	}
 
-	/// <summary>Loot on the ground, a block or the named item: it falls with its motor and shows its count.</summary>
+	/// <summary>Loot on the ground, a block or the named item: it falls with its motor, shows its count, and is moved by a
+	/// kinematic body, so that the inventory's trigger around the player meets it.</summary>
 	static GameObject LootPrefab(string name)
 	{
 		var drop = new GameObject(name);
 		drop.AddComponent<AABBCharacterController>();
 		drop.AddComponent<ItemMotor>();
-		var child = MenuScene.Child(drop, name);
-		child.AddComponent<BoxCollider>();
-		Loot loot = name == "BlockLoot" ? child.AddComponent<BlockLoot>() : child.AddComponent<Loot>();
-		loot.countLabel = MenuScene.Child(child, "Count").AddComponent<UILabel>();
+		drop.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.4f, 0.4f);
+		var body = drop.AddComponent<Rigidbody>();
+		body.isKinematic = true;
+		body.useGravity = false;
+		Loot loot = name == "BlockLoot" ? drop.AddComponent<BlockLoot>() : drop.AddComponent<Loot>();
+		loot.countLabel = MenuScene.Child(drop, "Count").AddComponent<UILabel>();
 		return drop;
 	}
 }

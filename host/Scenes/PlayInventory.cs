@@ -1,17 +1,17 @@
 // The PlayingMobile scene's bag window and quick slots: the hub's inventory window (inventoryGameObject) holds its panels,
-// so that each shows only while the window is open; the bag (invInventory) shows the player's bag slots, the tool panel
-// (invPlayerTool) the info slot and the description it gives, the tabs (invPlayerTabs) switch between the equipment
-// (invPlayerSlots) and the player's crafting grid (invCraftPlayer). The jobs of other windows fill their own panel
-// (invCrafting, invCraftTable, invFurnace, invCauldron, invAnvil, invColoringBlock, invChest, invPetInventory,
-// invPetStorage, invItemStore). The quick slots choose the item in hand, as do the HUD's three bag slots (Quick Slot 5/6/7),
-// and the cursor shows what a tap picked up.
+// so that each shows only while the window is open; the bag (invInventory) shows the player's bag slots, the chest panel
+// (invChest) a chest's, the tool panel (invPlayerTool) the info slot and the description it gives, the tabs
+// (invPlayerTabs) switch between the equipment slots (invPlayerSlots) and the player's crafting grid (invCraftPlayer).
+// The jobs of other windows fill their own panel (invCrafting, invCraftPlayer, invCraftTable, invFurnace, invCauldron,
+// invAnvil, invColoringBlock, invPetInventory, invPetStorage, invItemStore). The quick slots choose the item in hand, as
+// do the HUD's three bag slots (Quick Slot 5/6/7), and the cursor shows what a tap picked up.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
 public static partial class PlayScene
 {
-	static void BuildBag(Inventory hub, InventoryCollector collector)
+	static void BuildBag(Inventory hub, InventoryCollector collector, ChestStorage chest)
 	{
 		GameObject gui = hub.gameObject;
 		foreach (GameObject panel in new[] { hub.invPlayerSlots, hub.invPlayerTabs, hub.invInventory, hub.invPlayerTool, hub.invCrafting,
@@ -40,15 +40,23 @@ public static partial class PlayScene
 			hub.invTabs[i] = tab;
 		}
 
-		// The bag: the storage's slots after the four old quick slots.
+		// The bag: the storage's slots after the four old quick slots; the chest's window: the chest's slots.
 		ItemStorage bag = collector.storage[1];
-		var bagView = hub.invInventory.AddComponent<UIItemStorageCustom>();
-		bagView.storage = bag;
-		bagView.slotIndex = 4;
-		var slots = new List<UIStorageSlot>();
-		for (int i = 0; i < bag.size - 4; i++)
-			slots.Add(Slot<UIStorageSlot>(hub.invInventory, "Slot " + i));
-		typeof(UIItemStorageCustom).GetField("slots", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(bagView, slots);
+		Slots(hub.invInventory, bag, 4);
+		Slots(hub.invChest, chest, 0);
+
+		// The equipment: what is worn changes the player's attributes while worn; a tap puts it back in the bag.
+		var worn = new List<UIPlayerPanelSlot>();
+		foreach (InvBaseItem.Slot type in new[] { InvBaseItem.Slot.Hat, InvBaseItem.Slot.Shirt, InvBaseItem.Slot.Pants,
+			InvBaseItem.Slot.Boots, InvBaseItem.Slot.Neck, InvBaseItem.Slot.Ring })
+		{
+			var slot = Slot<UIPlayerPanelSlot>(hub.invPlayerSlots, type.ToString(), type.ToString());
+			slot.SlotType = type;
+			slot.equip = collector.equipment;
+			slot.inventory = collector;
+			worn.Add(slot);
+		}
+		collector.playerPanelSlots = worn.ToArray();
 
 		// The info slot: an item dropped or tapped on it is described.
 		var info = Slot<UIInfoSlot>(hub.invPlayerTool, "Info", "Info");
@@ -90,6 +98,18 @@ public static partial class PlayScene
 		hudBag.maxItemCount = hudBag.maxColumns = 3;
 		hudBag.maxRows = 1;
 		hudBag.template = EngineLoop.Asset(() => Equip(Slot<UIStorageSlot>(null, "Slot"), collector.equipment).gameObject);
+	}
+
+	/// <summary>A window's slots (UIItemStorageCustom), named Slot 0 and on, showing the storage's slots from the first.</summary>
+	static void Slots(GameObject window, ItemStorage storage, int first)
+	{
+		var view = window.AddComponent<UIItemStorageCustom>();
+		view.storage = storage;
+		view.slotIndex = first;
+		var slots = new List<UIStorageSlot>();
+		for (int i = 0; i < storage.size - first; i++)
+			slots.Add(Slot<UIStorageSlot>(window, "Slot " + i));
+		typeof(UIItemStorageCustom).GetField("slots", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, slots);
 	}
 
 	/// <summary>A slot: a box to tap, the item's icon, name (the text shown while empty, as its label says) and count, and a

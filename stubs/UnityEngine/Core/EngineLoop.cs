@@ -96,6 +96,7 @@ namespace UnityEngine
 				fixedAccumulator -= Time.fixedDeltaTime;
 				Time.inFixedStep = true;
 				foreach (Behaviour b in Scene.LiveBehaviours().Where(b => b.started).ToArray()) Messages.Call(b, "FixedUpdate");
+				Physics.SendTriggers();
 				Coroutines.AfterFixedUpdate();
 				Time.inFixedStep = false;
 			}

@@ -36,6 +36,29 @@ namespace UnityEngine
 			return found;
 		}
 
+		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+		/// <summary>The trigger messages of a physics step: when a trigger and another collider start to overlap (one of the
+		/// two moved by a rigidbody or a character controller, as Unity requires), both objects get OnTriggerEnter with the
+		/// other collider, and OnTriggerExit when they part.</summary>
+		internal static void SendTriggers()
+		{
+			Collider[] all = Colliders(-1).ToArray();
+			var now = new HashSet<(Collider, Collider)>();
+			foreach (Collider a in all.Where(c => c is CharacterController || c.attachedRigidbody != null))
+				foreach (Collider b in all)
+					if (a != b && (a.isTrigger || b.isTrigger) && !now.Contains((b, a)) && a.bounds.Intersects(b.bounds)) now.Add((a, b));
+			foreach (var pair in now.Where(p => !touching.Contains(p))) Tell(pair, "OnTriggerEnter");
+			foreach (var pair in touching.Where(p => !now.Contains(p) && p.Item1 != null && p.Item2 != null)) Tell(pair, "OnTriggerExit");
+			touching = now;
+		}
+
+		static void Tell((Collider, Collider) pair, string message)
+		{
+			Messages.Send(pair.Item1.gameObject, message, pair.Item2, true);
+			Messages.Send(pair.Item2.gameObject, message, pair.Item1, true);
+		}
+
 		public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, -1); }
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
 		{

@@ -278,11 +278,11 @@ namespace Blocksters.Terrain
 			return v.X + "," + v.Y + "," + v.Z;
 		}
 
-		/// <summary>The chest's items, or null when it has none saved.</summary>
+		/// <summary>The chest's items, or an empty list when it has none saved (its callers fill and walk the list).</summary>
 		public List<LootItem> GetChestContent(Vector3i chestCoord)
 		{
 			List<LootItem> items;
-			return chests.TryGetValue(Key(chestCoord), out items) ? items : null;
+			return chests.TryGetValue(Key(chestCoord), out items) ? items : new List<LootItem>();
 		}
 
 		public void SetChestContent(Vector3i chestCoord, List<LootItem> items)
