@@ -107,6 +107,10 @@ public class InventoryTests : PlayTest
 		var bag = (InventoryStorage)Collector.storage[1];
 		Assert.True(bag[9].Locked);
 		Assert.False(bag[8].Locked);
+		Do("key I");
+		Transform rows = Inventory.Instance.invInventory.transform;
+		Assert.True(rows.Find("Unlock Row 2").gameObject.activeSelf);
+		Assert.False(rows.Find("Unlock Row 3").gameObject.activeSelf);
 		bag.Unlock(5);
 		Assert.False(bag[13].Locked);
 		Assert.Equal(14, CharPrefs.Current().GetInt("InventoryUnlocked", 0));

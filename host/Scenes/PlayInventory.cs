@@ -44,6 +44,12 @@ public static partial class PlayScene
 		ItemStorage bag = collector.storage[1];
 		Slots(hub.invInventory, bag, 4);
 		Slots(hub.invChest, chest, 0);
+		// The bag's locked rows of five: the row that unlocks next shows (its purchase is the store's to add).
+		hub.playerLockedRows = hub.invInventory.AddComponent<StorageLockedRows>();
+		hub.playerLockedRows.storage = (InventoryStorage)bag;
+		hub.playerLockedRows.storageRows = new StorageLockedRows.StorageRow[4];
+		for (int i = 0; i < 4; i++)
+			hub.playerLockedRows.storageRows[i] = new StorageLockedRows.StorageRow { row = MenuScene.Child(hub.invInventory, "Unlock Row " + (i + 2)), unlockSize = 9 + 5 * i };
 
 		// The equipment: what is worn changes the player's attributes while worn; a tap puts it back in the bag.
 		var worn = new List<UIPlayerPanelSlot>();
