@@ -56,7 +56,7 @@ public class ListAvailableChars : MonoBehaviour
 
 	void Clear()
 	{
-		Helper.DestroyChildren(gameObject, true);
+		Helper.DestroyChildren(table.gameObject, true);
 	}
 
 	void Success(MetaData metadata)

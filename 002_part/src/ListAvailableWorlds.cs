@@ -56,7 +56,7 @@ public class ListAvailableWorlds : MonoBehaviour
 
 	void Clear()
 	{
-		Helper.DestroyChildren(gameObject, true);
+		Helper.DestroyChildren(table.gameObject, true);
 	}
 
 	void Success(MetaData metadata)
@@ -133,7 +133,7 @@ public class ListAvailableWorlds : MonoBehaviour
 		// Clean up
 		System.IO.File.Delete(zipPath);
 		
-		menuActions.Confirm(T.UI("Sucessfully downloaded world {0}", worldName), delegate {});
+		menuActions.Confirm(T.UI("Successfully downloaded world {0}", worldName), delegate {});
 	}
 
 	string GetWorldPath(string worldName)

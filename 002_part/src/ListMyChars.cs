@@ -23,7 +23,7 @@ public class ListMyChars : MonoBehaviour
 
 	void Clear()
 	{
-		Helper.DestroyChildren(gameObject, false);
+		Helper.DestroyChildren(table.gameObject, false);
 	}
 
 	void Refresh()

@@ -23,7 +23,7 @@ public class ListMyWorlds : MonoBehaviour
 
 	void Clear()
 	{
-		Helper.DestroyChildren(gameObject, false);
+		Helper.DestroyChildren(table.gameObject, false);
 	}
 
 	void Refresh()

@@ -55,6 +55,13 @@ public class SynchronizeZip : MonoBehaviour {
 	
 	private void Sync()
 	{
+		// The full version signs in, and the sync starts once the link succeeds.
+		if (IfPremium.Enabled())
+		{
+			indicator.SetActiveRecursively(true);
+			StartCoroutine(client.Link(LinkSuccess, LinkFailure));
+			return;
+		}
 		actions.Confirm(T.UI( "If you purchase the full version you will be able to save your worlds and profiles in the cloud and synchronize with other devices" ),()=>{});
 	}
 	/// <summary>

@@ -19,10 +19,14 @@ public static partial class MenuScene
 		langLoader.functionName = "SetLanguage";
 
 		BuildPanels(menu);
+		BuildCloud(menu);
 	}
 
 	/// <summary>The menu's panels (MenuPanels.cs), once their scripts are in the build.</summary>
 	static partial void BuildPanels(GameObject menu);
+
+	/// <summary>The cloud window (MenuCloud.cs).</summary>
+	static partial void BuildCloud(GameObject menu);
 
 	internal static GameObject Child(GameObject parent, string name)
 	{
