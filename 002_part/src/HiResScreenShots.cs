@@ -23,10 +23,9 @@ public class HiResScreenShots : MonoBehaviour {
 
 	public void MakeScreenshot(){
 
-		photoCameraObj = (GameObject)Instantiate (mainCamera, mainCamera.transform.position, mainCamera.transform.rotation);
-		photoCamera = photoCameraObj.GetComponent<Camera> ();
-		
 		if (resWidth <= 1980) {
+			photoCameraObj = (GameObject)Instantiate (mainCamera, mainCamera.transform.position, mainCamera.transform.rotation);
+			photoCamera = photoCameraObj.GetComponent<Camera> ();
 			StartCoroutine(ScreenshotEncode());
 		}
 
@@ -52,9 +51,7 @@ public class HiResScreenShots : MonoBehaviour {
 		RenderTexture.active = null;
 		GameObject.Destroy (rt);
 		GameObject.Destroy (photoCameraObj);
-		string savedAt = null;
-
-		SA_Singleton<UM_Camera>.instance.SaveImageToGalalry(screenShot);
+		string savedAt = SA_Singleton<UM_Camera>.instance.SaveImageToGalalry(screenShot);
 		
 		if (PlayerPrefs.GetInt("PreviewPictures", 1) != 0) {
 			pictureWindow.Show(screenShot, savedAt);
