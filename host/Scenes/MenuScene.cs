@@ -20,6 +20,7 @@ public static partial class MenuScene
 
 		BuildPanels(menu);
 		BuildCloud(menu);
+		BuildServices(menu);
 	}
 
 	/// <summary>The menu's panels (MenuPanels.cs), once their scripts are in the build.</summary>
@@ -27,6 +28,9 @@ public static partial class MenuScene
 
 	/// <summary>The cloud window (MenuCloud.cs).</summary>
 	static partial void BuildCloud(GameObject menu);
+
+	/// <summary>Logging, profiling and the platform services (MenuServices.cs).</summary>
+	static partial void BuildServices(GameObject menu);
 
 	internal static GameObject Child(GameObject parent, string name)
 	{

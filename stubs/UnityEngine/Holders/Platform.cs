@@ -58,7 +58,21 @@ namespace UnityEngine
 		public static bool enabled { get; set; }
 		public static string logFile { get; set; }
 		public static uint usedHeapSize { get { return (uint)GC.GetTotalMemory(false); } }
-		public static int GetRuntimeMemorySize(Object o) { return 0; }
+		/// <summary>The bytes of the object's own data as the stand-in holds it (no native memory here): each field,
+		/// an array at its length, a string at two bytes a character.</summary>
+		public static int GetRuntimeMemorySize(Object o)
+		{
+			int size = 0;
+			for (Type t = o.GetType(); t != typeof(object); t = t.BaseType)
+				foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+				{
+					object value = f.GetValue(o);
+					size += value is Array a ? a.Length * SizeOf(a.GetType().GetElementType()) : value is string s ? s.Length * 2 : SizeOf(f.FieldType);
+				}
+			return size;
+		}
+
+		static int SizeOf(Type type) { return (int)typeof(System.Runtime.CompilerServices.Unsafe).GetMethod("SizeOf").MakeGenericMethod(type).Invoke(null, null); }
 	}
 
 	public class WWW : IDisposable

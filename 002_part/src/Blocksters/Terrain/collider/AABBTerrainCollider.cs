@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Blocksters.Collision;
+using Blocksters.Logger;
 using Blocksters.MathLib;
 using Blocksters.Terrain.chunk;
 using UnityEngine;
@@ -110,7 +111,7 @@ namespace Blocksters.Terrain.collider
 				}
 			}
 			if (debug && stop != null) {
-				Debug.Log("clip on axis " + axis + " at " + stop.voxel);
+				LogManager.Log(typeof(AABBTerrainCollider), Level.Debug, "clip on axis " + axis + " at " + stop.voxel);
 			}
 			if (OnCollide != null) {
 				if (overlaps != null) {
