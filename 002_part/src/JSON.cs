@@ -94,7 +94,7 @@ public class JSON : MonoBehaviour {
                 // The pending value goes into the list in list mode, or under nameBuffer in an
                 // object. Then the innermost saved container becomes current again, and its type
                 // sets the mode.
-                if (backslashed || buffer != null) {
+                if (backslashed || buffer != "") {
                     if (ignore_prev_character) {
                         array.Add(buffer);
                     }
@@ -125,7 +125,7 @@ public class JSON : MonoBehaviour {
             else if (peek == ","[0]) {
                 // A comma saves the pending value the same way a closing bracket does, but stays
                 // in the container.
-                if (backslashed || buffer != null) {
+                if (backslashed || buffer != "") {
                     if (ignore_prev_character) {
                         array.Add(buffer);
                     }
@@ -143,7 +143,7 @@ public class JSON : MonoBehaviour {
         }
         // Saves whatever was read after the last separator, because the loop stops before the
         // final closing brace.
-        if (backslashed || buffer != null) {
+        if (backslashed || buffer != "") {
             if (ignore_prev_character) {
                 array.Add(buffer);
             }
