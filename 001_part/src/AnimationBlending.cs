@@ -25,22 +25,22 @@ public class AnimationBlending : MonoBehaviour {
 	}
 	
 	public void Switch1toStop () {
-		animation.Blend(Anims[1].name,0,fadeTime);
+		animation.Blend(Anims[0].name,0,fadeTime);
 	}
 	public void Switch2toStop() {
-        animation.Blend(Anims[2].name,0,fadeTime);
+        animation.Blend(Anims[1].name,0,fadeTime);
 	}
 	public void Switch3toStop () {
-		animation.Blend(Anims[3].name,0,fadeTime);
+		animation.Blend(Anims[2].name,0,fadeTime);
 	}
 	
 	public void Switch1toPlay () {
-		animation.Blend(Anims[1].name,1,fadeTime);
+		animation.Blend(Anims[0].name,1,fadeTime);
 	}
 	public void Switch2toPlay() {
-		animation.Blend(Anims[2].name,1,fadeTime);
+		animation.Blend(Anims[1].name,1,fadeTime);
 	}
 	public void Switch3toPlay () {
-		animation.Blend(Anims[3].name,1,fadeTime);
+		animation.Blend(Anims[2].name,1,fadeTime);
 	}
 }

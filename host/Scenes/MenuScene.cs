@@ -21,6 +21,7 @@ public static partial class MenuScene
 		BuildPanels(menu);
 		BuildCloud(menu);
 		BuildServices(menu);
+		BuildTitle(menu);
 	}
 
 	/// <summary>The menu's panels (MenuPanels.cs), once their scripts are in the build.</summary>
@@ -31,6 +32,9 @@ public static partial class MenuScene
 
 	/// <summary>Logging, profiling and the platform services (MenuServices.cs).</summary>
 	static partial void BuildServices(GameObject menu);
+
+	/// <summary>The title screen's logo and motions (MenuTitle.cs).</summary>
+	static partial void BuildTitle(GameObject menu);
 
 	internal static GameObject Child(GameObject parent, string name)
 	{
