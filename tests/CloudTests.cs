@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Blocksters.MathLib;
 using Blocksters.Terrain.chunk;
@@ -8,14 +9,11 @@ using Xunit;
 /// <summary>The menu's cloud window: signing in to Dropbox, uploading a world and a character, installing them back, the sync.</summary>
 public class CloudTests : EngineTest
 {
-	readonly StringWriter screen = new StringWriter();
-
-	void Do(params string[] lines) { foreach (string line in lines) Host.Command(line, screen); }
-
-	string Labels()
+	/// <summary>Types the lines, then reads the screen: the text of the active labels.</summary>
+	static string Do(params string[] lines)
 	{
-		screen.GetStringBuilder().Clear();
-		Do("labels");
+		var screen = new StringWriter();
+		foreach (string line in lines.Append("labels")) Host.Command(line, screen);
 		return screen.ToString();
 	}
 
@@ -39,23 +37,20 @@ public class CloudTests : EngineTest
 	public void WorldAndCharacterUploadedToTheCloudAreListedAndInstalledBack()
 	{
 		WorldManager manager = OpenCloud();
-		Assert.Contains("Menu/Cloud/Account/Name: Not logged in", Labels());
-		Do("click Menu/Cloud/Account/Login", "wait 0.2");
-		Assert.Contains("Menu/Cloud/Account/Login/Label: Logout", Labels());
+		Assert.Contains("Menu/Cloud/Account/Name: Not logged in", Do());
+		Assert.Contains("Menu/Cloud/Account/Login/Label: Logout", Do("click Menu/Cloud/Account/Login", "wait 0.2"));
 
-		Do("click Menu/Cloud/MyWorlds/Table/Castle", "wait 0.2");
-		Assert.Contains("Menu/Question/Message: Successfully uploaded world Castle", Labels());
-		Assert.DoesNotContain("Menu/Cloud/", Labels());
+		string screen = Do("click Menu/Cloud/MyWorlds/Table/Castle", "wait 0.2");
+		Assert.Contains("Menu/Question/Message: Successfully uploaded world Castle", screen);
+		Assert.DoesNotContain("Menu/Cloud/", screen);
 		Do("click Menu/Question/OK", "click Menu/Cloud/MyChars/Table/Ann", "wait 0.2", "click Menu/Question/OK");
 		Assert.True(File.Exists(Cloud("dropbox", "worlds", "Castle.zip")));
 		Assert.True(File.Exists(Cloud("dropbox", "characters", "Ann.chr")));
 
 		manager.Delete("Castle");
 		CharPrefs.DeleteCharacter("Ann");
-		Do("click Menu/Cloud/AvailableWorlds/Table/Castle", "wait 0.2");
-		Assert.Contains("Menu/Question/Message: Successfully downloaded world Castle", Labels());
-		Do("click Menu/Question/OK", "click Menu/Cloud/AvailableChars/Table/Ann", "wait 0.2");
-		Assert.Contains("Menu/Question/Message: Successfully downloaded character Ann", Labels());
+		Assert.Contains("Menu/Question/Message: Successfully downloaded world Castle", Do("click Menu/Cloud/AvailableWorlds/Table/Castle", "wait 0.2"));
+		Assert.Contains("Menu/Question/Message: Successfully downloaded character Ann", Do("click Menu/Question/OK", "click Menu/Cloud/AvailableChars/Table/Ann", "wait 0.2"));
 
 		Assert.Contains("Ann", CharPrefs.GetCharacters());
 		IWorldPersistence installed = manager.Load("Castle");
@@ -71,21 +66,20 @@ public class CloudTests : EngineTest
 	public void ListsAreReadAgainOnOpeningAndSigningOutClearsTheCloudRows()
 	{
 		OpenCloud();
-		Do("click Menu/Cloud/Account/Login", "wait 0.2", "click Menu/Cloud/MyWorlds/Table/Castle", "wait 0.2", "click Menu/Question/OK", "wait 0.2");
-		Assert.Single(Regex.Matches(Labels(), "MyWorlds/Table/.*: Castle"));
-		Assert.Single(Regex.Matches(Labels(), "AvailableWorlds/Table/.*: Castle"));
+		string screen = Do("click Menu/Cloud/Account/Login", "wait 0.2", "click Menu/Cloud/MyWorlds/Table/Castle", "wait 0.2", "click Menu/Question/OK", "wait 0.2");
+		Assert.Single(Regex.Matches(screen, "MyWorlds/Table/.*: Castle"));
+		Assert.Single(Regex.Matches(screen, "AvailableWorlds/Table/.*: Castle"));
 
-		Do("click Menu/Cloud/Account/Login", "wait 0.2");
-		Assert.Contains("Menu/Cloud/Account/Name: Not logged in", Labels());
-		Assert.DoesNotContain("AvailableWorlds/Table/", Labels());
+		screen = Do("click Menu/Cloud/Account/Login", "wait 0.2");
+		Assert.Contains("Menu/Cloud/Account/Name: Not logged in", screen);
+		Assert.DoesNotContain("AvailableWorlds/Table/", screen);
 	}
 
 	[Fact]
 	public void SyncAsksForTheFullVersionAndOnceBoughtSignsInAndUploadsEveryWorldAndCharacter()
 	{
 		OpenCloud();
-		Do("click Menu/Cloud/Sync");
-		Assert.Contains("Menu/Question/Message: If you purchase the full version", Labels());
+		Assert.Contains("Menu/Question/Message: If you purchase the full version", Do("click Menu/Cloud/Sync"));
 		Do("click Menu/Question/OK", "wait 1");
 		Assert.False(Directory.Exists(Cloud("sandbox")));
 
@@ -93,7 +87,8 @@ public class CloudTests : EngineTest
 		Do("click Menu/Cloud/Sync", "wait 2");
 		Assert.True(File.Exists(Cloud("sandbox", "worlds", "Castle.zip")));
 		Assert.True(File.Exists(Cloud("sandbox", "characters", "Ann.chr")));
-		Assert.Equal(1f, Object.FindObjectOfType<SynchronizeZip>().fillLevel.fillAmount);
-		Assert.False(Object.FindObjectOfType<SynchronizeZip>().indicator.activeSelf);
+		var sync = Object.FindObjectOfType<SynchronizeZip>();
+		Assert.Equal(1f, sync.fillLevel.fillAmount);
+		Assert.False(sync.indicator.activeSelf);
 	}
 }

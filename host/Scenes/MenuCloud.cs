@@ -22,28 +22,10 @@ public static partial class MenuScene
 		login.loginLogout = Button(account, "Login", "Login", account, "ToogleLogin").transform.Find("Label").GetComponent<UILabel>();
 
 		// The four lists: a tap on a local row uploads it, on a cloud row installs it back.
-		var myWorlds = CloudList(cloud, "MyWorlds", "My worlds").AddComponent<ListMyWorlds>();
-		myWorlds.myWindow = cloud;
-		myWorlds.client = client;
-		myWorlds.menuActions = actions;
-		myWorlds.table = Table(myWorlds, out myWorlds.template);
-		var myChars = CloudList(cloud, "MyChars", "My characters").AddComponent<ListMyChars>();
-		myChars.myWindow = cloud;
-		myChars.client = client;
-		myChars.menuActions = actions;
-		myChars.table = Table(myChars, out myChars.template);
-		var worlds = CloudList(cloud, "AvailableWorlds", "Worlds in the cloud").AddComponent<ListAvailableWorlds>();
-		worlds.myWindow = cloud;
-		worlds.client = client;
-		worlds.menuActions = actions;
-		worlds.dropboxLogin = login;
-		worlds.table = Table(worlds, out worlds.template);
-		var chars = CloudList(cloud, "AvailableChars", "Characters in the cloud").AddComponent<ListAvailableChars>();
-		chars.myWindow = cloud;
-		chars.client = client;
-		chars.menuActions = actions;
-		chars.dropboxLogin = login;
-		chars.table = Table(chars, out chars.template);
+		CloudList<ListMyWorlds>(cloud, "MyWorlds", "My worlds", actions, client, login);
+		CloudList<ListMyChars>(cloud, "MyChars", "My characters", actions, client, login);
+		CloudList<ListAvailableWorlds>(cloud, "AvailableWorlds", "Worlds in the cloud", actions, client, login);
+		CloudList<ListAvailableChars>(cloud, "AvailableChars", "Characters in the cloud", actions, client, login);
 
 		// The sync of every world and character with the app folder; when it is done the worlds list is read again.
 		GameObject syncButton = Child(cloud, "Sync");
@@ -61,26 +43,26 @@ public static partial class MenuScene
 		sync.targetMethod = "Refresh";
 	}
 
-	static GameObject CloudList(GameObject cloud, string name, string title)
+	/// <summary>A list of the cloud window: its title, the table that its rows go under, and the row they are copies of
+	/// (its name; a tap sends OnClickItem(row) to the list). The four lists' scripts share these fields, set by name
+	/// as the scene file holds them (the local lists have no dropboxLogin).</summary>
+	static void CloudList<T>(GameObject cloud, string name, string title, MenuActions actions, BoxitClient client, DropboxLogin login) where T : MonoBehaviour
 	{
 		GameObject list = Child(cloud, name);
 		Label(list, "Title", title);
-		return list;
-	}
-
-	/// <summary>The table that a list's rows go under, and the row they are copies of: its name, and a tap sends OnClickItem(row) to the list.</summary>
-	static UITable Table(MonoBehaviour list, out GameObject template)
-	{
-		template = EngineLoop.Asset(() =>
+		GameObject template = EngineLoop.Asset(() =>
 		{
 			var row = new GameObject("Row");
 			row.AddComponent<BoxCollider>();
 			Label(row, "Name", "");
 			var message = row.AddComponent<UIButtonMessage>();
-			message.target = list.gameObject;
+			message.target = list;
 			message.functionName = "OnClickItem";
 			return row;
 		});
-		return Child(list.gameObject, "Table").AddComponent<UITable>();
+		T script = list.AddComponent<T>();
+		var fields = new (string, object)[] { ("myWindow", cloud), ("client", client), ("menuActions", actions), ("dropboxLogin", login), ("template", template), ("table", Child(list, "Table").AddComponent<UITable>()) };
+		foreach ((string field, object value) in fields)
+			typeof(T).GetField(field)?.SetValue(script, value);
 	}
 }
