@@ -12,7 +12,7 @@ public static class Host
 	/// <summary>Game time of one frame.</summary>
 	public const float Step = 1f / 30f;
 
-	public const string Usage = "commands: click <object path> | type <object path> <text> | key <KeyCode> [seconds] | mouse <dx> <dy> | wait <seconds> | labels | where | quit";
+	public const string Usage = "commands: click <object path> | type <object path> <text> | key <KeyCode> [seconds] | mouse <dx> <dy> | button <text> | slide <object path> <0..1> | drag <object path> <dx> <dy> <seconds> | touch <x> <y> <seconds> | tilt <x> <y> <z> | wait <seconds> | labels | where | quit";
 
 	static void Main(string[] args)
 	{
@@ -67,8 +67,17 @@ public static class Host
 					GameObject go = Find(path, output);
 					if (go == null) return true;
 					UIInput input = go.GetComponent<UIInput>();
-					if (input == null) { output.WriteLine("not an input field: " + path); return true; }
+					KeyboardInput field = go.GetComponent<KeyboardInput>();
+					if (input == null && field == null) { output.WriteLine("not an input field: " + path); return true; }
 					Tap(go);
+					if (field != null)
+					{
+						// The game's own field takes the keys as NGUI hands them on, Return last.
+						field.text = rest.Substring(path.Length).Trim();
+						go.SendMessage("OnInput", "\n", SendMessageOptions.DontRequireReceiver);
+						EngineLoop.Frame(Step);
+						return true;
+					}
 					input.text = rest.Substring(path.Length).Trim();
 					EngineLoop.SetKey(KeyCode.Return, true);
 					EngineLoop.Frame(Step);
@@ -76,10 +85,66 @@ public static class Host
 					EngineLoop.Frame(Step);
 					return true;
 				}
+			case "button":
+				// A click on the on-screen (IMGUI) button that shows this text.
+				EngineLoop.ClickButton(rest);
+				EngineLoop.Frame(Step);
+				return true;
+			case "slide":
+				{
+					// The slider's thumb dragged to that point of its length, 0 to 1.
+					if (words.Length < 3) { output.WriteLine(Usage); return true; }
+					GameObject go = Find(rest.Substring(0, rest.LastIndexOf(' ')), output);
+					if (go == null) return true;
+					UISlider slider = go.GetComponent<UISlider>();
+					if (slider == null) { output.WriteLine("not a slider: " + rest); return true; }
+					slider.sliderValue = Number(words[words.Length - 1]);
+					EngineLoop.Frame(Step);
+					return true;
+				}
+			case "drag":
+				{
+					// A finger pressed on that object, moved by dx dy pixels and held for the seconds, then lifted.
+					if (words.Length < 5) { output.WriteLine(Usage); return true; }
+					GameObject go = Find(string.Join(" ", words, 1, words.Length - 4), output);
+					if (go == null) return true;
+					Vector2 delta = new Vector2(Number(words[words.Length - 3]), Number(words[words.Length - 2]));
+					UICamera.currentTouch.current = UICamera.currentTouch.pressed = UICamera.currentTouch.dragged = go;
+					UICamera.currentTouch.delta = UICamera.currentTouch.totalDelta = delta;
+					go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+					go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+					EngineLoop.Run(Number(words[words.Length - 1]), Step);
+					go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+					UICamera.currentTouch.pressed = UICamera.currentTouch.dragged = null;
+					EngineLoop.Frame(Step);
+					return true;
+				}
+			case "touch":
+				{
+					// A finger on the screen at x y (pixels from the bottom left): down, held for the seconds, lifted.
+					if (words.Length < 4) { output.WriteLine(Usage); return true; }
+					Vector2 at = new Vector2(Number(words[1]), Number(words[2]));
+					EngineLoop.SetTouches(new Touch { fingerId = 0, position = at, phase = TouchPhase.Began, deltaTime = Step, tapCount = 1 });
+					EngineLoop.Frame(Step);
+					EngineLoop.SetTouches(new Touch { fingerId = 0, position = at, phase = TouchPhase.Stationary, deltaTime = Step, tapCount = 1 });
+					EngineLoop.Run(Number(words[3]), Step);
+					EngineLoop.SetTouches(new Touch { fingerId = 0, position = at, phase = TouchPhase.Ended, deltaTime = Step, tapCount = 1 });
+					EngineLoop.Frame(Step);
+					EngineLoop.SetTouches();
+					EngineLoop.Frame(Step);
+					return true;
+				}
+			case "tilt":
+				// The device held at that tilt (the accelerometer's reading, in g), as it stays until tilted again.
+				if (words.Length < 4) { output.WriteLine(Usage); return true; }
+				EngineLoop.SetAcceleration(new Vector3(Number(words[1]), Number(words[2]), Number(words[3])));
+				EngineLoop.Frame(Step);
+				return true;
 			case "labels":
 				foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
 					if (label.enabled && label.gameObject.activeInHierarchy && label.text != "")
 						output.WriteLine(Path(label.transform) + ": " + label.text);
+				foreach (string text in EngineLoop.GuiTexts) output.WriteLine("OnGUI: " + text);
 				return true;
 			case "where":
 				{

@@ -18,7 +18,7 @@ public class KeyboardInput : MonoBehaviour
 	public GameObject eventReceiver;
 	public string functionName = "OnSubmit";
 
-	string mText = string.Empty;
+	protected string mText = string.Empty;
 	string mDefaultText = string.Empty;
 	Color mDefaultColor = Color.white;
 	TouchScreenKeyboard mKeyboard;

@@ -23,11 +23,11 @@ public class LabelPreference : KeyboardInput
     
     void OnApplicationQuit ()
     {
-        if (!string.IsNullOrEmpty(playerPrefsField)) PlayerPrefs.SetString(playerPrefsField, text);
+        if (!string.IsNullOrEmpty(playerPrefsField)) PlayerPrefs.SetString(playerPrefsField, mText);
     }
 
     void OnDisable()
     {
-        if (!string.IsNullOrEmpty(playerPrefsField)) PlayerPrefs.SetString(playerPrefsField, text);
+        if (!string.IsNullOrEmpty(playerPrefsField)) PlayerPrefs.SetString(playerPrefsField, mText);
     }
 }

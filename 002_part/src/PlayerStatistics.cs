@@ -15,6 +15,11 @@ public class PlayerStatistics : MonoBehaviour
         CollectStats();
     }
 
+    public void OnDisable()
+    {
+        experience.LvlUpAction -= CollectStats;
+    }
+
     public void CollectStats()
     {
         currentLevel.text = (experience.curLvl + 1).ToString();

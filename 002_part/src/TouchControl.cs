@@ -263,7 +263,7 @@ public class TouchControl : MonoBehaviour
 			// Scaling by frame time turns the per-second speeds into degrees for this frame.
 			rotateValue *= Time.deltaTime;
 
-			if (rotateTouchPad.position.x > 0.1 || rotateTouchPad.position.y >= 0.1) {
+			if (Mathf.Abs(rotateTouchPad.position.x) > 0.1 || Mathf.Abs(rotateTouchPad.position.y) >= 0.1) {
 				joystickRotation.turning = true;
 			} else {
 				joystickRotation.turning = false;

@@ -19,10 +19,14 @@ public static partial class MenuScene
 		langLoader.functionName = "SetLanguage";
 
 		BuildPanels(menu);
+		BuildSettings(menu);
 	}
 
 	/// <summary>The menu's panels (MenuPanels.cs), once their scripts are in the build.</summary>
 	static partial void BuildPanels(GameObject menu);
+
+	/// <summary>The settings panel (MenuSettings.cs).</summary>
+	static partial void BuildSettings(GameObject menu);
 
 	internal static GameObject Child(GameObject parent, string name)
 	{

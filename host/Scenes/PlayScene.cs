@@ -13,6 +13,7 @@ public static partial class PlayScene
 		BuildHud(camera);
 		BuildCreatures(camera);
 		BuildQuests(camera);
+		BuildSettings(camera);
 		if (player != null) player.SetActive(true);
 	}
 
@@ -30,4 +31,7 @@ public static partial class PlayScene
 
 	/// <summary>The quest manager and the NPC quest window (PlayQuests.cs).</summary>
 	static partial void BuildQuests(GameObject camera);
+
+	/// <summary>The settings window, the controls, the pause menu, the notices and the HUD (PlaySettings.cs).</summary>
+	static partial void BuildSettings(GameObject camera);
 }

@@ -1,4 +1,6 @@
 // Stand-in of NGUI 2.x widgets (UIWidget, sprites, label, texture, atlas, font): they keep their values; nothing is drawn.
+using System;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -69,10 +71,23 @@ public class UILabel : UIWidget
 	[SerializeField] bool mShowLastChar;
 	[SerializeField] bool mEncoding = true;
 	[SerializeField] Color mEffectColor = Color.black;
-	/// <summary>The project's addition: whether the game translates this label's text.</summary>
+	/// <summary>The project's addition: whether the game translates this label's text. A translated label shows
+	/// its text, as a key, in the current language of the game's translation (T.UI).</summary>
 	public bool translate;
 
-	public string text { get { return mText; } set { mText = value ?? ""; } }
+	public string text { get { return translate ? Translate(mText) : mText; } set { mText = value ?? ""; } }
+
+	static MethodInfo translator;
+
+	/// <summary>The project's copy of NGUI is compiled with the game and calls its T.UI; the stand-in, built apart
+	/// from the game, finds T by name once the game is loaded.</summary>
+	static string Translate(string key)
+	{
+		if (translator == null)
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+				if (assembly.GetType("T") is Type t) { translator = t.GetMethod("UI"); break; }
+		return translator == null || key == "" ? key : (string)translator.Invoke(null, new object[] { key, new object[0] });
+	}
 	public UIFont font { get { return mFont; } set { mFont = value; } }
 	public int lineWidth { get { return mLineWidth; } set { mLineWidth = value; } }
 	public bool multiLine { get { return mMultiline; } set { mMultiline = value; } }
@@ -87,7 +102,7 @@ public class UILabel : UIWidget
 		get
 		{
 			UIFont f = mFont != null ? mFont : UIFont.Default;
-			string shown = mText;
+			string shown = text;
 			if (mFont != null && mLineWidth > 0) shown = f.WrapText(shown, mLineWidth / cachedTransform.localScale.x, mMultiline ? 0 : 1, mEncoding);
 			Vector2 size = f.CalculatePrintedSize(shown, mEncoding, UIFont.SymbolStyle.None);
 			return new Vector2(Mathf.Max(size.x, 1f / f.size), Mathf.Max(size.y, 1f));

@@ -140,5 +140,7 @@ namespace UnityEngine
 		public static void SetAcceleration(Vector3 value) { Input.accel = value; }
 		/// <summary>A click on the IMGUI button (GUI or GUILayout) that shows this text, in the next OnGUI pass.</summary>
 		public static void ClickButton(string text) { GUI.clicked = text; }
+		/// <summary>The texts that the last OnGUI pass showed (buttons, labels, toggles, boxes), as a person reads them.</summary>
+		public static IEnumerable<string> GuiTexts { get { return GUI.lastShown; } }
 	}
 }

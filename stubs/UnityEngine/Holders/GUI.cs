@@ -1,5 +1,6 @@
 // Stand-in of the Unity engine: immediate-mode GUI and GUI elements. Nothing is drawn; a button answers
-// true in the OnGUI pass after the loop injected a click on its text (EngineLoop.ClickButton).
+// true in the OnGUI pass after the loop injected a click on its text (EngineLoop.ClickButton), and the texts
+// that the last OnGUI pass put on the screen are kept (EngineLoop.GuiTexts).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,19 +8,21 @@ namespace UnityEngine
 	public static class GUI
 	{
 		internal static string clicked;
-		internal static void EndFrame() { clicked = null; }
-		internal static bool Clicked(string text) { return text != null && text == clicked; }
+		internal static List<string> shown = new List<string>(), lastShown = new List<string>();
+		internal static void EndFrame() { clicked = null; lastShown = shown; shown = new List<string>(); }
+		internal static bool Clicked(string text) { Show(text); return text != null && text == clicked; }
+		internal static void Show(string text) { if (!string.IsNullOrEmpty(text)) shown.Add(text); }
 
 		public static Color color { get; set; } = Color.white;
 		public static int depth { get; set; }
 		public static GUISkin skin { get; set; } = new GUISkin();
 		public static bool Button(Rect position, string text) { return Clicked(text); }
 		public static bool Button(Rect position, Texture image) { return Clicked(image != null ? image.name : null); }
-		public static void Label(Rect position, string text) { }
-		public static void Label(Rect position, string text, GUIStyle style) { }
-		public static void Box(Rect position, string text) { }
-		public static void Box(Rect position, string text, GUIStyle style) { }
-		public static void Label(Rect position, GUIContent content, GUIStyle style) { }
+		public static void Label(Rect position, string text) { Show(text); }
+		public static void Label(Rect position, string text, GUIStyle style) { Show(text); }
+		public static void Box(Rect position, string text) { Show(text); }
+		public static void Box(Rect position, string text, GUIStyle style) { Show(text); }
+		public static void Label(Rect position, GUIContent content, GUIStyle style) { Show(content.text); }
 		public static void DrawTexture(Rect position, Texture image) { }
 		public static int SelectionGrid(Rect position, int selected, GUIContent[] contents, int xCount, GUIStyle style)
 		{
@@ -37,7 +40,7 @@ namespace UnityEngine
 		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
 		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
 		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Clicked(text); }
-		public static void Label(string text, params GUILayoutOption[] options) { }
+		public static void Label(string text, params GUILayoutOption[] options) { GUI.Show(text); }
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return GUI.Clicked(text) ? !value : value; }
 		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
 		public static void BeginHorizontal(params GUILayoutOption[] options) { }

@@ -1,0 +1,156 @@
+// The Menu scene's settings panel: the language, the graphics details, volume, view distance and fog that
+// MenuSettings applies, each kept in PlayerPrefs by its preference; the reset that asks first; the menu camera
+// that leans with the device. Also the setting rows that the play scene's settings window is made of.
+using UnityEngine;
+
+public static partial class MenuScene
+{
+	static partial void BuildSettings(GameObject menu)
+	{
+		GameObject settings = menu.transform.Find("Settings").gameObject;
+		GameObject main = menu.transform.Find("Main").gameObject;
+		// The language chosen comes back on start (LangLoader) and changes here.
+		menu.transform.Find("Language").gameObject.AddComponent<LangSwitcher>();
+
+		Switch(Translated(Button(main, "Settings", "Settings", null, null)), main, settings);
+		Switch(Translated(Button(settings, "Back", "Back", null, null)), settings, main);
+		Translated(Button(settings, "Reset", "Reset", menu, "ShowResetQuestion"));
+		foreach (UILabel label in main.GetComponentsInChildren<UILabel>(true)) label.translate = true;
+		UIConfirm question = menu.GetComponent<MenuActions>().question;
+		foreach (GameObject button in new[] { question.yesButton, question.noButton, question.okButton }) Translated(button);
+
+		// The settings act on the shaders, the sound, the camera, the fog and the sky; each preference sits on
+		// an object that is always awake, so that what was saved applies from the start.
+		GameObject preferences = Child(menu, "Preferences");
+		var apply = preferences.AddComponent<MenuSettings>();
+		apply.earthShader = Shader.Find("Terrain");
+		apply.waterShader = Shader.Find("Water");
+		apply.grassShader = Shader.Find("Grass");
+		apply.selectorShader = Shader.Find("Selector");
+		apply.skyboxMaterials = new[] { new Material((Shader)null), new Material((Shader)null) };
+		ChoiceSetting(settings, preferences, "Language", "Language", "N", menu.transform.Find("Language").gameObject, "SetLanguage",
+			"System=N", "English=EN", "Deutsch=DE");
+		IntPreference terrain = IntSetting(settings, preferences, "Terrain", "Terrain Detail {0}", "Terrain Detail", 200, 500, 400, preferences, "SetTerrainLOD");
+		// The terrain's top detail needs the normal and specular maps that its material has.
+		var quality = terrain.gameObject.AddComponent<TerrainQualityCheck>();
+		quality.terrainMat = new Material((Shader)null);
+		quality.terrainMat.SetTexture("_NormalAtlas", new Texture2D(1, 1));
+		quality.ifSpec = 500;
+		quality.ifNormal = 400;
+		IntSetting(settings, preferences, "Water", "Water Detail {0}", "Water Detail", 200, 400, 400, preferences, "SetWaterLOD");
+		IntSetting(settings, preferences, "Grass", "Grass Detail {0}", "Grass Detail", 200, 400, 400, preferences, "SetGrassLOD");
+		IntSetting(settings, preferences, "Selector", "Selector Detail {0}", "Selector Detail", 100, 400, 400, preferences, "SetSelectorLOD");
+		IntSetting(settings, preferences, "Skybox", "Skybox Detail {0}", "Skybox Detail", 0, 1, 1, preferences, "SetSkyboxLOD");
+		FloatSetting(settings, preferences, "Volume", "Volume {0:0.00}", "Volume", 0f, 1f, 1f, preferences, "SetVolume");
+		FloatSetting(settings, preferences, "ViewDistance", "View Distance {0:0}", "View Distance", 20f, 300f, 300f, preferences, "SetViewDistance");
+		FloatSetting(settings, preferences, "Fog", "Fog {0:0.000}", "Fog", 0f, 0.05f, 0f, preferences, "SetFog");
+
+		// What the game is, from its text file, in the chosen language.
+		var about = Child(settings, "About").AddComponent<TextDisplay>();
+		about.text = Resources.Load("About") as TextAsset;
+		about.Format = "{0}";
+		about.lable = Label(about.gameObject, "Label", "");
+		about.lable.translate = true;
+
+		// The menu's camera, which the view distance reaches, leans as the device tilts.
+		GameObject camera = menu.transform.Find("Camera").gameObject;
+		camera.tag = "MainCamera";
+		camera.AddComponent<CameraTiltMenu>().cameraPivot = camera.transform;
+	}
+
+	/// <summary>The button's or label's text is shown in the chosen language.</summary>
+	internal static GameObject Translated(GameObject button)
+	{
+		button.GetComponentsInChildren<UILabel>(true)[0].translate = true;
+		return button;
+	}
+
+	/// <summary>A slider in a settings page with the label that shows its value.</summary>
+	static UISlider SettingSlider(GameObject page, string name, out UILabel label)
+	{
+		GameObject row = Child(page, name);
+		row.AddComponent<BoxCollider>();
+		row.AddComponent<UIDragPanelContents>();
+		label = Label(row, "Label", "");
+		return row.AddComponent<UISlider>();
+	}
+
+	/// <summary>A number setting: its slider and label in the page, its preference (saved under key, sent to
+	/// receiver's function) on a holder that is always awake.</summary>
+	internal static FloatPreference FloatSetting(GameObject page, GameObject holders, string name, string text, string key, float min, float max, float value, GameObject receiver, string function)
+	{
+		var preference = Child(holders, name).AddComponent<FloatPreference>();
+		preference.slider = SettingSlider(page, name, out preference.label);
+		preference.sliderlabel = text;
+		preference.Key = key;
+		preference.min = min;
+		preference.max = max;
+		preference.DefaultValue = value;
+		preference.eventReceiver = receiver;
+		preference.functionName = function;
+		return preference;
+	}
+
+	/// <summary>A whole-number setting, as FloatSetting.</summary>
+	internal static IntPreference IntSetting(GameObject page, GameObject holders, string name, string text, string key, int min, int max, int value, GameObject receiver, string function)
+	{
+		var preference = Child(holders, name).AddComponent<IntPreference>();
+		preference.slider = SettingSlider(page, name, out preference.label);
+		preference.sliderlabel = text;
+		preference.Key = key;
+		preference.min = min;
+		preference.max = max;
+		preference.DefaultValue = value;
+		preference.eventReceiver = receiver;
+		preference.functionName = function;
+		return preference;
+	}
+
+	/// <summary>A choice of options ("shown name=value"), one checked at a time, in the page; its preference on a
+	/// holder that is always awake.</summary>
+	internal static RadiosPreference ChoiceSetting(GameObject page, GameObject holders, string name, string key, string value, GameObject receiver, string function, params string[] options)
+	{
+		GameObject list = Child(page, name);
+		var radios = list.AddComponent<UIRadios>();
+		radios.prefab = EngineLoop.Asset(() =>
+		{
+			var option = new GameObject("Option");
+			option.AddComponent<BoxCollider>();
+			option.AddComponent<UIDragPanelContents>();
+			Label(option, "Label", "");
+			option.AddComponent<UICheckbox>().startsChecked = false;
+			option.AddComponent<UIRadioEvent>();
+			// The mark of the checked option (the checkbox tells it OnActivate).
+			option.AddComponent<UICheckboxControlledObject>().target = Label(option, "Checked", "[x]").gameObject;
+			return option;
+		});
+		foreach (string option in options)
+		{
+			string[] parts = option.Split('=');
+			radios.options.Add(new UIRadios.Option { name = parts[0], value = parts[1], translate = true });
+		}
+		var preference = Child(holders, name).AddComponent<RadiosPreference>();
+		preference.list = radios;
+		preference.Key = key;
+		preference.DefaultValue = value;
+		preference.eventReceiver = receiver;
+		preference.functionName = function;
+		return preference;
+	}
+
+	/// <summary>An on/off setting: a checkbox that keeps its state under key and sends it to receiver's function.</summary>
+	internal static UICheckbox CheckSetting(GameObject page, string name, string text, string key, bool value, GameObject receiver, string function)
+	{
+		GameObject row = Button(page, name, text, null, null);
+		Translated(row).AddComponent<UIDragPanelContents>();
+		// Its mark shows while it is checked, from its first state on.
+		row.AddComponent<UICheckboxControlledComponent>().target = Label(row, "Checked", "[x]");
+		var box = row.AddComponent<UICheckbox>();
+		box.eventReceiver = receiver;
+		box.functionName = function;
+		var save = row.AddComponent<UICheckboxSave>();
+		save.key = key;
+		save.defaultValue = value;
+		return box;
+	}
+}
