@@ -67,7 +67,7 @@ public static partial class PlayScene
 		settings.weather = time.weather;
 		settings.guiCamera = hub.guiCamera;
 		settings.FOV_Camera = new[] { camera.GetComponent<Camera>() };
-		settings.mouse = Object.FindObjectsOfType<MouseLook>();
+		settings.mouse = new[] { player.GetComponent<MouseLook>(), camera.GetComponent<MouseLook>() };
 		settings.touchLook = looks;
 		settings.controllerLook = pads;
 		settings.mogaLook = mogaLooks;
@@ -138,15 +138,15 @@ public static partial class PlayScene
 		compass.compasArrowTransform = MenuScene.Child(compass.gameObject, "Arrow").transform;
 		compass.player = player.transform;
 
-		// The toasts: each notice slides in, stays for its time and slides out (then hides), one after another.
+		// The toasts: each notice fades in, stays for its time and fades out (then hides), one after another. The
+		// slide stays still: played with the toast, it would still be sliding out (its delay and its length) when
+		// the next notice starts, and the two would toggle apart.
 		var notify = MenuScene.Child(gui, "Notify").AddComponent<Notify>();
 		GameObject toast = MenuScene.Child(notify.gameObject, "Toast");
 		notify.lable = MenuScene.Label(toast, "Label", "");
 		notify.colorTween = toast.AddComponent<TweenColor>();
 		notify.colorTween.from = Color.clear;
-		notify.positionTween = toast.AddComponent<TweenPosition>();
-		notify.positionTween.from = new Vector3(0f, 400f, 0f);
-		notify.positionTween.to = new Vector3(0f, 300f, 0f);
+		notify.positionTween = notify.gameObject.AddComponent<TweenPosition>();
 		notify.positionTween.enabled = notify.colorTween.enabled = false;
 		toast.SetActive(false);
 		notify.controller = notify.gameObject.AddComponent<UIButtonTween>();
