@@ -12,7 +12,7 @@ public static class Host
 	/// <summary>Game time of one frame.</summary>
 	public const float Step = 1f / 30f;
 
-	public const string Usage = "commands: click <object path> | type <object path> <text> | key <KeyCode> [seconds] | mouse <dx> <dy> | button <text> | slide <object path> <0..1> | drag <object path> <dx> <dy> <seconds> | touch <x> <y> <seconds> | tilt <x> <y> <z> | wait <seconds> | labels | where | quit";
+	public const string Usage = "commands: click <object path> | type <object path> <text> | key <KeyCode> [seconds] | mouse <dx> <dy> | button <text> | slide <object path> <0..1> | drag <object path> <dx> <dy> <seconds> | touch <x> <y> <dx> <dy> <seconds> | tilt <x> <y> <z> | wait <seconds> | labels | where | quit";
 
 	static void Main(string[] args)
 	{
@@ -121,13 +121,20 @@ public static class Host
 				}
 			case "touch":
 				{
-					// A finger on the screen at x y (pixels from the bottom left): down, held for the seconds, lifted.
-					if (words.Length < 4) { output.WriteLine(Usage); return true; }
+					// A finger on the screen at x y (pixels from the bottom left): down, moved evenly by dx dy over the
+					// seconds (or held still), lifted.
+					if (words.Length < 6) { output.WriteLine(Usage); return true; }
 					Vector2 at = new Vector2(Number(words[1]), Number(words[2]));
+					float seconds = Number(words[5]);
+					Vector2 step = new Vector2(Number(words[3]), Number(words[4])) * (Step / Mathf.Max(seconds, Step));
 					EngineLoop.SetTouches(new Touch { fingerId = 0, position = at, phase = TouchPhase.Began, deltaTime = Step, tapCount = 1 });
 					EngineLoop.Frame(Step);
-					EngineLoop.SetTouches(new Touch { fingerId = 0, position = at, phase = TouchPhase.Stationary, deltaTime = Step, tapCount = 1 });
-					EngineLoop.Run(Number(words[3]), Step);
+					for (float t = 0f; t < seconds - 1e-6f; t += Step)
+					{
+						at += step;
+						EngineLoop.SetTouches(new Touch { fingerId = 0, position = at, deltaPosition = step, phase = step == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved, deltaTime = Step, tapCount = 1 });
+						EngineLoop.Frame(Step);
+					}
 					EngineLoop.SetTouches(new Touch { fingerId = 0, position = at, phase = TouchPhase.Ended, deltaTime = Step, tapCount = 1 });
 					EngineLoop.Frame(Step);
 					EngineLoop.SetTouches();

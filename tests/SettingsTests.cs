@@ -117,7 +117,7 @@ public class SettingsTests : EngineTest
 	}
 
 	[Fact]
-	public void NoticesShowOneAfterAnother()
+	public void NoticesShowOneAfterAnotherAndTheMessageWindowCarriesItsAnswers()
 	{
 		Play();
 		Notify.Notification("First notice", Color.white, 1f);
@@ -128,6 +128,17 @@ public class SettingsTests : EngineTest
 		Assert.Contains("GUI/Notify/Toast/Label: Second notice", Labels());
 		Do("wait 3");
 		Assert.DoesNotContain("GUI/Notify/Toast", Labels());
+
+		// The coupon check, with no service to ask, fills the message window and points its buttons.
+		Hub.SendMessage("CouponFailure");
+		string shown = Labels();
+		Assert.Contains("GUI/Message/Text: Coupon already redeemed.", shown);
+		Assert.Contains("GUI/Message/Cancel/Label: Get More", shown);
+		Assert.False(Hub.hud.activeSelf);
+		Assert.False(UICustomCursor.current.Locked);
+		Do("key Return");
+		Assert.False(Hub.messageWindow.gameObject.activeSelf);
+		Assert.True(Hub.hud.activeSelf);
 	}
 
 	[Fact]

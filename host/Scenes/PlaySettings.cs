@@ -79,9 +79,15 @@ public static partial class PlayScene
 
 		// The settings window: resume, save, and two pages, the general settings and the controls.
 		GameObject window = hub.settingsCamera.gameObject;
-		MenuScene.Translated(window.transform.Find("Menu").gameObject);
-		MenuScene.Translated(MenuScene.Button(window, "Resume", "Resume", gui, "GameMode"));
-		MenuScene.Translated(MenuScene.Button(window, "Save", "Save", gui, "Save"));
+		// The arrow keys move between its buttons, from Resume down.
+		var resume = MenuScene.Translated(MenuScene.Button(window, "Resume", "Resume", gui, "GameMode")).AddComponent<UIAutoButtonKey>();
+		var save = MenuScene.Translated(MenuScene.Button(window, "Save", "Save", gui, "Save")).AddComponent<UIAutoButtonKey>();
+		var leave = MenuScene.Translated(window.transform.Find("Menu").gameObject).AddComponent<UIAutoButtonKey>();
+		resume.defaultSelected = true;
+		resume.downTarget = save;
+		save.upTarget = resume;
+		save.downTarget = leave;
+		leave.upTarget = save;
 		GameObject general = MenuScene.Child(window, "General");
 		general.AddComponent<UIPanel>();
 		general.AddComponent<ResetScrollBar>().mDrag = general.AddComponent<UIDraggablePanel>();
@@ -102,17 +108,14 @@ public static partial class PlayScene
 		MenuScene.CheckSetting(general, "InvertY", "Invert Look", "Invert Look", false, gui, "InvertY");
 		MenuScene.CheckSetting(general, "ShowFPS", "Show FPS", "Show FPS", false, gui, "FPSCounterActive");
 		MenuScene.CheckSetting(general, "Blur", "Blur Behind Windows", "Blur", false, gui, "WindowBlur");
+		MenuScene.CheckSetting(general, "Compass", "Compass", "Compass", true, gui, "EnableComponent");
 
-		// The controls page: how the player moves and looks, the tilt and its calibration, a key of the keyboard.
+		// The controls page: how the player moves and looks, the tilt, the look stick's speed, a key of the keyboard.
 		MenuScene.ChoiceSetting(controls, preferences, "Move", "Move Controls", "Joy", gui, "MoveControls", "Joystick=Joy", "Cross=Cross");
 		MenuScene.ChoiceSetting(controls, preferences, "Look", "Look Controls", "Joy", gui, "Rotation", "Joystick=Joy", "Drag=Drag", "Tilt=Tilt");
 		MenuScene.FloatSetting(controls, preferences, "TiltSensitivity", "Tilt Sensitivity {0:0.00}", "Tilt Sensitivity", 0.05f, 1f, touch.tilt.sensitivity, gui, "TiltSensivity");
 		MenuScene.FloatSetting(controls, preferences, "StickSpeed", "Stick Speed {0:0}", "Stick Speed", 0f, 60f, 0f, gui, "JoyRotSpeed");
-		MenuScene.Translated(MenuScene.Button(controls, "Calibrate", "Calibrate", gui, "CalibrateTilt"));
-		// Opening the page takes the device's pose as level; the dot shows the tilt from there.
-		var calibrate = MenuScene.Child(controls, "Level").AddComponent<MessageCallDispatcher>();
-		calibrate.target = gui;
-		calibrate.function = "CalibrateTilt";
+		// The dot shows the tilt from the calibrated pose (on a phone; ScriptEnabler turns it on there).
 		hub.tiltDot = MenuScene.Child(controls, "TiltDot");
 		var dot = hub.tiltDot.AddComponent<TiltCalibration>();
 		dot.control = touch;
@@ -137,6 +140,7 @@ public static partial class PlayScene
 		var compass = MenuScene.Child(hub.hud, "Compass").AddComponent<CompassGUI>();
 		compass.compasArrowTransform = MenuScene.Child(compass.gameObject, "Arrow").transform;
 		compass.player = player.transform;
+		gui.AddComponent<ComponentToggle>().component = compass;
 
 		// The toasts: each notice fades in, stays for its time and fades out (then hides), one after another. The
 		// slide stays still: played with the toast, it would still be sliding out (its delay and its length) when
@@ -156,13 +160,23 @@ public static partial class PlayScene
 		notify.controller.disableWhenFinished = AnimationOrTween.DisableCondition.DisableAfterReverse;
 
 		// The message window: its text and three buttons, which the code points where it needs; the HUD hides
-		// while it shows.
+		// while it shows, and the cursor is let go to answer it.
 		MessageWindowModifier message = hub.messageWindow;
 		message.gameObject.AddComponent<MessageWindow>().mainGUI = hub.hud;
+		var freeCursor = message.gameObject.AddComponent<MessageCallDispatcher>();
+		freeCursor.target = gui;
+		freeCursor.function = "ShowHUDMenu";
 		Set(message, "messageLabel", MenuScene.Label(message.gameObject, "Text", ""));
 		message.ok = Answer(message.gameObject, "Ok");
 		message.accept = Answer(message.gameObject, "Accept");
 		message.cancel = Answer(message.gameObject, "Cancel");
+		// Return answers with the first button that shows.
+		foreach (GameObject button in new[] { message.ok.button, message.accept.button })
+		{
+			var submit = button.AddComponent<InputAction>();
+			submit.key = "Submit";
+			submit.functionName = "OnClick";
+		}
 
 		// The statistics window (the Stats key or the HUD's button): level, experience, days and the bag's dirt.
 		GameObject statistics = hub.playerStatisticGameObject;
@@ -192,6 +206,8 @@ public static partial class PlayScene
 		quick.imageX = MenuScene.Label(hints, "X", "X: Use").gameObject;
 		hints.AddComponent<ifNoMOGA>();
 		screen.AddComponent<ifMOGA>();
+		// The keyboard's hints, on a computer without a touch screen.
+		MenuScene.Label(hub.hud, "Keys", "I: Bag  E: Use  P: Stats  Esc: Settings").gameObject.AddComponent<DesktopEnabler>();
 		var checker = gui.AddComponent<ControllerCheck>();
 		checker.input = gamepad;
 		checker.moga = hub.moga;
