@@ -1,39 +1,11 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 /// <summary>Settings, language, controls and the game's screens, played through the host's scenes and typed commands.</summary>
-public class SettingsTests : EngineTest
+public partial class HostTests
 {
-	readonly StringWriter screen = new StringWriter();
-
-	void Do(params string[] lines) { foreach (string line in lines) Host.Command(line, screen); }
-
-	string Labels()
-	{
-		screen.GetStringBuilder().Clear();
-		Do("labels");
-		return screen.ToString();
-	}
-
-	/// <summary>A new flat world and a new character, which starts the play scene.</summary>
-	Transform Play()
-	{
-		Host.Start(dataFolder);
-		Do("click Menu/Main/Play", "click Menu/Worlds/List/New World/Button", "type Menu/NewWorld/Name Hill", "type Menu/NewWorld/Seed flat",
-			"click Menu/NewWorld/Create", "click Menu/Profiles/List/New Character/Play", "type Menu/ProfileName/Name Ann", "click Menu/ProfileName/Create", "wait 6");
-		return GameObject.FindWithTag("Player").transform;
-	}
-
 	static Inventory Hub { get { return GameObject.FindWithTag("Settings").GetComponent<Inventory>(); } }
-
-	public override void Dispose()
-	{
-		T.currentLanguage = T.LanguageCode.EN;
-		Inventory.isPaused = InventoryAccess.isPaused = false;
-		base.Dispose();
-	}
 
 	[Fact]
 	public void TheMenusSettingsApplyComeBackInTheNextRunAndAResetAsksFirst()
@@ -82,17 +54,21 @@ public class SettingsTests : EngineTest
 	[Fact]
 	public void TheLanguageSwitchesTheLabelsAndComesBackInTheNextRun()
 	{
-		Host.Start(dataFolder);
-		Do("wait 2", "click Menu/Main/Settings", "wait 1", "click Menu/Settings/Language/Deutsch");
-		string shown = Labels();
-		Assert.Contains("Menu/Settings/Back/Label: Zurück", shown);
-		Assert.Contains("Menu/Settings/Volume/Label: Lautstärke 1.00", shown);
-		Assert.Contains("Menu/Settings/About/Label: Eine Welt aus Blöcken zum Bauen und Überleben.", shown);
+		try
+		{
+			Host.Start(dataFolder);
+			Do("wait 2", "click Menu/Main/Settings", "wait 1", "click Menu/Settings/Language/Deutsch");
+			string shown = Labels();
+			Assert.Contains("Menu/Settings/Back/Label: Zurück", shown);
+			Assert.Contains("Menu/Settings/Volume/Label: Lautstärke 1.00", shown);
+			Assert.Contains("Menu/Settings/About/Label: Eine Welt aus Blöcken zum Bauen und Überleben.", shown);
 
-		T.currentLanguage = T.LanguageCode.EN;
-		Host.Start(dataFolder);
-		Do("wait 1");
-		Assert.Contains("Menu/Main/Play/Label: Spielen", Labels());
+			T.currentLanguage = T.LanguageCode.EN;
+			Host.Start(dataFolder);
+			Do("wait 1");
+			Assert.Contains("Menu/Main/Play/Label: Spielen", Labels());
+		}
+		finally { T.currentLanguage = T.LanguageCode.EN; }
 	}
 
 	[Fact]

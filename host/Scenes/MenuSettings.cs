@@ -30,20 +30,20 @@ public static partial class MenuScene
 		apply.skyboxMaterials = new[] { new Material((Shader)null), new Material((Shader)null) };
 		ChoiceSetting(settings, preferences, "Language", "Language", "N", menu.transform.Find("Language").gameObject, "SetLanguage",
 			"System=N", "English=EN", "Deutsch=DE");
-		IntPreference terrain = IntSetting(settings, preferences, "Terrain", "Terrain Detail {0}", "Terrain Detail", 200, 500, 400, preferences, "SetTerrainLOD");
+		IntPreference terrain = Setting<IntPreference>(settings, preferences, "Terrain", "Terrain Detail {0}", "Terrain Detail", 200, 500, 400, preferences, "SetTerrainLOD");
 		// The terrain's top detail needs the normal and specular maps that its material has.
 		var quality = terrain.gameObject.AddComponent<TerrainQualityCheck>();
 		quality.terrainMat = new Material((Shader)null);
 		quality.terrainMat.SetTexture("_NormalAtlas", new Texture2D(1, 1));
 		quality.ifSpec = 500;
 		quality.ifNormal = 400;
-		IntSetting(settings, preferences, "Water", "Water Detail {0}", "Water Detail", 200, 400, 400, preferences, "SetWaterLOD");
-		IntSetting(settings, preferences, "Grass", "Grass Detail {0}", "Grass Detail", 200, 400, 400, preferences, "SetGrassLOD");
-		IntSetting(settings, preferences, "Selector", "Selector Detail {0}", "Selector Detail", 100, 400, 400, preferences, "SetSelectorLOD");
-		IntSetting(settings, preferences, "Skybox", "Skybox Detail {0}", "Skybox Detail", 0, 1, 1, preferences, "SetSkyboxLOD");
-		FloatSetting(settings, preferences, "Volume", "Volume {0:0.00}", "Volume", 0f, 1f, 1f, preferences, "SetVolume");
-		FloatSetting(settings, preferences, "ViewDistance", "View Distance {0:0}", "View Distance", 20f, 300f, 300f, preferences, "SetViewDistance");
-		FloatSetting(settings, preferences, "Fog", "Fog {0:0.000}", "Fog", 0f, 0.05f, 0f, preferences, "SetFog");
+		Setting<IntPreference>(settings, preferences, "Water", "Water Detail {0}", "Water Detail", 200, 400, 400, preferences, "SetWaterLOD");
+		Setting<IntPreference>(settings, preferences, "Grass", "Grass Detail {0}", "Grass Detail", 200, 400, 400, preferences, "SetGrassLOD");
+		Setting<IntPreference>(settings, preferences, "Selector", "Selector Detail {0}", "Selector Detail", 100, 400, 400, preferences, "SetSelectorLOD");
+		Setting<IntPreference>(settings, preferences, "Skybox", "Skybox Detail {0}", "Skybox Detail", 0, 1, 1, preferences, "SetSkyboxLOD");
+		Setting<FloatPreference>(settings, preferences, "Volume", "Volume {0:0.00}", "Volume", 0f, 1f, 1f, preferences, "SetVolume");
+		Setting<FloatPreference>(settings, preferences, "ViewDistance", "View Distance {0:0}", "View Distance", 20f, 300f, 300f, preferences, "SetViewDistance");
+		Setting<FloatPreference>(settings, preferences, "Fog", "Fog {0:0.000}", "Fog", 0f, 0.05f, 0f, preferences, "SetFog");
 
 		// What the game is, from its text file, in the chosen language.
 		var about = Child(settings, "About").AddComponent<TextDisplay>();
@@ -75,34 +75,21 @@ public static partial class MenuScene
 		return row.AddComponent<UISlider>();
 	}
 
-	/// <summary>A number setting: its slider and label in the page, its preference (saved under key, sent to
-	/// receiver's function) on a holder that is always awake.</summary>
-	internal static FloatPreference FloatSetting(GameObject page, GameObject holders, string name, string text, string key, float min, float max, float value, GameObject receiver, string function)
+	/// <summary>A number setting (FloatPreference or IntPreference, which have the same fields): its slider and
+	/// label in the page, its preference (saved under key, sent to receiver's function) on a holder that is always
+	/// awake.</summary>
+	internal static T Setting<T>(GameObject page, GameObject holders, string name, string text, string key, float min, float max, float value, GameObject receiver, string function) where T : MonoBehaviour
 	{
-		var preference = Child(holders, name).AddComponent<FloatPreference>();
-		preference.slider = SettingSlider(page, name, out preference.label);
-		preference.sliderlabel = text;
-		preference.Key = key;
-		preference.min = min;
-		preference.max = max;
-		preference.DefaultValue = value;
-		preference.eventReceiver = receiver;
-		preference.functionName = function;
-		return preference;
-	}
-
-	/// <summary>A whole-number setting, as FloatSetting.</summary>
-	internal static IntPreference IntSetting(GameObject page, GameObject holders, string name, string text, string key, int min, int max, int value, GameObject receiver, string function)
-	{
-		var preference = Child(holders, name).AddComponent<IntPreference>();
-		preference.slider = SettingSlider(page, name, out preference.label);
-		preference.sliderlabel = text;
-		preference.Key = key;
-		preference.min = min;
-		preference.max = max;
-		preference.DefaultValue = value;
-		preference.eventReceiver = receiver;
-		preference.functionName = function;
+		var preference = Child(holders, name).AddComponent<T>();
+		UILabel label;
+		UISlider slider = SettingSlider(page, name, out label);
+		var fields = new System.Collections.Generic.Dictionary<string, object> { { "slider", slider }, { "label", label }, { "sliderlabel", text }, { "Key", key },
+			{ "min", min }, { "max", max }, { "DefaultValue", value }, { "eventReceiver", receiver }, { "functionName", function } };
+		foreach (var field in fields)
+		{
+			System.Reflection.FieldInfo info = typeof(T).GetField(field.Key);
+			info.SetValue(preference, field.Value is float number ? System.Convert.ChangeType(number, info.FieldType) : field.Value);
+		}
 		return preference;
 	}
 

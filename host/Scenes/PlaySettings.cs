@@ -99,11 +99,11 @@ public static partial class PlayScene
 		Tab(tabs, "Controls", controls, false);
 
 		MenuScene.ChoiceSetting(general, preferences, "Language", "Language", "N", gui, "SetLanguage", "System=N", "English=EN", "Deutsch=DE");
-		MenuScene.FloatSetting(general, preferences, "Volume", "Volume {0:0.00}", "Volume", 0f, 1f, 1f, gui, "SetVolume");
+		MenuScene.Setting<FloatPreference>(general, preferences, "Volume", "Volume {0:0.00}", "Volume", 0f, 1f, 1f, gui, "SetVolume");
 		// How far the terrain streams around the player, sideways and up and down.
-		settings.hozChunkDistance = MenuScene.IntSetting(general, preferences, "LoadDistance", "Load Distance {0}", "Load Distance", 20, 250, terrain.horDistance, terrain.gameObject, "ApplyHorDistance");
-		settings.verChunkDistance = MenuScene.IntSetting(general, preferences, "LoadHeight", "Load Height {0}", "Load Height", 20, 150, terrain.verDistance, terrain.gameObject, "ApplyVerDistance");
-		MenuScene.IntSetting(general, preferences, "FieldOfView", "Field of View {0}", "Field of View", 40, 100, 60, gui, "CameraFOV");
+		settings.hozChunkDistance = MenuScene.Setting<IntPreference>(general, preferences, "LoadDistance", "Load Distance {0}", "Load Distance", 20, 250, terrain.horDistance, terrain.gameObject, "ApplyHorDistance");
+		settings.verChunkDistance = MenuScene.Setting<IntPreference>(general, preferences, "LoadHeight", "Load Height {0}", "Load Height", 20, 150, terrain.verDistance, terrain.gameObject, "ApplyVerDistance");
+		MenuScene.Setting<IntPreference>(general, preferences, "FieldOfView", "Field of View {0}", "Field of View", 40, 100, 60, gui, "CameraFOV");
 		MenuScene.CheckSetting(general, "AutoJump", "Auto Jump", "Auto Jump", false, gui, "AutoJump");
 		MenuScene.CheckSetting(general, "InvertY", "Invert Look", "Invert Look", false, gui, "InvertY");
 		MenuScene.CheckSetting(general, "ShowFPS", "Show FPS", "Show FPS", false, gui, "FPSCounterActive");
@@ -113,8 +113,8 @@ public static partial class PlayScene
 		// The controls page: how the player moves and looks, the tilt, the look stick's speed, a key of the keyboard.
 		MenuScene.ChoiceSetting(controls, preferences, "Move", "Move Controls", "Joy", gui, "MoveControls", "Joystick=Joy", "Cross=Cross");
 		MenuScene.ChoiceSetting(controls, preferences, "Look", "Look Controls", "Joy", gui, "Rotation", "Joystick=Joy", "Drag=Drag", "Tilt=Tilt");
-		MenuScene.FloatSetting(controls, preferences, "TiltSensitivity", "Tilt Sensitivity {0:0.00}", "Tilt Sensitivity", 0.05f, 1f, touch.tilt.sensitivity, gui, "TiltSensivity");
-		MenuScene.FloatSetting(controls, preferences, "StickSpeed", "Stick Speed {0:0}", "Stick Speed", 0f, 60f, 0f, gui, "JoyRotSpeed");
+		MenuScene.Setting<FloatPreference>(controls, preferences, "TiltSensitivity", "Tilt Sensitivity {0:0.00}", "Tilt Sensitivity", 0.05f, 1f, touch.tilt.sensitivity, gui, "TiltSensivity");
+		MenuScene.Setting<FloatPreference>(controls, preferences, "StickSpeed", "Stick Speed {0:0}", "Stick Speed", 0f, 60f, 0f, gui, "JoyRotSpeed");
 		// The dot shows the tilt from the calibrated pose (on a phone; ScriptEnabler turns it on there).
 		hub.tiltDot = MenuScene.Child(controls, "TiltDot");
 		var dot = hub.tiltDot.AddComponent<TiltCalibration>();
