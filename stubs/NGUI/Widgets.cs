@@ -88,6 +88,7 @@ public class UILabel : UIWidget
 				if (assembly.GetType("T") is Type t) { translator = t.GetMethod("UI"); break; }
 		return translator == null || key == "" ? key : (string)translator.Invoke(null, new object[] { key, new object[0] });
 	}
+
 	public UIFont font { get { return mFont; } set { mFont = value; } }
 	public int lineWidth { get { return mLineWidth; } set { mLineWidth = value; } }
 	public bool multiLine { get { return mMultiline; } set { mMultiline = value; } }
