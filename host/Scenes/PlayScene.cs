@@ -14,6 +14,7 @@ public static partial class PlayScene
 		BuildCreatures(camera);
 		BuildQuests(camera);
 		BuildSettings(camera);
+		BuildMedia(camera);
 		if (player != null) player.SetActive(true);
 	}
 
@@ -34,4 +35,7 @@ public static partial class PlayScene
 
 	/// <summary>The settings window, the controls, the pause menu, the notices and the HUD (PlaySettings.cs).</summary>
 	static partial void BuildSettings(GameObject camera);
+
+	/// <summary>The photo button and the picture window (PlayMedia.cs).</summary>
+	static partial void BuildMedia(GameObject camera);
 }
