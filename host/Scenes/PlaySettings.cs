@@ -83,6 +83,7 @@ public static partial class PlayScene
 		var resume = MenuScene.Translated(MenuScene.Button(window, "Resume", "Resume", gui, "GameMode")).AddComponent<UIAutoButtonKey>();
 		var save = MenuScene.Translated(MenuScene.Button(window, "Save", "Save", gui, "Save")).AddComponent<UIAutoButtonKey>();
 		var leave = MenuScene.Translated(window.transform.Find("Menu").gameObject).AddComponent<UIAutoButtonKey>();
+		MenuScene.Translated(hub.hud.transform.Find("Settings").gameObject);
 		resume.defaultSelected = true;
 		resume.downTarget = save;
 		save.upTarget = resume;
