@@ -12,7 +12,7 @@ public static class Host
 	/// <summary>Game time of one frame.</summary>
 	public const float Step = 1f / 30f;
 
-	public const string Usage = "commands: click <object path> | type <object path> <text> | key <KeyCode> [seconds] | mouse <dx> <dy> | wait <seconds> | labels | where | quit";
+	public const string Usage = "commands: click <object path> | type <object path> <text> | key <KeyCode> [seconds] | mouse <dx> <dy> | swipe <x0> <y0> <x1> <y1> [seconds] | wait <seconds> | labels | where | quit";
 
 	static void Main(string[] args)
 	{
@@ -110,6 +110,22 @@ public static class Host
 					EngineLoop.Frame(Step);
 					EngineLoop.SetAxis("Mouse X", 0f);
 					EngineLoop.SetAxis("Mouse Y", 0f);
+					return true;
+				}
+			case "swipe":
+				{
+					// A finger down on the screen at the first point, dragged to the second over the time, and lifted.
+					if (words.Length < 5) { output.WriteLine(Usage); return true; }
+					Vector2 from = new Vector2(Number(words[1]), Number(words[2])), to = new Vector2(Number(words[3]), Number(words[4]));
+					int frames = Mathf.Max(2, Mathf.RoundToInt((words.Length > 5 ? Number(words[5]) : 0.3f) / Step));
+					for (int i = 0; i <= frames; i++)
+					{
+						TouchPhase phase = i == 0 ? TouchPhase.Began : i == frames ? TouchPhase.Ended : TouchPhase.Moved;
+						EngineLoop.SetTouches(new Touch { position = from + (to - from) * ((float)i / frames), deltaPosition = i == 0 ? Vector2.zero : (to - from) / frames, deltaTime = Step, tapCount = 1, phase = phase });
+						EngineLoop.Frame(Step);
+					}
+					EngineLoop.SetTouches();
+					EngineLoop.Frame(Step);
 					return true;
 				}
 			case "wait":

@@ -10,7 +10,13 @@ public abstract class EngineTest : IDisposable
 {
 	protected readonly string dataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 
-	protected EngineTest() { EngineLoop.Reset(dataFolder); }
+	protected EngineTest()
+	{
+		EngineLoop.Reset(dataFolder);
+		// Today's daily diamonds are had, so their window (which a first run opens five seconds in) stays shut.
+		PlayerPrefs.SetString("Daily Diamonds", DateTime.Now.ToString());
+		PlayerPrefs.Save();
+	}
 
 	public virtual void Dispose()
 	{

@@ -55,7 +55,7 @@ public class GiftInventory : MonoBehaviour {
         }
         else {
             lastGiftDate = DateTime.Now.AddHours(-12);
-            SetGiftDate(Helper.SerializeDate(lastGiftDate), UnityEngine.Random.Range(0, gifts.Count-1));
+            SetGiftDate(Helper.SerializeDate(lastGiftDate), UnityEngine.Random.Range(0, gifts.Count));
         }
         StartCoroutine(Wait());
     }
@@ -109,7 +109,7 @@ public class GiftInventory : MonoBehaviour {
                 TerrainLoader.Mode != Blocksters.Terrain.chunk.WorldMode.Sandbox
                 ) {
                 if (lastGiftIndex == indexMax) {
-                    SetGiftDate(Helper.SerializeDate(lastGiftDate), UnityEngine.Random.Range(0, gifts.Count-1));
+                    SetGiftDate(Helper.SerializeDate(lastGiftDate), UnityEngine.Random.Range(0, gifts.Count));
                 }
                 Activate();
                 lastGiftDate = DateTime.Now;

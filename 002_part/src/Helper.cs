@@ -298,7 +298,7 @@ public class Helper {
             count = list.Count;
         }
         for (int i = 0; i < count; i++) {
-            Swap(list, i, UnityEngine.Random.Range(i, list.Count - 1));
+            Swap(list, i, UnityEngine.Random.Range(i, list.Count));
         }
     }
 

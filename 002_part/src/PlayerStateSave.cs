@@ -65,6 +65,7 @@ public class PlayerStateSave : MonoBehaviour
         PlayerPrefs.SetFloat("Tilt Calibrate X", touchControl.tilt.calibrate.x);
         PlayerPrefs.SetFloat("Tilt Calibrate Y", touchControl.tilt.calibrate.y);
         PlayerPrefs.SetFloat("Tilt Calibrate Z", touchControl.tilt.calibrate.z);
+        PlayerPrefs.SetInt("Save Diamond", DiamondManager.value);
 
         terrain.Save();
         xp.Save();

@@ -13,6 +13,7 @@ public abstract class PurchaseIAP : MonoBehaviour {
 			gameObject.SetActive(false);
 			return;
 		}
+		Unibiller.onPurchaseCompleteEvent += OnPurchaseCompleted;
 	}
 
 	protected virtual void Purchase() {

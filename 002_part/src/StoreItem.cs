@@ -27,6 +27,9 @@ public class StoreItem : MonoBehaviour
 	private InvGameItem offerItem;
 	private InvGameItem askItem;
 	
+	private int countByClick = 1;
+	private int diamondPrice;
+	
 	private void Start()
 	{
 		inventory = inventory ?? GameObject.FindGameObjectWithTag("Inventory").GetComponent<InventoryCollector>();
@@ -52,6 +55,23 @@ public class StoreItem : MonoBehaviour
 			
 			_askItem = null;
 		}
+	}
+	
+	// The store book's rows: an item sold countByClick at a time for its price in diamonds.
+	private void SetCountByClick(int count)
+	{
+		countByClick = count;
+	}
+	
+	private void SetDiamondPrice(int diamonds)
+	{
+		diamondPrice = diamonds;
+	}
+	
+	private void ShowItem(InvGameItem item)
+	{
+		UpdateOffer(InvDatabase.CreateItem(item.baseItem, item.data, countByClick * item.durability), offerIcon, offerLabel);
+		UpdateAsk(InvDatabase.CreateItem("Diamond", 0, diamondPrice), askIcon, askLabel);
 	}
 	
 	private void VerifyPurchase()

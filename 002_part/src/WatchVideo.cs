@@ -10,5 +10,7 @@ public class WatchVideo : MonoBehaviour
 			
 	void Watch()
 	{
+		// No video ad service is reachable, so the video fails.
+		Notify.Notification(failMessage, Color.red);
 	}
 }

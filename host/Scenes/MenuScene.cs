@@ -19,10 +19,14 @@ public static partial class MenuScene
 		langLoader.functionName = "SetLanguage";
 
 		BuildPanels(menu);
+		BuildStore(menu);
 	}
 
 	/// <summary>The menu's panels (MenuPanels.cs), once their scripts are in the build.</summary>
 	static partial void BuildPanels(GameObject menu);
+
+	/// <summary>Billing and the purchase of Creative mode (MenuStore.cs).</summary>
+	static partial void BuildStore(GameObject menu);
 
 	internal static GameObject Child(GameObject parent, string name)
 	{

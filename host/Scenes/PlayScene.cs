@@ -13,6 +13,7 @@ public static partial class PlayScene
 		BuildHud(camera);
 		BuildCreatures(camera);
 		BuildQuests(camera);
+		BuildStore(camera);
 		if (player != null) player.SetActive(true);
 	}
 
@@ -30,4 +31,7 @@ public static partial class PlayScene
 
 	/// <summary>The quest manager and the NPC quest window (PlayQuests.cs).</summary>
 	static partial void BuildQuests(GameObject camera);
+
+	/// <summary>The diamonds, daily rewards, fortune wheel, stores, packs, experiments, coupons and ad gates (PlayStore.cs).</summary>
+	static partial void BuildStore(GameObject camera);
 }

@@ -1,6 +1,9 @@
-// Stand-in of the Unibill billing plug-in: no store can be reached here, so billing answers unpaid and no purchase ever completes.
+// Stand-in of the Unibill billing plug-in. Its items on sale are the product list it is configured with,
+// Resources/unibillInventory.json ({"item id": price, ...}); no store can be reached here to pay, so billing answers
+// unpaid and no purchase ever completes.
 using System;
 using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
 
 public enum UnibillState
 {
@@ -42,17 +45,25 @@ public static class Unibiller
 	/// <summary>Raised when a purchase completes: never, as no store is there.</summary>
 	public static event Action<PurchaseEvent> onPurchaseCompleteEvent;
 
-	/// <summary>Connects to the store: there is none, so the biller is ready with a critical error and sells nothing.</summary>
+	static readonly Dictionary<string, PurchasableItem> items = new Dictionary<string, PurchasableItem>();
+
+	/// <summary>Reads the product list; the store to pay it is never reached, so the biller is ready with errors.</summary>
 	public static void Initialise(IList<PurchasableItem> runtimeProducts)
 	{
-		UnityEngine.Debug.LogWarning("Unibill: no billing service is available; nothing can be bought");
+		items.Clear();
+		var inventory = UnityEngine.Resources.Load("unibillInventory") as UnityEngine.TextAsset;
+		if (inventory != null)
+			foreach (var product in JObject.Parse(inventory.text))
+				items[product.Key] = new PurchasableItem(product.Key, product.Value.Value<decimal>());
+		UnityEngine.Debug.LogWarning("Unibill: " + items.Count + " items on sale; no billing service is available, so nothing can be paid");
 		if (onBillerReady != null)
-			onBillerReady(UnibillState.CRITICAL_ERROR);
+			onBillerReady(UnibillState.SUCCESS_WITH_ERRORS);
 	}
 
-	/// <summary>The item on sale under id, or null: no store, no items.</summary>
+	/// <summary>The item on sale under id, or null.</summary>
 	public static PurchasableItem GetPurchasableItemById(string id)
 	{
-		return null;
+		PurchasableItem item;
+		return id != null && items.TryGetValue(id, out item) ? item : null;
 	}
 }

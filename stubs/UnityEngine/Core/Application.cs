@@ -12,7 +12,8 @@ namespace UnityEngine
 		public static string loadedLevelName { get { return loadedLevelNameValue; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static bool isPlaying { get { return true; } }
-		public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
+		/// <summary>The machine's own network: reachable through its local network while an interface is up.</summary>
+		public static NetworkReachability internetReachability { get { return System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable; } }
 		public static AsyncOperation LoadLevelAsync(string levelName) { return EngineLoop.LoadSceneAsync(levelName); }
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 		public static void Quit() { quitRequested = true; }

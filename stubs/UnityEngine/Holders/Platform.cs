@@ -1,6 +1,7 @@
-// Stand-in of the Unity engine: platform services. This is not an Android device, there is no network,
-// no Social platform and no profiler: each answers as such a player would, and keeps what is set.
+// Stand-in of the Unity engine: platform services. This is not an Android device, there is no Social
+// platform and no profiler: each answers as such a player would, and keeps what is set. WWW makes real requests.
 using System;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -73,12 +74,49 @@ namespace UnityEngine
 				if (System.IO.File.Exists(path)) bytes = System.IO.File.ReadAllBytes(path);
 				else error = "Couldn't open file " + path;
 			}
-			else error = "Cannot connect to destination host";
+			else Request(postData, headers);
 		}
+
+		/// <summary>A real HTTP request (a POST when postData is given), made at once. The data folder's "hosts" file
+		/// points a service's host name elsewhere, one "host-name base-URL" a line (for a stand-in on this machine).</summary>
+		void Request(byte[] postData, System.Collections.Generic.Dictionary<string, string> headers)
+		{
+			var uri = new Uri(url);
+			string hosts = System.IO.Path.Combine(Application.persistentDataPath, "hosts");
+			if (System.IO.File.Exists(hosts))
+				foreach (string line in System.IO.File.ReadAllLines(hosts))
+				{
+					string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+					if (words.Length == 2 && words[0] == uri.Host) uri = new Uri(new Uri(words[1]), uri.PathAndQuery);
+				}
+			using (var client = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) })
+			using (var request = new System.Net.Http.HttpRequestMessage(postData == null ? System.Net.Http.HttpMethod.Get : System.Net.Http.HttpMethod.Post, uri))
+			{
+				if (postData != null) request.Content = new System.Net.Http.ByteArrayContent(postData);
+				if (headers != null)
+					foreach (var header in headers)
+						if (!request.Headers.TryAddWithoutValidation(header.Key, header.Value) && request.Content != null)
+							request.Content.Headers.TryAddWithoutValidation(header.Key, header.Value);
+				try
+				{
+					using (System.Net.Http.HttpResponseMessage response = client.Send(request))
+					{
+						bytes = response.Content.ReadAsByteArrayAsync().Result;
+						if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
+					}
+				}
+				catch (Exception e) when (e is System.Net.Http.HttpRequestException || e is TaskCanceledException || e is AggregateException)
+				{
+					error = e.Message;
+				}
+			}
+			if (error != null) Debug.Log("WWW: " + url + ": " + error);
+		}
+
 		public string url { get; }
 		public bool isDone { get { return true; } }
-		public string error { get; }
-		public byte[] bytes { get; } = new byte[0];
+		public string error { get; private set; }
+		public byte[] bytes { get; private set; } = new byte[0];
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 		public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
 		public int size { get { return bytes.Length; } }

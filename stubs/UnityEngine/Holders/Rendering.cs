@@ -42,6 +42,17 @@ namespace UnityEngine
 		public void RecalculateNormals() { normals = new Vector3[vertices.Length]; }
 		public void RecalculateBounds() { }
 		public void Optimize() { }
+		/// <summary>The box around the vertices.</summary>
+		public Bounds bounds
+		{
+			get
+			{
+				if (vertices.Length == 0) return new Bounds();
+				var b = new Bounds(vertices[0], Vector3.zero);
+				foreach (Vector3 v in vertices) b.Encapsulate(v);
+				return b;
+			}
+		}
 	}
 
 	public class Shader : Object
