@@ -13,6 +13,8 @@ public abstract class EngineTest : IDisposable
 	protected EngineTest()
 	{
 		EngineLoop.Reset(dataFolder);
+		// A new run starts unpaused (a window left open by an earlier test paused the game through statics).
+		Inventory.isPaused = InventoryAccess.isPaused = false;
 		// Today's daily diamonds are had, so their window (which a first run opens five seconds in) stays shut.
 		PlayerPrefs.SetString("Daily Diamonds", DateTime.Now.ToString());
 		PlayerPrefs.Save();

@@ -218,9 +218,34 @@ public static partial class PlayScene
 		verify.purchaseButton = MenuScene.Button(verify.gameObject, "Buy", "Buy", verify.gameObject, "Purchase");
 		MenuScene.Button(verify.gameObject, "Cancel", "Cancel", gui, "CloseVerifyPurchase");
 
+		// The bag's locked rows: the next one is bought for diamonds, at the price that its experiment gives.
+		var bag = (InventoryStorage)collector.storage[1];
+		var locked = MenuScene.Child(inventory.invInventory, "Locked Rows").AddComponent<StorageLockedRows>();
+		locked.storage = bag;
+		locked.storageRows = new StorageLockedRows.StorageRow[4];
+		inventory.playerLockedRows = locked;
+		for (int i = 0; i < locked.storageRows.Length; i++)
+		{
+			GameObject row = MenuScene.Button(locked.gameObject, "Row " + (i + 2), "Unlock Row " + (i + 2), null, "VerifyPurchase");
+			row.AddComponent<SplitforceVariant>().variantName = "Inventory Row " + (i + 2);
+			var price = row.AddComponent<NumberExperiment>();
+			price.Value = 20 * (i + 1);
+			var purchase = row.AddComponent<StorageRowPurchase>();
+			purchase.rows = locked;
+			purchase.storage = bag;
+			purchase.unlockCount = 5;
+			purchase.number = price;
+			purchase.price = MenuScene.Label(row, "Price", "");
+			purchase.askName = "Diamond";
+			var access = row.AddComponent<VerifyPurchaseAccess>();
+			access.settings = inventory;
+			access.experiment = purchase;
+			access.verifyName = "Verify Storage Row";
+			locked.storageRows[i] = new StorageLockedRows.StorageRow { row = row, unlockSize = bag.unlocked + 5 * i };
+		}
+
 		// The diamond store is a page of the bag.
 		GameObject shop = inventory.invItemStore;
-		shop.transform.parent = inventory.inventoryGameObject.transform;
 		Object.Destroy(inventory.storeItemsGo);
 		inventory.storeItemsGo = shop;
 		MenuScene.Button(inventory.inventoryGameObject, "Store", "Store", gui, "ShowItemsStore");
