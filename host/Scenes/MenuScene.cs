@@ -20,6 +20,9 @@ public static partial class MenuScene
 
 		BuildPanels(menu);
 		BuildStore(menu);
+		BuildCloud(menu);
+		BuildServices(menu);
+		BuildTitle(menu);
 	}
 
 	/// <summary>The menu's panels (MenuPanels.cs), once their scripts are in the build.</summary>
@@ -27,6 +30,15 @@ public static partial class MenuScene
 
 	/// <summary>Billing and the purchase of Creative mode (MenuStore.cs).</summary>
 	static partial void BuildStore(GameObject menu);
+
+	/// <summary>The cloud window (MenuCloud.cs).</summary>
+	static partial void BuildCloud(GameObject menu);
+
+	/// <summary>Logging, profiling and the platform services (MenuServices.cs).</summary>
+	static partial void BuildServices(GameObject menu);
+
+	/// <summary>The title screen's logo and motions (MenuTitle.cs).</summary>
+	static partial void BuildTitle(GameObject menu);
 
 	internal static GameObject Child(GameObject parent, string name)
 	{
