@@ -205,10 +205,10 @@ public class StoreTests : PlayTest
 		Start(50);
 		var storage = (InventoryStorage)bag.storage[1];
 		Assert.Equal(9, storage.unlocked);
-		Do("key I", "click GUI/inventoryGameObject/invInventory/Locked Rows/Row 2", "click GUI/Verify Purchase/Buy");
+		Do("key I", "click GUI/inventoryGameObject/invInventory/Unlock Row 2", "click GUI/Verify Purchase/Buy");
 		Assert.Equal(30, DiamondManager.value);
 		Assert.Equal(14, storage.unlocked);
-		Assert.Contains("GUI/inventoryGameObject/invInventory/Locked Rows/Row 3/Price: 40", Labels());
+		Assert.Contains("GUI/inventoryGameObject/invInventory/Unlock Row 3/Price: 40", Labels());
 	}
 
 	[Fact]
@@ -248,7 +248,7 @@ public class StoreTests : PlayTest
 		Assert.Contains("SplitForce: Show Ads goal 1-Day Retention Rate", log.ToString());
 
 		Do("key I");
-		Assert.Contains("Locked Rows/Row 2/Price: 5", Labels());
+		Assert.Contains("invInventory/Unlock Row 2/Price: 5", Labels());
 		Do("click GUI/inventoryGameObject/Store", "wait 0.1", "click GUI/inventoryGameObject/invItemStore/Specials/Special 1/Buy", "click GUI/Verify Purchase/Buy");
 		Assert.Equal(93, DiamondManager.value);
 		Assert.Equal(3, bag.Count("Apple"));

@@ -218,21 +218,21 @@ public static partial class PlayScene
 		verify.purchaseButton = MenuScene.Button(verify.gameObject, "Buy", "Buy", verify.gameObject, "Purchase");
 		MenuScene.Button(verify.gameObject, "Cancel", "Cancel", gui, "CloseVerifyPurchase");
 
-		// The bag's locked rows: the next one is bought for diamonds, at the price that its experiment gives.
-		var bag = (InventoryStorage)collector.storage[1];
-		var locked = MenuScene.Child(inventory.invInventory, "Locked Rows").AddComponent<StorageLockedRows>();
-		locked.storage = bag;
-		locked.storageRows = new StorageLockedRows.StorageRow[4];
-		inventory.playerLockedRows = locked;
+		// The bag's locked rows (PlayInventory.cs): the one that unlocks next is bought for diamonds, at the price that its
+		// experiment gives.
+		StorageLockedRows locked = inventory.playerLockedRows;
 		for (int i = 0; i < locked.storageRows.Length; i++)
 		{
-			GameObject row = MenuScene.Button(locked.gameObject, "Row " + (i + 2), "Unlock Row " + (i + 2), null, "VerifyPurchase");
+			GameObject row = locked.storageRows[i].row;
+			row.AddComponent<BoxCollider>();
+			MenuScene.Label(row, "Label", "Unlock");
+			row.AddComponent<UIButtonMessage>().functionName = "VerifyPurchase";
 			row.AddComponent<SplitforceVariant>().variantName = "Inventory Row " + (i + 2);
 			var price = row.AddComponent<NumberExperiment>();
 			price.Value = 20 * (i + 1);
 			var purchase = row.AddComponent<StorageRowPurchase>();
 			purchase.rows = locked;
-			purchase.storage = bag;
+			purchase.storage = locked.storage;
 			purchase.unlockCount = 5;
 			purchase.number = price;
 			purchase.price = MenuScene.Label(row, "Price", "");
@@ -241,7 +241,6 @@ public static partial class PlayScene
 			access.settings = inventory;
 			access.experiment = purchase;
 			access.verifyName = "Verify Storage Row";
-			locked.storageRows[i] = new StorageLockedRows.StorageRow { row = row, unlockSize = bag.unlocked + 5 * i };
 		}
 
 		// The diamond store is a page of the bag.
