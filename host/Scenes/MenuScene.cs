@@ -20,6 +20,7 @@ public static partial class MenuScene
 
 		BuildPanels(menu);
 		BuildSettings(menu);
+		BuildStore(menu);
 		BuildCloud(menu);
 		BuildServices(menu);
 		BuildTitle(menu);
@@ -30,6 +31,8 @@ public static partial class MenuScene
 
 	/// <summary>The settings panel (MenuSettings.cs).</summary>
 	static partial void BuildSettings(GameObject menu);
+	/// <summary>Billing and the purchase of Creative mode (MenuStore.cs).</summary>
+	static partial void BuildStore(GameObject menu);
 
 	/// <summary>The cloud window (MenuCloud.cs).</summary>
 	static partial void BuildCloud(GameObject menu);

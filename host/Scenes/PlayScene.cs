@@ -14,6 +14,7 @@ public static partial class PlayScene
 		BuildCreatures(camera);
 		BuildQuests(camera);
 		BuildSettings(camera);
+		BuildStore(camera);
 		BuildMedia(camera);
 		if (player != null) player.SetActive(true);
 	}
@@ -35,6 +36,8 @@ public static partial class PlayScene
 
 	/// <summary>The settings window, the controls, the pause menu, the notices and the HUD (PlaySettings.cs).</summary>
 	static partial void BuildSettings(GameObject camera);
+	/// <summary>The diamonds, daily rewards, fortune wheel, stores, packs, experiments, coupons and ad gates (PlayStore.cs).</summary>
+	static partial void BuildStore(GameObject camera);
 
 	/// <summary>The photo button and the picture window (PlayMedia.cs).</summary>
 	static partial void BuildMedia(GameObject camera);

@@ -167,7 +167,7 @@ public static partial class PlayScene
 		var freeCursor = message.gameObject.AddComponent<MessageCallDispatcher>();
 		freeCursor.target = gui;
 		freeCursor.function = "ShowHUDMenu";
-		Set(message, "messageLabel", MenuScene.Label(message.gameObject, "Text", ""));
+		SetField(message, "messageLabel", MenuScene.Label(message.gameObject, "Text", ""));
 		message.ok = Answer(message.gameObject, "Ok");
 		message.accept = Answer(message.gameObject, "Accept");
 		message.cancel = Answer(message.gameObject, "Cancel");
@@ -188,8 +188,8 @@ public static partial class PlayScene
 		stats.experienceStats = MenuScene.Label(statistics, "Experience", "");
 		stats.daysPassed = MenuScene.Label(statistics, "Days", "");
 		var count = MenuScene.Child(statistics, "Dirt").AddComponent<DisplayCount>();
-		Set(count, "item", "Dirt");
-		Set(count, "count", MenuScene.Label(count.gameObject, "Count", ""));
+		SetField(count, "item", "Dirt");
+		SetField(count, "count", MenuScene.Label(count.gameObject, "Count", ""));
 		MenuScene.Translated(MenuScene.Button(statistics, "Close", "Close", gui, "GameMode"));
 		GameObject statsButton = MenuScene.Translated(MenuScene.Button(hub.hud, "Stats", "Stats", gui, "ShowPlayerStatisticPanel"));
 		statsButton.AddComponent<IfNotCreative>();
@@ -256,14 +256,8 @@ public static partial class PlayScene
 	{
 		GameObject button = MenuScene.Button(window, name, name, null, null);
 		var answer = new MessageWindowModifier.ButtonTarget { button = button };
-		Set(answer, "label", button.GetComponentsInChildren<UILabel>(true)[0]);
-		Set(answer, "message", button.AddComponent<UIButtonMessage>());
+		SetField(answer, "label", button.GetComponentsInChildren<UILabel>(true)[0]);
+		SetField(answer, "message", button.AddComponent<UIButtonMessage>());
 		return answer;
-	}
-
-	/// <summary>A field that the scene file holds and the code keeps private ([SerializeField]).</summary>
-	static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
 	}
 }
