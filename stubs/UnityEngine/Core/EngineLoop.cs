@@ -23,6 +23,10 @@ namespace UnityEngine
 			Scene.Clear(true);
 			Directory.CreateDirectory(dataFolder);
 			Application.persistentDataPathValue = Path.GetFullPath(dataFolder);
+			// The person's home is the data folder too, so their documents folder is its Documents/.
+			Environment.SetEnvironmentVariable("HOME", Application.persistentDataPathValue);
+			Directory.CreateDirectory(Path.Combine(dataFolder, "Documents"));
+			Resources.textures.Clear();
 			PlayerPrefs.Reload();
 			Input.Clear();
 			Time.scaledTime = Time.realTime = 0f;

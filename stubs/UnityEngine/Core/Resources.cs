@@ -1,5 +1,5 @@
 // Stand-in of the Unity engine: Resources. Data files are read from the Resources folder beside the build
-// (002_part/Resources, copied there); prefabs come from the builders that the host registered by path.
+// (002_part/Resources, copied there), a PNG file as a texture; prefabs come from the builders that the host registered by path.
 using System;
 using System.IO;
 using System.Linq;
@@ -9,6 +9,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		public static string folder = Path.Combine(AppContext.BaseDirectory, "Resources");
+		internal static readonly System.Collections.Generic.Dictionary<string, Texture2D> textures = new System.Collections.Generic.Dictionary<string, Texture2D>();
 
 		public static Object Load(string path)
 		{
@@ -18,6 +19,16 @@ namespace UnityEngine
 			if (!Directory.Exists(dir)) return null;
 			string file = Directory.GetFiles(dir, Path.GetFileName(path) + ".*").OrderBy(f => f).FirstOrDefault();
 			if (file == null) return null;
+			if (file.EndsWith(".png"))
+			{
+				// An image is one asset: every load of the path gives the same texture.
+				if (!textures.TryGetValue(path, out Texture2D texture))
+				{
+					textures[path] = texture = new Texture2D(2, 2) { name = Path.GetFileName(path) };
+					texture.LoadImage(File.ReadAllBytes(file));
+				}
+				return texture;
+			}
 			return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
 		}
 		public static Object Load(string path, Type type)

@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine: audio holders. Nothing is heard; Play makes isPlaying true until Stop.
+// Stand-in of the Unity engine: audio holders. Nothing is heard; Play makes isPlaying true until Stop or the clip's end.
 namespace UnityEngine
 {
 	public class AudioClip : Object
@@ -17,9 +17,11 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
-		public bool isPlaying { get { return playing && clipValue != null; } }
-		public void Play() { playing = true; }
-		public void Play(ulong delay) { playing = true; }
+		float started;
+		/// <summary>Playing since Play until Stop; a clip that is not looped ends after its length, when it has one.</summary>
+		public bool isPlaying { get { return playing && clipValue != null && (loop || clipValue.length <= 0f || Time.time - started < clipValue.length); } }
+		public void Play() { playing = true; started = Time.time; }
+		public void Play(ulong delay) { Play(); }
 		public void Stop() { playing = false; }
 		public void Pause() { playing = false; }
 		public void PlayOneShot(AudioClip clip) { }

@@ -21,6 +21,8 @@ namespace UnityEngine
 		public void Emit(int count) { }
 		public void ClearParticles() { }
 	}
+
+	public class EllipsoidParticleEmitter : ParticleEmitter { }
 }
 
 namespace UnityEngine

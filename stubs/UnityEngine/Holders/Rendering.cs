@@ -103,7 +103,18 @@ namespace UnityEngine
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 		/// <summary>A blank image: the stand-in draws nothing, so the encoded file holds the size alone.</summary>
 		public byte[] EncodeToPNG() { return System.Text.Encoding.ASCII.GetBytes("PNG " + width + "x" + height); }
-		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
+		/// <summary>A PNG file takes its size from its header (its pixels stay blank); other data leaves the texture as it is.</summary>
+		public bool LoadImage(byte[] data)
+		{
+			if (data == null || data.Length == 0) return false;
+			if (data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
+			{
+				width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
+				height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
+				pixels = new Color[width * height];
+			}
+			return true;
+		}
 	}
 
 	public class RenderTexture : Texture
