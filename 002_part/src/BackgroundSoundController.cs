@@ -61,6 +61,7 @@ public class BackgroundSoundController : MonoBehaviour
             }
             else {
             	StartCoroutine(StopPlayer());
+            	previousBiome = null;
             }
 
             
@@ -111,12 +112,14 @@ public class BackgroundSoundController : MonoBehaviour
     {
     	if (bossMusicPlaying) {
     		StartCoroutine(StopPlayer());
+    		previousBiome = null;
     	}
         bossNear = false;
         bossMusicPlaying = false;
     }
     
-    Biome previousBiome;
+    // None while no biome music plays, so the next update starts the biome's music.
+    Biome? previousBiome;
 
 	[System.Serializable]
     public class SoundSet

@@ -108,7 +108,7 @@ public class Thunder : MonoBehaviour
         {
             Vector3 randomDirection = (Random.insideUnitCircle.normalized * Random.Range(230f, 300f));
             Vector3 randomPosition = new Vector3(randomDirection.x, 100, randomDirection.y) + player.position;
-            Instantiate(lightningBolts[Random.Range(0, lightningBolts.Length)], randomPosition, new Quaternion(0, 0, 0, 0));
+            Instantiate(lightningBolts[Random.Range(0, lightningBolts.Length)], randomPosition, Quaternion.identity);
         }
 
         Color col = thunderColor;

@@ -180,9 +180,9 @@ public class WeatherController : MonoBehaviour {
 					case Biome.taiga:
 					case Biome.borialForest:
 						rain.FadeOut(this);
-						snow.FadeOut(this);
+						sand.FadeOut(this);
 						StopLeafs();
-						sand.Update(this);
+						snow.Update(this);
 						break;
 					case Biome.elvenForest:
 					case Biome.elvenSpace:
@@ -194,10 +194,10 @@ public class WeatherController : MonoBehaviour {
 						break;
 					case Biome.desert:
 					case Biome.mesa:
-						sand.FadeOut(this);
+						snow.FadeOut(this);
 						rain.FadeOut(this);
 						StopLeafs();
-						snow.Update(this);
+						sand.Update(this);
 						break;
 
 				}
