@@ -86,8 +86,19 @@ public static class Host
 					// What the view shows: where the player stands and how much of the land is around.
 					GameObject player = GameObject.FindWithTag("Player");
 					TerrainLoader terrain = UnityEngine.Object.FindObjectOfType<TerrainLoader>();
-					if (player == null) { output.WriteLine("no player in " + Application.loadedLevelName); return true; }
-					output.WriteLine("player at " + player.transform.position.ToString("F2") + (terrain != null && terrain.world != null ? ", chunks loaded: " + terrain.world.ChunkCount : ""));
+					if (player == null) output.WriteLine("no player in " + Application.loadedLevelName);
+					else output.WriteLine("player at " + player.transform.position.ToString("F2") + (terrain != null && terrain.world != null ? ", chunks loaded: " + terrain.world.ChunkCount : ""));
+					// The time and the light, what falls from the sky, and what is heard.
+					DayTimeManager day = UnityEngine.Object.FindObjectOfType<DayTimeManager>();
+					if (day != null)
+					{
+						Color sun = day.realSun;
+						WeatherController weather = day.weather;
+						var falling = new[] { weather.rain, weather.snow, weather.sand }.Where(w => w.effect.activeSelf).Select(w => w.effect.name);
+						output.WriteLine("day " + day.daysPassed + " " + TimeSpan.FromHours(day.timeInHours).ToString(@"hh\:mm") + ", light " + ((sun.r + sun.g + sun.b) / 3f).ToString("F2")
+							+ (day.nightEffect.activeSelf ? ", night" : "") + ", weather: " + string.Join(" ", falling.DefaultIfEmpty("dry")) + (weather.GetComponent<Thunder>().enabled ? " and thunder" : ""));
+					}
+					output.WriteLine("playing: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name).DefaultIfEmpty("nothing")));
 					return true;
 				}
 			case "key":

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The jobs played as a person plays them: through the host's scenes and typed commands.</summary>
-public class HostTests : EngineTest
+public partial class HostTests : EngineTest
 {
 	readonly StringWriter screen = new StringWriter();
 

@@ -7,12 +7,12 @@ public abstract class PlayTest : EngineTest
 	protected TerrainLoader terrain;
 	protected GameObject player;
 
-	/// <summary>Builds the scene, lets the test set what the scene file would hold (before the first frame), and plays 3 s.</summary>
-	protected void Play(System.Action beforeStart = null)
+	/// <summary>Builds the scene on a world of that seed, lets the test set what the scene file would hold (before the first frame), and plays 3 s.</summary>
+	protected void Play(System.Action beforeStart = null, string seed = "flat")
 	{
 		Host.LoadInputSettings();
 		CharPrefs.Load("Tester");
-		TerrainLoader.GlobalPersistence = new GameObject("Worlds").AddComponent<WorldManager>().Create("Test", "flat", WorldMode.Survival);
+		TerrainLoader.GlobalPersistence = new GameObject("Worlds").AddComponent<WorldManager>().Create("Test", seed, WorldMode.Survival);
 		EngineLoop.RegisterScene("PlayingMobile", PlayScene.Build);
 		EngineLoop.LoadScene("PlayingMobile");
 		if (beforeStart != null) beforeStart();

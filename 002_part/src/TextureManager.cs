@@ -32,14 +32,7 @@ public class TextureManager : MonoBehaviour
 	{
 		themeManager = GameObject.Find("ThemeManager");
 		
-		if (Application.platform == RuntimePlatform.Android) {
-			
-			path = "/sdcard/BlockStory/Themes";
-			
-		} else {
-			path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments) + "/Block Story/Themes";
-			
-		}
+		path = ThemesPath();
 		
 		if (!Directory.Exists(path)) {
 			Directory.CreateDirectory(path);
@@ -64,6 +57,21 @@ public class TextureManager : MonoBehaviour
 		}
 		
 		StartCoroutine(_Init());
+	}
+	
+	/// <summary>
+	/// The folder of the packs, where ThemeManager reads them too.
+	/// </summary>
+	public static string ThemesPath()
+	{
+		if (Application.platform == RuntimePlatform.Android) {
+			
+			return "/sdcard/BlockStory/Themes";
+			
+		} else {
+			return System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments) + "/Block Story/Themes";
+			
+		}
 	}
 	
 	IEnumerator _Init()

@@ -39,7 +39,7 @@ public class ThemeManager : MonoBehaviour {
 	}
 	
 	protected IEnumerator _ChangeTexture(string theme) {
-		string path = "/sdcard/BlockStory/Themes/" + theme + "/" + filename;
+		string path = TextureManager.ThemesPath() + "/" + theme + "/" + filename;
 		if (File.Exists(path)) {
 			Debug.Log("changing '" + filename + "' to theme " + theme);
 			

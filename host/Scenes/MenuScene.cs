@@ -19,10 +19,14 @@ public static partial class MenuScene
 		langLoader.functionName = "SetLanguage";
 
 		BuildPanels(menu);
+		BuildEnvironment(menu);
 	}
 
 	/// <summary>The menu's panels (MenuPanels.cs), once their scripts are in the build.</summary>
 	static partial void BuildPanels(GameObject menu);
+
+	/// <summary>The menu's music and background and the settings' texture packs (MenuEnvironment.cs).</summary>
+	static partial void BuildEnvironment(GameObject menu);
 
 	internal static GameObject Child(GameObject parent, string name)
 	{

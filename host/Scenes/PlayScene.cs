@@ -13,6 +13,7 @@ public static partial class PlayScene
 		BuildHud(camera);
 		BuildCreatures(camera);
 		BuildQuests(camera);
+		BuildEnvironment(camera);
 		if (player != null) player.SetActive(true);
 	}
 
@@ -30,4 +31,7 @@ public static partial class PlayScene
 
 	/// <summary>The quest manager and the NPC quest window (PlayQuests.cs).</summary>
 	static partial void BuildQuests(GameObject camera);
+
+	/// <summary>The sky and its day and night, the weather, the music and the texture packs (PlayEnvironment.cs).</summary>
+	static partial void BuildEnvironment(GameObject camera);
 }

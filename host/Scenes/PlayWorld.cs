@@ -60,11 +60,6 @@ public static partial class PlayScene
 		var time = new GameObject("DayTime").AddComponent<DayTimeManager>();
 		time.worldLoader = terrain;
 		time.player = player.transform;
-		time.morningSoundsSource = time.gameObject.AddComponent<AudioSource>();
-		time.morningSounds = new[] { new AudioClip() };
-		// The weather (a job of its own) stays off here: the sky is dry.
-		time.weather = time.gameObject.AddComponent<WeatherController>();
-		time.weather.enabled = false;
 		var state = player.AddComponent<PlayerStateSave>();
 		state.player = player.transform;
 		state.terrain = terrain;
