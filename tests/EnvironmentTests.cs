@@ -38,6 +38,7 @@ public class EnvironmentTests : PlayTest
 	[Fact]
 	public void SandBlowsInTheDesert()
 	{
+		// Seed 9: the player starts in a desert.
 		Play(seed: "9");
 		WeatherController weather = Weather(0.7f);
 		EngineLoop.Run(2.1f);

@@ -13,6 +13,8 @@ public abstract class PlayTest : EngineTest
 		Host.LoadInputSettings();
 		CharPrefs.Load("Tester");
 		TerrainLoader.GlobalPersistence = new GameObject("Worlds").AddComponent<WorldManager>().Create("Test", seed, WorldMode.Survival);
+		// A world made now, as the menu makes it (another test may have opened an older one).
+		TerrainLoader.GlobalPersistence.Save("version", "2");
 		EngineLoop.RegisterScene("PlayingMobile", PlayScene.Build);
 		EngineLoop.LoadScene("PlayingMobile");
 		if (beforeStart != null) beforeStart();

@@ -35,8 +35,8 @@ public static partial class PlayScene
 		var waves = themes.AddComponent<TextureScroll>();
 		waves.material = new Material(Shader.Find("Water"));
 		waves.waveSpeed = 0.1f;
-		// The trident's glow, on its model among the tools in hand.
-		GameObject trident = MenuScene.Child(camera.transform.Find("Tools").gameObject, "Trident");
+		// The trident's glow, on its model in hand while a Trident is held.
+		Tool("Trident", out GameObject trident);
 		trident.AddComponent<MeshRenderer>();
 		trident.AddComponent<TridentGlow>();
 
