@@ -70,11 +70,10 @@ public class EnvironmentTests : PlayTest
 		AudioSource music = player.GetComponent<BackgroundSoundController>().backgroundSoundsSource;
 		EngineLoop.Run(2f);
 		Assert.True(music.isPlaying);
-		// The settings' sound switch (GameSettings.Mute).
-		NGUITools.mute = true;
+		SwitchSound();
 		EngineLoop.Run(5f);
 		Assert.False(music.isPlaying);
-		NGUITools.mute = false;
+		SwitchSound();
 		EngineLoop.Run(6f);
 		Assert.True(music.isPlaying);
 
@@ -87,6 +86,13 @@ public class EnvironmentTests : PlayTest
 		EngineLoop.Run(6f);
 		Assert.Equal("borialForest Music", music.clip.name);
 		Assert.True(music.isPlaying);
+	}
+
+	/// <summary>The settings window's sound switch.</summary>
+	static void SwitchSound()
+	{
+		foreach (string line in new[] { "click GUI/hud/Settings", "click GUI/Settings/General/Sound", "click GUI/Settings/Resume" })
+			Host.Command(line, System.IO.TextWriter.Null);
 	}
 
 	public override void Dispose()

@@ -18,11 +18,9 @@ public static partial class MenuScene
 		start.player = Child(background, "View").transform;
 		start.startPosition = new[] { new Vector3(0f, 40f, 0f), new Vector3(120f, 50f, -80f), new Vector3(-60f, 45f, 200f) };
 
-		// The settings, from the title screen, and their texture packs: a row for each pack's folder.
+		// The settings' texture packs: a row for each pack's folder.
 		new GameObject("ThemeManager").AddComponent<ThemeManager>().filename = "terrain.png";
 		GameObject settings = actions.settingsGamePanel;
-		Switch(Button(actions.mainGamePanel, "Settings", "Settings", null, null), actions.mainGamePanel, settings);
-		Switch(Button(settings, "Back", "Back", null, null), settings, actions.mainGamePanel);
 		GameObject packs = Child(settings, "Texture Packs");
 		var textures = packs.AddComponent<TextureManager>();
 		textures.panel = Child(packs, "List");
@@ -32,7 +30,7 @@ public static partial class MenuScene
 		var themeAction = packs.AddComponent<ThemeAction>();
 		themeAction.menuActions = actions;
 		themeAction.myWindow = textures.panel;
-		Button(settings, "Textures", "Texture Packs", packs, "Init");
+		Translated(Button(settings, "Textures", "Texture Packs", packs, "Init"));
 	}
 
 	/// <summary>A texture pack's row: its name, and a radio button that chooses it.</summary>

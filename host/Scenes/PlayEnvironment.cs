@@ -67,7 +67,7 @@ public static partial class PlayScene
 		thunder.thunderSound = MenuScene.Child(camera, "Thunder Sound");
 		thunder.thunderSound.AddComponent<AudioSource>();
 		thunder.lightningBolts = new[] { EngineLoop.Asset(LightningPrefab) };
-		var weather = time.weather = time.gameObject.AddComponent<WeatherController>();
+		WeatherController weather = time.weather;
 		weather.player = player.transform;
 		weather.motor = player.GetComponent<CharacterMotor>();
 		weather.terrainLoader = terrain;
@@ -78,6 +78,13 @@ public static partial class PlayScene
 		weather.leafs = new WeatherController.Leafs { leafsEffect = new[] { Particles(camera, "Leaves") } };
 		weather.weatherSoundSource = MenuScene.Child(camera, "Weather Sound");
 		weather.weatherSoundSource.AddComponent<AudioSource>();
+
+		// The settings switch the sound, the music and the weather (GameSettings on the hub).
+		GameObject gui = GameObject.FindWithTag("Settings");
+		GameObject general = gui.GetComponent<Inventory>().settingsCamera.transform.Find("General").gameObject;
+		MenuScene.CheckSetting(general, "Sound", "Sound", "Sound", true, gui, "Mute");
+		MenuScene.CheckSetting(general, "Music", "Music", "Music", true, gui, "BackSounds");
+		MenuScene.CheckSetting(general, "Weather", "Weather", "Weather", true, gui, "Weather");
 
 		// The biome's music, or a boss's while one is near (BossSoundCheck tells the player).
 		var music = MenuScene.Child(player, "Music").AddComponent<AudioSource>();

@@ -13,6 +13,8 @@ public static partial class PlayScene
 		BuildHud(camera);
 		BuildCreatures(camera);
 		BuildQuests(camera);
+		BuildSettings(camera);
+		BuildMedia(camera);
 		BuildEnvironment(camera);
 		if (player != null) player.SetActive(true);
 	}
@@ -31,6 +33,12 @@ public static partial class PlayScene
 
 	/// <summary>The quest manager and the NPC quest window (PlayQuests.cs).</summary>
 	static partial void BuildQuests(GameObject camera);
+
+	/// <summary>The settings window, the controls, the pause menu, the notices and the HUD (PlaySettings.cs).</summary>
+	static partial void BuildSettings(GameObject camera);
+
+	/// <summary>The photo button and the picture window (PlayMedia.cs).</summary>
+	static partial void BuildMedia(GameObject camera);
 
 	/// <summary>The sky and its day and night, the weather, the music and the texture packs (PlayEnvironment.cs).</summary>
 	static partial void BuildEnvironment(GameObject camera);

@@ -60,6 +60,8 @@ public static partial class PlayScene
 		var time = new GameObject("DayTime").AddComponent<DayTimeManager>();
 		time.worldLoader = terrain;
 		time.player = player.transform;
+		// The weather (PlayEnvironment.cs gives it its sky, particles and sounds).
+		time.weather = time.gameObject.AddComponent<WeatherController>();
 		var state = player.AddComponent<PlayerStateSave>();
 		state.player = player.transform;
 		state.terrain = terrain;
