@@ -24,6 +24,7 @@ public static partial class MenuScene
 		BuildCloud(menu);
 		BuildServices(menu);
 		BuildTitle(menu);
+		BuildEnvironment(menu);
 	}
 
 	/// <summary>The menu's panels (MenuPanels.cs), once their scripts are in the build.</summary>
@@ -42,6 +43,9 @@ public static partial class MenuScene
 
 	/// <summary>The title screen's logo and motions (MenuTitle.cs).</summary>
 	static partial void BuildTitle(GameObject menu);
+
+	/// <summary>The menu's music and background and the settings' texture packs (MenuEnvironment.cs).</summary>
+	static partial void BuildEnvironment(GameObject menu);
 
 	internal static GameObject Child(GameObject parent, string name)
 	{

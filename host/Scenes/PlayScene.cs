@@ -16,6 +16,7 @@ public static partial class PlayScene
 		BuildSettings(camera);
 		BuildStore(camera);
 		BuildMedia(camera);
+		BuildEnvironment(camera);
 		if (player != null) player.SetActive(true);
 	}
 
@@ -41,4 +42,7 @@ public static partial class PlayScene
 
 	/// <summary>The photo button and the picture window (PlayMedia.cs).</summary>
 	static partial void BuildMedia(GameObject camera);
+
+	/// <summary>The sky and its day and night, the weather, the music and the texture packs (PlayEnvironment.cs).</summary>
+	static partial void BuildEnvironment(GameObject camera);
 }
