@@ -639,7 +639,7 @@ public class CharacterMotor : MonoBehaviour {
 			grounded = true;
 			jumping.jumping = false;
 			jumping.autojumping = false;
-			SubtractNewPlatformVelocity();
+			StartCoroutine(SubtractNewPlatformVelocity());
 			
 			SendMessage("OnLand", SendMessageOptions.DontRequireReceiver);
 		}

@@ -106,7 +106,7 @@ public class PlayerHealth : HealthBase
 		if(hittable && adj < 0)
 		{
 			ActivateDamageAction();
-			BroadcastMessage( "GetHit", adj * 0.001 );
+			BroadcastMessage( "GetHit", adj * 0.001f );
 			EquipmentDurability(Mathf.CeilToInt(-adj * 0.1f));
 		}
 	}

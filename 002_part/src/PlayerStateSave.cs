@@ -23,6 +23,7 @@ public class PlayerStateSave : MonoBehaviour
 
     void Start () 
     {
+        saveEvery = PlayerPrefs.GetFloat("Save Every", saveEvery);
         StartCoroutine(Load());
         StartCoroutine(AutoSave());
     }
@@ -42,7 +43,7 @@ public class PlayerStateSave : MonoBehaviour
     {
         while(true)
         {
-            yield return new WaitForSeconds(PlayerPrefs.GetFloat("Save Every", 300f));
+            yield return new WaitForSeconds(saveEvery);
 
 			if(autoSave)
 			{

@@ -105,8 +105,8 @@ public abstract class TerrainCharacterController : MonoBehaviour {
 			}
 		}
 
-		/* delta should be fed through the CharacterController to make it collide with Mesh Colliders */ 
-		if (!Mathf.Approximately(delta.sqrMagnitude, 0f)) {
+		/* delta should be fed through the CharacterController to make it collide with Mesh Colliders (a blocked, zero delta too, so its velocity does not keep the last move) */ 
+		if (!Mathf.Approximately(delta.sqrMagnitude, 0f) || (controller != null && controller.enabled)) {
 			if (controller != null && controller.enabled) {
 				controller.Move(delta);
 			}

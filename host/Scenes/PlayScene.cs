@@ -13,6 +13,7 @@ public static partial class PlayScene
 		BuildHud(camera);
 		BuildCreatures(camera);
 		BuildQuests(camera);
+		BuildPlayer(camera);
 		if (player != null) player.SetActive(true);
 	}
 
@@ -30,4 +31,7 @@ public static partial class PlayScene
 
 	/// <summary>The quest manager and the NPC quest window (PlayQuests.cs).</summary>
 	static partial void BuildQuests(GameObject camera);
+
+	/// <summary>The player's attributes, health, experience and skills, and the camera's feedback (PlayPlayer.cs).</summary>
+	static partial void BuildPlayer(GameObject camera);
 }

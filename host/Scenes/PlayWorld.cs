@@ -8,7 +8,7 @@ public static partial class PlayScene
 {
 	static partial void BuildWorld(GameObject camera)
 	{
-		// The player's attributes (none set: every modifier keeps its base value) and the cursor.
+		// The player's attributes (PlayPlayer.cs gives them their values) and the cursor.
 		var attributes = new GameObject("Attributes");
 		attributes.tag = "Attributes";
 		attributes.AddComponent<CharacterAttributeList>().attributesReference = new List<CharacterAttributeList.Reference>();
@@ -44,15 +44,7 @@ public static partial class PlayScene
 		var touch = player.AddComponent<TouchControl>();
 		touch.motor = motor;
 		touch.toolsEffect.handTools = MenuScene.Child(camera, "Tools").transform;
-		var stats = player.AddComponent<StatsCollector>();
-		stats.attributes = attributes.GetComponent<CharacterAttributeList>();
-		stats.skillPointCost = player.AddComponent<NumberExperiment>();
-		stats.skillPointResetCost = player.AddComponent<NumberExperiment>();
-		stats.purchaseSkillLabel = new UILabel[0];
-		stats.skillPointsLabel = MenuScene.Child(player, "Skill Points").AddComponent<UILabel>();
 		var experience = player.AddComponent<Experience>();
-		experience.stats = stats;
-		stats.experience = experience;
 		camera.transform.parent = player.transform;
 		camera.transform.localPosition = new Vector3(0f, 0.7f, 0f);
 		var spawner = player.AddComponent<TerrainAwareSpawner>();
@@ -69,12 +61,16 @@ public static partial class PlayScene
 		state.player = player.transform;
 		state.terrain = terrain;
 		state.playerSpawner = spawner;
-		state.stats = stats;
-		state.time = stats.time = time;
 		spawner.state = state;
 
 		state.inventory = BuildInventory(touch, motor);
 		state.inventory.openWindowBlur = camera.AddComponent<BlurEffect>();
+		// The skills sit on the hub, whose stats window and purchases they answer (PlayPlayer.cs fills the window).
+		var stats = state.inventory.gameObject.AddComponent<StatsCollector>();
+		stats.attributes = attributes.GetComponent<CharacterAttributeList>();
+		experience.stats = state.stats = stats;
+		stats.experience = experience;
+		state.time = stats.time = time;
 	}
 
 	/// <summary>The game's windows (tagged Settings): each window is a panel, closed; the settings window has the

@@ -1,0 +1,88 @@
+using System.IO;
+using Blocksters.Terrain.chunk;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The player's state in the play scene: health, attributes, experience and skills, the camera's feedback.</summary>
+public class PlayerTests : PlayTest
+{
+	readonly StringWriter screen = new StringWriter();
+
+	void Do(params string[] lines) { foreach (string line in lines) Host.Command(line, screen); }
+
+	string Labels()
+	{
+		screen.GetStringBuilder().Clear();
+		Do("labels");
+		return screen.ToString();
+	}
+
+	CharacterAttributeScaled Health { get { return GameObject.FindWithTag("PlayerHealth").GetComponent<CharacterAttributeScaled>(); } }
+
+	/// <summary>The scene, and the first 10 s after which the player can be hurt.</summary>
+	void PlayHittable()
+	{
+		Play();
+		EngineLoop.Run(7.5f);
+	}
+
+	[Fact]
+	public void AFallHurtsArmourLessensAHitTheDragonHeartSavesOnceAndRespawnHeals()
+	{
+		PlayHittable();
+		var playerHealth = player.GetComponent<PlayerHealth>();
+		var collector = GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>();
+		var experience = player.GetComponent<Experience>();
+		Vector3 spawn = player.transform.position;
+		Do("key W 1", "key F", "key Space 4", "key F", "wait 3");
+		Assert.InRange(Health.value, 40f, 90f);
+		Assert.Contains("GUI/hud/Health Change/Hit(Clone)/Label: -", Labels());
+
+		Assert.True(collector.Collect("Iron Armor", 0, 300));
+		player.GetComponentInChildren<InvEquipment>().Equip(collector.storage[0][0]);
+		float before = Health.value;
+		playerHealth.Attacked(-20f, null, null);
+		Assert.Equal(before - 16f, Health.value, 2);
+
+		experience.AddjustCurrentExperience(50);
+		Assert.True(collector.Collect("Dragon Heart", 0, 1));
+		playerHealth.Attacked(-500f, null, null);
+		Assert.Contains("GUI/dieGameObject/Panel/Message: You DIED!!!", Labels());
+		Assert.Equal(0, collector.Count("Dragon Heart", 0));
+		Assert.Equal(1, experience.curLvl);
+		Do("click GUI/dieGameObject/Panel/Respawn", "wait 10");
+		Assert.Equal(100f, Health.value);
+		Assert.True(Vector3.Distance(spawn, player.transform.position) < 0.5f);
+
+		playerHealth.Attacked(-500f, null, null);
+		Assert.Contains("GUI/dieGameObject/Panel/Message: Leveling down...", Labels());
+		Assert.Equal(0, experience.curLvl);
+	}
+
+	[Fact]
+	public void BreathRunsDownUnderWaterDrowningAndCactusHurtAndHealthComesBack()
+	{
+		PlayHittable();
+		var breath = GameObject.FindWithTag("Attributes").GetComponent<CharacterAttributeList>().GetScaled(InvStat.Identifier.Breath);
+		Vector3 eye = Camera.main.transform.position;
+		int x = Mathf.FloorToInt(eye.x), y = Mathf.FloorToInt(eye.y), z = Mathf.FloorToInt(eye.z);
+		for (int up = 0; up < 6; up++)
+			terrain.world[x, y + up, z] = new Block(BlockTypes.Water);
+		breath.value = 2f;
+		EngineLoop.Run(3f);
+		Assert.Equal(0f, breath.value);
+		Assert.InRange(Health.value, 30f, 71f);
+
+		for (int up = 0; up < 6; up++)
+			terrain.world[x, y + up, z] = new Block(BlockTypes.None);
+		float drowned = Health.value;
+		EngineLoop.Run(2.1f);
+		Assert.True(breath.value >= 3f);
+		Assert.True(Health.value > drowned);
+
+		terrain.world[x, y - 1, z + 1] = new Block(BlockTypes.Cactus);
+		float touched = Health.value;
+		Do("key W 1");
+		Assert.InRange(touched - Health.value, 1.5f, 2f);
+	}
+}
