@@ -85,4 +85,72 @@ public class PlayerTests : PlayTest
 		Do("key W 1");
 		Assert.InRange(touched - Health.value, 1.5f, 2f);
 	}
+
+	[Fact]
+	public void ExperienceRaisesTheLevelWhosePointsBuySkillsAndAResetTakesDiamonds()
+	{
+		Play();
+		var experience = player.GetComponent<Experience>();
+		var health = Health;
+		int diamonds = DiamondManager.value;
+		experience.AddjustCurrentExperience(100);
+		Assert.Equal(2, experience.curLvl);
+		Assert.Equal(diamonds + 10, DiamondManager.value);
+		Assert.Contains("GUI/hud/Level:  3", Labels());
+		Assert.Contains("GUI/hud/Skill Points: 7", Labels());
+
+		Do("key K", "click GUI/statsGameObject/Health/+", "click GUI/statsGameObject/Health/+");
+		Assert.Equal(120f, health.maxValue);
+		Assert.Contains("GUI/statsGameObject/Points: Skill Points: 5", Labels());
+		Assert.Contains("GUI/statsGameObject/Reset Cost: 10", Labels());
+
+		Do("click GUI/statsGameObject/Reset", "click GUI/Verify Purchase/Purchase");
+		Assert.Equal(diamonds, DiamondManager.value);
+		Assert.Equal(100f, health.maxValue);
+		Assert.Contains("GUI/statsGameObject/Points: Skill Points: 7", Labels());
+	}
+
+	[Fact]
+	public void TheCameraBobsWhileWalkingAndShakesWithASoundOnAHit()
+	{
+		PlayHittable();
+		Transform eye = Camera.main.transform;
+		float low = eye.localPosition.y, high = low;
+		EngineLoop.SetKey(KeyCode.W, true);
+		for (int i = 0; i < 30; i++)
+		{
+			EngineLoop.Frame(1f / 30f);
+			low = Mathf.Min(low, eye.localPosition.y);
+			high = Mathf.Max(high, eye.localPosition.y);
+		}
+		EngineLoop.SetKey(KeyCode.W, false);
+		Assert.True(high - low > 0.002f);
+		EngineLoop.Run(2f);
+		Vector3 standing = eye.localPosition;
+
+		player.GetComponent<PlayerHealth>().Attacked(-20f, null, null);
+		EngineLoop.Run(0.1f);
+		Assert.True(Vector3.Distance(standing, eye.localPosition) > 0.005f);
+		Assert.True(player.transform.Find("Voice").audio.isPlaying);
+	}
+
+	[Fact]
+	public void TheAutosaveWaitsAsLongAsTheSettingsSay()
+	{
+		// GameSettings.AutoSaveFrequensy writes the saver's saveEvery.
+		Play(() => GameObject.FindWithTag("Settings").GetComponent<Inventory>().motor.GetComponent<PlayerStateSave>().saveEvery = 2f);
+		Assert.True(File.Exists(Path.Combine(dataFolder, "characters", "Tester.chr")));
+	}
+
+	[Fact]
+	public void LandingTakesAwayTheSpeedAPlatformGaveTheJump()
+	{
+		Play();
+		var motor = player.GetComponent<CharacterMotor>();
+		motor.movingPlatform.platformVelocity = new Vector3(2f, 0f, 0f);
+		Do("key Space");
+		while (!motor.grounded)
+			EngineLoop.Frame(1f / 30f);
+		Assert.True(motor.movement.velocity.x < 0.5f);
+	}
 }
