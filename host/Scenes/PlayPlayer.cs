@@ -108,6 +108,10 @@ public static partial class PlayScene
 		inventory.nonRewardedDiePanel = die;
 		inventory.nonRewardedDieLabel = MenuScene.Label(die, "Message", "");
 		MenuScene.Button(die, "Respawn", "Respawn", player, "RespawnPlayer");
+		// In a Hardcore world death ends it: HardcoreMode deletes the world and the mode's character data, the hub leaves unsaved.
+		var leave = MenuScene.Button(die, "End World", "End World", player, "HardcoreReset").AddComponent<UIButtonMessage>();
+		leave.target = inventory.gameObject;
+		leave.functionName = "ExitToMenuWithoutSaving";
 
 		// The HUD: health, mana and breath bars with the floating change of health, experience and the level.
 		GameObject hud = inventory.hud;
