@@ -45,13 +45,8 @@ public static partial class PlayScene
 		talents.trees = new TalentTree[0];
 		stats.talents = talents;
 
-		// What is worn: its stats add to the attributes; its trigger (the bag's) grows with the loot distance.
-		var equipment = bag.AddComponent<InvEquipment>();
-		equipment.storageName = "Equipment";
-		equipment.size = 8;
-		equipment.baseKey = 100;
-		equipment.attributes = attributes;
-		talents.equipment = equipment;
+		// What is worn (PlayHud.cs): its stats add to the attributes; its trigger (the bag's) grows with the loot distance.
+		InvEquipment equipment = talents.equipment = bag.GetComponent<InvEquipment>();
 
 		// Blocks that hurt on contact.
 		var allergy = attributes.gameObject.AddComponent<Allergy>();
