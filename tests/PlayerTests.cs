@@ -111,9 +111,12 @@ public class PlayerTests : PlayTest
 	}
 
 	[Fact]
-	public void TheCameraBobsWhileWalkingAndShakesWithASoundOnAHit()
+	public void TheCameraBobsWhileWalkingAndShakesWithASoundOnAHitAndTheTorchLights()
 	{
 		PlayHittable();
+		Assert.True(GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>().Collect("Hand Torch", 0, 1));
+		Do("click GUI/quickSlotBar/Slot 0");
+		Assert.Equal(2.3f, player.GetComponent<PlayerLight>().materials[0].GetFloat("_TorchIntensity"), 3);
 		Transform eye = Camera.main.transform;
 		float low = eye.localPosition.y, high = low;
 		EngineLoop.SetKey(KeyCode.W, true);
@@ -123,6 +126,7 @@ public class PlayerTests : PlayTest
 			low = Mathf.Min(low, eye.localPosition.y);
 			high = Mathf.Max(high, eye.localPosition.y);
 		}
+		Assert.True(GameObject.Find("GUI/tools/Hand Torch/Hand").animation.IsPlaying("Walk"));
 		EngineLoop.SetKey(KeyCode.W, false);
 		Assert.True(high - low > 0.002f);
 		EngineLoop.Run(2f);
@@ -152,5 +156,31 @@ public class PlayerTests : PlayTest
 		while (!motor.grounded)
 			EngineLoop.Frame(1f / 30f);
 		Assert.True(motor.movement.velocity.x < 0.5f);
+	}
+
+	[Fact]
+	public void EatingAndDrinkingApplyTheirEffectsAndTheSandClockSlowsTime()
+	{
+		PlayHittable();
+		var collector = GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>();
+		var regen = GameObject.FindWithTag("Attributes").GetComponent<CharacterAttributeList>()[InvStat.Identifier.HealthRegen];
+		foreach (string item in new[] { "Apple", "Health Potion", "Spoiled Food", "Sand Clock" })
+			Assert.True(collector.Collect(item, 0, 1));
+		player.GetComponent<PlayerHealth>().Attacked(-50f, null, null);
+
+		Do("click GUI/quickSlotBar/Slot 0", "key E", "wait 1.2");
+		Assert.InRange(Health.value, 51.9f, 52.9f);
+		Assert.Equal(0, collector.Count("Apple", 0));
+
+		Do("click GUI/quickSlotBar/Slot 1", "key E", "wait 0.7");
+		Assert.Equal(1.2f, regen.maxValue, 3);
+
+		float before = Health.value;
+		Do("click GUI/quickSlotBar/Slot 2", "key E", "wait 5.5");
+		Assert.InRange(before - Health.value, 2f, 10f);
+
+		Do("click GUI/quickSlotBar/Slot 3", "key Q", "wait 1");
+		Assert.True(Time.timeScale < 1f);
+		Assert.Equal(0, collector.Count("Sand Clock", 0));
 	}
 }

@@ -1,7 +1,8 @@
 // The PlayingMobile scene's player state: the attributes (health, mana and breath with their regeneration, armour
 // and the skills' stats) at their plainest values, the player's health (falls, hits, block allergies, drowning,
-// death with the die panel, respawn), experience with the level on the HUD, the skills window with its reset,
-// and the camera's shake and bob with the sounds of steps and hits.
+// death with the die panel, respawn, Hardcore's end), food and drink in hand and the Sand Clock, experience with the
+// level on the HUD, the skills window with its reset, the camera's shake and bob with the sounds of steps and hits,
+// the player's light and the torch in hand.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -13,6 +14,7 @@ public static partial class PlayScene
 		var attributes = GameObject.FindWithTag("Attributes").GetComponent<CharacterAttributeList>();
 		TerrainLoader terrain = Object.FindObjectOfType<MasterDatabase>().terrain;
 		GameObject bag = player.transform.Find("Inventory").gameObject;
+		var collector = bag.GetComponent<InventoryCollector>();
 		var stats = inventory.GetComponent<StatsCollector>();
 		var experience = player.GetComponent<Experience>();
 		var motor = player.GetComponent<CharacterMotor>();
@@ -75,6 +77,21 @@ public static partial class PlayScene
 		sounds.waterSoundsSource = Sound(player, "Water");
 		sounds.waterSplashSoundSource = Sound(player, "Splash");
 
+		// The player's light: the light of what is held or worn (no torch under water) on the terrain's materials; the torch
+		// in hand swings as the player walks, its flame burning.
+		var light = player.AddComponent<PlayerLight>();
+		light.equipment = equipment;
+		light.motor = head;
+		light.materials = new[] { new Material(Shader.Find("Diffuse")) };
+		equipment.playerLight = light;
+		Tool("Hand Torch", out GameObject torch);
+		torch.AddComponent<Animation>();
+		var swing = torch.AddComponent<TorchAnimation>();
+		swing.motor = motor;
+		swing.walkAnimationName = "Walk";
+		swing.idleAnimationName = "Idle";
+		swing.flameAnimationName = "Flame";
+
 		// The player's health: hits, falls and allergies hurt, the die panel shows at zero, respawn heals.
 		var fly = player.AddComponent<FlyController>();
 		inventory.flight = fly;
@@ -97,7 +114,7 @@ public static partial class PlayScene
 		playerHealth.dayTime = Object.FindObjectOfType<DayTimeManager>();
 		playerHealth.mobManager = GameObject.FindWithTag("MOBManager");
 		playerHealth.hardcore = player.AddComponent<HardcoreMode>();
-		playerHealth.inventory = bag.GetComponent<InventoryCollector>();
+		playerHealth.inventory = collector;
 		stats.health = playerHealth;
 		GameObject die = MenuScene.Child(inventory.dieGameObject, "Panel");
 		inventory.nonRewardedDiePanel = die;
@@ -107,6 +124,19 @@ public static partial class PlayScene
 		var leave = MenuScene.Button(die, "End World", "End World", player, "HardcoreReset").AddComponent<UIButtonMessage>();
 		leave.target = inventory.gameObject;
 		leave.functionName = "ExitToMenuWithoutSaving";
+
+		// Food and drink in the right hand: the Use key eats or drinks it, its effects go to the player. The Sand Clock in the
+		// left hand slows time on the Use Offhand key.
+		foreach (string tag in new[] { "EatSounds", "DrinkSound" })
+			Sound(inventory.gameObject, tag).tag = tag;
+		Food("Food", false, equipment, collector);
+		Food("Apple", false, equipment, collector);
+		Food("Bread", false, equipment, collector);
+		Food("Spoiled Food", false, equipment, collector);
+		Food("Health Potion", true, equipment, collector);
+		var clock = Tool("Sand Clock", out GameObject clockInHand).AddComponent<SandClock>();
+		clock.handToolObj = clockInHand;
+		clock.collector = collector;
 
 		// The HUD: health, mana and breath bars with the floating change of health, experience and the level.
 		GameObject hud = inventory.hud;
@@ -201,6 +231,17 @@ public static partial class PlayScene
 		regen.basis = rate;
 		rate.regen = regen;
 		return regen;
+	}
+
+	/// <summary>The tool of a food or a drink (PlayHud.cs's Tool): held, it is eaten or drunk with the Use key.</summary>
+	static void Food(string name, bool isDrink, InvEquipment equipment, InventoryCollector collector)
+	{
+		var eat = Tool(name, out GameObject hand).AddComponent<EatTool>();
+		eat.handTool = hand;
+		eat.isDrink = isDrink;
+		eat.equipment = equipment;
+		eat.inventoryCollector = collector;
+		eat.player = player;
 	}
 
 	static Allergy.Effect Allergic(Allergy.Type type, InvEffect.Identifier damage, float amount)
