@@ -44,11 +44,24 @@ public class PlayerTests : PlayTest
 		playerHealth.Attacked(-20f, null, null);
 		Assert.Equal(before - 16f, Health.value, 2);
 
+		Assert.True(collector.Collect("Shield", 0, 200));
+		Do("click GUI/quickSlotBar/Shield");
+		int taken = 0;
+		for (int i = 0; i < 20; i++)
+		{
+			Health.value = 100f;
+			playerHealth.Attacked(-20f, null, null);
+			if (Health.value == 100f) taken++;
+		}
+		Assert.InRange(taken, 1, 19);
+		Do("click GUI/quickSlotBar/Shield");
+
 		experience.AddjustCurrentExperience(50);
 		Assert.True(collector.Collect("Dragon Heart", 0, 1));
 		playerHealth.Attacked(-500f, null, null);
 		Assert.Contains("GUI/dieGameObject/Panel/Message: You DIED!!!", Labels());
 		Assert.Equal(0, collector.Count("Dragon Heart", 0));
+		Assert.Equal(0, collector.Count("Shield", 0));
 		Assert.Equal(1, experience.curLvl);
 		Do("click GUI/dieGameObject/Panel/Respawn", "wait 10");
 		Assert.Equal(100f, Health.value);

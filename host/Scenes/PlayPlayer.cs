@@ -116,6 +116,23 @@ public static partial class PlayScene
 		playerHealth.hardcore = player.AddComponent<HardcoreMode>();
 		playerHealth.inventory = collector;
 		stats.health = playerHealth;
+		// A shield in the left hand takes a hit now and then (one in three), and wears by one for it.
+		var shield = Tool("Shield", out GameObject shieldInHand).AddComponent<Shield>();
+		shieldInHand.AddComponent<Animation>();
+		shield.shieldTool = shieldInHand;
+		shield.random = 6f;
+		shield.attackedAnimationName = new[] { "Block" };
+		shield.protectSounds = new[] { new AudioClip() };
+		shield.soundSource = playerHealth.soundSource;
+		shield.inventoryCollector = collector;
+		shield.health = playerHealth;
+		// What a death drops: an item that is no block (a tool, food, armour...) falls as loot of its own.
+		for (int id = 1; InvDatabase.FindByID(id) != null; id++)
+		{
+			InvBaseItem item = InvDatabase.FindByID(id);
+			try { Blocksters.Terrain.chunk.BlockTypes.GetByName(item.name); }
+			catch (System.ArgumentException) { item.loot = EngineLoop.Asset(() => LootPrefab(item.name)); }
+		}
 		GameObject die = MenuScene.Child(inventory.dieGameObject, "Panel");
 		inventory.nonRewardedDiePanel = die;
 		inventory.nonRewardedDieLabel = MenuScene.Label(die, "Message", "");
