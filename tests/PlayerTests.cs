@@ -73,6 +73,20 @@ public class PlayerTests : PlayTest
 	}
 
 	[Fact]
+	public void InAHardcoreWorldDeathEndsTheWorld()
+	{
+		Host.Start(dataFolder);
+		Do("click Menu/Main/Play", "click Menu/Worlds/List/New World/Button", "type Menu/NewWorld/Name Cliff", "type Menu/NewWorld/Seed flat",
+			"click Menu/NewWorld/Mode/Hardcore", "click Menu/NewWorld/Create", "click Menu/Profiles/List/New Character/Play",
+			"type Menu/ProfileName/Name Bo", "click Menu/ProfileName/Create", "wait 16");
+		Assert.Equal(9, GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>().Count("Dragon Heart", 0));
+		GameObject.FindWithTag("Player").GetComponent<PlayerHealth>().Attacked(-500f, null, null);
+		Do("click GUI/dieGameObject/Panel/End World", "wait 8");
+		Assert.Equal("Menu", Application.loadedLevelName);
+		Assert.False(Directory.Exists(Path.Combine(dataFolder, "worlds", "Cliff")));
+	}
+
+	[Fact]
 	public void BreathRunsDownUnderWaterDrowningAndCactusHurtAndHealthComesBack()
 	{
 		PlayHittable();
