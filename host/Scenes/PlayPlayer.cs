@@ -126,13 +126,6 @@ public static partial class PlayScene
 		shield.soundSource = playerHealth.soundSource;
 		shield.inventoryCollector = collector;
 		shield.health = playerHealth;
-		// What a death drops: an item that is no block (a tool, food, armour...) falls as loot of its own.
-		for (int id = 1; InvDatabase.FindByID(id) != null; id++)
-		{
-			InvBaseItem item = InvDatabase.FindByID(id);
-			try { Blocksters.Terrain.chunk.BlockTypes.GetByName(item.name); }
-			catch (System.ArgumentException) { item.loot = EngineLoop.Asset(() => LootPrefab(item.name)); }
-		}
 		GameObject die = MenuScene.Child(inventory.dieGameObject, "Panel");
 		inventory.nonRewardedDiePanel = die;
 		inventory.nonRewardedDieLabel = MenuScene.Label(die, "Message", "");

@@ -13,6 +13,8 @@ public static partial class PlayScene
 		BuildHud(camera);
 		BuildCreatures(camera);
 		BuildQuests(camera);
+		BuildSettings(camera);
+		BuildMedia(camera);
 		BuildPlayer(camera);
 		if (player != null) player.SetActive(true);
 	}
@@ -31,6 +33,12 @@ public static partial class PlayScene
 
 	/// <summary>The quest manager and the NPC quest window (PlayQuests.cs).</summary>
 	static partial void BuildQuests(GameObject camera);
+
+	/// <summary>The settings window, the controls, the pause menu, the notices and the HUD (PlaySettings.cs).</summary>
+	static partial void BuildSettings(GameObject camera);
+
+	/// <summary>The photo button and the picture window (PlayMedia.cs).</summary>
+	static partial void BuildMedia(GameObject camera);
 
 	/// <summary>The player's attributes, health, experience and skills, and the camera's feedback (PlayPlayer.cs).</summary>
 	static partial void BuildPlayer(GameObject camera);
