@@ -10,7 +10,7 @@ using Xunit;
 public class CloudTests : EngineTest
 {
 	/// <summary>Types the lines, then reads the screen: the text of the active labels.</summary>
-	static string Do(params string[] lines)
+	static new string Do(params string[] lines)
 	{
 		var screen = new StringWriter();
 		foreach (string line in lines.Append("labels")) Host.Command(line, screen);

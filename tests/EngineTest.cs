@@ -12,6 +12,19 @@ public abstract class EngineTest : IDisposable
 
 	protected EngineTest() { EngineLoop.Reset(dataFolder); }
 
+	readonly StringWriter screen = new StringWriter();
+
+	/// <summary>Types the lines, as a person does at the host.</summary>
+	protected void Do(params string[] lines) { foreach (string line in lines) Host.Command(line, screen); }
+
+	/// <summary>What the `labels` command prints: the text of the active labels.</summary>
+	protected string Labels()
+	{
+		screen.GetStringBuilder().Clear();
+		Do("labels");
+		return screen.ToString();
+	}
+
 	public virtual void Dispose()
 	{
 		EngineLoop.Reset(Path.GetTempPath());

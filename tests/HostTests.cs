@@ -6,17 +6,6 @@ using Xunit;
 /// <summary>The jobs played as a person plays them: through the host's scenes and typed commands.</summary>
 public partial class HostTests : EngineTest
 {
-	readonly StringWriter screen = new StringWriter();
-
-	void Do(params string[] lines) { foreach (string line in lines) Host.Command(line, screen); }
-
-	string Labels()
-	{
-		screen.GetStringBuilder().Clear();
-		Do("labels");
-		return screen.ToString();
-	}
-
 	string World(string file) { return File.ReadAllText(Path.Combine(dataFolder, "worlds", "Hill", file)); }
 
 	void CreateWorld(string name)

@@ -6,17 +6,6 @@ using Xunit;
 /// <summary>The player's state in the play scene: health, attributes, experience and skills, the camera's feedback.</summary>
 public class PlayerTests : PlayTest
 {
-	readonly StringWriter screen = new StringWriter();
-
-	void Do(params string[] lines) { foreach (string line in lines) Host.Command(line, screen); }
-
-	string Labels()
-	{
-		screen.GetStringBuilder().Clear();
-		Do("labels");
-		return screen.ToString();
-	}
-
 	CharacterAttributeScaled Health { get { return GameObject.FindWithTag("PlayerHealth").GetComponent<CharacterAttributeScaled>(); } }
 
 	/// <summary>The scene, and the first 10 s after which the player can be hurt.</summary>
