@@ -8,6 +8,9 @@ public class CreatureTests : PlayTest
 {
 	static Health[] Creatures() { return Object.FindObjectsOfType<Health>(); }
 
+	/// <summary>No creatures come by themselves (the test brings its own).</summary>
+	static void Quiet() { Object.FindObjectOfType<MOBManagement>().spawnMobs = false; }
+
 	/// <summary>A creature of the kind, as the manager spawns it.</summary>
 	static GameObject Spawn(string kind, Vector3 at)
 	{
@@ -16,28 +19,40 @@ public class CreatureTests : PlayTest
 		return creature;
 	}
 
+	/// <summary>Plays until a creature is about (at most a minute), and gives those about.</summary>
+	static Health[] FirstCreatures()
+	{
+		for (int i = 0; i < 60 && Creatures().Length == 0; i++) EngineLoop.Run(1f);
+		EngineLoop.Run(1f);
+		return Creatures();
+	}
+
 	[Fact]
 	public void CreaturesSpawnAroundThePlayerByLightWithinTheLimitsAndGoWhenFar()
 	{
 		Play();
 		var manager = Object.FindObjectOfType<MOBManagement>();
-		manager.MaxMobsCount(6);
-		EngineLoop.Run(30f);
-		Health[] day = Creatures();
+		Health[] day = FirstCreatures();
 		Assert.NotEmpty(day);
 		Assert.All(day, c => Assert.Contains(c.name, new[] { "Deer(Clone)", "Horse(Clone)" }));
 		Assert.All(day, c => Assert.True(Vector3.Distance(c.transform.position, player.transform.position) < 60f));
-		Assert.True(manager.transform.childCount <= 6);
 		Assert.EndsWith("1 lvl", day[0].NameLabel.text);
 
+		// By night (those on their way by day arrive first).
 		Object.FindObjectOfType<DayTimeManager>().Sleep(0.6f);
-		manager.MaxMobsCount(20);
-		foreach (Health c in day) Object.Destroy(c.gameObject);
-		EngineLoop.Run(30f);
-		Health[] night = Creatures();
-		Assert.Contains(night, c => c.name == "Zombie(Clone)");
-		Assert.DoesNotContain(night, c => c.name == "Deer(Clone)" || c.name == "Horse(Clone)");
+		EngineLoop.Run(3f);
+		foreach (Health c in Creatures()) Object.Destroy(c.gameObject);
+		EngineLoop.Run(0.1f);
+		Health[] night = FirstCreatures();
+		Assert.NotEmpty(night);
+		Assert.All(night, c => Assert.Contains(c.name, new[] { "Zombie(Clone)", "Ghost(Clone)", "Wizard(Clone)" }));
 
+		// None comes while the manager is full; one left far behind goes.
+		manager.MaxMobsCount(0);
+		EngineLoop.Run(3f);
+		int count = Creatures().Length;
+		EngineLoop.Run(10f);
+		Assert.True(Creatures().Length <= count);
 		night[0].transform.position = player.transform.position + new Vector3(70f, 0f, 0f);
 		EngineLoop.Run(3f);
 		Assert.True(night[0] == null);
@@ -47,15 +62,19 @@ public class CreatureTests : PlayTest
 	public void AWarmBiomeHasItsOwnKinds()
 	{
 		Play(null, "s16");
-		EngineLoop.Run(20f);
-		Assert.NotEmpty(Creatures());
-		Assert.All(Creatures(), c => Assert.Equal("HUMMINGBIRD(Clone)", c.name));
+		var seen = new System.Collections.Generic.HashSet<string>();
+		for (int i = 0; i < 20; i++)
+		{
+			EngineLoop.Run(1f);
+			foreach (Health c in Creatures()) seen.Add(c.name);
+		}
+		Assert.Equal(new[] { "HUMMINGBIRD(Clone)" }, seen);
 	}
 
 	[Fact]
 	public void AHostileCreatureHuntsThePlayerByItsTree()
 	{
-		Play();
+		Play(Quiet);
 		GameObject zombie = Spawn("Zombie", player.transform.position + new Vector3(6f, 0f, 6f));
 		var motor = zombie.GetComponent<AICharacterMotor>();
 
@@ -74,8 +93,7 @@ public class CreatureTests : PlayTest
 	[Fact]
 	public void TheWizardHealsCallsUpZombiesThrowsFireballsAndSpeaks()
 	{
-		Play();
-		Object.FindObjectOfType<MOBManagement>().spawnMobs = false;
+		Play(Quiet);
 		Object.FindObjectOfType<DayTimeManager>().Sleep(0.6f);
 		GameObject wizard = Spawn("Wizard", player.transform.position + new Vector3(8f, 0f, 0f));
 		var health = wizard.GetComponent<Health>();
@@ -98,7 +116,7 @@ public class CreatureTests : PlayTest
 	[Fact]
 	public void AZombieBurnsInDaylightShowingItsHealthAndDies()
 	{
-		Play();
+		Play(Quiet);
 		GameObject zombie = Spawn("Zombie", player.transform.position + new Vector3(20f, 0f, 0f));
 		var health = zombie.GetComponent<Health>();
 		UILabel hp = zombie.transform.Find("HP").GetComponent<UILabel>();
@@ -113,7 +131,7 @@ public class CreatureTests : PlayTest
 	[Fact]
 	public void ACreatureFacesItsTargetAfterTeleporting()
 	{
-		Play();
+		Play(Quiet);
 		GameObject ghost = Spawn("Ghost", player.transform.position + new Vector3(20f, 0f, 0f));
 		EngineLoop.Run(0.1f);
 		var behaviour = ghost.GetComponent<BehaviourController>();
@@ -134,7 +152,7 @@ public class CreatureTests : PlayTest
 	[Fact]
 	public void RestartingACreaturesMindLeavesOneOfEachLoop()
 	{
-		Play();
+		Play(Quiet);
 		var behaviour = Spawn("Deer", player.transform.position + new Vector3(10f, 0f, 0f)).GetComponent<BehaviourController>();
 		EngineLoop.Run(1f);
 		int loops = Loops(behaviour);

@@ -28,8 +28,8 @@ public static partial class PlayScene
 		manager.magicDamagePrefab = EngineLoop.Asset(() => Effect("Magic", 0f, true));
 
 		// The kinds, in MOBTypes' order. Light is read at the spawn place as the sun lights it: about 240 at
-		// midday, 20 at night, 0 out of the sky (a cave, under a roof).
-		var day = new Color32(100, 100, 100, 255);
+		// midday (less in the rain), under 64 at night, 0 out of the sky (a cave, under a roof).
+		var day = new Color32(65, 65, 65, 255);
 		var dark = new Color32(64, 64, 64, 255);
 		manager.mobs = new[] {
 			new MOBManagement.MobSpec(),                                                // None
@@ -83,7 +83,7 @@ public static partial class PlayScene
 	}
 
 	/// <summary>The hub's name window (petNameWindow), which names a new pet: its title, the name typed, and OK, whose
-	/// message for a pet goes to the pet names (the window's bed and coupon messages are their jobs').</summary>
+	/// message for a pet goes to the pet names (PlayStore.cs adds the window's bed and coupon messages).</summary>
 	static void BuildPetName(PetNames names)
 	{
 		Inventory hub = GameObject.FindWithTag("Settings").GetComponent<Inventory>();
@@ -92,8 +92,6 @@ public static partial class PlayScene
 		input.label = names.petInputLabel = hub.petNameWindowLabel = MenuScene.Label(input.gameObject, "Label", "");
 		GameObject ok = MenuScene.Button(hub.petNameWindow, "OK", "OK", names.gameObject, "OnChangePetName");
 		hub.petNameMessage = ok.GetComponent<UIButtonMessage>();
-		hub.bedNameMessage = ok.AddComponent<UIButtonMessage>();
-		hub.couponMessage = ok.AddComponent<UIButtonMessage>();
 	}
 
 	/// <summary>The hub's pet inventory window (invPetInventory, with invPetStorage in it): the pet's slots beside the bag,
@@ -208,7 +206,7 @@ public static partial class PlayScene
 		behaviour.experienceGain = experience;
 		behaviour.dieEffect = EngineLoop.Asset(() => Effect("Die", 1f, false));
 		body.AddComponent<AudioSource>();
-		body.AddComponent<MobsSoundController>().sounds = new[] { new AudioClip() };
+		body.AddComponent<MobsSoundController>().sounds = new[] { new AudioClip { name = name + " Sound", length = 1f } };
 		if (type != BehaviourController.MobType.Pet) body.AddComponent<MobLvl>();
 		return body;
 	}
@@ -276,7 +274,7 @@ public static partial class PlayScene
 		behaviour.attackRange = 4f;
 		behaviour.fireball.fireBalls = new[] { EngineLoop.Asset(Fireball) };
 		behaviour.fireball.spawnPoint = MenuScene.Child(body, "Hand").transform;
-		behaviour.fireball.spawnPoint.localPosition = new Vector3(0f, 1f, 1.5f);
+		behaviour.fireball.spawnPoint.localPosition = new Vector3(0f, 1f, 2f);
 		behaviour.fireball.demage = 40f;
 		behaviour.childRange = 2f;
 		Speaks(body, new[] { "The night is mine." }, new[] { "Burn!" });
@@ -306,7 +304,9 @@ public static partial class PlayScene
 		var ball = new GameObject("Fireball");
 		ball.AddComponent<AABBCharacterController>();
 		ball.AddComponent<FireballMotor>();
-		ball.AddComponent<BoxCollider>().isTrigger = true;
+		var body = ball.AddComponent<BoxCollider>();
+		body.isTrigger = true;
+		body.size = new Vector3(0.5f, 0.5f, 0.5f);
 		ball.AddComponent<AudioSource>();
 		var homing = ball.AddComponent<Homing>();
 		homing.hitEffect = EngineLoop.Asset(() => Effect("Burst", 1f, true));

@@ -23,6 +23,10 @@ namespace UnityEngine
 			Scene.Clear(true);
 			Directory.CreateDirectory(dataFolder);
 			Application.persistentDataPathValue = Path.GetFullPath(dataFolder);
+			// The person's home is the data folder too, so their documents folder is its Documents/.
+			Environment.SetEnvironmentVariable("HOME", Application.persistentDataPathValue);
+			Directory.CreateDirectory(Path.Combine(dataFolder, "Documents"));
+			Resources.textures.Clear();
 			PlayerPrefs.Reload();
 			Input.Clear();
 			Time.scaledTime = Time.realTime = 0f;
@@ -90,18 +94,19 @@ namespace UnityEngine
 			Time.realTime += dt;
 			Input.BeginFrame();
 
+			// As in Unity, the scripts new since the last frame start before its physics steps (and those new in them, before Update).
+			StartNew();
 			fixedAccumulator += dt * Time.timeScale;
 			while (fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
 			{
 				fixedAccumulator -= Time.fixedDeltaTime;
 				Time.inFixedStep = true;
 				foreach (Behaviour b in Scene.LiveBehaviours().Where(b => b.started).ToArray()) Messages.Call(b, "FixedUpdate");
+				Physics.SendTriggers();
 				Coroutines.AfterFixedUpdate();
 				Time.inFixedStep = false;
 			}
-			foreach (Behaviour b in Scene.LiveBehaviours().Where(b => !b.started).ToArray())
-				if (b.enabled && !b.destroyed && !b.started) { b.started = true; Messages.Call(b, "Start"); }
-			Physics.Contacts();
+			StartNew();
 			foreach (Behaviour b in Scene.LiveBehaviours().Where(b => b.started).ToArray()) if (Live(b)) Messages.Call(b, "Update");
 			Coroutines.AfterUpdate();
 			foreach (Behaviour b in Scene.LiveBehaviours().Where(b => b.started).ToArray()) if (Live(b)) Messages.Call(b, "LateUpdate");
@@ -116,6 +121,12 @@ namespace UnityEngine
 				loadNames.Remove(op);
 				op.done = true;
 			}
+		}
+
+		static void StartNew()
+		{
+			foreach (Behaviour b in Scene.LiveBehaviours().Where(b => !b.started).ToArray())
+				if (b.enabled && !b.destroyed && !b.started) { b.started = true; Messages.Call(b, "Start"); }
 		}
 
 		static bool Live(Behaviour b) { return b.enabled && !b.destroyed && b.gameObject.activeInHierarchy; }
@@ -141,5 +152,7 @@ namespace UnityEngine
 		public static void SetAcceleration(Vector3 value) { Input.accel = value; }
 		/// <summary>A click on the IMGUI button (GUI or GUILayout) that shows this text, in the next OnGUI pass.</summary>
 		public static void ClickButton(string text) { GUI.clicked = text; }
+		/// <summary>The texts that the last OnGUI pass showed (buttons, labels, toggles, boxes), as a person reads them.</summary>
+		public static IEnumerable<string> GuiTexts { get { return GUI.lastShown; } }
 	}
 }

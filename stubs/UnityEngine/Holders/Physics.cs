@@ -1,6 +1,6 @@
 // Stand-in of the Unity engine: physics. Queries answer from the colliders in the scene, tested against
 // their bounds; no bodies are simulated. CharacterController.Move moves by the offset (the game's own
-// terrain controller does the voxel collision). Triggers tell when a collider comes into or goes out of them.
+// terrain controller does the voxel collision).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -10,36 +10,6 @@ namespace UnityEngine
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-
-		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
-
-		/// <summary>After the physics steps of a frame: as Unity does, a trigger that another collider comes into (or goes
-		/// out of) tells both objects, OnTriggerEnter (OnTriggerExit) with the other collider, when one of the two moves as
-		/// a body (it has a Rigidbody, or it is a CharacterController) and neither belongs to the other's object.</summary>
-		internal static void Contacts()
-		{
-			Collider[] live = Colliders(-1).ToArray();
-			var now = new HashSet<(Collider, Collider)>();
-			foreach (Collider a in live)
-				foreach (Collider b in live)
-					if (a.GetInstanceID() < b.GetInstanceID() && (a.isTrigger || b.isTrigger) && (Body(a) || Body(b))
-						&& !a.transform.IsChildOf(b.transform) && !b.transform.IsChildOf(a.transform) && a.bounds.Intersects(b.bounds))
-						now.Add((a, b));
-			HashSet<(Collider, Collider)> was = touching;
-			touching = now;
-			foreach ((Collider a, Collider b) in now)
-				if (!was.Contains((a, b))) Tell(a, b, "OnTriggerEnter");
-			foreach ((Collider a, Collider b) in was)
-				if (!now.Contains((a, b)) && a != null && b != null) Tell(a, b, "OnTriggerExit");
-		}
-
-		static bool Body(Collider c) { return c is CharacterController || c.attachedRigidbody != null; }
-
-		static void Tell(Collider a, Collider b, string message)
-		{
-			Messages.Send(a.gameObject, message, b, true);
-			if (b != null && a != null) Messages.Send(b.gameObject, message, a, true);
-		}
 
 		static IEnumerable<Collider> Colliders(int layerMask)
 		{
@@ -64,6 +34,29 @@ namespace UnityEngine
 			foreach (Collider c in Colliders(layerMask))
 				if (c.Raycast(ray, out RaycastHit h, distance) && (!found || h.distance < hitInfo.distance)) { hitInfo = h; found = true; }
 			return found;
+		}
+
+		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+		/// <summary>The trigger messages of a physics step: when a trigger and another collider start to overlap (one of the
+		/// two moved by a rigidbody or a character controller, as Unity requires), both objects get OnTriggerEnter with the
+		/// other collider, and OnTriggerExit when they part.</summary>
+		internal static void SendTriggers()
+		{
+			Collider[] all = Colliders(-1).ToArray();
+			var now = new HashSet<(Collider, Collider)>();
+			foreach (Collider a in all.Where(c => c is CharacterController || c.attachedRigidbody != null))
+				foreach (Collider b in all)
+					if (a != b && (a.isTrigger || b.isTrigger) && !now.Contains((b, a)) && a.bounds.Intersects(b.bounds)) now.Add((a, b));
+			foreach (var pair in now.Where(p => !touching.Contains(p))) Tell(pair, "OnTriggerEnter");
+			foreach (var pair in touching.Where(p => !now.Contains(p) && p.Item1 != null && p.Item2 != null)) Tell(pair, "OnTriggerExit");
+			touching = now;
+		}
+
+		static void Tell((Collider, Collider) pair, string message)
+		{
+			Messages.Send(pair.Item1.gameObject, message, pair.Item2, true);
+			Messages.Send(pair.Item2.gameObject, message, pair.Item1, true);
 		}
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, -1); }
@@ -147,6 +140,7 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh { get; set; }
+		protected override Bounds LocalBounds { get { return sharedMesh != null ? sharedMesh.bounds : base.LocalBounds; } }
 	}
 
 	public class CharacterController : Collider
