@@ -72,22 +72,26 @@ public class CreatureTests : PlayTest
 	}
 
 	[Fact]
-	public void AHostileCreatureHuntsThePlayerByItsTree()
+	public void AZombieHuntsAndBitesThePlayerAndItsKillerGetsItsFoodAndExperience()
 	{
 		Play(Quiet);
+		Object.FindObjectOfType<DayTimeManager>().Sleep(0.6f);
+		// The player can be hurt from 10 s after the start.
+		EngineLoop.Run(7f);
+		var health = player.GetComponent<PlayerHealth>();
 		GameObject zombie = Spawn("Zombie", player.transform.position + new Vector3(6f, 0f, 6f));
-		var motor = zombie.GetComponent<AICharacterMotor>();
+		EngineLoop.Run(5f);
+		Assert.True(health.GetHealth() < health.GetMaxHealth());
 
-		float input = 0f;
-		for (int i = 0; i < 60; i++)
-		{
-			EngineLoop.Run(1f / 30f);
-			input = Mathf.Max(input, motor.GetDirection().sqrMagnitude);
-		}
-
-		Assert.True(input > 0f);
-		Vector3 apart = zombie.transform.position - player.transform.position;
-		Assert.True(new Vector2(apart.x, apart.z).magnitude < 6f);
+		// The player's blow (a weapon's, which hits through the creature's Health).
+		var experience = player.GetComponent<Experience>();
+		int before = experience.curExp;
+		zombie.GetComponent<Health>().Attacked(-1000f, health, null);
+		EngineLoop.Run(3f);
+		Assert.True(zombie == null);
+		Assert.True(experience.curExp > before);
+		// Its food lies where it fell, or has flown to the player when that was near.
+		Assert.True(Object.FindObjectsOfType<Loot>().Any(l => l.name == "Food(Clone)") || GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>().Count("Food") == 1);
 	}
 
 	[Fact]

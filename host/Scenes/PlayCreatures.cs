@@ -194,7 +194,7 @@ public static partial class PlayScene
 		life.HPLabel = MenuScene.Child(body, "HP").AddComponent<UILabel>();
 		life.NameLabel = MenuScene.Child(body, "Name").AddComponent<UILabel>();
 		life.hitLable = EngineLoop.Asset(HitFigure);
-		life.loot = new[] { new Health.LootDrop { prefab = EngineLoop.Asset(() => CreatureLoot("Food")) } };
+		life.loot = new[] { new Health.LootDrop { prefab = EngineLoop.Asset(() => LootPrefab("Food")) } };
 		life.loot = type == BehaviourController.MobType.Pet ? new Health.LootDrop[0] : life.loot;
 		body.AddComponent<AICharacterMotor>().rotationSpeed = 5f;
 		var behaviour = body.AddComponent<BehaviourController>();
@@ -323,17 +323,5 @@ public static partial class PlayScene
 		figure.AddComponent<HealthLable>().upSpeed = 1f;
 		figure.AddComponent<destroyThisTimed>().destroyTime = 1f;
 		return figure;
-	}
-
-	/// <summary>The named item dropped by a creature: it falls with its motor and flies to the player.</summary>
-	static GameObject CreatureLoot(string name)
-	{
-		var drop = new GameObject(name);
-		drop.tag = "Loot";
-		drop.AddComponent<AABBCharacterController>();
-		drop.AddComponent<ItemMotor>();
-		drop.AddComponent<BoxCollider>();
-		drop.AddComponent<Loot>().countLabel = MenuScene.Child(drop, "Count").AddComponent<UILabel>();
-		return drop;
 	}
 }
