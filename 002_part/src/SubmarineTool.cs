@@ -63,6 +63,8 @@ public class SubmarineTool : MonoBehaviour
 
 	private void OnDisable()
 	{
+        // A disabled component's coroutines go on: UseCoal and MyUpdate would burn fuel and undo what follows.
+        StopAllCoroutines();
         if (audioSource != null)
         {
             audioSource.Stop();

@@ -64,7 +64,10 @@ public class SwordAttack : Use {
 
     IEnumerator _UseSwordButton() {
         while (isUsingButton) {
-            Firing(Helper.GetCameraRay());
+            // Firing reads pressRay and terrain, which only a press (Use.Pressed) sets otherwise.
+            pressRay = Helper.GetCameraRay();
+            terrain = terrain ?? MasterDatabase.instance.terrain;
+            Firing(pressRay);
             yield return new WaitForEndOfFrame();
         }
     }

@@ -24,11 +24,12 @@ public class WeaponAnimation : MonoBehaviour
 	private IEnumerator Attack;
 
 	void Awake () {
-		// One enumerator is created here and reused by every OnEnable.
 		Attack = _OnEnable();
 	}
 	void OnEnable () {
 		StopCoroutine(Attack);
+		// A finished enumerator runs no more, so each enable starts a new one.
+		Attack = _OnEnable();
 		StartCoroutine(Attack);
 	}
 

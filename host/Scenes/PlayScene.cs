@@ -14,6 +14,7 @@ public static partial class PlayScene
 		BuildCreatures(camera);
 		BuildQuests(camera);
 		BuildMedia(camera);
+		BuildCombat(camera);
 		if (player != null) player.SetActive(true);
 	}
 
@@ -34,4 +35,7 @@ public static partial class PlayScene
 
 	/// <summary>The photo button and the picture window (PlayMedia.cs).</summary>
 	static partial void BuildMedia(GameObject camera);
+
+	/// <summary>The weapons and tools in hand: swords, bow, gun, staffs, radar, candle, submarine, ticket (PlayCombat.cs).</summary>
+	static partial void BuildCombat(GameObject camera);
 }

@@ -80,7 +80,7 @@ namespace UnityEngine
 	{
 		[SerializeField] bool enabledValue = true;
 		public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
-		public bool isTrigger { get; set; }
+		[field: SerializeField] public bool isTrigger { get; set; }
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		protected virtual Bounds LocalBounds { get { return new Bounds(Vector3.zero, Vector3.one); } }
 		public Bounds bounds
@@ -117,6 +117,8 @@ namespace UnityEngine
 				far = Mathf.Min(far, exit);
 				if (near > far) return false;
 			}
+			// A ray that starts inside the collider does not hit it, as in Unity.
+			if (axis < 0) return false;
 			Vector3 normal = axis == 0 ? new Vector3(sign, 0f, 0f) : axis == 1 ? new Vector3(0f, sign, 0f) : axis == 2 ? new Vector3(0f, 0f, sign) : -ray.direction;
 			hitInfo = new RaycastHit { point = ray.GetPoint(near), normal = normal, distance = near, collider = this };
 			return true;
@@ -125,8 +127,8 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; }
-		public Vector3 size { get; set; } = Vector3.one;
+		[field: SerializeField] public Vector3 center { get; set; }
+		[field: SerializeField] public Vector3 size { get; set; } = Vector3.one;
 		protected override Bounds LocalBounds { get { return new Bounds(center, size); } }
 	}
 
@@ -172,7 +174,7 @@ namespace UnityEngine
 		public Vector3 angularVelocity { get; set; }
 		public float mass { get; set; } = 1f;
 		public float drag { get; set; }
-		public bool isKinematic { get; set; }
+		[field: SerializeField] public bool isKinematic { get; set; }
 		public bool useGravity { get; set; } = true;
 		public bool freezeRotation { get; set; }
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
