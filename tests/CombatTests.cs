@@ -27,9 +27,9 @@ public class CombatTests : PlayTest
 	public void TheSwordButtonSwingsAlongTheViewWithoutAPressFirst()
 	{
 		Play();
-		GameSettings.enableSwordHitButton = true;
 		try
 		{
+			Do("click GUI/hud/Settings", "click GUI/Settings/Tabs/Controls", "click GUI/Settings/Controls/SwordButton", "click GUI/Settings/Resume");
 			Hold("Sword", 100);
 			WeaponAnimation blade = Inventory.Instance.tools.GetComponentInChildren<WeaponAnimation>();
 			Assert.False(blade.isAttacking);

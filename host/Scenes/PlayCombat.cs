@@ -39,8 +39,8 @@ public static partial class PlayScene
 		punch.indicator = cooldown;
 
 		// The swords (Double Swords: one in each hand) swing while the mouse is held; the blade's reach, a trigger in front,
-		// hits what it touches (WeaponAnimation). They share the HUD's sword button (GUI/hud/Sword, shown when the settings
-		// enable it), whose press swings along the view.
+		// hits what it touches (WeaponAnimation). They share the HUD's sword button (GUI/hud/Sword, shown while the controls'
+		// Sword Button setting is on), whose press swings along the view.
 		GameObject swords = MenuScene.Child(inventory.tools, "Swords");
 		GameObject swordButton = MenuScene.Button(hud, "Sword", "Sword", swords, "UseSwordButton");
 		swordButton.GetComponent<UIButtonMessage>().trigger = UIButtonMessage.Trigger.OnPress;
@@ -52,9 +52,15 @@ public static partial class PlayScene
 		stop.includeChildren = true;
 		swordButton.SetActive(false);
 		swords.AddComponent<ButtonEnabler>().button = swordButton;
+		inventory.GetComponent<GameSettings>().swordTools = swords;
+		MenuScene.CheckSetting(inventory.settingsCamera.transform.Find("Controls").gameObject, "SwordButton", "Sword Button",
+			"Sword Button", false, inventory.gameObject, "SwordHitButton");
 		foreach (string name in new[] { "Sword", "Trident", "Double Swords" })
 		{
-			GameObject tool = Tool(name, out hand);
+			// The Trident's tool may be there already (its glow, PlayEnvironment.cs).
+			Transform made = inventory.tools.transform.Find(name);
+			GameObject tool = made != null ? made.gameObject : Tool(name, out hand);
+			hand = tool.transform.Find("Hand").gameObject;
 			tool.transform.parent = swords.transform;
 			tool.AddComponent<AudioSource>();
 			SwordAttack attack = name == "Double Swords" ? tool.AddComponent<DoubleSwords>() : tool.AddComponent<SwordAttack>();
