@@ -123,7 +123,7 @@ public static partial class PlayScene
 			magic.attackLayerMask = creatures;
 			magic.collector = collector;
 			magic.user = player;
-			magic.mana = attributes[InvStat.Identifier.Mana] as CharacterAttributeScaled; // TEMP until 13
+			magic.mana = attributes.GetScaled(InvStat.Identifier.Mana);
 			magic.staffObj = hand;
 			magic.needMana = 10f;
 			magic.attackDistance = 20;
@@ -170,6 +170,7 @@ public static partial class PlayScene
 
 		// The submarine: while it burns fuel (one every 10 s) the player breathes and hangs under water; the HUD shows the fuel.
 		var submarine = Tool("Submarine", out hand).AddComponent<SubmarineTool>();
+		submarine.breath = attributes.GetComponentInChildren<Breathe>();
 		submarine.model = MenuScene.Child(hand, "Submarine");
 		submarine.audioSource = submarine.gameObject.AddComponent<AudioSource>();
 		submarine.label = MenuScene.Label(hud, "Fuel", "");

@@ -17,6 +17,7 @@ public static partial class PlayScene
 		BuildStore(camera);
 		BuildMedia(camera);
 		BuildEnvironment(camera);
+		BuildPlayer(camera);
 		BuildCombat(camera);
 		if (player != null) player.SetActive(true);
 	}
@@ -46,6 +47,8 @@ public static partial class PlayScene
 
 	/// <summary>The sky and its day and night, the weather, the music and the texture packs (PlayEnvironment.cs).</summary>
 	static partial void BuildEnvironment(GameObject camera);
+	/// <summary>The player's attributes, health, experience and skills, and the camera's feedback (PlayPlayer.cs).</summary>
+	static partial void BuildPlayer(GameObject camera);
 
 	/// <summary>The weapons and tools in hand: swords, bow, gun, staffs, radar, candle, submarine, ticket (PlayCombat.cs).</summary>
 	static partial void BuildCombat(GameObject camera);
