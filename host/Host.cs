@@ -12,7 +12,7 @@ public static class Host
 	/// <summary>Game time of one frame.</summary>
 	public const float Step = 1f / 30f;
 
-	public const string Usage = "commands: click [right|middle] <object path> | type <object path> <text> | key <KeyCode> [seconds] | mouse <dx> <dy> [wheel] | wait <seconds> | labels | where | quit";
+	public const string Usage = "commands: click [right|middle] <object path> | type <object path> <text> | key <KeyCode> [seconds] | mouse <dx> <dy> [wheel] | wait <seconds> | labels | where | block <x> <y> <z> | quit";
 
 	static void Main(string[] args)
 	{
@@ -92,6 +92,16 @@ public static class Host
 					TerrainLoader terrain = UnityEngine.Object.FindObjectOfType<TerrainLoader>();
 					if (player == null) { output.WriteLine("no player in " + Application.loadedLevelName); return true; }
 					output.WriteLine("player at " + player.transform.position.ToString("F2") + (terrain != null && terrain.world != null ? ", chunks loaded: " + terrain.world.ChunkCount : ""));
+					return true;
+				}
+			case "block":
+				{
+					// What the view shows at a place of the world: the block there, with its data (colour, facing, growth).
+					TerrainLoader terrain = UnityEngine.Object.FindObjectOfType<TerrainLoader>();
+					if (words.Length < 4 || terrain == null || terrain.world == null) { output.WriteLine(Usage); return true; }
+					int x = (int)Number(words[1]), y = (int)Number(words[2]), z = (int)Number(words[3]);
+					Blocksters.Terrain.chunk.Block block = terrain.world[x, y, z];
+					output.WriteLine(block.type.name + " at (" + x + ", " + y + ", " + z + "), data " + block.data);
 					return true;
 				}
 			case "key":

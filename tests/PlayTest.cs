@@ -13,6 +13,8 @@ public abstract class PlayTest : EngineTest
 		Host.LoadInputSettings();
 		CharPrefs.Load("Tester");
 		TerrainLoader.GlobalPersistence = new GameObject("Worlds").AddComponent<WorldManager>().Create("Test", "flat", WorldMode.Survival);
+		// As the menu makes a world: its generator version is written first.
+		TerrainLoader.GlobalPersistence.Save("version", "2");
 		EngineLoop.RegisterScene("PlayingMobile", PlayScene.Build);
 		EngineLoop.LoadScene("PlayingMobile");
 		if (beforeStart != null) beforeStart();

@@ -41,13 +41,13 @@ public class BedLocator : MonoBehaviour {
 		inventory.GameMode();
 		Bed bedTmp = new Bed(bed.coord, bedName.text);
 		terrain.world.AddBed(bedTmp);
-		SetBedSpawn(bed);
+		SetBedSpawn(bedTmp);
 	}
 
 	private void CreateSpawnPoint(Vector3i position) {
 		Debug.Log("Create spawn radar point " + position);
 		if (spawnPoint != null) {
-			Destroy(spawnPoint);
+			Destroy(spawnPoint.gameObject);
 		}
 		var v = new Vector3(position.X + 0.5f, position.Y + 0.5f, position.Z + 0.5f);
 		spawnPoint = (RadarPoint)Instantiate(spawnDot, v, transform.rotation);
@@ -65,7 +65,7 @@ public class BedLocator : MonoBehaviour {
 
 	private void ClearBedPoints() {
 		foreach (var poi in bedPoints) {
-			Destroy(poi.Value);
+			Destroy(poi.Value.gameObject);
 		}
 		bedPoints.Clear();
 		_bedSpawn = null;
@@ -103,7 +103,7 @@ public class BedLocator : MonoBehaviour {
 
 		// And delete points for bed we already remove
 		foreach (var poi in bedPoints) {
-			Destroy(poi.Value);
+			Destroy(poi.Value.gameObject);
 		}
 
 		// If the spawn bed is not in the list, use the last bed
@@ -114,7 +114,7 @@ public class BedLocator : MonoBehaviour {
 		if (newBedPoints.ContainsKey(_bedSpawn)) {
 			var removePoi = newBedPoints[_bedSpawn];
 			newBedPoints.Remove(_bedSpawn);
-			Destroy(removePoi);
+			Destroy(removePoi.gameObject);
 		}
 
 
@@ -171,6 +171,7 @@ public class BedLocator : MonoBehaviour {
 		var beds = terrain.world.GetBeds();
 		LoadSpawnPoint(beds);
 		UpdateRadar(beds);
+		terrain.world.BedChanged -= UpdateRadar;
 		terrain.world.BedChanged += UpdateRadar;
 	}
 }

@@ -49,7 +49,6 @@ public class FarmPlacer : Placer {
                 handTool.BroadcastMessage("PlaceAnim", SendMessageOptions.DontRequireReceiver);
             if (!NGUITools.mute)
                 NGUITools.PlaySound(placeSound);
-            collector.Consume();
         }
     }
 }

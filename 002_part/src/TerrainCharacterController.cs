@@ -62,7 +62,7 @@ public abstract class TerrainCharacterController : MonoBehaviour {
 	
 	public Bounds GetBounds()
 	{		
-		return new Bounds(tr.position, eRadius);
+		return new Bounds(tr.position, eRadius * 2);
 	}
 
 	void OnDrawGizmos()

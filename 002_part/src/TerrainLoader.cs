@@ -372,6 +372,8 @@ public class TerrainLoader : MonoBehaviour {
        
 		world.ChunkLoadedEvent += new ChunkLoadedEventHandler(OnChunkLoaded);
         world.ChunkDroppedEvent += new ChunkDroppedEventHandler(OnChunkDropped);
+        GrowingPlant.world = world;
+        GrowingPlant.LoadData();
 
         Debug.Log("GeneratorVersion = " + GeneratorVersion.version);
         Debug.Log("Seed = " + Seed);

@@ -94,7 +94,7 @@ public abstract class GrowingPlant {
 
 		if (duration < growEvery) {
 			Digger.OnDestroyBlock -= OnDestroyBlock;
-			CheckIfDestroyed(duration);
+			CheckIfDestroyed(growEvery - duration);
 		}
 		else {
 			duration -= growEvery * ro.step;

@@ -66,10 +66,10 @@ public static partial class PlayScene
 
 		// The bare hand, held when the right hand is empty: it digs, at half a pickaxe's speed.
 		equipment.handTool = Tool("Hand", out hand);
-		Digger(equipment.handTool, hand, terrain, collector).diggerPower = 2f;
+		Digger<Digger>(equipment.handTool, hand, terrain, collector).diggerPower = 2f;
 
 		// A pickaxe digs the block the player looks at, and wears by one for each block.
-		Digger(Tool("Pickaxe", out hand), hand, terrain, collector).canConsume = true;
+		Digger<Digger>(Tool("Pickaxe", out hand), hand, terrain, collector).canConsume = true;
 
 		// A block in hand shows as a cube of its look (HandBlock), which the block placer selects when it is taken up.
 		GameObject blocks = Tool("Block", out hand);
@@ -111,11 +111,11 @@ public static partial class PlayScene
 	}
 
 	/// <summary>A digging tool: its selector box goes to the block looked at, which breaks after its strength time.</summary>
-	static Digger Digger(GameObject tool, GameObject hand, TerrainLoader terrain, InventoryCollector collector)
+	static T Digger<T>(GameObject tool, GameObject hand, TerrainLoader terrain, InventoryCollector collector) where T : Digger
 	{
 		tool.AddComponent<MeshRenderer>();
 		tool.AddComponent<AudioSource>();
-		var digger = tool.AddComponent<Digger>();
+		var digger = tool.AddComponent<T>();
 		digger.terrain = terrain;
 		digger.inventoryCollector = collector;
 		digger.handTool = hand;

@@ -13,6 +13,7 @@ public static partial class PlayScene
 		BuildHud(camera);
 		BuildCreatures(camera);
 		BuildQuests(camera);
+		BuildBlocks(camera);
 		if (player != null) player.SetActive(true);
 	}
 
@@ -30,4 +31,7 @@ public static partial class PlayScene
 
 	/// <summary>The quest manager and the NPC quest window (PlayQuests.cs).</summary>
 	static partial void BuildQuests(GameObject camera);
+
+	/// <summary>Placing, liquids, special tools, plants, beds and using blocks (PlayBlocks.cs).</summary>
+	static partial void BuildBlocks(GameObject camera);
 }

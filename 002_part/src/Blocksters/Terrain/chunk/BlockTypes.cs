@@ -65,6 +65,11 @@ namespace Blocksters.Terrain.chunk
 		public static readonly BlockType Wood = Add("Wood", true, true, BlockType.DigSound.Wood, 1, 3, 1);
 		public static readonly BlockType Brick = Add("Brick", true, true, BlockType.DigSound.Stone, 1, 0.2f, 0.2f);
 		public static readonly BlockType Clay = Add("Clay", true, true, BlockType.DigSound.Clay, 1, 1, 3);
+		public static readonly BlockType Generator = Add("Generator", true, true, BlockType.DigSound.Normal, 2, 1, 1);
+		/// <summary>The saplings that the plant placers plant, each named after its plant ("Oak Sapling").</summary>
+		public static readonly BlockType[] Saplings = Array.ConvertAll(
+			new[] { "Acacia", "Apple", "Baobab", "Birch", "Jungle Bush", "Jungle Tree", "Oak", "Palm", "Pine", "Poplar", "Spruce" },
+			plant => Add(plant + " Sapling", false, true, BlockType.DigSound.Grass, 3, 3, 3));
 
 		static BlockTypes()
 		{

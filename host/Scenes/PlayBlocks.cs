@@ -1,0 +1,132 @@
+// The PlayingMobile scene's blocks: the tools that place a block of their own kind (doors face the player, ladders
+// the wall, pipes and the generator connect, wheat goes on dirt, beds are named and become the spawn, saplings grow),
+// the liquids (the bucket scoops, water and acid are poured, acid eats downward), the special tools (the brush
+// paints, the hoe works wheat, the replicators copy air and blocks, TNT explodes), the bed and world lists that the
+// teleport staffs open, the models of model blocks (fence planks, door wings, pipes), and using a block with a tap
+// (Use and UseBlock: a bed sleeps, a crafting table, furnace, cauldron, anvil or colouring block opens its window).
+using System.Collections.Generic;
+using Blocksters.Terrain.chunk;
+using UnityEngine;
+
+public static partial class PlayScene
+{
+	static partial void BuildBlocks(GameObject camera)
+	{
+		Inventory hub = GameObject.FindWithTag("Settings").GetComponent<Inventory>();
+		var collector = player.transform.Find("Inventory").GetComponent<InventoryCollector>();
+		TerrainLoader terrain = Object.FindObjectOfType<MasterDatabase>().terrain;
+
+		// Blocks with a placer of their own.
+		Placer<OrientedPlacer>("Wood Door", collector);
+		Placer<LadderPlacer>("Ladder", collector);
+		Placer<PipePlacer>("Pipe", collector);
+		Placer<PipePlacer>("Electric Pipe", collector);
+		Placer<GeneratorPlacer>("Generator", collector);
+		Placer<FarmPlacer>("Wheat", collector);
+
+		// Saplings: each placer plants its sapling, which grows on the ground named (any ground for the cactus).
+		var grounds = new List<string> { "Dirt", "Sod", "Forgotten Grass" };
+		Placer<AcaciaPlantPlacer>("Acacia Sapling", collector).growsOn = grounds;
+		Placer<ApplePlantPlacer>("Apple Sapling", collector).growsOn = grounds;
+		Placer<BaobabPlantPlacer>("Baobab Sapling", collector).growsOn = grounds;
+		Placer<BirchPlantPlacer>("Birch Sapling", collector).growsOn = grounds;
+		Placer<CactusPlantPlacer>("Cactus", collector).growsOn = new List<string> { "Sand" };
+		Placer<JungleBushPlantPlacer>("Jungle Bush Sapling", collector).growsOn = grounds;
+		Placer<JungleTreePlantPlacer>("Jungle Tree Sapling", collector).growsOn = grounds;
+		Placer<OakPlantPlacer>("Oak Sapling", collector).growsOn = grounds;
+		Placer<PalmPlantPlacer>("Palm Sapling", collector).growsOn = new List<string> { "Sand" };
+		Placer<PinePlantPlacer>("Pine Sapling", collector).growsOn = grounds;
+		Placer<PoplarPlantPlacer>("Poplar Sapling", collector).growsOn = grounds;
+		Placer<SprucePlantPlacer>("Spruce Sapling", collector).growsOn = grounds;
+
+		// Liquids: the bucket scoops water (a Water in the bag), which is poured back, as is acid; each gives the bucket back.
+		GameObject hand;
+		Digger<Bucket>(Tool("Bucket", out hand), hand, terrain, collector).canConsume = true;
+		var water = Placer<BucketPlacer>("Water", collector);
+		water.blocktype = "Water";
+		water.lootname = "Bucket";
+		var acid = Placer<AcidPlacer>("Acid", collector);
+		acid.blocktype = "Acid";
+		acid.lootname = "Bucket";
+
+		// The special tools.
+		Placer<Brush>("Brush", collector).brushMaterial = new Material((Shader)null);
+		Digger<Hoe>(Tool("Hoe", out hand), hand, terrain, collector);
+		Placer<AirReplicatorPlacer>("Air Replicator", collector);
+		Placer<SolidReplicatorPlacer>("Solid Replicator", collector);
+		var tnt = Placer<TntPlacer>("TNT", collector);
+		tnt.user = player.GetComponent<HealthBase>();
+		tnt.explotions = new[] { EngineLoop.Asset(() => new GameObject("Explosion")) };
+		tnt.selection = EngineLoop.Asset(() => {
+			var mark = new GameObject("TNT Mark");
+			mark.AddComponent<MeshRenderer>();
+			mark.AddComponent<AudioSource>();
+			return mark;
+		});
+
+		// Beds: a bed placed is named in the name window, becomes the spawn point and a point on the radar.
+		var locator = MenuScene.Child(hub.gameObject, "Beds").AddComponent<BedLocator>();
+		locator.terrain = terrain;
+		locator.inventory = hub;
+		locator.bedDot = EngineLoop.Asset(() => RadarDot("Bed Point", RadarPoint.Icon.BedPoint)).GetComponent<RadarPoint>();
+		locator.spawnDot = EngineLoop.Asset(() => RadarDot("Spawn Point", RadarPoint.Icon.SpawnPoint)).GetComponent<RadarPoint>();
+		Placer<BedPlacer>("Bed", collector).bedLocator = locator;
+		GameObject ok = NameWindow(hub, out UIInput name);
+		locator.nameInput = name;
+		locator.bedName = name.label;
+		hub.bedNameMessage = ok.AddComponent<UIButtonMessage>();
+		hub.bedNameMessage.target = locator.gameObject;
+		hub.bedNameMessage.functionName = "OnChangeBedName";
+
+		// Using a block: a short tap on it (the looks' Pressed and Releasing) with any tool in hand.
+		hub.tools.AddComponent<Use>().terrain = terrain;
+		var use = new GameObject("Use Block").AddComponent<UseBlock>();
+		use.blockAction = new[] {
+			Action("Bed", player, "Sleep"), Action("Craft Table", hub.gameObject, "ShowCraft"),
+			Action("Furnace", hub.gameObject, "ShowFurnace"), Action("Cauldron", hub.gameObject, "ShowCauldron"),
+			Action("Anvil", hub.gameObject, "ShowAnvil"), Action("Coloring Block", hub.gameObject, "ShowColoringBlock")
+		};
+	}
+
+	/// <summary>The tool for an item that places blocks: its selector box goes to the place looked at.</summary>
+	static T Placer<T>(string item, InventoryCollector collector) where T : Placer
+	{
+		GameObject tool = Tool(item, out GameObject hand);
+		tool.AddComponent<MeshRenderer>();
+		T placer = tool.AddComponent<T>();
+		placer.collector = collector;
+		placer.equipment = collector.equipment;
+		placer.handTool = hand;
+		placer.selectorMaterial = new Material(Shader.Find("Diffuse"));
+		return placer;
+	}
+
+	static GameObject RadarDot(string name, RadarPoint.Icon icon)
+	{
+		var dot = new GameObject(name);
+		(icon == RadarPoint.Icon.BedPoint ? dot.AddComponent<BedPoint>() : dot.AddComponent<RadarPoint>()).icon = icon;
+		return dot;
+	}
+
+	static UseBlock.BlockAction Action(string block, GameObject target, string message)
+	{
+		return new UseBlock.BlockAction { name = block, target = target, message = message };
+	}
+
+	/// <summary>The hub's name window (petNameWindow), shared by pet, bed and coupon names: its title, the name typed
+	/// and the OK button, which carries one message for each (the hub enables the one that asked).</summary>
+	static GameObject NameWindow(Inventory hub, out UIInput input)
+	{
+		GameObject window = hub.petNameWindow;
+		if (hub.petNameTitle == null)
+		{
+			hub.petNameTitle = MenuScene.Label(window, "Title", "");
+			input = MenuScene.Child(window, "Name").AddComponent<UIInput>();
+			input.gameObject.AddComponent<BoxCollider>();
+			input.label = hub.petNameWindowLabel = MenuScene.Label(input.gameObject, "Label", "");
+			MenuScene.Button(window, "OK", "OK", null, null);
+		}
+		input = window.transform.Find("Name").GetComponent<UIInput>();
+		return window.transform.Find("OK").gameObject;
+	}
+}

@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using Blocksters.Terrain.chunk;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Blocks placed, poured, painted, grown, slept in and used, from the player's hand in the play scene.</summary>
+public class BlockTests : PlayTest
+{
+	readonly System.IO.StringWriter screen = new System.IO.StringWriter();
+
+	void Do(params string[] lines) { foreach (string line in lines) Host.Command(line, screen); }
+
+	InventoryCollector Collector { get { return GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>(); } }
+
+	/// <summary>The item taken in hand from the first quick slot (the bag gives it there first).</summary>
+	void Hold(string item, byte data = 0, int count = 1)
+	{
+		Collector.Collect(item, data, count);
+		Do("click GUI/quickSlotBar/" + item);
+	}
+
+	/// <summary>From the start, the view looks down onto the ground two blocks ahead (0, 1, 2); a right click places on its top.</summary>
+	const string LookAhead = "mouse 0 -2";
+
+	[Fact]
+	public void ABlockInHandIsPlacedOnTheFaceLookedAtWithItsDataAndTakenFromTheBag()
+	{
+		Play();
+		Hold("Glass", 5, 3);
+		Do(LookAhead, "key Mouse1");
+		Assert.Equal(BlockTypes.Glass, terrain.world[0, 2, 2].type);
+		Assert.Equal(5, terrain.world[0, 2, 2].data);
+		Assert.Equal(2, Collector.Count("Glass", 5));
+	}
+
+	[Fact]
+	public void WheatIsSownOnDirtOnlyAndTakesOneSeed()
+	{
+		Play();
+		Hold("Wheat", 0, 3);
+		Do(LookAhead, "key Mouse1");
+		Assert.Equal(BlockTypes.None, terrain.world[0, 2, 2].type);
+		terrain.world[0, 1, 2] = new Block(BlockTypes.Dirt);
+		Do("key Mouse1");
+		Assert.Equal(BlockTypes.Wheat, terrain.world[0, 2, 2].type);
+		Assert.Equal(2, Collector.Count("Wheat"));
+	}
+
+	[Fact]
+	public void ABlockIsNotPlacedWhereThePlayerStands()
+	{
+		Play();
+		terrain.world[-1, 3, 0] = new Block(BlockTypes.Rock);
+		player.transform.position = new Vector3(1.3f, player.transform.position.y, 0.5f);
+		player.transform.rotation = Quaternion.Euler(0f, -90f, 0f);
+		Hold("Glass", 0, 3);
+		Do("key Mouse1");
+		Assert.Equal(BlockTypes.None, terrain.world[0, 3, 0].type);
+		Assert.Equal(3, Collector.Count("Glass"));
+	}
+}
