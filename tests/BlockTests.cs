@@ -58,4 +58,69 @@ public class BlockTests : PlayTest
 		Assert.Equal(BlockTypes.None, terrain.world[0, 3, 0].type);
 		Assert.Equal(3, Collector.Count("Glass"));
 	}
+
+	[Fact]
+	public void TheBucketScoopsWaterAndPoursItBackAndAcidEatsDownward()
+	{
+		Play();
+		terrain.world[0, 2, 2] = new Block(BlockTypes.Water);
+		Hold("Bucket");
+		Do(LookAhead, "key Mouse0 0.5");
+		Assert.Equal(BlockTypes.None, terrain.world[0, 2, 2].type);
+		Assert.Equal(1, Collector.Count("Water"));
+		Assert.Equal(0, Collector.Count("Bucket"));
+
+		Do("click GUI/quickSlotBar/Water", "key Mouse1");
+		Assert.Equal(BlockTypes.Water, terrain.world[0, 2, 2].type);
+		Assert.Equal(1, Collector.Count("Bucket"));
+
+		terrain.world[0, 2, 2] = new Block(BlockTypes.None);
+		Hold("Acid");
+		Do("key Mouse1", "wait 12");
+		Assert.Equal(BlockTypes.None, terrain.world[0, 2, 2].type);
+		Assert.NotEqual(BlockTypes.Sod, terrain.world[0, 1, 2].type);
+		Assert.NotEqual(BlockTypes.Dirt, terrain.world[0, 0, 2].type);
+	}
+
+	[Fact]
+	public void TheBrushPaintsTheHoeHarvestsAndTheReplicatorsCopyAirAndBlocks()
+	{
+		Play();
+		terrain.world[0, 1, 2] = new Block(BlockTypes.Glass);
+		Hold("Brush", 3);
+		Do(LookAhead, "key Mouse1");
+		Assert.Equal(3, terrain.world[0, 1, 2].data);
+
+		terrain.world[0, 2, 2] = new Block(BlockTypes.Wheat, 3);
+		Hold("Hoe");
+		Do("key Mouse0 12");
+		Assert.Equal(BlockTypes.None, terrain.world[0, 2, 2].type);
+		Assert.Equal("Wheat Crop", Object.FindObjectOfType<Loot>().item.name);
+
+		Hold("Air Replicator");
+		Do("key Mouse1");
+		Assert.Equal(BlockTypes.None, terrain.world[0, 1, 2].type);
+		Assert.Equal(BlockTypes.None, terrain.world[0, 0, 2].type);
+		Assert.Equal(0, Collector.Count("Air Replicator"));
+
+		terrain.world[0, 3, 3] = new Block(BlockTypes.Brick);
+		Hold("Solid Replicator");
+		Do("mouse 0 2", "key Mouse1");
+		for (int z = 4; z < 14; z++)
+			Assert.Equal(BlockTypes.Brick, terrain.world[0, 3, z].type);
+		Assert.Equal(BlockTypes.None, terrain.world[0, 3, 14].type);
+	}
+
+	[Fact]
+	public void TntPlacedExplodesAndClearsTheBlocksAroundIt()
+	{
+		Play();
+		Hold("TNT");
+		Do(LookAhead, "key Mouse1");
+		Assert.Equal(BlockTypes.TNT, terrain.world[0, 2, 2].type);
+		Do("wait 10");
+		Assert.Equal(BlockTypes.None, terrain.world[0, 2, 2].type);
+		Assert.Equal(BlockTypes.None, terrain.world[2, 1, 3].type);
+		Assert.Equal(BlockTypes.Sod, terrain.world[6, 1, 2].type);
+	}
 }

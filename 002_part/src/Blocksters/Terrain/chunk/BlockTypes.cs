@@ -41,7 +41,7 @@ namespace Blocksters.Terrain.chunk
 		public static readonly BlockType JungleFlower = Add("Jungle Flower", false, true, BlockType.DigSound.Grass, 3, 3, 3);
 		public static readonly BlockType CocoBean = Add("Coco Bean", false, true, BlockType.DigSound.Grass, 3, 3, 3);
 		public static readonly BlockType Apple = Add("Apple", false, true, BlockType.DigSound.Grass, 3, 3, 3);
-		public static readonly BlockType Wheat = Add("Wheat", false, true, BlockType.DigSound.Grass, 3, 3, 3);
+		public static readonly BlockType Wheat = Add("Wheat", false, false, BlockType.DigSound.Grass, 3, 3, 3);
 		public static readonly BlockType Cactus = Add("Cactus", true, true, BlockType.DigSound.Grass, 1, 2, 1);
 		public static readonly BlockType Paraffin = Add("Paraffin", true, true, BlockType.DigSound.Plastic, 1, 1, 1);
 		public static readonly BlockType Water = Add("Water", false, false, BlockType.DigSound.NONE, 0, 0, 0);
