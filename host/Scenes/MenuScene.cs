@@ -19,10 +19,22 @@ public static partial class MenuScene
 		langLoader.functionName = "SetLanguage";
 
 		BuildPanels(menu);
+		BuildCloud(menu);
+		BuildServices(menu);
+		BuildTitle(menu);
 	}
 
 	/// <summary>The menu's panels (MenuPanels.cs), once their scripts are in the build.</summary>
 	static partial void BuildPanels(GameObject menu);
+
+	/// <summary>The cloud window (MenuCloud.cs).</summary>
+	static partial void BuildCloud(GameObject menu);
+
+	/// <summary>Logging, profiling and the platform services (MenuServices.cs).</summary>
+	static partial void BuildServices(GameObject menu);
+
+	/// <summary>The title screen's logo and motions (MenuTitle.cs).</summary>
+	static partial void BuildTitle(GameObject menu);
 
 	internal static GameObject Child(GameObject parent, string name)
 	{

@@ -78,10 +78,17 @@ public static partial class PlayScene
 		hub.bedNameMessage.target = locator.gameObject;
 		hub.bedNameMessage.functionName = "OnChangeBedName";
 
-		// Using a block: a short tap on it (the looks' Pressed and Releasing) with any tool in hand.
-		hub.tools.AddComponent<Use>().terrain = terrain;
-		var use = new GameObject("Use Block").AddComponent<UseBlock>();
-		use.blockAction = new[] {
+		// The models of fences (a plank towards each solid neighbour), doors (a wing that a tap swings open and shut) and
+		// electric pipes (a piece towards each pipe or generator beside them).
+		terrain.chunkPrefab.models[BlockTypes.Fence.model] = EngineLoop.Asset(FencePrefab);
+		terrain.chunkPrefab.models[BlockTypes.WoodDoor.model] = EngineLoop.Asset(DoorPrefab);
+		terrain.chunkPrefab.models[BlockTypes.ElectricPipe.model] = EngineLoop.Asset(PipePrefab);
+		var doorSound = new GameObject("Door Sound");
+		doorSound.tag = "DoorSound";
+		doorSound.AddComponent<AudioSource>();
+
+		// Using a block: a short tap on it (the looks' Pressed and Releasing, which Use on the tools gets) with any tool in hand.
+		Object.FindObjectOfType<UseBlock>().blockAction = new[] {
 			Action("Bed", player, "Sleep"), Action("Craft Table", hub.gameObject, "ShowCraft"),
 			Action("Furnace", hub.gameObject, "ShowFurnace"), Action("Cauldron", hub.gameObject, "ShowCauldron"),
 			Action("Anvil", hub.gameObject, "ShowAnvil"), Action("Coloring Block", hub.gameObject, "ShowColoringBlock")
@@ -99,6 +106,61 @@ public static partial class PlayScene
 		placer.handTool = hand;
 		placer.selectorMaterial = new Material(Shader.Find("Diffuse"));
 		return placer;
+	}
+
+	static GameObject FencePrefab()
+	{
+		var fence = new GameObject("Fence");
+		GameObject post = MenuScene.Child(fence, "Post");
+		post.tag = "Fence";
+		post.AddComponent<BoxCollider>();
+		fence.AddComponent<Fence>().planks = EngineLoop.Asset(() => {
+			var plank = new GameObject("Plank");
+			plank.tag = "FencePlank";
+			plank.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.2f);
+			return plank;
+		});
+		return fence;
+	}
+
+	/// <summary>A door: two wings, of which the one that no door beside it needs goes; a tap on a wing swings it.</summary>
+	static GameObject DoorPrefab()
+	{
+		var door = new GameObject("Wood Door");
+		var doors = door.AddComponent<Doors>();
+		doors.leftDoor = Wing(door, "Left");
+		doors.rightDoor = Wing(door, "Right");
+		return door;
+	}
+
+	static GameObject Wing(GameObject door, string name)
+	{
+		GameObject wing = MenuScene.Child(door, name);
+		wing.layer = 20;
+		wing.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 0.2f);
+		var swing = wing.AddComponent<TweenRotation>();
+		swing.to = new Vector3(0f, 90f, 0f);
+		swing.duration = 0.5f;
+		swing.enabled = false;
+		wing.AddComponent<UIButtonTween>().playDirection = AnimationOrTween.Direction.Toggle;
+		wing.AddComponent<DoorsSound>();
+		return wing;
+	}
+
+	static GameObject PipePrefab()
+	{
+		var pipe = new GameObject("Electric Pipe");
+		GameObject connector = MenuScene.Child(pipe, "Connector");
+		connector.tag = "PipeConnector";
+		connector.AddComponent<BoxCollider>();
+		pipe.AddComponent<Pipe>().pipe = EngineLoop.Asset(() => {
+			var piece = new GameObject("Pipe Piece");
+			piece.tag = "Pipe";
+			piece.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
+			MenuScene.Child(piece, "Axis").AddComponent<PipeOrientation>();
+			return piece;
+		});
+		return pipe;
 	}
 
 	static GameObject RadarDot(string name, RadarPoint.Icon icon)

@@ -14,6 +14,7 @@ public static partial class PlayScene
 		BuildCreatures(camera);
 		BuildQuests(camera);
 		BuildBlocks(camera);
+		BuildMedia(camera);
 		if (player != null) player.SetActive(true);
 	}
 
@@ -34,4 +35,6 @@ public static partial class PlayScene
 
 	/// <summary>Placing, liquids, special tools, plants, beds and using blocks (PlayBlocks.cs).</summary>
 	static partial void BuildBlocks(GameObject camera);
+	/// <summary>The photo button and the picture window (PlayMedia.cs).</summary>
+	static partial void BuildMedia(GameObject camera);
 }

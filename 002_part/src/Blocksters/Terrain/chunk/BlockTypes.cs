@@ -85,6 +85,7 @@ namespace Blocksters.Terrain.chunk
 				t.model = t.id;
 			}
 			WoodDoor.shape = BlockType.Shape.Door;
+			WoodDoor.model = WoodDoor.id;
 			foreach (BlockType t in table) {
 				t.connectToFence = t.solid && t.shape == BlockType.Shape.Cube && t != Unknown;
 				t.HasParticles = t.diggable;
