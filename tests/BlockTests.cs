@@ -6,10 +6,6 @@ using Xunit;
 /// <summary>Blocks placed, poured, painted, grown, slept in and used, from the player's hand in the play scene.</summary>
 public class BlockTests : PlayTest
 {
-	readonly System.IO.StringWriter screen = new System.IO.StringWriter();
-
-	void Do(params string[] lines) { foreach (string line in lines) Host.Command(line, screen); }
-
 	InventoryCollector Collector { get { return GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>(); } }
 
 	/// <summary>The item taken in hand from the first quick slot (the bag gives it there first).</summary>
@@ -93,9 +89,9 @@ public class BlockTests : PlayTest
 
 		terrain.world[0, 2, 2] = new Block(BlockTypes.Wheat, 3);
 		Hold("Hoe");
-		Do("key Mouse0 12");
+		Do("key Mouse0 12", "wait 2");
 		Assert.Equal(BlockTypes.None, terrain.world[0, 2, 2].type);
-		Assert.Equal("Wheat Crop", Object.FindObjectOfType<Loot>().item.name);
+		Assert.Equal(1, Collector.Count("Wheat Crop"));
 
 		Hold("Air Replicator");
 		Do("key Mouse1");

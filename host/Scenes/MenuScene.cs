@@ -19,13 +19,21 @@ public static partial class MenuScene
 		langLoader.functionName = "SetLanguage";
 
 		BuildPanels(menu);
+		BuildSettings(menu);
+		BuildStore(menu);
 		BuildCloud(menu);
 		BuildServices(menu);
 		BuildTitle(menu);
+		BuildEnvironment(menu);
 	}
 
 	/// <summary>The menu's panels (MenuPanels.cs), once their scripts are in the build.</summary>
 	static partial void BuildPanels(GameObject menu);
+
+	/// <summary>The settings panel (MenuSettings.cs).</summary>
+	static partial void BuildSettings(GameObject menu);
+	/// <summary>Billing and the purchase of Creative mode (MenuStore.cs).</summary>
+	static partial void BuildStore(GameObject menu);
 
 	/// <summary>The cloud window (MenuCloud.cs).</summary>
 	static partial void BuildCloud(GameObject menu);
@@ -35,6 +43,9 @@ public static partial class MenuScene
 
 	/// <summary>The title screen's logo and motions (MenuTitle.cs).</summary>
 	static partial void BuildTitle(GameObject menu);
+
+	/// <summary>The menu's music and background and the settings' texture packs (MenuEnvironment.cs).</summary>
+	static partial void BuildEnvironment(GameObject menu);
 
 	internal static GameObject Child(GameObject parent, string name)
 	{

@@ -71,10 +71,10 @@ public static partial class PlayScene
 		locator.bedDot = EngineLoop.Asset(() => RadarDot("Bed Point", RadarPoint.Icon.BedPoint)).GetComponent<RadarPoint>();
 		locator.spawnDot = EngineLoop.Asset(() => RadarDot("Spawn Point", RadarPoint.Icon.SpawnPoint)).GetComponent<RadarPoint>();
 		Placer<BedPlacer>("Bed", collector).bedLocator = locator;
-		GameObject ok = NameWindow(hub, out UIInput name);
-		locator.nameInput = name;
-		locator.bedName = name.label;
-		hub.bedNameMessage = ok.AddComponent<UIButtonMessage>();
+		player.GetComponent<PlayerHealth>().bedLocator = locator;
+		BuildNameWindow(hub);
+		locator.nameInput = hub.petNameWindow.transform.Find("Name").GetComponent<UIInput>();
+		locator.bedName = hub.petNameWindowLabel;
 		hub.bedNameMessage.target = locator.gameObject;
 		hub.bedNameMessage.functionName = "OnChangeBedName";
 
@@ -173,22 +173,5 @@ public static partial class PlayScene
 	static UseBlock.BlockAction Action(string block, GameObject target, string message)
 	{
 		return new UseBlock.BlockAction { name = block, target = target, message = message };
-	}
-
-	/// <summary>The hub's name window (petNameWindow), shared by pet, bed and coupon names: its title, the name typed
-	/// and the OK button, which carries one message for each (the hub enables the one that asked).</summary>
-	static GameObject NameWindow(Inventory hub, out UIInput input)
-	{
-		GameObject window = hub.petNameWindow;
-		if (hub.petNameTitle == null)
-		{
-			hub.petNameTitle = MenuScene.Label(window, "Title", "");
-			input = MenuScene.Child(window, "Name").AddComponent<UIInput>();
-			input.gameObject.AddComponent<BoxCollider>();
-			input.label = hub.petNameWindowLabel = MenuScene.Label(input.gameObject, "Label", "");
-			MenuScene.Button(window, "OK", "OK", null, null);
-		}
-		input = window.transform.Find("Name").GetComponent<UIInput>();
-		return window.transform.Find("OK").gameObject;
 	}
 }

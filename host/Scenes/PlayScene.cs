@@ -13,8 +13,12 @@ public static partial class PlayScene
 		BuildHud(camera);
 		BuildCreatures(camera);
 		BuildQuests(camera);
-		BuildBlocks(camera);
+		BuildSettings(camera);
+		BuildStore(camera);
 		BuildMedia(camera);
+		BuildEnvironment(camera);
+		BuildPlayer(camera);
+		BuildBlocks(camera);
 		if (player != null) player.SetActive(true);
 	}
 
@@ -35,6 +39,16 @@ public static partial class PlayScene
 
 	/// <summary>Placing, liquids, special tools, plants, beds and using blocks (PlayBlocks.cs).</summary>
 	static partial void BuildBlocks(GameObject camera);
+	/// <summary>The settings window, the controls, the pause menu, the notices and the HUD (PlaySettings.cs).</summary>
+	static partial void BuildSettings(GameObject camera);
+	/// <summary>The diamonds, daily rewards, fortune wheel, stores, packs, experiments, coupons and ad gates (PlayStore.cs).</summary>
+	static partial void BuildStore(GameObject camera);
+
 	/// <summary>The photo button and the picture window (PlayMedia.cs).</summary>
 	static partial void BuildMedia(GameObject camera);
+
+	/// <summary>The sky and its day and night, the weather, the music and the texture packs (PlayEnvironment.cs).</summary>
+	static partial void BuildEnvironment(GameObject camera);
+	/// <summary>The player's attributes, health, experience and skills, and the camera's feedback (PlayPlayer.cs).</summary>
+	static partial void BuildPlayer(GameObject camera);
 }

@@ -23,6 +23,10 @@ namespace UnityEngine
 			Scene.Clear(true);
 			Directory.CreateDirectory(dataFolder);
 			Application.persistentDataPathValue = Path.GetFullPath(dataFolder);
+			// The person's home is the data folder too, so their documents folder is its Documents/.
+			Environment.SetEnvironmentVariable("HOME", Application.persistentDataPathValue);
+			Directory.CreateDirectory(Path.Combine(dataFolder, "Documents"));
+			Resources.textures.Clear();
 			PlayerPrefs.Reload();
 			Input.Clear();
 			Time.scaledTime = Time.realTime = 0f;
@@ -141,5 +145,7 @@ namespace UnityEngine
 		public static void SetAcceleration(Vector3 value) { Input.accel = value; }
 		/// <summary>A click on the IMGUI button (GUI or GUILayout) that shows this text, in the next OnGUI pass.</summary>
 		public static void ClickButton(string text) { GUI.clicked = text; }
+		/// <summary>The texts that the last OnGUI pass showed (buttons, labels, toggles, boxes), as a person reads them.</summary>
+		public static IEnumerable<string> GuiTexts { get { return GUI.lastShown; } }
 	}
 }
