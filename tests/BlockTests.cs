@@ -27,6 +27,12 @@ public class BlockTests : PlayTest
 		Assert.Equal(BlockTypes.Glass, terrain.world[0, 2, 2].type);
 		Assert.Equal(5, terrain.world[0, 2, 2].data);
 		Assert.Equal(2, Collector.Count("Glass", 5));
+
+		// A ladder goes on the wall looked at, facing away from it.
+		terrain.world[0, 3, 4] = new Block(BlockTypes.Rock);
+		Hold("Ladder");
+		Do("mouse 0 2", "key Mouse1");
+		Assert.Equal(BlockTypes.Ladder, terrain.world[0, 3, 3].type);
 	}
 
 	[Fact]
@@ -118,5 +124,74 @@ public class BlockTests : PlayTest
 		Assert.Equal(BlockTypes.None, terrain.world[0, 2, 2].type);
 		Assert.Equal(BlockTypes.None, terrain.world[2, 1, 3].type);
 		Assert.Equal(BlockTypes.Sod, terrain.world[6, 1, 2].type);
+	}
+
+	[Fact]
+	public void ABedPlacedIsNamedBecomesTheSpawnAndTheStaffTeleportsThePlayerToIt()
+	{
+		Play();
+		Hold("Bed");
+		Do(LookAhead, "key Mouse1");
+		Assert.True(Inventory.Instance.petNameWindow.activeSelf);
+		Do("type GUI/petNameWindow/Name Home", "click GUI/petNameWindow/OK");
+		Assert.Equal("Home", terrain.world.GetBeds()[0].name);
+		Assert.Equal(new Vector3(0f, 2f, 2f), terrain.world.persistence.Load<Vector3>("spawn.pos"));
+		// A tap on the bed at night sleeps it through: the morning comes.
+		DayTimeManager time = Object.FindObjectOfType<DayTimeManager>();
+		time.dayStart = 0.95f;
+		Do("key Mouse0", "wait 3");
+		Assert.Equal(1, time.daysPassed);
+		Assert.InRange(time.timeInHours, 6f, 10f);
+		// The radar shows the spawn at the bed, and nothing is left of the points it had before.
+		Transform radar = Object.FindObjectOfType<BedLocator>().transform;
+		Assert.Equal(1, radar.childCount);
+		Assert.Equal(new Vector3(0.5f, 2.5f, 2.5f), radar.GetChild(0).position);
+
+		player.transform.position += new Vector3(20f, 0f, 20f);
+		Hold("Teleport Staff");
+		Do("key E", "wait 0.1");
+		Assert.Contains("GUI/teleportList/bedList/Bed(Clone)/Name: Home", Labels());
+		Do("click GUI/teleportList/bedList/Home", "wait 3");
+		Assert.True(Vector3.Distance(player.transform.position, new Vector3(0.5f, 3f, 2.5f)) < 2f);
+		Assert.Equal(0, Collector.Count("Teleport Staff"));
+	}
+
+	[Fact]
+	public void ATapOnABlockUsesIt()
+	{
+		Play();
+		terrain.world[0, 2, 2] = new Block(BlockTypes.Furnace);
+		Do("mouse 0 -1", "key Mouse0");
+		Assert.True(Inventory.Instance.invFurnace.activeInHierarchy);
+	}
+
+	[Fact]
+	public void ADoorFacesThePlayerAndATapSwingsItOpenAndShutAndAFenceJoinsItsNeighbours()
+	{
+		Play();
+		Hold("Wood Door");
+		Do(LookAhead, "key Mouse1");
+		Assert.Equal(4, Blocksters.Terrain.renderer.RYBUtil.getFace(terrain.world[0, 2, 2].data));
+		Do("wait 0.5");
+		Transform wing = Object.FindObjectOfType<Doors>().transform.GetChild(0);
+		Do("key Mouse0", "wait 1");
+		Assert.Equal(90f, wing.localEulerAngles.y, 1);
+		Do("key Mouse0", "wait 1");
+		Assert.Equal(0f, wing.localEulerAngles.y, 1);
+
+		terrain.world[0, 2, 2] = new Block(BlockTypes.None);
+		terrain.world[1, 2, 2] = new Block(BlockTypes.Rock);
+		Hold("Fence");
+		Do("key Mouse1", "wait 0.5");
+		Fence fence = Object.FindObjectOfType<Fence>();
+		Assert.Equal(new Vector3(0.5f, 2.5f, 2.5f), fence.transform.position);
+		Assert.Single(fence.GetComponentsInChildren<BoxCollider>(), c => c.CompareTag("FencePlank"));
+
+		// An electric pipe beside a generator reaches out to it.
+		terrain.world[0, 2, 2] = new Block(BlockTypes.None);
+		terrain.world[1, 2, 2] = new Block(BlockTypes.Generator);
+		Hold("Electric Pipe");
+		Do("key Mouse1", "wait 0.5");
+		Assert.Equal(PipeOrientation.Axis.X, Object.FindObjectOfType<Pipe>().GetComponentInChildren<PipeOrientation>().axis);
 	}
 }

@@ -68,12 +68,12 @@ public class PlayerStateSave : MonoBehaviour
         PlayerPrefs.SetFloat("Tilt Calibrate Z", touchControl.tilt.calibrate.z);
         PlayerPrefs.SetInt("Save Diamond", DiamondManager.value);
 
+        GrowingPlant.SaveData();
         terrain.Save();
         xp.Save();
         stats.Save();
         SaveTime();
         playerSpawner.SaveLastPos();
-        GrowingPlant.SaveData();
         if (QuestManager.instance != null)
         {
             QuestManager.instance.Save();

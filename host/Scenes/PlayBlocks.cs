@@ -87,6 +87,27 @@ public static partial class PlayScene
 		doorSound.tag = "DoorSound";
 		doorSound.AddComponent<AudioSource>();
 
+		// The bed list and the world list, which the teleport staffs open (Use): a tap on a bed or a world takes the
+		// player there, for the staff's mana.
+		hub.bedList.transform.parent = hub.worldList.transform.parent = hub.teleportList.transform;
+		MenuScene.Button(hub.teleportList, "Close", "Close", hub.gameObject, "GameMode");
+		var beds = hub.bedList.AddComponent<UIBedList>();
+		beds.terrain = terrain;
+		beds.template = EngineLoop.Asset(() => ListRow("Bed", typeof(UIBedItem))).GetComponent<UIBedItem>();
+		var worlds = hub.worldList.AddComponent<UIWorldTeleportList>();
+		worlds.worldManager = terrain.manager;
+		worlds.template = EngineLoop.Asset(() => ListRow("World", typeof(UIWorldItem))).GetComponent<UIWorldItem>();
+		var teleport = MenuScene.Child(player, "Teleport").AddComponent<TeleportEffect>();
+		teleport.player = player.transform;
+		teleport.guiShaking = hub.hud.GetComponent<GUIShaking>();
+		teleport.soundSource = MenuScene.Child(teleport.gameObject, "Sound");
+		teleport.soundSource.AddComponent<AudioSource>();
+		teleport.teleportSounds = new[] { new AudioClip() };
+		teleport.teleportEffect = EngineLoop.Asset(() => new GameObject("Teleport Effect"));
+		CharacterAttributeScaled mana = GameObject.FindWithTag("Attributes").GetComponent<CharacterAttributeList>().GetScaled(InvStat.Identifier.Mana);
+		Staff<TeleportTool>("Teleport Staff", "TeleportTool", teleport, mana, hub, collector);
+		Staff<WorldTeleportTool>("World Teleport Staff", "WorldTeleportTool", teleport, mana, hub, collector);
+
 		// Using a block: a short tap on it (the looks' Pressed and Releasing, which Use on the tools gets) with any tool in hand.
 		Object.FindObjectOfType<UseBlock>().blockAction = new[] {
 			Action("Bed", player, "Sleep"), Action("Craft Table", hub.gameObject, "ShowCraft"),
@@ -161,6 +182,31 @@ public static partial class PlayScene
 			return piece;
 		});
 		return pipe;
+	}
+
+	/// <summary>A staff that, used, opens its list: a teleport for its mana (and one use of the staff).</summary>
+	static void Staff<T>(string item, string tag, TeleportEffect teleport, CharacterAttributeScaled mana, Inventory hub, InventoryCollector collector) where T : TeleportTool
+	{
+		GameObject tool = Tool(item, out GameObject hand);
+		tool.tag = tag;
+		T staff = tool.AddComponent<T>();
+		staff.teleport = teleport;
+		staff.needMana = 20f;
+		staff.mana = mana;
+		staff.inventoryCollector = collector;
+		staff.equipment = collector.equipment;
+		staff.inventory = hub;
+		staff.staffObj = hand;
+	}
+
+	/// <summary>A row of a list: a box to tap showing a name, which its script sets (its label).</summary>
+	static GameObject ListRow(string name, System.Type script)
+	{
+		var row = new GameObject(name);
+		row.AddComponent<BoxCollider>();
+		UILabel label = MenuScene.Label(row, "Name", "");
+		script.GetField("label").SetValue(row.AddComponent(script), label);
+		return row;
 	}
 
 	static GameObject RadarDot(string name, RadarPoint.Icon icon)

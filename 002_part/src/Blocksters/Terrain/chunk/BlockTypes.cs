@@ -58,7 +58,7 @@ namespace Blocksters.Terrain.chunk
 		public static readonly BlockType Anvil = Add("Anvil", true, true, BlockType.DigSound.Stone, 1, 0.2f, 0.2f);
 		public static readonly BlockType TNT = Add("TNT", true, true, BlockType.DigSound.Normal, 2, 2, 2);
 		public static readonly BlockType Ladder = Add("Ladder", false, true, BlockType.DigSound.Wood, 2, 3, 1);
-		public static readonly BlockType WoodDoor = Add("Wood Door", true, true, BlockType.DigSound.Wood, 2, 3, 1);
+		public static readonly BlockType WoodDoor = Add("Wood Door", false, true, BlockType.DigSound.Wood, 2, 3, 1);
 		public static readonly BlockType Fence = Add("Fence", true, true, BlockType.DigSound.Wood, 2, 3, 1);
 		public static readonly BlockType Pipe = Add("Pipe", true, true, BlockType.DigSound.Normal, 2, 1, 1);
 		public static readonly BlockType ElectricPipe = Add("Electric Pipe", true, true, BlockType.DigSound.Normal, 2, 1, 1);
