@@ -1,63 +1,262 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Blocksters.MathLib;
+using Blocksters.Terrain.chunk;
 using UnityEngine;
 using Xunit;
 
+/// <summary>Quests and achievements in the play scene: the villager's quests (Resources/Quests), their windows and the journal;
+/// the achievements (Resources/Achievements), their window and rewards.</summary>
 public class QuestTests : PlayTest
 {
-	// SheetTitle has no NPC members yet (no quest data names an NPC), so this NPC's sheet is Quests.
-	const string Xml = @"<quest npc=""Quests"" title=""Garden"">
-  <step id=""#start"">
-    <intro>Bring me three dirt.</intro>
-    <option text=""Accept"" to=""bring""><journal/></option>
-  </step>
-  <step id=""bring"">
-    <desc>Have you got three dirt?</desc>
-    <option text=""Here"" to=""#end""><collect item=""Dirt"" count=""3""/><reward exp=""10""/><reward item=""Glass"" count=""2""/></option>
-  </step>
-</quest>";
+	const string Window = "GUI/questNPCGameObject/";
+	const string Rows = "GUI/achieveGameObject/List/Contents/Achievement(Clone)/";
 
-	QuestManager manager;
-
-	void Talk()
+	/// <summary>Typed commands, and what they print (the labels, for one).</summary>
+	static string Do(params string[] lines)
 	{
-		manager.ShowQuests(manager.questsNPC["Quests"], "Quests", null);
-		EngineLoop.Run(0.1f);
+		var screen = new StringWriter();
+		foreach (string line in lines) Host.Command(line, screen);
+		return screen.ToString();
 	}
 
-	void Click(string option)
+	static InventoryCollector Collector { get { return GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>(); } }
+
+	static Quest Quest(string title) { return QuestManager.instance.questsTitle[title]; }
+
+	/// <summary>A hummingbird's death, struck by the named item or by hand.</summary>
+	static void Kill(string hitBy) { MasterDatabase.instance.OnKilled((byte)MOBTypes.HUMMINGBIRD, hitBy == null ? null : InvDatabase.FindByName(hitBy)); }
+
+	/// <summary>The quest files of a test in place of the shipped ones.</summary>
+	void PlayQuest(string xml) { Play(() => QuestManager.instance.questFiles = new[] { TextAsset.FromText(xml) }); }
+
+	[Fact]
+	public void TheVillagerOffersItsQuestTracksEachObjectiveStepByStepAndGivesTheRewards()
 	{
-		GameObject button = System.Array.Find(manager.options, o => o.activeInHierarchy && o.GetComponent<QuestOptionMessage>().label.text == option);
-		button.SendMessage("OnClick");
-		EngineLoop.Run(0.1f);
+		Play();
+		var experience = player.GetComponent<Experience>();
+		Do("click Villager");
+		Assert.Contains(Window + "Text: Hello, neighbour! My garden needs a pair of hands. Will you help me?", Do("labels"));
+		Do("click " + Window + "Accept");
+		Assert.Equal("dig", Quest("Garden").StepID);
+		Do("click " + Window + "Done");
+		Assert.Equal("dig", Quest("Garden").StepID);
+
+		// Digging down breaks the ground and brings up dirt; then a jump and a walk.
+		Do("click " + Window + "Later", "mouse 0 -300", "key Mouse0 6", "wait 2", "key Space", "key W 1", "click Villager", "click " + Window + "Done");
+		Assert.Equal("rest", Quest("Garden").StepID);
+		Do("click " + Window + "Thank you");
+		Assert.Equal("rest", Quest("Garden").StepID);
+
+		int exp = experience.curExp;
+		Do("click " + Window + "Later", "wait 5", "click Villager", "click " + Window + "Thank you");
+		Assert.True(Quest("Garden").IsComplete());
+		Assert.Equal(exp + 20, experience.curExp);
+		Assert.Equal(3, Collector.Count("Apple"));
+		Assert.True(RecipeManager.IsUnlocked("Fence"));
+		Assert.False(QuestManager.instance.panel.activeInHierarchy);
 	}
 
 	[Fact]
-	public void AQuestIsAcceptedItsCollectStepTrackedAndItsRewardGiven()
+	public void ObjectivesOfJobsNotJoinedYetAreTrackedThroughTheCallsTheGameMakesForThem()
 	{
-		Play(() => QuestManager.instance.questFiles = new[] { TextAsset.FromText(Xml) });
-		manager = QuestManager.instance;
-		var collector = GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>();
+		Play(() => CharPrefs.Current().SetString("Quest: Garden", "#end"));
+		Do("click Villager", "click " + Window + "Accept", "click " + Window + "Later");
+		Assert.Equal("work", Quest("Chores").StepID);
+
+		// A placer's change of the world and a creature's death.
+		terrain.world.Modify(new Dictionary<Vector3i, Block> { { new Vector3i(3, 3, 0), new Block(BlockTypes.Dirt) } });
+		MasterDatabase.instance.OnKilled((byte)MOBTypes.HUMMINGBIRD, null);
+		Do("key J");
+		string journal = Do("labels");
+		Assert.Contains("Place Dirt: [00FF00]1/1[-]", journal);
+		Assert.Contains("Kill HUMMINGBIRD: [00FF00]1/1[-]", journal);
+		Do("key Backspace", "click Villager", "click " + Window + "Done");
+		Assert.Equal("work", Quest("Chores").StepID);
+
+		// A ladder laid out on the bag's crafting grid.
+		Do("click " + Window + "Later", "key I");
+		CraftingOutputSlot grid = QuestManager.FindCraft("Player");
+		grid.craftSlots[0].item = InvDatabase.CreateItem("Wood", 0, 1);
+		grid.craftSlots[2].item = InvDatabase.CreateItem("Wood", 0, 1);
+		Do("key I", "click Villager", "click " + Window + "Done");
+		Assert.Equal("snack", Quest("Chores").StepID);
+
+		// The eating tool's consumption.
+		var eaten = (Action<string, InvBaseItem>)typeof(EatTool).GetField("OnConsume", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		eaten("Player", InvDatabase.FindByName("Apple"));
+		Do("click " + Window + "Thanks", "key J");
+		Assert.Contains("Have Player consume Apple: [00FF00]1/1[-]", Do("labels"));
+	}
+
+	[Fact]
+	public void TheWindowShowsTheStepWithItsRewardsAndTheJournalTheQuestsFollowedWithTheirProgress()
+	{
+		Play();
+		Do("click Villager");
+		string window = Do("labels");
+		Assert.Contains(Window + "Option 1/Label: Accept", window);
+		Assert.Contains(Window + "Option 2/Label: Not now", window);
+		Assert.Contains(Window + "Quest/Label(Clone): The Garden", window);
+		Assert.Contains(Window + "Quest/Rewards(Clone)/You will receive:(Clone): You will receive:", window);
+		Assert.Contains(Window + "Quest/Rewards(Clone)/Label(Clone): +20 Exp", window);
+		Assert.Contains(Window + "Quest/Rewards(Clone)/Item(Clone)/Count: x 3", window);
+		Assert.Contains(Window + "Quest/Rewards(Clone)/Recipe(Clone)/Title: Fence", window);
+
+		Do("click " + Window + "Accept", "click " + Window + "Later");
+		Assert.DoesNotContain(Window, Do("labels"));
+		Collector.Collect("Dirt", 0, 1);
+		Collector.Collect("Dirt", 0, 1);
+		Do("key J");
+		string journal = Do("labels");
+		Assert.Contains("GUI/questGameObject/List/Entry(Clone)/Title: Garden", journal);
+		Assert.Contains("GUI/questGameObject/List/Entry(Clone)/Contents/Label(Clone): Break a block, collect three dirt, jump and walk.", journal);
+		Assert.Contains("GUI/questGameObject/List/Entry(Clone)/Contents/Label(Clone): Collect Dirt: [FF0000]2/3[-]", journal);
+		Do("key Backspace");
+		Assert.DoesNotContain("GUI/questGameObject", Do("labels"));
+	}
+
+	[Fact]
+	public void TheDailyQuestComesBackOnANewDayAndCountsItsCompletions()
+	{
+		Play(() => {
+			CharPrefs prefs = CharPrefs.Current();
+			prefs.SetString("Quest: Garden", "#end");
+			prefs.SetString("Quest: Chores", "#end");
+			prefs.SetString("Quest: Errand", "#end");
+			prefs.SetInt("Quest Complete: Errand", 1);
+			prefs.SetString("Daily: Errand", DateTime.Now.Date.AddDays(-1).ToShortDateString());
+		});
+		GameObject mark = UnityEngine.Object.FindObjectOfType<NPCButton>().button;
+		Assert.True(mark.activeSelf);
+		Collector.Collect("Dirt", 0, 2);
+		Do("click Villager", "click " + Window + "Here you are");
+		Assert.True(Quest("Errand").IsComplete());
+		Assert.Equal(0, Collector.Count("Dirt"));
+		Assert.Equal(2, CharPrefs.Current().GetInt("Quest Complete: Errand", 0));
+		Assert.Equal(DateTime.Now.Date.ToShortDateString(), CharPrefs.Current().GetString("Daily: Errand", ""));
+		EngineLoop.Run(0.1f);
+		Assert.False(mark.activeSelf);
+	}
+
+	[Fact]
+	public void QuestAndAchievementProgressComesBackAfterLeavingAndLoading()
+	{
+		Host.Start(dataFolder);
+		Do("click Menu/Main/Play", "click Menu/Worlds/List/New World/Button", "type Menu/NewWorld/Name Hill", "type Menu/NewWorld/Seed flat",
+			"click Menu/NewWorld/Create", "click Menu/Profiles/List/New Character/Play", "type Menu/ProfileName/Name Ann", "click Menu/ProfileName/Create", "wait 6",
+			"click Villager", "click " + Window + "Accept", "click " + Window + "Later", "mouse 0 -300", "key Mouse0 1.5",
+			"click GUI/hud/Settings", "click GUI/Settings/Menu", "wait 8",
+			"click Menu/Main/Play", "click Menu/Worlds/List/Hill/Play", "click Menu/Profiles/List/Ann/Play", "wait 6", "key J");
+		Assert.Equal("dig", Quest("Garden").StepID);
+		Assert.Contains("GUI/questGameObject/List/Entry(Clone)/Title: Garden", Do("labels"));
+		Do("key Backspace", "key H", "wait 0.1");
+		Assert.Contains("Contents/Achievement(Clone)/Count: 1/3", Do("labels"));
+	}
+
+	[Fact]
+	public void DescriptionsTakenFromTheIntroKeepTheIntroOfEachLanguage()
+	{
+		PlayQuest(@"<quest npc=""Villager"" title=""Hello"">
+  <step id=""#start"">
+    <intro>Hello</intro>
+    <desc><intro/></desc>
+    <desc lang=""DE"">Wieder da?</desc>
+    <option text=""Bye"" to=""#close""/>
+  </step>
+</quest>");
+		T.currentLanguage = T.LanguageCode.DE;
+		try
+		{
+			Do("click Villager");
+			Assert.Equal("Hello", QuestManager.instance.questContent.text);
+			Do("click " + Window + "Bye", "click Villager");
+			Assert.Equal("Wieder da?", QuestManager.instance.questContent.text);
+		}
+		finally { T.currentLanguage = T.LanguageCode.EN; }
+	}
+
+	[Fact]
+	public void AStepWithAnEmptyRewardsListStillLoadsAndShows()
+	{
+		PlayQuest(@"<quest npc=""Villager"" title=""Hello"">
+  <step id=""#start"">
+    <intro>Nothing for you yet.</intro>
+    <rewards/>
+    <option text=""Bye"" to=""#close""/>
+  </step>
+</quest>");
+		Do("click Villager");
+		Assert.Contains(Window + "Text: Nothing for you yet.", Do("labels"));
+	}
+
+	[Fact]
+	public void BreakingKillingAndLevellingUpCountTowardsAchievementsThatCompleteAtTheirCount()
+	{
+		Play();
+		Do("mouse 0 -300", "key Mouse0 1.5");
+		Assert.Equal(1, CharPrefs.Current().GetInt("Achieve: Digger break ", 0));
+		Assert.DoesNotContain("GUI/hud/Achievements/Count", Do("labels"));
+		Do("key Mouse0 3");
+		Assert.Contains("GUI/hud/Achievements/Count: 1", Do("labels"));
+
+		Kill("Sword");
+		Assert.Contains("GUI/hud/Achievements/Count: 2", Do("labels"));
+		player.SendMessage("AddjustCurrentExperience", 45);
+		Assert.Contains("GUI/hud/Achievements/Count: 3", Do("labels"));
+		Assert.True(UnityEngine.Object.FindObjectOfType<AchievementManager>().attention.enabled);
+	}
+
+	[Fact]
+	public void TheAchievementsKeyOpensTheWindowWhoseTabsListEachCategorysAchievementsWithTheirProgress()
+	{
+		Play();
+		Do("mouse 0 -300", "key Mouse0 1.5", "key H", "wait 0.1");
+		string window = Do("labels");
+		Assert.Contains("GUI/achieveGameObject/Categories/Tab(Clone)/Label: Player", window);
+		Assert.Contains("GUI/achieveGameObject/Categories/Tab(Clone)/Label: Combat", window);
+		Assert.Contains(Rows + "Title: Digger", window);
+		Assert.Contains(Rows + "Description: Break 3 blocks.", window);
+		Assert.Contains(Rows + "Count: 1/3", window);
+		Assert.Contains(Rows + "Rewards/Exp(Clone): +10 Exp", window);
+		Assert.DoesNotContain(Rows + "Title: Hunter", window);
+
+		Do("click GUI/achieveGameObject/Categories/Combat", "wait 0.1");
+		window = Do("labels");
+		Assert.Contains(Rows + "Title: Hunter", window);
+		Assert.Contains(Rows + "Description: Kill Enemy with the Hand.", window);
+		Assert.DoesNotContain(Rows + "Title: Digger", window);
+		Do("key H");
+		Assert.DoesNotContain("GUI/achieveGameObject", Do("labels"));
+	}
+
+	[Fact]
+	public void ACompletedAchievementsRewardIsClaimedOnceAndGiven()
+	{
+		Play();
 		var experience = player.GetComponent<Experience>();
-		Quest quest = manager.questsTitle["Garden"];
-
-		Talk();
-		Assert.Equal("Bring me three dirt.", manager.questContent.text);
-		Click("Accept");
-		Assert.Equal("bring", quest.StepID);
-		Assert.Contains(quest, manager.activeQuests);
-
-		collector.Collect("Dirt", 0, 2);
-		Talk();
-		Click("Here");
-		Assert.Equal("bring", quest.StepID);
-
-		collector.Collect("Dirt", 0, 1);
-		int exp = experience.curExp;
-		Talk();
-		Click("Here");
-		Assert.True(quest.IsComplete());
-		Assert.DoesNotContain(quest, manager.activeQuests);
-		Assert.Equal(2, collector.Count("Glass"));
+		Do("mouse 0 -300", "key Mouse0 4", "key H", "wait 0.1");
+		int exp = experience.curExp, diamonds = DiamondManager.value;
+		Do("click GUI/achieveGameObject/List/Contents/Grown Up/Claim");
+		Assert.Equal(diamonds, DiamondManager.value);
+		Do("click GUI/achieveGameObject/List/Contents/Digger/Claim", "click GUI/achieveGameObject/List/Contents/Digger/Claim");
 		Assert.Equal(exp + 10, experience.curExp);
-		Assert.Equal("#end", CharPrefs.Current().GetString("Quest: Garden", ""));
+		Assert.Contains(Rows + "Reward: Complete", Do("labels"));
+		Assert.Equal(1, CharPrefs.Current().GetInt("Achieve: Digger", 0));
+
+		Do("key H");
+		Assert.DoesNotContain("GUI/hud/Achievements/Count", Do("labels"));
+	}
+
+	[Fact]
+	public void AKillByHandCountsForAnAchievementOfKillsByHand()
+	{
+		Play();
+		Kill("Sword");
+		Assert.Equal(0, CharPrefs.Current().GetInt("Achieve: Boxer kill 255", 0));
+		Kill(null);
+		Assert.Equal(1, CharPrefs.Current().GetInt("Achieve: Boxer kill 255", 0));
 	}
 }

@@ -37,11 +37,7 @@ public class AchieveKillItem : AchieveKill
 	
 	void OnKilled( byte mob, InvBaseItem hitBy )
 	{
-		if (hitBy == null)
-		{
-			return;
-		}
-		string desiredItem = hitBy.name;
+		string desiredItem = hitBy != null ? hitBy.name : "Hand";
 		if (desiredItem.Contains("Arrow"))
 		{
 			desiredItem = "Bow";

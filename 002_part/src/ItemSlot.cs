@@ -15,6 +15,10 @@ public class ItemSlot {
 		if(OnItemChange != null){
 			OnItemChange(this);
 		}
+		// A stack that grows or shrinks is a change of item too.
+		if(OnAnyItemChange != null){
+			OnAnyItemChange(item);
+		}
 	}
 	
 	public int Key {
@@ -73,8 +77,5 @@ public class ItemSlot {
 			_item.OnCountChange += OnCountChanged;
 		}
 		OnCountChanged(_item);
-		if(OnAnyItemChange != null){
-			OnAnyItemChange(item);
-		}
 	}
 }

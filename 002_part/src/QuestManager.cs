@@ -129,6 +129,9 @@ public class QuestManager : MonoBehaviour
 	public void CompleteQuest(Quest quest) {
 		active.Remove(quest);
 		quest.Complete();
+		// A finished quest has no step left to show.
+		if (currentQuest == quest && WindowOpen())
+			ClosePanel();
 		if (OnQuestComplete != null)
 			OnQuestComplete(quest);
 		CheckAvailable();
@@ -170,9 +173,6 @@ public class QuestManager : MonoBehaviour
 		closeWindow = false;
 		showWindow = true;
 		ClearPrefabs();
-		// Starting the shown step again makes its objectives check the player's state afresh: a
-		// collect step re-counts the inventory, whose stacks grow without an item-change event.
-		quest.Start();
 		quest.Activate();
 	}
 

@@ -3,7 +3,7 @@ public class QuestOptionAction : QuestOptionNode {
     protected bool ignore;
     protected bool reset;
 
-    protected QuestOptionAction(QuestXml.Action actionXml, Quest quest) {
+    protected QuestOptionAction(QuestXml.Action actionXml, Quest quest) : base(actionXml) {
         this.quest = quest;
 
         ignore = actionXml.ignore != null;

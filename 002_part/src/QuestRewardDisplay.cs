@@ -43,10 +43,11 @@ public class QuestRewardDisplay : QuestDrawable
 
     protected void CreateRewards(QuestXml.RewardDrawable rewardsXml)
     {
-        if (rewardsXml.nodes != null)
+        if (rewardsXml.nodes == null)
         {
-            rewards = new System.Collections.Generic.List<QuestDrawable>();
+            return;
         }
+        rewards = new System.Collections.Generic.List<QuestDrawable>();
 
         QuestDrawable reward;
         foreach (QuestXml.Node nodeXml in rewardsXml.nodes)

@@ -36,7 +36,7 @@ public class QuestStepNode
           }
           else
           {
-            desc = intro;
+            desc = desc ?? new Dictionary<string, string>();
             desc[nDialog.lang] = intro[nDialog.lang];
           }
         }

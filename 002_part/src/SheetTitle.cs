@@ -1,6 +1,7 @@
 /*
  * The translation sheets of T, one data file each under Resources/Lang. Nil is no sheet: its text
- * is shown as written.
+ * is shown as written. Each NPC that gives quests has a sheet of its own, named after it, for the
+ * text of its quests.
  */
 public enum SheetTitle
 {
@@ -13,4 +14,5 @@ public enum SheetTitle
 	Quests,
 	RecipeLocked,
 	NPC_Speak,
+	Villager,
 }

@@ -13,6 +13,7 @@ public static partial class PlayScene
 		BuildHud(camera);
 		BuildCreatures(camera);
 		BuildQuests(camera);
+		BuildAchievements(camera);
 		if (player != null) player.SetActive(true);
 	}
 
@@ -28,6 +29,9 @@ public static partial class PlayScene
 	/// <summary>The creatures' manager (PlayCreatures.cs).</summary>
 	static partial void BuildCreatures(GameObject camera);
 
-	/// <summary>The quest manager and the NPC quest window (PlayQuests.cs).</summary>
+	/// <summary>The quest manager, its windows, the villager who gives the quests and the crafting grid (PlayQuests.cs).</summary>
 	static partial void BuildQuests(GameObject camera);
+
+	/// <summary>The achievement manager, its window and the HUD's achievements button (PlayAchievements.cs).</summary>
+	static partial void BuildAchievements(GameObject camera);
 }
