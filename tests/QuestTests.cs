@@ -131,6 +131,8 @@ public class QuestTests : PlayTest
 		});
 		GameObject mark = UnityEngine.Object.FindObjectOfType<NPCButton>().button;
 		Assert.True(mark.activeSelf);
+		// The daily completion of yesterday counts for the achievement of daily quests.
+		Assert.Contains("GUI/hud/Achievements/Count: 1", Do("labels"));
 		Collector.Collect("Dirt", 0, 2);
 		Do("click Villager", "click " + Window + "Here you are");
 		Assert.True(Quest("Errand").IsComplete());
