@@ -14,6 +14,7 @@ public static partial class PlayScene
 		BuildCreatures(camera);
 		BuildQuests(camera);
 		BuildAchievements(camera);
+		BuildMedia(camera);
 		if (player != null) player.SetActive(true);
 	}
 
@@ -34,4 +35,7 @@ public static partial class PlayScene
 
 	/// <summary>The achievement manager, its window and the HUD's achievements button (PlayAchievements.cs).</summary>
 	static partial void BuildAchievements(GameObject camera);
+
+	/// <summary>The photo button and the picture window (PlayMedia.cs).</summary>
+	static partial void BuildMedia(GameObject camera);
 }
