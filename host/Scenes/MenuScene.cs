@@ -19,6 +19,7 @@ public static partial class MenuScene
 		langLoader.functionName = "SetLanguage";
 
 		BuildPanels(menu);
+		BuildSettings(menu);
 		BuildCloud(menu);
 		BuildServices(menu);
 		BuildTitle(menu);
@@ -26,6 +27,9 @@ public static partial class MenuScene
 
 	/// <summary>The menu's panels (MenuPanels.cs), once their scripts are in the build.</summary>
 	static partial void BuildPanels(GameObject menu);
+
+	/// <summary>The settings panel (MenuSettings.cs).</summary>
+	static partial void BuildSettings(GameObject menu);
 
 	/// <summary>The cloud window (MenuCloud.cs).</summary>
 	static partial void BuildCloud(GameObject menu);

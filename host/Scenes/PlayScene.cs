@@ -14,6 +14,7 @@ public static partial class PlayScene
 		BuildCreatures(camera);
 		BuildQuests(camera);
 		BuildAchievements(camera);
+		BuildSettings(camera);
 		BuildMedia(camera);
 		if (player != null) player.SetActive(true);
 	}
@@ -35,6 +36,9 @@ public static partial class PlayScene
 
 	/// <summary>The achievement manager, its window and the HUD's achievements button (PlayAchievements.cs).</summary>
 	static partial void BuildAchievements(GameObject camera);
+
+	/// <summary>The settings window, the controls, the pause menu, the notices and the HUD (PlaySettings.cs).</summary>
+	static partial void BuildSettings(GameObject camera);
 
 	/// <summary>The photo button and the picture window (PlayMedia.cs).</summary>
 	static partial void BuildMedia(GameObject camera);
