@@ -45,7 +45,7 @@ public class QuestTests : PlayTest
 		Assert.Equal("dig", Quest("Garden").StepID);
 
 		// Digging down breaks the ground and brings up dirt; then a jump and a walk.
-		Do("click " + Window + "Later", "mouse 0 -300", "key Mouse0 6", "wait 2", "key Space", "key W 1", "click Villager", "click " + Window + "Done");
+		Do("click " + Window + "Later", "mouse 0 -300", "key Mouse0 11", "wait 2", "key Space", "key W 1", "click Villager", "click " + Window + "Done");
 		Assert.Equal("rest", Quest("Garden").StepID);
 		Do("click " + Window + "Thank you");
 		Assert.Equal("rest", Quest("Garden").StepID);
@@ -77,7 +77,7 @@ public class QuestTests : PlayTest
 		Assert.Equal("work", Quest("Chores").StepID);
 
 		// A ladder laid out on the bag's crafting grid.
-		Do("click " + Window + "Later", "key I");
+		Do("click " + Window + "Later", "key I", "wait 0.1", "click GUI/inventoryGameObject/invPlayerTabs/Crafting");
 		CraftingOutputSlot grid = QuestManager.FindCraft("Player");
 		grid.craftSlots[0].item = InvDatabase.CreateItem("Wood", 0, 1);
 		grid.craftSlots[2].item = InvDatabase.CreateItem("Wood", 0, 1);
@@ -149,7 +149,7 @@ public class QuestTests : PlayTest
 		Host.Start(dataFolder);
 		Do("click Menu/Main/Play", "click Menu/Worlds/List/New World/Button", "type Menu/NewWorld/Name Hill", "type Menu/NewWorld/Seed flat",
 			"click Menu/NewWorld/Create", "click Menu/Profiles/List/New Character/Play", "type Menu/ProfileName/Name Ann", "click Menu/ProfileName/Create", "wait 6",
-			"click Villager", "click " + Window + "Accept", "click " + Window + "Later", "mouse 0 -300", "key Mouse0 1.5",
+			"click Villager", "click " + Window + "Accept", "click " + Window + "Later", "mouse 0 -300", "key Mouse0 3",
 			"click GUI/hud/Settings", "click GUI/Settings/Menu", "wait 8",
 			"click Menu/Main/Play", "click Menu/Worlds/List/Hill/Play", "click Menu/Profiles/List/Ann/Play", "wait 6", "key J");
 		Assert.Equal("dig", Quest("Garden").StepID);
@@ -198,10 +198,10 @@ public class QuestTests : PlayTest
 	public void BreakingKillingAndLevellingUpCountTowardsAchievementsThatCompleteAtTheirCount()
 	{
 		Play();
-		Do("mouse 0 -300", "key Mouse0 1.5");
+		Do("mouse 0 -300", "key Mouse0 3");
 		Assert.Equal(1, CharPrefs.Current().GetInt("Achieve: Digger break ", 0));
 		Assert.DoesNotContain("GUI/hud/Achievements/Count", Do("labels"));
-		Do("key Mouse0 3");
+		Do("key Mouse0 6");
 		Assert.Contains("GUI/hud/Achievements/Count: 1", Do("labels"));
 
 		Kill("Sword");
@@ -215,7 +215,7 @@ public class QuestTests : PlayTest
 	public void TheAchievementsKeyOpensTheWindowWhoseTabsListEachCategorysAchievementsWithTheirProgress()
 	{
 		Play();
-		Do("mouse 0 -300", "key Mouse0 1.5", "key H", "wait 0.1");
+		Do("mouse 0 -300", "key Mouse0 3", "key H", "wait 0.1");
 		string window = Do("labels");
 		Assert.Contains("GUI/achieveGameObject/Categories/Tab(Clone)/Label: Player", window);
 		Assert.Contains("GUI/achieveGameObject/Categories/Tab(Clone)/Label: Combat", window);
@@ -239,7 +239,7 @@ public class QuestTests : PlayTest
 	{
 		Play();
 		var experience = player.GetComponent<Experience>();
-		Do("mouse 0 -300", "key Mouse0 4", "key H", "wait 0.1");
+		Do("mouse 0 -300", "key Mouse0 9", "key H", "wait 0.1");
 		int exp = experience.curExp, diamonds = DiamondManager.value;
 		Do("click GUI/achieveGameObject/List/Contents/Grown Up/Claim");
 		Assert.Equal(diamonds, DiamondManager.value);
