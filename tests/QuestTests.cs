@@ -26,6 +26,13 @@ public class QuestTests : PlayTest
 
 	static Quest Quest(string title) { return QuestManager.instance.questsTitle[title]; }
 
+	/// <summary>The notices that the quests and achievements queued go with the test, as with a new run.</summary>
+	public override void Dispose()
+	{
+		Notify.message.Clear();
+		base.Dispose();
+	}
+
 	/// <summary>A hummingbird's death, struck by the named item or by hand.</summary>
 	static void Kill(string hitBy) { MasterDatabase.instance.OnKilled((byte)MOBTypes.HUMMINGBIRD, hitBy == null ? null : InvDatabase.FindByName(hitBy)); }
 

@@ -81,9 +81,6 @@ namespace UnityEngine
 			if (current is WaitForSeconds w) c.resumeTime = Time.time + w.seconds;
 			if (current is IEnumerator nested) current = Start(c.owner, nested, null);
 			c.waitFor = current;
-			// Waiting coroutines resume in the order in which they yielded, as in Unity.
-			running.Remove(c);
-			running.Add(c);
 		}
 
 		enum Phase { Fixed, Update, EndOfFrame }
