@@ -10,7 +10,28 @@ public abstract class EngineTest : IDisposable
 {
 	protected readonly string dataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 
-	protected EngineTest() { EngineLoop.Reset(dataFolder); }
+	protected EngineTest()
+	{
+		EngineLoop.Reset(dataFolder);
+		// A new run starts unpaused (a window left open by an earlier test paused the game through statics).
+		Inventory.isPaused = InventoryAccess.isPaused = false;
+		// Today's daily diamonds are had, so their window (which a first run opens five seconds in) stays shut.
+		PlayerPrefs.SetString("Daily Diamonds", DateTime.Now.ToString());
+		PlayerPrefs.Save();
+	}
+
+	protected readonly StringWriter screen = new StringWriter();
+
+	/// <summary>Types the lines, as a person does at the host.</summary>
+	protected void Do(params string[] lines) { foreach (string line in lines) Host.Command(line, screen); }
+
+	/// <summary>What the `labels` command prints: the text of the active labels.</summary>
+	protected string Labels()
+	{
+		screen.GetStringBuilder().Clear();
+		Do("labels");
+		return screen.ToString();
+	}
 
 	public virtual void Dispose()
 	{

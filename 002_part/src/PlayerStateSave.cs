@@ -23,6 +23,7 @@ public class PlayerStateSave : MonoBehaviour
 
     void Start () 
     {
+        saveEvery = PlayerPrefs.GetFloat("Save Every", saveEvery);
         StartCoroutine(Load());
         StartCoroutine(AutoSave());
     }
@@ -42,7 +43,7 @@ public class PlayerStateSave : MonoBehaviour
     {
         while(true)
         {
-            yield return new WaitForSeconds(PlayerPrefs.GetFloat("Save Every", 300f));
+            yield return new WaitForSeconds(saveEvery);
 
 			if(autoSave)
 			{
@@ -65,6 +66,7 @@ public class PlayerStateSave : MonoBehaviour
         PlayerPrefs.SetFloat("Tilt Calibrate X", touchControl.tilt.calibrate.x);
         PlayerPrefs.SetFloat("Tilt Calibrate Y", touchControl.tilt.calibrate.y);
         PlayerPrefs.SetFloat("Tilt Calibrate Z", touchControl.tilt.calibrate.z);
+        PlayerPrefs.SetInt("Save Diamond", DiamondManager.value);
 
         terrain.Save();
         xp.Save();

@@ -24,8 +24,6 @@ public static partial class PlayScene
 		var digSpeed = MenuScene.Child(attributes.gameObject, "DigSpeed").AddComponent<CharacterAttributeMin>();
 		digSpeed.baseMaxValue = 1f;
 		attributes[InvStat.Identifier.DigSpeed] = digSpeed;
-		// The armour that worn items add to (none of its own).
-		attributes[InvStat.Identifier.Armor] = MenuScene.Child(attributes.gameObject, "Armor").AddComponent<CharacterAttributeMax>();
 
 		// The player's inventory: a trigger around the player that loot flies to. It holds the quick slots, the bag (its
 		// first four slots are the old quick slots, which hand their items on) and the equipment with the hands, each kept
