@@ -1,8 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
-using Blocksters.MathLib;
 using Blocksters.Terrain.chunk;
 using UnityEngine;
 using Xunit;
@@ -13,14 +9,6 @@ public class QuestTests : PlayTest
 {
 	const string Window = "GUI/questNPCGameObject/";
 	const string Rows = "GUI/achieveGameObject/List/Contents/Achievement(Clone)/";
-
-	/// <summary>Typed commands, and what they print (the labels, for one).</summary>
-	static string Do(params string[] lines)
-	{
-		var screen = new StringWriter();
-		foreach (string line in lines) Host.Command(line, screen);
-		return screen.ToString();
-	}
 
 	static InventoryCollector Collector { get { return GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>(); } }
 
@@ -45,7 +33,7 @@ public class QuestTests : PlayTest
 		Play();
 		var experience = player.GetComponent<Experience>();
 		Do("click Villager");
-		Assert.Contains(Window + "Text: Hello, neighbour! My garden needs a pair of hands. Will you help me?", Do("labels"));
+		Assert.Contains(Window + "Text: Hello, neighbour! My garden needs a pair of hands. Will you help me?", Labels());
 		Do("click " + Window + "Accept");
 		Assert.Equal("dig", Quest("Garden").StepID);
 		Do("click " + Window + "Done");
@@ -67,23 +55,25 @@ public class QuestTests : PlayTest
 	}
 
 	[Fact]
-	public void ObjectivesOfJobsNotJoinedYetAreTrackedThroughTheCallsTheGameMakesForThem()
+	public void ObjectivesOfOtherJobsAreTrackedAsThePlayerPlacesEatsKillsAndCrafts()
 	{
 		Play(() => CharPrefs.Current().SetString("Quest: Garden", "#end"));
+		Collector.Collect("Dirt", 0, 1);
+		Collector.Collect("Apple", 0, 1);
 		Do("click Villager", "click " + Window + "Accept", "click " + Window + "Later");
 		Assert.Equal("work", Quest("Chores").StepID);
 
-		// A placer's change of the world and a creature's death.
-		terrain.world.Modify(new Dictionary<Vector3i, Block> { { new Vector3i(3, 3, 0), new Block(BlockTypes.Dirt) } });
+		// A block placed from the hand; a creature's death (its job is not joined yet: the call its health makes).
+		Do("click GUI/quickSlotBar/Dirt", "mouse 0 -25", "key Mouse1");
 		MasterDatabase.instance.OnKilled((byte)MOBTypes.HUMMINGBIRD, null);
 		Do("key J");
-		string journal = Do("labels");
+		string journal = Labels();
 		Assert.Contains("Place Dirt: [00FF00]1/1[-]", journal);
 		Assert.Contains("Kill HUMMINGBIRD: [00FF00]1/1[-]", journal);
 		Do("key Backspace", "click Villager", "click " + Window + "Done");
 		Assert.Equal("work", Quest("Chores").StepID);
 
-		// A ladder laid out on the bag's crafting grid.
+		// A ladder laid out on the bag's crafting grid (not joined yet: what the grid's slots would hold).
 		Do("click " + Window + "Later", "key I", "wait 0.1", "click GUI/inventoryGameObject/invPlayerTabs/Crafting");
 		CraftingOutputSlot grid = QuestManager.FindCraft("Player");
 		grid.craftSlots[0].item = InvDatabase.CreateItem("Wood", 0, 1);
@@ -91,11 +81,15 @@ public class QuestTests : PlayTest
 		Do("key I", "click Villager", "click " + Window + "Done");
 		Assert.Equal("snack", Quest("Chores").StepID);
 
-		// The eating tool's consumption.
-		var eaten = (Action<string, InvBaseItem>)typeof(EatTool).GetField("OnConsume", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-		eaten("Player", InvDatabase.FindByName("Apple"));
-		Do("click " + Window + "Thanks", "key J");
-		Assert.Contains("Have Player consume Apple: [00FF00]1/1[-]", Do("labels"));
+		// An apple eaten from the hand: the step moves on by itself, and its end gives the reward.
+		Do("click " + Window + "Thanks", "click GUI/quickSlotBar/Apple", "key E", "wait 2", "key J");
+		Assert.Contains("Have Player consume Apple: [00FF00]1/1[-]", Labels());
+		int diamonds = DiamondManager.value;
+		Do("key Backspace", "wait 1", "click Villager");
+		Assert.Contains(Window + "Text: Tasty, aren't they? Here is something for your work.", Labels());
+		Do("click " + Window + "Thanks");
+		Assert.True(Quest("Chores").IsComplete());
+		Assert.Equal(diamonds + 2, DiamondManager.value);
 	}
 
 	[Fact]
@@ -103,7 +97,7 @@ public class QuestTests : PlayTest
 	{
 		Play();
 		Do("click Villager");
-		string window = Do("labels");
+		string window = Labels();
 		Assert.Contains(Window + "Option 1/Label: Accept", window);
 		Assert.Contains(Window + "Option 2/Label: Not now", window);
 		Assert.Contains(Window + "Quest/Label(Clone): The Garden", window);
@@ -113,16 +107,16 @@ public class QuestTests : PlayTest
 		Assert.Contains(Window + "Quest/Rewards(Clone)/Recipe(Clone)/Title: Fence", window);
 
 		Do("click " + Window + "Accept", "click " + Window + "Later");
-		Assert.DoesNotContain(Window, Do("labels"));
+		Assert.DoesNotContain(Window, Labels());
 		Collector.Collect("Dirt", 0, 1);
 		Collector.Collect("Dirt", 0, 1);
 		Do("key J");
-		string journal = Do("labels");
+		string journal = Labels();
 		Assert.Contains("GUI/questGameObject/List/Entry(Clone)/Title: Garden", journal);
 		Assert.Contains("GUI/questGameObject/List/Entry(Clone)/Contents/Label(Clone): Break a block, collect three dirt, jump and walk.", journal);
 		Assert.Contains("GUI/questGameObject/List/Entry(Clone)/Contents/Label(Clone): Collect Dirt: [FF0000]2/3[-]", journal);
 		Do("key Backspace");
-		Assert.DoesNotContain("GUI/questGameObject", Do("labels"));
+		Assert.DoesNotContain("GUI/questGameObject", Labels());
 	}
 
 	[Fact]
@@ -139,9 +133,9 @@ public class QuestTests : PlayTest
 		GameObject mark = UnityEngine.Object.FindObjectOfType<NPCButton>().button;
 		Assert.True(mark.activeSelf);
 		// The daily completion of yesterday counts for the achievement of daily quests.
-		Assert.Contains("GUI/hud/Achievements/Count: 1", Do("labels"));
+		Assert.Contains("GUI/hud/Achievements/Count: 1", Labels());
 		Collector.Collect("Dirt", 0, 2);
-		Do("click Villager", "click " + Window + "Here you are");
+		Do("click Villager", "click " + Window + "Accept", "click " + Window + "Here you are");
 		Assert.True(Quest("Errand").IsComplete());
 		Assert.Equal(0, Collector.Count("Dirt"));
 		Assert.Equal(2, CharPrefs.Current().GetInt("Quest Complete: Errand", 0));
@@ -160,9 +154,9 @@ public class QuestTests : PlayTest
 			"click GUI/hud/Settings", "click GUI/Settings/Menu", "wait 8",
 			"click Menu/Main/Play", "click Menu/Worlds/List/Hill/Play", "click Menu/Profiles/List/Ann/Play", "wait 6", "key J");
 		Assert.Equal("dig", Quest("Garden").StepID);
-		Assert.Contains("GUI/questGameObject/List/Entry(Clone)/Title: Garden", Do("labels"));
+		Assert.Contains("GUI/questGameObject/List/Entry(Clone)/Title: Garden", Labels());
 		Do("key Backspace", "key H", "wait 0.1");
-		Assert.Contains("Contents/Achievement(Clone)/Count: 1/3", Do("labels"));
+		Assert.Contains("Contents/Achievement(Clone)/Count: 1/3", Labels());
 	}
 
 	[Fact]
@@ -198,7 +192,7 @@ public class QuestTests : PlayTest
   </step>
 </quest>");
 		Do("click Villager");
-		Assert.Contains(Window + "Text: Nothing for you yet.", Do("labels"));
+		Assert.Contains(Window + "Text: Nothing for you yet.", Labels());
 	}
 
 	[Fact]
@@ -207,14 +201,14 @@ public class QuestTests : PlayTest
 		Play();
 		Do("mouse 0 -300", "key Mouse0 3");
 		Assert.Equal(1, CharPrefs.Current().GetInt("Achieve: Digger break ", 0));
-		Assert.DoesNotContain("GUI/hud/Achievements/Count", Do("labels"));
+		Assert.DoesNotContain("GUI/hud/Achievements/Count", Labels());
 		Do("key Mouse0 6");
-		Assert.Contains("GUI/hud/Achievements/Count: 1", Do("labels"));
+		Assert.Contains("GUI/hud/Achievements/Count: 1", Labels());
 
 		Kill("Sword");
-		Assert.Contains("GUI/hud/Achievements/Count: 2", Do("labels"));
+		Assert.Contains("GUI/hud/Achievements/Count: 2", Labels());
 		player.SendMessage("AddjustCurrentExperience", 45);
-		Assert.Contains("GUI/hud/Achievements/Count: 3", Do("labels"));
+		Assert.Contains("GUI/hud/Achievements/Count: 3", Labels());
 		Assert.True(UnityEngine.Object.FindObjectOfType<AchievementManager>().attention.enabled);
 	}
 
@@ -223,7 +217,7 @@ public class QuestTests : PlayTest
 	{
 		Play();
 		Do("mouse 0 -300", "key Mouse0 3", "key H", "wait 0.1");
-		string window = Do("labels");
+		string window = Labels();
 		Assert.Contains("GUI/achieveGameObject/Categories/Tab(Clone)/Label: Player", window);
 		Assert.Contains("GUI/achieveGameObject/Categories/Tab(Clone)/Label: Combat", window);
 		Assert.Contains(Rows + "Title: Digger", window);
@@ -233,12 +227,12 @@ public class QuestTests : PlayTest
 		Assert.DoesNotContain(Rows + "Title: Hunter", window);
 
 		Do("click GUI/achieveGameObject/Categories/Combat", "wait 0.1");
-		window = Do("labels");
+		window = Labels();
 		Assert.Contains(Rows + "Title: Hunter", window);
 		Assert.Contains(Rows + "Description: Kill Enemy with the Hand.", window);
 		Assert.DoesNotContain(Rows + "Title: Digger", window);
 		Do("key H");
-		Assert.DoesNotContain("GUI/achieveGameObject", Do("labels"));
+		Assert.DoesNotContain("GUI/achieveGameObject", Labels());
 	}
 
 	[Fact]
@@ -252,11 +246,11 @@ public class QuestTests : PlayTest
 		Assert.Equal(diamonds, DiamondManager.value);
 		Do("click GUI/achieveGameObject/List/Contents/Digger/Claim", "click GUI/achieveGameObject/List/Contents/Digger/Claim");
 		Assert.Equal(exp + 10, experience.curExp);
-		Assert.Contains(Rows + "Reward: Complete", Do("labels"));
+		Assert.Contains(Rows + "Reward: Complete", Labels());
 		Assert.Equal(1, CharPrefs.Current().GetInt("Achieve: Digger", 0));
 
 		Do("key H");
-		Assert.DoesNotContain("GUI/hud/Achievements/Count", Do("labels"));
+		Assert.DoesNotContain("GUI/hud/Achievements/Count", Labels());
 	}
 
 	[Fact]

@@ -12,13 +12,13 @@ public static partial class PlayScene
 		BuildWorld(camera);
 		BuildHud(camera);
 		BuildCreatures(camera);
+		BuildPlayer(camera);
 		BuildQuests(camera);
 		BuildAchievements(camera);
 		BuildSettings(camera);
 		BuildStore(camera);
 		BuildMedia(camera);
 		BuildEnvironment(camera);
-		BuildPlayer(camera);
 		if (player != null) player.SetActive(true);
 	}
 
