@@ -12,12 +12,13 @@ public static partial class PlayScene
 		BuildWorld(camera);
 		BuildHud(camera);
 		BuildCreatures(camera);
+		BuildPlayer(camera);
 		BuildQuests(camera);
+		BuildAchievements(camera);
 		BuildSettings(camera);
 		BuildStore(camera);
 		BuildMedia(camera);
 		BuildEnvironment(camera);
-		BuildPlayer(camera);
 		BuildBlocks(camera);
 		if (player != null) player.SetActive(true);
 	}
@@ -34,11 +35,14 @@ public static partial class PlayScene
 	/// <summary>The creatures' manager (PlayCreatures.cs).</summary>
 	static partial void BuildCreatures(GameObject camera);
 
-	/// <summary>The quest manager and the NPC quest window (PlayQuests.cs).</summary>
+	/// <summary>The quest manager, its windows, the villager who gives the quests and the crafting grid (PlayQuests.cs).</summary>
 	static partial void BuildQuests(GameObject camera);
 
 	/// <summary>Placing, liquids, special tools, plants, beds and using blocks (PlayBlocks.cs).</summary>
 	static partial void BuildBlocks(GameObject camera);
+	/// <summary>The achievement manager, its window and the HUD's achievements button (PlayAchievements.cs).</summary>
+	static partial void BuildAchievements(GameObject camera);
+
 	/// <summary>The settings window, the controls, the pause menu, the notices and the HUD (PlaySettings.cs).</summary>
 	static partial void BuildSettings(GameObject camera);
 	/// <summary>The diamonds, daily rewards, fortune wheel, stores, packs, experiments, coupons and ad gates (PlayStore.cs).</summary>
