@@ -27,4 +27,19 @@ public partial class HostTests
 		Do("wait 45");
 		Assert.Equal(BlockTypes.Bark, World()[0, 4, 2].type);
 	}
+
+	[Fact]
+	public void TheWorldStaffTakesThePlayerToAnotherWorldOfTheSameMode()
+	{
+		Host.Start(dataFolder);
+		CreateWorld("Dale");
+		Do("click Menu/Profiles/Back", "click Menu/Worlds/Back");
+		Play();
+		GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>().Collect("World Teleport Staff", 0, 1);
+		Do("click GUI/quickSlotBar/World Teleport Staff", "key E", "wait 0.1");
+		Assert.Contains("GUI/teleportList/worldList/World(Clone)/Name: Dale", Labels());
+		Do("click GUI/teleportList/worldList/Dale", "wait 4");
+		Assert.Equal("Dale", WorldManager.loadedWorldName);
+		Assert.Same(TerrainLoader.GlobalPersistence, World().persistence);
+	}
 }
