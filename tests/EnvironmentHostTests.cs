@@ -59,7 +59,7 @@ public partial class HostTests
 	[Fact]
 	public void ATexturePackChosenInTheSettingsLoadsIntoTheBlockAtlasAndTheDefaultIsBackAfterARestart()
 	{
-		string pack = Path.Combine(dataFolder, "Documents", "Block Story", "Themes", "Night");
+		string pack = Path.Combine(TextureManager.ThemesPath(), "Night");
 		Directory.CreateDirectory(pack);
 		// A blank 16×16 image; the default atlas is 8×8.
 		File.WriteAllBytes(Path.Combine(pack, "terrain.png"), Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAABAAAAAQCAYAAAAf8/9hAAAAEklEQVR42mNgGAWjYBSMAggAAAQQAAGvRYgsAAAAAElFTkSuQmCC"));
