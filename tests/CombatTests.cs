@@ -5,6 +5,13 @@ public class CombatTests : PlayTest
 {
 	InventoryCollector Collector { get { return GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>(); } }
 
+	/// <summary>Plays, the player turned round, away from the quest giver who stands by the spawn point.</summary>
+	void Start()
+	{
+		Play();
+		player.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+	}
+
 	/// <summary>Takes the item in hand from its quick slot and waits for its model to load and its lockout to pass.</summary>
 	void Hold(string item, int count)
 	{
@@ -23,7 +30,7 @@ public class CombatTests : PlayTest
 	[Fact]
 	public void TheSwordAndTheBareHandHitTheCreatureInFrontOnceASwing()
 	{
-		Play();
+		Start();
 		Hold("Sword", 100);
 		Health zombie = Creature(2f);
 		Do("key Mouse0");
@@ -41,7 +48,7 @@ public class CombatTests : PlayTest
 	[Fact]
 	public void TheBowTheGunAndTheStaffHurtFromAfarAndTheHealingStaffHeals()
 	{
-		Play();
+		Start();
 		var attributes = GameObject.FindWithTag("Attributes").GetComponent<CharacterAttributeList>();
 		Collector.Collect("Arrow", 0, 5);
 		Hold("Bow", 150);
@@ -74,24 +81,31 @@ public class CombatTests : PlayTest
 	[Fact]
 	public void AnExplosiveArrowBreaksTheGroundWhereItFallsAndATeleportArrowTakesThePlayerThere()
 	{
-		Play();
+		Start();
 		Collector.Collect("Explosive Arrow", 0, 1);
 		Collector.Collect("Teleport Arrow", 0, 1);
 		Hold("Bow", 150);
 		Do("key Mouse0 0.3", "wait 1");
 		Vector3 hole = Object.FindObjectOfType<ExplosiveArrow>().transform.position;
-		Assert.True(hole.z > 2f);
+		Assert.True(hole.z < -2f);
 		Assert.Equal("None", terrain.world[Mathf.FloorToInt(hole.x), Mathf.FloorToInt(hole.y) - 1, Mathf.FloorToInt(hole.z)].type.name);
 
 		Do("key Mouse0 0.3", "wait 1");
 		Assert.Null(Object.FindObjectOfType<TeleportArrow>());
-		Assert.True(player.transform.position.z > 2f);
+		Assert.True(player.transform.position.z < -2f);
 	}
 
 	[Fact]
-	public void TheCandleBurnsTheSubmarineBurnsFuelAndATicketIsUsedUp()
+	public void TheRadarShowsThePointsTheCandleBurnsTheSubmarineBurnsFuelAndATicketIsUsedUp()
 	{
-		Play();
+		Start();
+		Hold("Radar", 1);
+		GameObject radar = GameObject.Find("GUI/hud/Radar");
+		// The spawn point's square.
+		Assert.Equal(4, radar.GetComponent<MeshFilter>().sharedMesh.vertices.Length);
+		Do("key Q", "wait 0.5");
+		Assert.Equal(2f, radar.transform.localScale.x);
+
 		Hold("Candle", 1);
 		Assert.True(Inventory.Instance.tools.transform.Find("Candle/Hand/Fire").gameObject.activeInHierarchy);
 		Assert.Equal(1.4f, player.GetComponent<PlayerLight>().materials[0].GetFloat("_TorchIntensity"), 3);
@@ -111,7 +125,7 @@ public class CombatTests : PlayTest
 	[Fact]
 	public void TheSwordButtonSwingsAlongTheViewWithoutAPressFirst()
 	{
-		Play();
+		Start();
 		try
 		{
 			Do("click GUI/hud/Settings", "click GUI/Settings/Tabs/Controls", "click GUI/Settings/Controls/SwordButton", "click GUI/Settings/Resume");
@@ -127,7 +141,7 @@ public class CombatTests : PlayTest
 	[Fact]
 	public void EachEnableOfAWeaponLocksItsSwingForItsTime()
 	{
-		Play();
+		Start();
 		Hold("Sword", 100);
 		WeaponAnimation blade = Inventory.Instance.tools.GetComponentInChildren<WeaponAnimation>();
 		blade.gameObject.SetActive(false);
@@ -140,7 +154,7 @@ public class CombatTests : PlayTest
 	[Fact]
 	public void ASubmarineTurnedOffBurnsNoMoreFuelAndGivesBackGravity()
 	{
-		Play();
+		Start();
 		Collector.Collect("Fuel", 0, 5);
 		Hold("Submarine", 1);
 		var motor = player.GetComponent<CharacterMotor>();

@@ -351,17 +351,14 @@ public static partial class PlayScene
 	/// field and the OK button with a message for each.</summary>
 	static void BuildNameWindow(Inventory inventory)
 	{
+		if (inventory.petNameMessage != null) return;
 		GameObject window = inventory.petNameWindow;
-		if (inventory.petNameTitle == null) inventory.petNameTitle = MenuScene.Label(window, "Title", "");
-		if (inventory.petNameWindowLabel == null)
-		{
-			var field = MenuScene.Child(window, "Name").AddComponent<UIInput>();
-			field.label = inventory.petNameWindowLabel = MenuScene.Label(field.gameObject, "Label", "");
-		}
-		inventory.couponCode = inventory.petNameWindowLabel;
-		GameObject ok = inventory.petNameMessage != null ? inventory.petNameMessage.gameObject : MenuScene.Button(window, "OK", "OK", null, null);
-		if (inventory.petNameMessage == null) inventory.petNameMessage = ok.AddComponent<UIButtonMessage>();
-		if (inventory.bedNameMessage == null) inventory.bedNameMessage = ok.AddComponent<UIButtonMessage>();
+		inventory.petNameTitle = MenuScene.Label(window, "Title", "");
+		var field = MenuScene.Child(window, "Name").AddComponent<UIInput>();
+		field.label = inventory.petNameWindowLabel = inventory.couponCode = MenuScene.Label(field.gameObject, "Label", "");
+		GameObject ok = MenuScene.Button(window, "OK", "OK", null, null);
+		inventory.petNameMessage = ok.AddComponent<UIButtonMessage>();
+		inventory.bedNameMessage = ok.AddComponent<UIButtonMessage>();
 		inventory.couponMessage = ok.AddComponent<UIButtonMessage>();
 		inventory.couponMessage.target = inventory.gameObject;
 		inventory.couponMessage.functionName = "RedeemCoupon";
