@@ -79,6 +79,28 @@ public class CombatTests : PlayTest
 	}
 
 	[Fact]
+	public void ADragonBreathesFireOnThePlayerForASecond()
+	{
+		Start();
+		// The player can't be hurt for the first 10 s in a world.
+		Do("wait 8");
+		CharacterAttributeScaled health = GameObject.FindWithTag("Attributes").GetComponent<CharacterAttributeList>().GetScaled(InvStat.Identifier.Health);
+		var dragon = (GameObject)Object.Instantiate(Resources.Load("MobsPrefabs/Dragon"), player.transform.position + player.transform.forward * 2f, Quaternion.Euler(0f, 0f, 0f));
+		GameObject breath = dragon.transform.Find("Breath").gameObject;
+		bool burnt = false;
+		for (int i = 0; i < 150 && !burnt; i++)
+		{
+			Do("wait 0.1");
+			burnt = breath.activeSelf;
+		}
+		Assert.True(burnt);
+		Assert.True(breath.audio.isPlaying);
+		Do("wait 1.1");
+		Assert.False(breath.activeSelf);
+		Assert.True(health.value < 100f);
+	}
+
+	[Fact]
 	public void AnExplosiveArrowBreaksTheGroundWhereItFallsAndATeleportArrowTakesThePlayerThere()
 	{
 		Start();

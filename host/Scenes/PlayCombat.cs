@@ -1,7 +1,7 @@
 // The PlayingMobile scene's weapons and tools in hand: the bare hand and the swords hit the creature in front, the bow
 // shoots arrows from the bag (plain, explosive, teleporting), the gun shoots bullets, the staffs spend mana to hurt a
-// creature or heal the player; the radar shows the points around the player, the candle burns, the submarine lets the
-// player breathe under water on fuel, a ticket is used up. Each is the tool of its item (PlayScene.Tool), with blank art.
+// creature or heal the player, a dragon breathes fire; the radar shows the points around the player, the candle burns,
+// the submarine lets the player breathe under water on fuel, a ticket is used up. Each is the tool of its item (PlayScene.Tool), with blank art.
 // The HUD shows the cooldown of the tool that waits (GUI/hud/Cooldown) and the buttons of the tools that have one.
 using UnityEngine;
 
@@ -181,6 +181,20 @@ public static partial class PlayScene
 		var ticket = Tool("Ticket", out hand).AddComponent<TicketTool>();
 		ticket.inventoryCollector = collector;
 		ticket.handTool = hand;
+
+		// A dragon (a creature kind, MobsPrefabs/Dragon) breathes fire ahead on what it hunts: its breath burns with its
+		// sound for a second (DragonBreath) while its bite hurts.
+		EngineLoop.RegisterPrefab("MobsPrefabs/Dragon", () => {
+			GameObject dragon = Creature("Dragon", BehaviourController.LibraryType.Epic, "Dragon", BehaviourController.MobType.Enemy);
+			var behaviour = dragon.GetComponent<BehaviourController>();
+			behaviour.attackDamage = 15f;
+			behaviour.breathEffect = MenuScene.Child(dragon, "Breath");
+			behaviour.breathEffect.transform.localPosition = new Vector3(0f, 0.5f, 2f);
+			behaviour.breathEffect.AddComponent<AudioSource>().clip = new AudioClip();
+			behaviour.breathEffect.AddComponent<DragonBreath>();
+			behaviour.breathEffect.SetActive(false);
+			return dragon;
+		});
 
 		// The items added for these tools lie on the ground as loot of their own.
 		foreach (string name in new[] { "Radar", "Double Swords", "Explosive Arrow", "Teleport Arrow", "Healing Staff" })
