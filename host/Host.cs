@@ -12,7 +12,7 @@ public static class Host
 	/// <summary>Game time of one frame.</summary>
 	public const float Step = 1f / 30f;
 
-	public const string Usage = "commands: click [right|middle] <object path> | type <object path> <text> | key <KeyCode> [seconds] | mouse <dx> <dy> [wheel] | wait <seconds> | labels | where | quit";
+	public const string Usage = "commands: click [right|middle] <object path> | hold <seconds> <object path> | drag <object path> -> <object path> | type <object path> <text> | key <KeyCode> [seconds] | mouse <dx> <dy> [wheel] | wait <seconds> | labels | where | quit";
 
 	static void Main(string[] args)
 	{
@@ -61,6 +61,40 @@ public static class Host
 					UICamera.currentTouchID = -1 - button;
 					Tap(go);
 					UICamera.currentTouchID = -1;
+					EngineLoop.Frame(Step);
+					return true;
+				}
+			case "hold":
+				{
+					// A press held on the object for that long (NGUI's OnPress(true), frames with the touch on it), then let go
+					// (OnPress(false), OnClick).
+					if (words.Length < 3) { output.WriteLine(Usage); return true; }
+					GameObject go = Find(rest.Substring(words[1].Length).Trim(), output);
+					if (go == null) return true;
+					UICamera.currentTouch.current = UICamera.currentTouch.pressed = go;
+					go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+					EngineLoop.Run(Number(words[1]), Step);
+					go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+					go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+					UICamera.currentTouch.pressed = null;
+					EngineLoop.Frame(Step);
+					return true;
+				}
+			case "drag":
+				{
+					// A press on the first object dragged to the second and let go there: OnPress(true) and OnDrag on the
+					// first, OnDrop(first) on the second, OnPress(false) on the first.
+					string[] ends = rest.Split(" -> ");
+					if (ends.Length != 2) { output.WriteLine(Usage); return true; }
+					GameObject from = Find(ends[0], output), to = Find(ends[1], output);
+					if (from == null || to == null) return true;
+					UICamera.currentTouch.current = UICamera.currentTouch.pressed = from;
+					from.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+					from.SendMessage("OnDrag", new Vector2(100f, 0f), SendMessageOptions.DontRequireReceiver);
+					UICamera.currentTouch.current = to;
+					to.SendMessage("OnDrop", from, SendMessageOptions.DontRequireReceiver);
+					from.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+					UICamera.currentTouch.pressed = null;
 					EngineLoop.Frame(Step);
 					return true;
 				}

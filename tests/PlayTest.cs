@@ -8,11 +8,11 @@ public abstract class PlayTest : EngineTest
 	protected GameObject player;
 
 	/// <summary>Builds the scene, lets the test set what the scene file would hold (before the first frame), and plays 3 s.</summary>
-	protected void Play(System.Action beforeStart = null)
+	protected void Play(System.Action beforeStart = null, WorldMode mode = WorldMode.Survival)
 	{
 		Host.LoadInputSettings();
 		CharPrefs.Load("Tester");
-		TerrainLoader.GlobalPersistence = new GameObject("Worlds").AddComponent<WorldManager>().Create("Test", "flat", WorldMode.Survival);
+		TerrainLoader.GlobalPersistence = new GameObject("Worlds").AddComponent<WorldManager>().Create("Test", "flat", mode);
 		EngineLoop.RegisterScene("PlayingMobile", PlayScene.Build);
 		EngineLoop.LoadScene("PlayingMobile");
 		if (beforeStart != null) beforeStart();

@@ -14,6 +14,7 @@ public static partial class PlayScene
 		BuildCreatures(camera);
 		BuildQuests(camera);
 		BuildMedia(camera);
+		BuildCrafting(camera);
 		if (player != null) player.SetActive(true);
 	}
 
@@ -34,4 +35,7 @@ public static partial class PlayScene
 
 	/// <summary>The photo button and the picture window (PlayMedia.cs).</summary>
 	static partial void BuildMedia(GameObject camera);
+
+	/// <summary>The crafting grids, furnace, cauldron, anvil and colouring block, the recipe and creative books (PlayCrafting.cs).</summary>
+	static partial void BuildCrafting(GameObject camera);
 }
