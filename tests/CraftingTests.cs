@@ -1,13 +1,23 @@
+using System;
+using System.IO;
 using Blocksters.Terrain.chunk;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
+/// <summary>Crafting in the play scene: the grids, the furnace, the anvil, the recipe book and the creative book.</summary>
 public class CraftingTests : PlayTest
 {
-	readonly System.IO.StringWriter screen = new System.IO.StringWriter();
-	readonly ITestOutputHelper log;
-	public CraftingTests(ITestOutputHelper log) { this.log = log; }
+	readonly StringWriter screen = new StringWriter();
+	readonly StringWriter console = new StringWriter();
+	readonly TextWriter standardOutput = Console.Out;
+
+	public CraftingTests() { Console.SetOut(console); }
+
+	public override void Dispose()
+	{
+		Console.SetOut(standardOutput);
+		base.Dispose();
+	}
 
 	void Do(params string[] lines) { foreach (string line in lines) Host.Command(line, screen); }
 
@@ -20,16 +30,32 @@ public class CraftingTests : PlayTest
 
 	InventoryCollector Collector { get { return GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>(); } }
 
+	/// <summary>The player taps a block of the kind, as UseBlock does (issue 12 joins the taps on blocks).</summary>
+	void Use(string window, int x)
+	{
+		Inventory.Instance.SendMessage(window, new BlockHit(terrain.world[x, 1, 0], new Blocksters.MathLib.Vector3i(x, 1, 0)));
+	}
+
 	const string grid = "GUI/inventoryGameObject/invCraftPlayer/";
+	const string furnace = "GUI/inventoryGameObject/invFurnace/";
+	const string anvil = "GUI/inventoryGameObject/invAnvil/";
+	const string book = "GUI/recipeBookGo/";
+
+	void Put(string item, string slot, string pick = "right")
+	{
+		Do("click " + pick + " GUI/quickSlotBar/" + item, "click right " + slot);
+	}
 
 	[Fact]
 	public void ItemsInTheGridShowTheResultWhichATapAHoldOrADragTakes()
 	{
 		Play();
 		Collector.Collect("Wood", 0, 10);
-		Do("click GUI/hud/Inventory", "click GUI/inventoryGameObject/invPlayerTabs/Crafting", "click right GUI/quickSlotBar/Wood",
-			"click right " + grid + "Slot 0", "click middle " + grid + "Slot 0", "click right " + grid + "Slot 2");
+		Do("click GUI/hud/Inventory", "click GUI/inventoryGameObject/invPlayerTabs/Crafting");
+		Put("Wood", grid + "Slot 0");
+		Do("click middle " + grid + "Slot 0", "click right " + grid + "Slot 2");
 		Assert.Contains(grid + "Output/Name: Ladder", Labels());
+		Assert.DoesNotContain("Creative Book", Labels());
 
 		// A tap crafts once, a drag puts one batch where it is let go, a hold crafts every 0.3 s after the first second.
 		Do("click " + grid + "Output");
@@ -40,5 +66,124 @@ public class CraftingTests : PlayTest
 		Assert.Equal(10, Collector.Count("Ladder"));
 		Assert.Equal(0, Collector.Count("Wood"));
 		Assert.Contains(grid + "Output/Name: Empty", Labels());
+	}
+
+	[Fact]
+	public void UserRecipesLoadAsCustomOnesAndACreativeOnlyOrEmptyOneIsSkipped()
+	{
+		string folder = Path.Combine(dataFolder, "recipe");
+		Directory.CreateDirectory(folder);
+		File.WriteAllText(Path.Combine(folder, "Fence.xml"), "<recipe name=\"Fence\"><row><item name=\"Wood\"/><item name=\"Wood\"/></row><result name=\"Fence\" count=\"2\"/></recipe>");
+		File.WriteAllText(Path.Combine(folder, "Torch.xml"), "<recipe name=\"Torch\"><creative/><row><item name=\"Coal Ore\"/></row><result name=\"Hand Torch\"/></recipe>");
+		File.WriteAllText(Path.Combine(folder, "Empty.xml"), "<recipe name=\"Empty\"><row><item name=\"Dirt\"/></row></recipe>");
+		Play();
+		Collector.Collect("Wood", 0, 2);
+		Collector.Collect("Coal Ore", 0, 1);
+		Do("click GUI/hud/Inventory", "click GUI/inventoryGameObject/invPlayerTabs/Crafting");
+		Put("Wood", grid + "Slot 0", "middle");
+		Put("Wood", grid + "Slot 1");
+		Assert.Contains(grid + "Output/Name: Fence", Labels());
+		Assert.Contains("Custom recipe added Fence", console.ToString());
+		Assert.DoesNotContain("Unable to load user recipe", console.ToString());
+	}
+
+	[Fact]
+	public void TheFurnaceSmeltsWithFuelAfterItsTimeOrAtOnceForDiamonds()
+	{
+		Play();
+		Collector.Collect("Sand", 0, 3);
+		Collector.Collect("Coal Ore", 0, 3);
+		Use("ShowFurnace", 3);
+		Put("Coal Ore", furnace + "Fuel", "middle");
+		Put("Sand", furnace + "Slot 0", "middle");
+		Do("wait 0.1");
+		Assert.Contains(furnace + "Speed Up/Cost: 1", Labels());
+
+		// The glass comes after its three seconds of clock time; the device's notice is due then, and is cancelled on return.
+		GameObject notifications = GameObject.Find("Notifications");
+		notifications.SendMessage("OnApplicationPause", true);
+		Assert.Equal("Furnace crafting complete in Test!", SA_Singleton<UM_NotificationController>.instance.scheduled[0].message);
+		notifications.SendMessage("OnApplicationPause", false);
+		Assert.Empty(SA_Singleton<UM_NotificationController>.instance.scheduled);
+		System.Threading.Thread.Sleep(3100);
+		Do("wait 0.1");
+		Assert.Contains(furnace + "Output/Name: Glass", Labels());
+		Assert.Contains(furnace + "Fuel/Name: Empty", Labels());
+
+		// With more sand and coal, diamonds finish it all at once.
+		Put("Coal Ore", furnace + "Fuel");
+		Put("Sand", furnace + "Slot 0");
+		Do("wait 0.1");
+		DiamondManager.Award(50 - DiamondManager.value);
+		Do("click " + furnace + "Speed Up/Buy", "click " + furnace + "Output");
+		Assert.Equal(3, Collector.Count("Glass"));
+		Assert.Equal(48, DiamondManager.value);
+	}
+
+	[Fact]
+	public void AFurnaceDugElsewhereLeavesOnePurchaseHandlerOnThisOne()
+	{
+		Play();
+		Collector.Collect("Sand", 0, 1);
+		Collector.Collect("Coal Ore", 0, 1);
+		Use("ShowFurnace", 3);
+		Do("key Backspace");
+		// Digging a furnace recomputes what it drops through the furnace's slot (Digger), with the window closed.
+		CraftingOutputSlotSpeedUp.location = new Blocksters.MathLib.Vector3i(5, 1, 0);
+		Digger.furnaceOutput = UnityEngine.Object.FindObjectOfType<MasterDatabase>().furnaceOutput;
+		Digger.furnaceOutput.CalculateDrop();
+		Use("ShowFurnace", 3);
+		Put("Coal Ore", furnace + "Fuel");
+		Put("Sand", furnace + "Slot 0");
+		Do("wait 0.1");
+		DiamondManager.Award(50 - DiamondManager.value);
+		Do("click " + furnace + "Speed Up/Buy");
+		Assert.Single(console.ToString().Split('\n'), line => line.StartsWith("CRAFTING: Purchased"));
+	}
+
+	[Fact]
+	public void HammersBurnOneUnitAMinuteAsTheirBurnTimeCountsThem()
+	{
+		Play();
+		var go = new GameObject("Repair");
+		go.AddComponent<BoxCollider>();
+		var storage = go.AddComponent<BasicStorage>();
+		storage.size = 2;
+		var repair = go.AddComponent<UICraftingSlot>();
+		repair.Bind(storage[1]);
+		var hammers = go.AddComponent<UICraftingSlotTimedItem>();
+		hammers.Bind(storage[0]);
+		hammers.repairSlot = repair;
+		storage[0].item = InvDatabase.CreateItem("Hammer", 0, 4);
+		storage[1].item = InvDatabase.CreateItem("Pickaxe", 0, 90);
+
+		Assert.Equal(4.0, hammers.TotalBurnTime);
+		hammers.ConsumeEnergy(4.0);
+		Assert.Null(storage[0].item);
+	}
+
+	[Fact]
+	public void TheAnvilRepairsAWornToolWithHammersOverTimeOrAtOnceForDiamonds()
+	{
+		Play();
+		Collector.Collect("Hammer", 0, 100);
+		Collector.Collect("Pickaxe", 0, 90);
+		Use("ShowAnvil", 4);
+		Put("Hammer", anvil + "Hammer");
+		Put("Pickaxe", anvil + "Tool");
+		Do("wait 0.1");
+		Assert.Contains(anvil + "Speed Up/Cost: 10", Labels());
+
+		// A point every 0.3 s of clock time.
+		System.Threading.Thread.Sleep(700);
+		Do("wait 0.2");
+		var tool = GameObject.Find("GUI/inventoryGameObject/invAnvil/Tool").GetComponent<RepairItemSlot>();
+		Assert.InRange(tool.observedItem.count, 92, 94);
+
+		DiamondManager.Award(50 - DiamondManager.value);
+		Do("click " + anvil + "Speed Up/Buy");
+		Assert.Equal(100, tool.observedItem.count);
+		Assert.InRange(DiamondManager.value, 42, 43);
+		Assert.Equal(90, UnityEngine.Object.FindObjectOfType<RepairItemStorage>()[0].item.count);
 	}
 }

@@ -79,7 +79,10 @@ public class CraftingOutputSlotSpeedUp : CraftingOutputSlot {
 		maxCraftTime = DateTime.Now;
 		maxCraftAmount = 0;
 		didInit = false;
+		// CalculateDrop and CalculateNotification run this too: a handler is added once, however often.
+		speedUp.OnPurchase -= OnPurchase;
 		speedUp.OnPurchase += OnPurchase;
+		timedFill.OnComplete -= OnComplete;
 		timedFill.OnComplete += OnComplete;
 		available = storage.output;
 		currentRecipe = base.getRecipe() as Recipe;
@@ -528,7 +531,6 @@ public class CraftingOutputSlotSpeedUp : CraftingOutputSlot {
 					timedFill.finalTime = finalTime;
 				} else {
 					Debug.Log ("CRAFTING: Cannot create another");
-					available.count -= recipeCount;
 					speedUp.enabled = false;
 					timedFill.enabled = false;
 					RemoveLocation(location);

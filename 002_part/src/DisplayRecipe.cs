@@ -31,9 +31,13 @@ public class DisplayRecipe : MonoBehaviour
     static InventoryCollector collector;
     float coalEnergy = 18f;
 
+    string variantName;
+
     void Awake()
     {
         collector = collector ?? GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>();
+        if (number != null && number.Variant != null)
+            variantName = number.Variant.variantName;
     }
 
     public void ShowRecipe(Recipe recipe, InventoryCollector inventory)
@@ -45,8 +49,12 @@ public class DisplayRecipe : MonoBehaviour
         var result = recipe.result;
         if (number != null && price != null)
         {
-            if(number.Variant != null)
-                number.Variant.variantName += recipe.name;
+            // A reused card asks the experiment of its own recipe: the card's name and this recipe's, read anew.
+            if(number.Variant != null) {
+                number.Variant.Deactivate();
+                number.Variant.variantName = variantName + recipe.name;
+            }
+            number.Deactivate();
             number.Value = result.baseItem.price;
             number.Activate();
             if (number.Value > 0)

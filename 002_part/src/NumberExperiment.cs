@@ -67,7 +67,7 @@ public class NumberExperiment : ABTestingExperiment
 
     public override void Deactivate()
     {
-        
+        _didInit = false;
     }
 
 	#endregion

@@ -169,6 +169,9 @@ public class RecipeManager : MonoBehaviour {
 			try {
 				using (StreamReader r2 = new StreamReader(file)) {
 					Recipe recipe = parse(r2);
+					if (recipe == null) {
+						continue;
+					}
 					recipe.custom = true;
 					AddRecipe(categorized[recipe.result.baseItem.category], recipe);
 					Debug.Log("Custom recipe added " + recipe.name);

@@ -46,9 +46,9 @@ public class UICraftingSlotTimedItem : UICraftingSlotTimed
 			int num = Mathf.Min(a, invGameItem.count);
 			if (num > 0)
 			{
-				float num2 = (float)((double)num / energyConsumptionRate);
-				// Each usable unit lasts num / rate minutes, so 2 minutes with 4 usable at rate 1
-				// burn ceil(0.5) = 1 hammer.
+				float num2 = (float)(1.0 / energyConsumptionRate);
+				// Each usable unit lasts 1 / rate minutes, as TotalBurnTime counts them, so 2 minutes
+				// at rate 1 burn 2 hammers.
 				int num3 = Mathf.CeilToInt((float)minutes / num2);
 				invGameItem.count -= num3;
 				UpdateItem();

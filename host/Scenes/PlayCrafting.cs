@@ -51,7 +51,8 @@ public static partial class PlayScene
 		anvilStorage.size = 2;
 		var repair = Slot<RepairSlot>(hub.invAnvil, "Hammer");
 		var repairItem = Slot<RepairItemSlot>(hub.invAnvil, "Tool");
-		Bind(hub.invAnvil, anvilStorage, repair, repairItem);
+		// The slots are bound after the anvil has loaded its block's items (its first OnEnable).
+		Bind(MenuScene.Child(hub.invAnvil, "Slots"), anvilStorage, repair, repairItem);
 		repairItem.repair = repair;
 		repair.repairItemSlot = repairItem;
 		repair.storage = anvilStorage;
@@ -127,7 +128,9 @@ public static partial class PlayScene
 		var manager = MenuScene.Child(recipes, book).AddComponent<T>();
 		manager.useCustomRecipes = false;
 		string folder = System.IO.Path.Combine(Resources.folder, "Recipes", book);
-		foreach (string category in System.IO.Directory.GetDirectories(folder))
+		string[] categories = System.IO.Directory.GetDirectories(folder);
+		System.Array.Sort(categories);
+		foreach (string category in categories)
 		{
 			string[] files = System.IO.Directory.GetFiles(category);
 			System.Array.Sort(files);
