@@ -186,4 +186,67 @@ public class CraftingTests : PlayTest
 		Assert.InRange(DiamondManager.value, 42, 43);
 		Assert.Equal(90, UnityEngine.Object.FindObjectOfType<RepairItemStorage>()[0].item.count);
 	}
+
+	[Fact]
+	public void TheRecipeBookListsEachCategorysCardsDescribesItemsAndSellsResultsForDiamonds()
+	{
+		Play();
+		Collector.Collect("Paraffin", 0, 1);
+		Do("key B", "wait 0.1");
+		string screen = Labels();
+		Assert.Contains(book + "Standard Recipes/Recipe(Clone)/Title: Ladder", screen);
+		Assert.Contains(book + "Standard Recipes/Recipe(Clone)/Title: Candle", screen);
+		Assert.Contains(book + "Standard Recipes/Recipe(Clone)/Price: 4", screen);
+
+		// A tap on what a card makes describes it, with its price in diamonds: too few are refused, enough buy it.
+		Do("click " + book + "Standard Recipes/Ladder/Result");
+		Assert.Contains(book + "Description/Name: Ladder", Labels());
+		DiamondManager.Award(3 - DiamondManager.value);
+		Do("click " + book + "Description/Buy");
+		Assert.True(Inventory.Instance.moreDiamondWindow.activeSelf);
+		Assert.Equal(0, Collector.Count("Ladder"));
+		DiamondManager.Award(7);
+		Do("click " + book + "Description/Buy");
+		Assert.Equal(2, Collector.Count("Ladder"));
+		Assert.Equal(6, DiamondManager.value);
+
+		// Another category, another book; the furnace's card asks for coal.
+		Do("click " + book + "Standard Categories/Tools", "wait 0.1");
+		Assert.Contains(book + "Standard Recipes/Recipe(Clone)/Title: Pickaxe", Labels());
+		Do("click " + book + "Tabs/Furnace", "wait 0.1");
+		Assert.Contains(book + "Furnace Recipes/Recipe(Clone)/Title: Glass", Labels());
+		Do("click " + book + "Furnace Recipes/Glass/Cell 3");
+		Assert.Contains(book + "Description/Name: Coal Ore", Labels());
+
+		// The Candle is locked (an achievement unlocks it): its paraffin in the grid makes nothing.
+		Do("key Backspace", "click GUI/hud/Inventory", "click GUI/inventoryGameObject/invPlayerTabs/Crafting");
+		Put("Paraffin", grid + "Slot 0");
+		Assert.Contains(grid + "Output/Name: Empty", Labels());
+	}
+
+	[Fact]
+	public void AReusedRecipeCardShowsItsOwnRecipesPrice()
+	{
+		// The price experiment of the ladder's card (from an earlier session) sells it at 7 diamonds.
+		PlayerPrefs.SetFloat("Recipe Ladder.price", 7f);
+		Play();
+		Do("key B", "wait 0.1");
+		DisplayRecipe[] cards = GameObject.Find(book + "Standard Recipes").GetComponentsInChildren<DisplayRecipe>();
+		DisplayRecipe ladder = System.Array.Find(cards, c => c.recipe.name == "Ladder"), candle = System.Array.Find(cards, c => c.recipe.name == "Candle");
+		Assert.Equal("14", ladder.price.text);
+		ladder.ShowRecipe(candle.recipe, Collector);
+		Assert.Equal("2", ladder.price.text);
+	}
+
+	[Fact]
+	public void InACreativeWorldTheCreativeBookListsTheItemsAndATapPutsOneInTheBag()
+	{
+		Play(null, WorldMode.Creative);
+		Do("click GUI/hud/Inventory", "click GUI/inventoryGameObject/Creative Book", "wait 0.1", "click GUI/creativeBookGo/Categories/Tools", "wait 0.1");
+		Assert.Contains("GUI/creativeBookGo/Items/Item(Clone)/Name: Pickaxe", Labels());
+		Assert.DoesNotContain("GUI/creativeBookGo/Items/Item(Clone)/Name: Dirt", Labels());
+		Do("click GUI/creativeBookGo/Items/Pickaxe");
+		Assert.Equal(1, Collector.Count("Pickaxe"));
+		Assert.Equal(100, Collector.storage[0][0].item.count);
+	}
 }
