@@ -57,10 +57,10 @@ public class CraftingTests : PlayTest
 		Assert.Contains(grid + "Output/Name: Ladder", Labels());
 		Assert.DoesNotContain("Creative Book", Labels());
 
-		// A tap crafts once, a drag puts one batch where it is let go, a hold crafts every 0.3 s after the first second.
+		// A tap crafts once, a drag takes one batch up (put down in the bag), a hold crafts every 0.3 s after the first second.
 		Do("click " + grid + "Output");
 		Assert.Equal(2, Collector.Count("Ladder"));
-		Do("drag " + grid + "Output -> GUI/inventoryGameObject/invInventory/Slot 3");
+		Do("drag " + grid + "Output 100 0 0.1", "click right GUI/inventoryGameObject/invInventory/Slot 3");
 		Assert.Contains("invInventory/Slot 3/Name: Ladder", Labels());
 		Do("hold 1.5 " + grid + "Output");
 		Assert.Equal(10, Collector.Count("Ladder"));

@@ -17,9 +17,6 @@ public static partial class PlayScene
 		MasterDatabase database = Object.FindObjectOfType<MasterDatabase>();
 		new GameObject("Item Database").AddComponent<InvDatabase>();
 		new GameObject("Notifications").AddComponent<DeviceNotificationManager>();
-		var purchaseSounds = new GameObject("PurchaseSounds");
-		purchaseSounds.tag = "PurchaseSounds";
-		purchaseSounds.AddComponent<AudioSource>();
 
 		// The recipes, a manager for each book; the table's also takes the player's own recipe files.
 		var recipes = new GameObject("Recipes");

@@ -13,8 +13,11 @@ public static partial class PlayScene
 		BuildHud(camera);
 		BuildCreatures(camera);
 		BuildQuests(camera);
+		BuildSettings(camera);
+		BuildStore(camera);
 		BuildMedia(camera);
 		BuildCrafting(camera);
+		BuildEnvironment(camera);
 		if (player != null) player.SetActive(true);
 	}
 
@@ -33,9 +36,17 @@ public static partial class PlayScene
 	/// <summary>The quest manager and the NPC quest window (PlayQuests.cs).</summary>
 	static partial void BuildQuests(GameObject camera);
 
+	/// <summary>The settings window, the controls, the pause menu, the notices and the HUD (PlaySettings.cs).</summary>
+	static partial void BuildSettings(GameObject camera);
+	/// <summary>The diamonds, daily rewards, fortune wheel, stores, packs, experiments, coupons and ad gates (PlayStore.cs).</summary>
+	static partial void BuildStore(GameObject camera);
+
 	/// <summary>The photo button and the picture window (PlayMedia.cs).</summary>
 	static partial void BuildMedia(GameObject camera);
 
 	/// <summary>The crafting grids, furnace, cauldron, anvil and colouring block, the recipe and creative books (PlayCrafting.cs).</summary>
 	static partial void BuildCrafting(GameObject camera);
+
+	/// <summary>The sky and its day and night, the weather, the music and the texture packs (PlayEnvironment.cs).</summary>
+	static partial void BuildEnvironment(GameObject camera);
 }
