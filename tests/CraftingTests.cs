@@ -241,7 +241,7 @@ public class CraftingTests : PlayTest
 	[Fact]
 	public void InACreativeWorldTheCreativeBookListsTheItemsAndATapPutsOneInTheBag()
 	{
-		Play(null, WorldMode.Creative);
+		Play(mode: WorldMode.Creative);
 		Do("click GUI/hud/Inventory", "click GUI/inventoryGameObject/Creative Book", "wait 0.1", "click GUI/creativeBookGo/Categories/Tools", "wait 0.1");
 		Assert.Contains("GUI/creativeBookGo/Items/Item(Clone)/Name: Pickaxe", Labels());
 		Assert.DoesNotContain("GUI/creativeBookGo/Items/Item(Clone)/Name: Dirt", Labels());
