@@ -69,6 +69,20 @@ public class CraftingTests : PlayTest
 	}
 
 	[Fact]
+	public void TheColouringBlockMixesDyes()
+	{
+		Play();
+		Collector.Collect("Dye", 1, 1);
+		Collector.Collect("Dye", 4, 1);
+		Use("ShowColoringBlock", 6);
+		Put("Slot 0", "GUI/inventoryGameObject/invColoringBlock/Slot 0");
+		Put("Slot 1", "GUI/inventoryGameObject/invColoringBlock/Slot 1");
+		Do("click GUI/inventoryGameObject/invColoringBlock/Output");
+		Assert.Equal(1, Collector.Count("Dye", 5));
+		Assert.Equal(0, Collector.Count("Dye", 1));
+	}
+
+	[Fact]
 	public void UserRecipesLoadAsCustomOnesAndACreativeOnlyOrEmptyOneIsSkipped()
 	{
 		string folder = Path.Combine(dataFolder, "recipe");
