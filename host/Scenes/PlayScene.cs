@@ -12,7 +12,9 @@ public static partial class PlayScene
 		BuildWorld(camera);
 		BuildHud(camera);
 		BuildCreatures(camera);
+		BuildPlayer(camera);
 		BuildQuests(camera);
+		BuildAchievements(camera);
 		BuildSettings(camera);
 		BuildStore(camera);
 		BuildMedia(camera);
@@ -33,8 +35,11 @@ public static partial class PlayScene
 	/// <summary>The creatures' manager (PlayCreatures.cs).</summary>
 	static partial void BuildCreatures(GameObject camera);
 
-	/// <summary>The quest manager and the NPC quest window (PlayQuests.cs).</summary>
+	/// <summary>The quest manager, its windows, the villager who gives the quests and the crafting grid (PlayQuests.cs).</summary>
 	static partial void BuildQuests(GameObject camera);
+
+	/// <summary>The achievement manager, its window and the HUD's achievements button (PlayAchievements.cs).</summary>
+	static partial void BuildAchievements(GameObject camera);
 
 	/// <summary>The settings window, the controls, the pause menu, the notices and the HUD (PlaySettings.cs).</summary>
 	static partial void BuildSettings(GameObject camera);
@@ -49,4 +54,6 @@ public static partial class PlayScene
 
 	/// <summary>The sky and its day and night, the weather, the music and the texture packs (PlayEnvironment.cs).</summary>
 	static partial void BuildEnvironment(GameObject camera);
+	/// <summary>The player's attributes, health, experience and skills, and the camera's feedback (PlayPlayer.cs).</summary>
+	static partial void BuildPlayer(GameObject camera);
 }
