@@ -7,7 +7,6 @@ using Xunit;
 /// <summary>Crafting in the play scene: the grids, the furnace, the anvil, the recipe book and the creative book.</summary>
 public class CraftingTests : PlayTest
 {
-	readonly StringWriter screen = new StringWriter();
 	readonly StringWriter console = new StringWriter();
 	readonly TextWriter standardOutput = Console.Out;
 
@@ -17,15 +16,6 @@ public class CraftingTests : PlayTest
 	{
 		Console.SetOut(standardOutput);
 		base.Dispose();
-	}
-
-	void Do(params string[] lines) { foreach (string line in lines) Host.Command(line, screen); }
-
-	string Labels()
-	{
-		screen.GetStringBuilder().Clear();
-		Do("labels");
-		return screen.ToString();
 	}
 
 	InventoryCollector Collector { get { return GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>(); } }
@@ -87,17 +77,16 @@ public class CraftingTests : PlayTest
 	{
 		string folder = Path.Combine(dataFolder, "recipe");
 		Directory.CreateDirectory(folder);
-		File.WriteAllText(Path.Combine(folder, "Fence.xml"), "<recipe name=\"Fence\"><row><item name=\"Wood\"/><item name=\"Wood\"/></row><result name=\"Fence\" count=\"2\"/></recipe>");
+		File.WriteAllText(Path.Combine(folder, "Glass.xml"), "<recipe name=\"Glass\"><row><item name=\"Sand\"/><item name=\"Sand\"/></row><result name=\"Glass\"/></recipe>");
 		File.WriteAllText(Path.Combine(folder, "Torch.xml"), "<recipe name=\"Torch\"><creative/><row><item name=\"Coal Ore\"/></row><result name=\"Hand Torch\"/></recipe>");
 		File.WriteAllText(Path.Combine(folder, "Empty.xml"), "<recipe name=\"Empty\"><row><item name=\"Dirt\"/></row></recipe>");
 		Play();
-		Collector.Collect("Wood", 0, 2);
-		Collector.Collect("Coal Ore", 0, 1);
+		Collector.Collect("Sand", 0, 2);
 		Do("click GUI/hud/Inventory", "click GUI/inventoryGameObject/invPlayerTabs/Crafting");
-		Put("Wood", grid + "Slot 0", "middle");
-		Put("Wood", grid + "Slot 1");
-		Assert.Contains(grid + "Output/Name: Fence", Labels());
-		Assert.Contains("Custom recipe added Fence", console.ToString());
+		Put("Sand", grid + "Slot 0", "middle");
+		Put("Sand", grid + "Slot 1");
+		Assert.Contains(grid + "Output/Name: Glass", Labels());
+		Assert.Contains("Custom recipe added Glass", console.ToString());
 		Assert.DoesNotContain("Unable to load user recipe", console.ToString());
 	}
 

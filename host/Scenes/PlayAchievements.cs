@@ -18,9 +18,11 @@ public static partial class PlayScene
 		manager.achievementsList = new List<AchievementManager.AchieveData>();
 		foreach (Achievement.Category category in new[] { Achievement.Category.Player, Achievement.Category.Combat })
 			manager.achievementsList.Add(new AchievementManager.AchieveData { category = category, achievements = Resources.Load<TextAsset>("Achievements/" + category) });
-		// The recipes that recipe rewards unlock: the crafting grid's (PlayQuests.cs).
+		// The recipes that recipe rewards unlock (PlayCrafting.cs).
 		manager.recipesList = new List<AchievementManager.RecipeData> {
-			new AchievementManager.RecipeData { category = RecipeManager.Category.Table, manager = GameObject.Find("Recipes").GetComponent<RecipeManager>() } };
+			new AchievementManager.RecipeData { category = RecipeManager.Category.Table, manager = GameObject.Find("Recipes/Table").GetComponent<RecipeManager>() },
+			new AchievementManager.RecipeData { category = RecipeManager.Category.Furnace, manager = GameObject.Find("Recipes/Furnace").GetComponent<RecipeManager>() },
+			new AchievementManager.RecipeData { category = RecipeManager.Category.Cauldron, manager = GameObject.Find("Recipes/Cauldron").GetComponent<RecipeManager>() } };
 
 		// The HUD's button: it opens the window and shows how many rewards wait, with a mark while one is new.
 		GameObject button = MenuScene.Button(inventory.hud, "Achievements", "Achievements", manager.gameObject, "ShowPanel");

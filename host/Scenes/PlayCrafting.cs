@@ -128,16 +128,11 @@ public static partial class PlayScene
 		string[] categories = System.IO.Directory.GetDirectories(folder);
 		System.Array.Sort(categories);
 		foreach (string category in categories)
-		{
-			string[] files = System.IO.Directory.GetFiles(category);
-			System.Array.Sort(files);
-			string path = "Recipes/" + book + "/" + System.IO.Path.GetFileName(category) + "/";
 			manager.categorizedRecipes.Add(new RecipeManager.CategorizedRecipes
 			{
 				category = System.Enum.Parse<InvBaseItem.CreativeCategory>(System.IO.Path.GetFileName(category)),
-				recipes = System.Array.ConvertAll(files, f => Resources.Load<TextAsset>(path + System.IO.Path.GetFileNameWithoutExtension(f))),
+				recipes = Files("Recipes/" + book + "/" + System.IO.Path.GetFileName(category)),
 			});
-		}
 		return manager;
 	}
 

@@ -1,7 +1,7 @@
 // The PlayingMobile scene's quests: the quest manager with the quest files under Resources/Quests, the NPC
 // quest window (the hub's questNPCGameObject) with its text, option buttons and drawables, the journal (the
-// hub's questGameObject, which the Quests key opens), the villager who gives the quests, and the player's
-// crafting grid with its recipes (Resources/Recipes), which craft objectives watch and recipe rewards unlock.
+// hub's questGameObject, which the Quests key opens), the villager who gives the quests, and the crafting slots
+// (PlayCrafting.cs) that craft objectives watch.
 using UnityEngine;
 
 public static partial class PlayScene
@@ -54,19 +54,12 @@ public static partial class PlayScene
 		journal.AddComponent<UITable>();
 		journal.AddComponent<UIQuestsStorage>().template = EngineLoop.Asset(JournalEntry).GetComponent<QuestEntry>();
 
-		// The player's crafting grid (2×2, in the bag) and the recipes it knows.
-		var recipes = new GameObject("Recipes").AddComponent<RecipeManager>();
-		recipes.categorizedRecipes.Add(new RecipeManager.CategorizedRecipes { category = InvBaseItem.CreativeCategory.Blocks, recipes = Files("Recipes") });
-		var grid = MenuScene.Child(inventory.invCraftPlayer, "Grid").AddComponent<BasicStorage>();
-		grid.size = 4;
-		var output = MenuScene.Child(inventory.invCraftPlayer, "Output").AddComponent<CraftingOutputSlot>();
-		output.craftSlots = grid;
-		output.recipeManager = recipes;
-		output.inventoryCollector = manager.collector;
-		// Crafting slots by QuestRecipe.Type: the player's own grid.
-		manager.crafts = new[] { output };
+		// Crafting slots by QuestRecipe.Type (PlayCrafting.cs): the player's own grid, the craft table, the furnace, the cauldron.
+		MasterDatabase database = Object.FindObjectOfType<MasterDatabase>();
+		manager.crafts = new[] { inventory.invCraftPlayer.transform.Find("Output").GetComponent<CraftingOutputSlot>(),
+			inventory.invCraftTable.transform.Find("Output").GetComponent<CraftingOutputSlot>(), database.furnaceOutput, database.cauldronOutput };
 		GameObject recipe = EngineLoop.Asset(RecipeDisplay);
-		manager.recipePrefabs = manager.rewardsRecipePrefabs = new[] { recipe };
+		manager.recipePrefabs = manager.rewardsRecipePrefabs = new[] { recipe, recipe, recipe, recipe };
 		quests.SetActive(true);
 
 		// The villager who gives the quests, by the start: the mark over its head shows while it has a quest

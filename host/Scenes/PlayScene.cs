@@ -13,12 +13,12 @@ public static partial class PlayScene
 		BuildHud(camera);
 		BuildCreatures(camera);
 		BuildPlayer(camera);
+		BuildCrafting(camera);
 		BuildQuests(camera);
 		BuildAchievements(camera);
 		BuildSettings(camera);
 		BuildStore(camera);
 		BuildMedia(camera);
-		BuildCrafting(camera);
 		BuildEnvironment(camera);
 		if (player != null) player.SetActive(true);
 	}
