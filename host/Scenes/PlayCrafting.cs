@@ -68,7 +68,7 @@ public static partial class PlayScene
 		hub.recipeBookManager = book.AddComponent<RecipeBookManager>();
 		hub.recipeBookManager.storage = new List<RecipeBookManager.Storage>();
 		GameObject tabs = MenuScene.Child(book, "Tabs");
-		GameObject categoryButton = EngineLoop.Asset(CategoryButton);
+		GameObject categoryButton = EngineLoop.Asset(CategoryTab);
 		GameObject card = EngineLoop.Asset(RecipeCard);
 		string[] books = { "Standard", "Furnace", "Cauldron", "Anvil", "Coloring" };
 		RecipeManager[] managers = { table, furnaceRecipes, cauldronRecipes, anvilRecipes, coloringRecipes };
@@ -224,18 +224,6 @@ public static partial class PlayScene
 		go.AddComponent<SplitforceVariant>();
 		go.AddComponent<NumberExperiment>();
 		go.AddComponent<NumberExperiment>();
-		return go;
-	}
-
-	/// <summary>A category button of the books: its label, a radio checkbox that tells its list when it is chosen.</summary>
-	static GameObject CategoryButton()
-	{
-		var go = new GameObject("Category");
-		go.AddComponent<BoxCollider>();
-		go.AddComponent<UIAutoButtonKey>();
-		go.AddComponent<UICheckbox>();
-		go.AddComponent<UIRadioEvent>();
-		MenuScene.Label(go, "Label", "");
 		return go;
 	}
 
