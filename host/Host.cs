@@ -135,7 +135,9 @@ public static class Host
 					go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
 					EngineLoop.Run(Number(words[words.Length - 1]), Step);
 					go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+					// The finger is lifted: the next touch starts unmoved (a later tap is not taken for a drag).
 					UICamera.currentTouch.pressed = UICamera.currentTouch.dragged = null;
+					UICamera.currentTouch.delta = UICamera.currentTouch.totalDelta = Vector2.zero;
 					EngineLoop.Frame(Step);
 					return true;
 				}
