@@ -40,7 +40,12 @@ public partial class HostTests
 		Assert.Contains("GUI/Settings/General/InvertY/Checked: [x]", Labels());
 		Assert.Contains("GUI/Settings/General/LoadDistance/Label: Load Distance 20", Labels());
 		Assert.Equal(-1f, GameObject.FindWithTag("Player").GetComponent<MouseLook>().yfactor);
-		Do("click GUI/Settings/Resume", "key W 4");
+		// The other switches act on what they set.
+		Do("click GUI/Settings/General/Vibrate", "click GUI/Settings/General/Bob", "click GUI/Settings/General/Creatures");
+		Assert.False(GameObject.FindWithTag("Player").GetComponent<PlayerHealth>().vibrateWhenHit);
+		Assert.False(Camera.main.GetComponent<CameraEffect>().enabled);
+		Assert.False(GameSettings.enableCreatures);
+		Do("click GUI/Settings/General/Creatures", "click GUI/Settings/Resume", "key W 4");
 		Assert.True(UnityEngine.Object.FindObjectOfType<TerrainLoader>().world.ChunkCount < chunks / 2);
 
 		Do("click GUI/hud/Settings", "click GUI/Settings/Menu", "wait 8", "click Menu/Main/Play", "click Menu/Worlds/List/Hill/Play",

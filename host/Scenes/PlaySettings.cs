@@ -110,6 +110,27 @@ public static partial class PlayScene
 		MenuScene.CheckSetting(general, "ShowFPS", "Show FPS", "Show FPS", false, gui, "FPSCounterActive");
 		MenuScene.CheckSetting(general, "Blur", "Blur Behind Windows", "Blur", false, gui, "WindowBlur");
 		MenuScene.CheckSetting(general, "Compass", "Compass", "Compass", true, gui, "EnableComponent");
+		// The rest of the game's switches: dig particles, vibration on a hit, the autosave, the hand tools' sway, the
+		// movable stick, antialiasing, the terrain's pixel correction, the camera's bob, anisotropic filtering, unloading
+		// unused assets (each minute) and the creatures.
+		settings.health = player.GetComponent<PlayerHealth>();
+		settings.cameraEffect = camera.GetComponent<CameraEffect>();
+		settings.antialiasPostEffect = camera.AddComponent<AntialiasingAsPostEffect>();
+		settings.pixelCorrection = camera.AddComponent<RepairVoxelTerrainRT>();
+		var unload = gui.AddComponent<UnloadResources>();
+		unload.unloadEvery = 60f;
+		unload.settings = settings;
+		MenuScene.CheckSetting(general, "DigParticles", "Dig Particles", "Dig Particles", true, gui, "DigParticles");
+		MenuScene.CheckSetting(general, "Vibrate", "Vibrate", "Vibrate", true, gui, "Vibrate");
+		MenuScene.CheckSetting(general, "AutoSave", "Auto Save", "Auto Save", true, gui, "AutoSaveActive");
+		MenuScene.CheckSetting(general, "ToolsTilt", "Hand Tools Tilt", "Hand Tools Tilt", true, gui, "HandToolsTilt");
+		MenuScene.CheckSetting(general, "DynamicJoystick", "Dynamic Joystick", "Dynamic Joystick", true, gui, "DinamicJoy");
+		MenuScene.CheckSetting(general, "Antialias", "Antialiasing", "Antialias", false, gui, "Antialias");
+		MenuScene.CheckSetting(general, "PixelCorrection", "Pixel Correction", "Pixel Correction", false, gui, "PixelCorrection");
+		MenuScene.CheckSetting(general, "Bob", "Camera Bob", "Camera Bob", true, gui, "EnableBob");
+		MenuScene.CheckSetting(general, "Anisotropic", "Anisotropic Filtering", "Anisotropic", false, gui, "Anisotropic");
+		MenuScene.CheckSetting(general, "UnloadAssets", "Unload Assets", "Unload Assets", false, gui, "UnloadAssets");
+		MenuScene.CheckSetting(general, "Creatures", "Creatures", "Creatures", true, gui, "EnableCreatures");
 
 		// The controls page: how the player moves and looks, the tilt, the look stick's speed, a key of the keyboard.
 		MenuScene.ChoiceSetting(controls, preferences, "Move", "Move Controls", "Joy", gui, "MoveControls", "Joystick=Joy", "Cross=Cross");
