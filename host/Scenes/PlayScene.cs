@@ -20,6 +20,7 @@ public static partial class PlayScene
 		BuildStore(camera);
 		BuildMedia(camera);
 		BuildEnvironment(camera);
+		BuildBlocks(camera);
 		if (player != null) player.SetActive(true);
 	}
 
@@ -38,6 +39,8 @@ public static partial class PlayScene
 	/// <summary>The quest manager, its windows, the villager who gives the quests and the crafting grid (PlayQuests.cs).</summary>
 	static partial void BuildQuests(GameObject camera);
 
+	/// <summary>Placing, liquids, special tools, plants, beds and using blocks (PlayBlocks.cs).</summary>
+	static partial void BuildBlocks(GameObject camera);
 	/// <summary>The achievement manager, its window and the HUD's achievements button (PlayAchievements.cs).</summary>
 	static partial void BuildAchievements(GameObject camera);
 

@@ -41,7 +41,7 @@ namespace Blocksters.Terrain.chunk
 		public static readonly BlockType JungleFlower = Add("Jungle Flower", false, true, BlockType.DigSound.Grass, 3, 3, 3);
 		public static readonly BlockType CocoBean = Add("Coco Bean", false, true, BlockType.DigSound.Grass, 3, 3, 3);
 		public static readonly BlockType Apple = Add("Apple", false, true, BlockType.DigSound.Grass, 3, 3, 3);
-		public static readonly BlockType Wheat = Add("Wheat", false, true, BlockType.DigSound.Grass, 3, 3, 3);
+		public static readonly BlockType Wheat = Add("Wheat", false, false, BlockType.DigSound.Grass, 3, 3, 3);
 		public static readonly BlockType Cactus = Add("Cactus", true, true, BlockType.DigSound.Grass, 1, 2, 1);
 		public static readonly BlockType Paraffin = Add("Paraffin", true, true, BlockType.DigSound.Plastic, 1, 1, 1);
 		public static readonly BlockType Water = Add("Water", false, false, BlockType.DigSound.NONE, 0, 0, 0);
@@ -58,13 +58,18 @@ namespace Blocksters.Terrain.chunk
 		public static readonly BlockType Anvil = Add("Anvil", true, true, BlockType.DigSound.Stone, 1, 0.2f, 0.2f);
 		public static readonly BlockType TNT = Add("TNT", true, true, BlockType.DigSound.Normal, 2, 2, 2);
 		public static readonly BlockType Ladder = Add("Ladder", false, true, BlockType.DigSound.Wood, 2, 3, 1);
-		public static readonly BlockType WoodDoor = Add("Wood Door", true, true, BlockType.DigSound.Wood, 2, 3, 1);
+		public static readonly BlockType WoodDoor = Add("Wood Door", false, true, BlockType.DigSound.Wood, 2, 3, 1);
 		public static readonly BlockType Fence = Add("Fence", true, true, BlockType.DigSound.Wood, 2, 3, 1);
 		public static readonly BlockType Pipe = Add("Pipe", true, true, BlockType.DigSound.Normal, 2, 1, 1);
 		public static readonly BlockType ElectricPipe = Add("Electric Pipe", true, true, BlockType.DigSound.Normal, 2, 1, 1);
 		public static readonly BlockType Wood = Add("Wood", true, true, BlockType.DigSound.Wood, 1, 3, 1);
 		public static readonly BlockType Brick = Add("Brick", true, true, BlockType.DigSound.Stone, 1, 0.2f, 0.2f);
 		public static readonly BlockType Clay = Add("Clay", true, true, BlockType.DigSound.Clay, 1, 1, 3);
+		public static readonly BlockType Generator = Add("Generator", true, true, BlockType.DigSound.Normal, 2, 1, 1);
+		/// <summary>The saplings that the plant placers plant, each named after its plant ("Oak Sapling").</summary>
+		public static readonly BlockType[] Saplings = Array.ConvertAll(
+			new[] { "Acacia", "Apple", "Baobab", "Birch", "Jungle Bush", "Jungle Tree", "Oak", "Palm", "Pine", "Poplar", "Spruce" },
+			plant => Add(plant + " Sapling", false, true, BlockType.DigSound.Grass, 3, 3, 3));
 
 		static BlockTypes()
 		{
@@ -80,6 +85,7 @@ namespace Blocksters.Terrain.chunk
 				t.model = t.id;
 			}
 			WoodDoor.shape = BlockType.Shape.Door;
+			WoodDoor.model = WoodDoor.id;
 			foreach (BlockType t in table) {
 				t.connectToFence = t.solid && t.shape == BlockType.Shape.Cube && t != Unknown;
 				t.HasParticles = t.diggable;
