@@ -20,7 +20,7 @@ public class CraftingTests : PlayTest
 
 	InventoryCollector Collector { get { return GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>(); } }
 
-	/// <summary>The player taps a block of the kind, as UseBlock does (issue 12 joins the taps on blocks).</summary>
+	/// <summary>What a tap on a block of the kind sends the hub (UseBlock).</summary>
 	void Use(string window, int x)
 	{
 		Inventory.Instance.SendMessage(window, new BlockHit(terrain.world[x, 1, 0], new Blocksters.MathLib.Vector3i(x, 1, 0)));
