@@ -8,11 +8,11 @@ public abstract class PlayTest : EngineTest
 	protected GameObject player;
 
 	/// <summary>Builds the scene on a world of that seed, lets the test set what the scene file would hold (before the first frame), and plays 3 s.</summary>
-	protected void Play(System.Action beforeStart = null, string seed = "flat")
+	protected void Play(System.Action beforeStart = null, string seed = "flat", WorldMode mode = WorldMode.Survival)
 	{
 		Host.LoadInputSettings();
 		CharPrefs.Load("Tester");
-		TerrainLoader.GlobalPersistence = new GameObject("Worlds").AddComponent<WorldManager>().Create("Test", seed, WorldMode.Survival);
+		TerrainLoader.GlobalPersistence = new GameObject("Worlds").AddComponent<WorldManager>().Create("Test", seed, mode);
 		// A world made now, as the menu makes it (another test may have opened an older one).
 		TerrainLoader.GlobalPersistence.Save("version", "2");
 		EngineLoop.RegisterScene("PlayingMobile", PlayScene.Build);

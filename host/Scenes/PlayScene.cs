@@ -13,6 +13,7 @@ public static partial class PlayScene
 		BuildHud(camera);
 		BuildCreatures(camera);
 		BuildPlayer(camera);
+		BuildCrafting(camera);
 		BuildQuests(camera);
 		BuildAchievements(camera);
 		BuildSettings(camera);
@@ -51,6 +52,9 @@ public static partial class PlayScene
 
 	/// <summary>The photo button and the picture window (PlayMedia.cs).</summary>
 	static partial void BuildMedia(GameObject camera);
+
+	/// <summary>The crafting grids, furnace, cauldron, anvil and colouring block, the recipe and creative books (PlayCrafting.cs).</summary>
+	static partial void BuildCrafting(GameObject camera);
 
 	/// <summary>The sky and its day and night, the weather, the music and the texture packs (PlayEnvironment.cs).</summary>
 	static partial void BuildEnvironment(GameObject camera);
