@@ -1,8 +1,9 @@
 // The PlayingMobile scene's weapons and tools in hand: the bare hand and the swords hit the creature in front, the bow
 // shoots arrows from the bag (plain, explosive, teleporting), the gun shoots bullets, the staffs spend mana to hurt a
 // creature or heal the player, a dragon breathes fire; the radar shows the points around the player, the candle burns,
-// the submarine lets the player breathe under water on fuel, a ticket is used up. Each is the tool of its item (PlayScene.Tool), with blank art.
-// The HUD shows the cooldown of the tool that waits (GUI/hud/Cooldown) and the buttons of the tools that have one.
+// the submarine lets the player breathe under water on fuel, a ticket is used up. Each is the tool of its item
+// (PlayScene.Tool), with blank art. The HUD shows the cooldown of the tool that waits (GUI/hud/Cooldown) and the buttons
+// of the tools that have one.
 using UnityEngine;
 
 public static partial class PlayScene
