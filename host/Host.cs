@@ -12,7 +12,7 @@ public static class Host
 	/// <summary>Game time of one frame.</summary>
 	public const float Step = 1f / 30f;
 
-	public const string Usage = "commands: click [right|middle] <object path> | type <object path> <text> | key <KeyCode> [seconds] | mouse <dx> <dy> [wheel] | button <text> | slide <object path> <0..1> | drag <object path> <dx> <dy> <seconds> | touch <x> <y> <dx> <dy> <seconds> | tilt <x> <y> <z> | wait <seconds> | labels | where | creatures | quit";
+	public const string Usage = "commands: click [right|middle] <object path> | hold <seconds> <object path> | type <object path> <text> | key <KeyCode> [seconds] | mouse <dx> <dy> [wheel] | button <text> | slide <object path> <0..1> | drag <object path> <dx> <dy> <seconds> | touch <x> <y> <dx> <dy> <seconds> | tilt <x> <y> <z> | wait <seconds> | labels | where | creatures | block <x> <y> <z> | quit";
 
 	static void Main(string[] args)
 	{
@@ -61,6 +61,22 @@ public static class Host
 					UICamera.currentTouchID = -1 - button;
 					Tap(go);
 					UICamera.currentTouchID = -1;
+					EngineLoop.Frame(Step);
+					return true;
+				}
+			case "hold":
+				{
+					// A press held on the object for that long (NGUI's OnPress(true), frames with the touch on it), then let go
+					// (OnPress(false), OnClick).
+					if (words.Length < 3) { output.WriteLine(Usage); return true; }
+					GameObject go = Find(rest.Substring(words[1].Length).Trim(), output);
+					if (go == null) return true;
+					UICamera.currentTouch.current = UICamera.currentTouch.pressed = go;
+					go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+					EngineLoop.Run(Number(words[1]), Step);
+					go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+					go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+					UICamera.currentTouch.pressed = null;
 					EngineLoop.Frame(Step);
 					return true;
 				}
@@ -119,7 +135,9 @@ public static class Host
 					go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
 					EngineLoop.Run(Number(words[words.Length - 1]), Step);
 					go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+					// The finger is lifted: the next touch starts unmoved (a later tap is not taken for a drag).
 					UICamera.currentTouch.pressed = UICamera.currentTouch.dragged = null;
+					UICamera.currentTouch.delta = UICamera.currentTouch.totalDelta = Vector2.zero;
 					EngineLoop.Frame(Step);
 					return true;
 				}
@@ -188,6 +206,16 @@ public static class Host
 							+ (player != null ? ", " + Vector3.Distance(at, player.transform.position).ToString("F1", CultureInfo.InvariantCulture) + " m away" : "")
 							+ ", health " + Mathf.FloorToInt(creature.curHealth) + "/" + Mathf.FloorToInt(creature.maxHealth) + (creature.IsDead() ? ", dead" : ""));
 					}
+					return true;
+				}
+			case "block":
+				{
+					// What the view shows at a place of the world: the block there, with its data (colour, facing, growth).
+					TerrainLoader terrain = UnityEngine.Object.FindObjectOfType<TerrainLoader>();
+					if (words.Length < 4 || terrain == null || terrain.world == null) { output.WriteLine(Usage); return true; }
+					int x = (int)Number(words[1]), y = (int)Number(words[2]), z = (int)Number(words[3]);
+					Blocksters.Terrain.chunk.Block block = terrain.world[x, y, z];
+					output.WriteLine(block.type.name + " at (" + x + ", " + y + ", " + z + "), data " + block.data);
 					return true;
 				}
 			case "key":

@@ -6,7 +6,8 @@ using Xunit;
 
 public class CreatureTests : PlayTest
 {
-	static Health[] Creatures() { return Object.FindObjectsOfType<Health>(); }
+	/// <summary>The creatures that the manager holds.</summary>
+	static Health[] Creatures() { return Object.FindObjectOfType<MOBManagement>().GetComponentsInChildren<Health>(); }
 
 	/// <summary>No creatures come by themselves (the test brings its own).</summary>
 	static void Quiet() { Object.FindObjectOfType<MOBManagement>().spawnMobs = false; }

@@ -142,7 +142,7 @@ public class PlayerTests : PlayTest
 			low = Mathf.Min(low, eye.localPosition.y);
 			high = Mathf.Max(high, eye.localPosition.y);
 		}
-		Assert.True(GameObject.Find("GUI/tools/Hand Torch/Hand").animation.IsPlaying("Walk"));
+		Assert.True(Inventory.Instance.tools.transform.Find("Hand Torch/Hand").animation.IsPlaying("Walk"));
 		EngineLoop.SetKey(KeyCode.W, false);
 		Assert.True(high - low > 0.002f);
 		EngineLoop.Run(2f);

@@ -2,7 +2,7 @@
  * The scene object of one loaded chunk (TerrainLoader's chunkPrefab). Load places it at the
  * chunk's world origin and keeps the chunk it shows, so the mob manager can be told which chunk
  * was dropped; Clear lets go of it before the object is pooled for another chunk. Nothing is
- * drawn here, so the mesh the renderer built is not kept. A model block (a chest...) whose model
+ * drawn here, so the mesh the renderer built is not kept. A model or door block (a chest...) whose model
  * has a prefab in models gets a copy of it at its place, as its part of the chunk.
  */
 using System.Collections.Generic;
@@ -27,7 +27,7 @@ public class ChunkLoader : MonoBehaviour
 		transform.position = new Vector3(x, y, z);
 		for (int i = 0; i < chunk.blocks.Length; i++) {
 			BlockType type = chunk.blocks[i].type;
-			if (type.shape == BlockType.Shape.Model && type.model < models.Length && models[type.model] != null) {
+			if ((type.shape == BlockType.Shape.Model || type.shape == BlockType.Shape.Door) && type.model < models.Length && models[type.model] != null) {
 				Vector3 at = new Vector3(x + (i & Chunk.Mask), y + (i >> (2 * Chunk.LogSize)), z + ((i >> Chunk.LogSize) & Chunk.Mask));
 				GameObject model = (GameObject)Instantiate(models[type.model], at + Vector3.one * 0.5f, Quaternion.identity);
 				model.transform.parent = transform;

@@ -42,12 +42,12 @@ public static partial class PlayScene
 			new MOBManagement.MobSpec { MaxLight = dark, maxCount = 2 },                // Ghost
 			new MOBManagement.MobSpec { resource = MOBManagement.ResourceType.PetPrefabs }, // Dog
 		};
-		EngineLoop.RegisterPrefab("MobsPrefabs/HUMMINGBIRD", () => Creature("HUMMINGBIRD", BehaviourController.LibraryType.Byrds, "Bird", BehaviourController.MobType.Animal, 60f, 0f, 20));
+		EngineLoop.RegisterPrefab("MobsPrefabs/HUMMINGBIRD", () => Wild(Creature("HUMMINGBIRD", BehaviourController.LibraryType.Byrds, "Bird", BehaviourController.MobType.Animal, 60f, 0f, 20)));
 		EngineLoop.RegisterPrefab("MobsPrefabs/Zombie", Zombie);
-		EngineLoop.RegisterPrefab("MobsPrefabs/Deer", () => Creature("Deer", BehaviourController.LibraryType.Countryside, "Farm", BehaviourController.MobType.Animal, 100f, 0f, 30));
-		EngineLoop.RegisterPrefab("MobsPrefabs/Horse", () => Creature("Horse", BehaviourController.LibraryType.Terrestrial, "Passive", BehaviourController.MobType.Animal, 150f, 0f, 30));
+		EngineLoop.RegisterPrefab("MobsPrefabs/Deer", () => Wild(Creature("Deer", BehaviourController.LibraryType.Countryside, "Farm", BehaviourController.MobType.Animal, 100f, 0f, 30)));
+		EngineLoop.RegisterPrefab("MobsPrefabs/Horse", () => Wild(Creature("Horse", BehaviourController.LibraryType.Terrestrial, "Passive", BehaviourController.MobType.Animal, 150f, 0f, 30)));
 		EngineLoop.RegisterPrefab("MobsPrefabs/Wizard", Wizard);
-		EngineLoop.RegisterPrefab("MobsPrefabs/Ghost", () => Creature("Ghost", BehaviourController.LibraryType.Fantasy, "Teleporter", BehaviourController.MobType.Enemy, 150f, 40f, 80));
+		EngineLoop.RegisterPrefab("MobsPrefabs/Ghost", () => Wild(Creature("Ghost", BehaviourController.LibraryType.Fantasy, "Teleporter", BehaviourController.MobType.Enemy, 150f, 40f, 80)));
 		EngineLoop.RegisterPrefab("PetPrefabs/Dog", Dog);
 
 		// Where each kind lives, by Biome: the cold lands (tundra, taiga, boreal forest) have deer and horses by
@@ -82,16 +82,15 @@ public static partial class PlayScene
 		EngineLoop.RegisterPrefab("Eyes", () => new GameObject("Eyes"));
 	}
 
-	/// <summary>The hub's name window (petNameWindow), which names a new pet: its title, the name typed, and OK, whose
-	/// message for a pet goes to the pet names (PlayStore.cs adds the window's bed and coupon messages).</summary>
+	/// <summary>The hub's name window (PlayStore.cs builds it), which names a new pet: its OK sends the name typed to the
+	/// pet names.</summary>
 	static void BuildPetName(PetNames names)
 	{
 		Inventory hub = GameObject.FindWithTag("Settings").GetComponent<Inventory>();
-		hub.petNameTitle = MenuScene.Label(hub.petNameWindow, "Title", "");
-		var input = MenuScene.Child(hub.petNameWindow, "Name").AddComponent<UIInput>();
-		input.label = names.petInputLabel = hub.petNameWindowLabel = MenuScene.Label(input.gameObject, "Label", "");
-		GameObject ok = MenuScene.Button(hub.petNameWindow, "OK", "OK", names.gameObject, "OnChangePetName");
-		hub.petNameMessage = ok.GetComponent<UIButtonMessage>();
+		BuildNameWindow(hub);
+		names.petInputLabel = hub.petNameWindowLabel;
+		hub.petNameMessage.target = names.gameObject;
+		hub.petNameMessage.functionName = "OnChangePetName";
 	}
 
 	/// <summary>The hub's pet inventory window (invPetInventory, with invPetStorage in it): the pet's slots beside the bag,
@@ -177,10 +176,9 @@ public static partial class PlayScene
 		return effect;
 	}
 
-	/// <summary>A creature prefab named after its kind, run by the given tree of the given library: its health (scaled
-	/// by its level, MobLvl) with bar, figures, name and hit figures, the experience it gives, its bite, its death, its
-	/// sounds and the food it drops.</summary>
-	static GameObject Creature(string name, BehaviourController.LibraryType library, string tree, BehaviourController.MobType type, float health, float damage, int experience)
+	/// <summary>A creature prefab named after its kind, run by the given tree of the given library: its health with bar,
+	/// figures, name and hit figures, the experience it gives, its bite, its death and its sounds.</summary>
+	public static GameObject Creature(string name, BehaviourController.LibraryType library, string tree, BehaviourController.MobType type, float health = 20f, float damage = 0f, int experience = 0)
 	{
 		var body = new GameObject(name);
 		body.tag = type.ToString();
@@ -194,8 +192,6 @@ public static partial class PlayScene
 		life.HPLabel = MenuScene.Child(body, "HP").AddComponent<UILabel>();
 		life.NameLabel = MenuScene.Child(body, "Name").AddComponent<UILabel>();
 		life.hitLable = EngineLoop.Asset(HitFigure);
-		life.loot = new[] { new Health.LootDrop { prefab = EngineLoop.Asset(() => LootPrefab("Food")) } };
-		life.loot = type == BehaviourController.MobType.Pet ? new Health.LootDrop[0] : life.loot;
 		body.AddComponent<AICharacterMotor>().rotationSpeed = 5f;
 		var behaviour = body.AddComponent<BehaviourController>();
 		behaviour.libraryType = library;
@@ -207,7 +203,15 @@ public static partial class PlayScene
 		behaviour.dieEffect = EngineLoop.Asset(() => Effect("Die", 1f, false));
 		body.AddComponent<AudioSource>();
 		body.AddComponent<MobsSoundController>().sounds = new[] { new AudioClip { name = name + " Sound", length = 1f } };
-		if (type != BehaviourController.MobType.Pet) body.AddComponent<MobLvl>();
+		return body;
+	}
+
+	/// <summary>A wild kind: its strength, size and experience grow with its level (its distance from the world's middle),
+	/// and it drops food.</summary>
+	static GameObject Wild(GameObject body)
+	{
+		body.AddComponent<MobLvl>();
+		body.GetComponent<Health>().loot = new[] { new Health.LootDrop { prefab = EngineLoop.Asset(() => LootPrefab("Food")) } };
 		return body;
 	}
 
@@ -258,7 +262,7 @@ public static partial class PlayScene
 	/// <summary>The hostile one of night and the dark: it burns in daylight.</summary>
 	static GameObject Zombie()
 	{
-		GameObject body = Creature("Zombie", BehaviourController.LibraryType.Terrestrial, "Hostile", BehaviourController.MobType.Enemy, 200f, 50f, 50);
+		GameObject body = Wild(Creature("Zombie", BehaviourController.LibraryType.Terrestrial, "Hostile", BehaviourController.MobType.Enemy, 200f, 50f, 50));
 		var burn = body.AddComponent<DieAtNight>();
 		burn.MaxLight = new Color32(64, 64, 64, 255);
 		burn.fireEffect = EngineLoop.Asset(() => Effect("Burning", 0f, true));
@@ -269,7 +273,7 @@ public static partial class PlayScene
 	/// fireballs from its hand; it speaks as it goes.</summary>
 	static GameObject Wizard()
 	{
-		GameObject body = Creature("Wizard", BehaviourController.LibraryType.Fantasy, "Wizard", BehaviourController.MobType.Enemy, 300f, 60f, 150);
+		GameObject body = Wild(Creature("Wizard", BehaviourController.LibraryType.Fantasy, "Wizard", BehaviourController.MobType.Enemy, 300f, 60f, 150));
 		var behaviour = body.GetComponent<BehaviourController>();
 		behaviour.attackRange = 4f;
 		behaviour.fireball.fireBalls = new[] { EngineLoop.Asset(Fireball) };

@@ -12,12 +12,16 @@ public static partial class PlayScene
 		BuildWorld(camera);
 		BuildHud(camera);
 		BuildCreatures(camera);
+		BuildPlayer(camera);
+		BuildCrafting(camera);
 		BuildQuests(camera);
+		BuildAchievements(camera);
 		BuildSettings(camera);
 		BuildStore(camera);
 		BuildMedia(camera);
 		BuildEnvironment(camera);
-		BuildPlayer(camera);
+		BuildBlocks(camera);
+		BuildCombat(camera);
 		if (player != null) player.SetActive(true);
 	}
 
@@ -33,8 +37,13 @@ public static partial class PlayScene
 	/// <summary>The creatures' manager (PlayCreatures.cs).</summary>
 	static partial void BuildCreatures(GameObject camera);
 
-	/// <summary>The quest manager and the NPC quest window (PlayQuests.cs).</summary>
+	/// <summary>The quest manager, its windows, the villager who gives the quests and the crafting grid (PlayQuests.cs).</summary>
 	static partial void BuildQuests(GameObject camera);
+
+	/// <summary>Placing, liquids, special tools, plants, beds and using blocks (PlayBlocks.cs).</summary>
+	static partial void BuildBlocks(GameObject camera);
+	/// <summary>The achievement manager, its window and the HUD's achievements button (PlayAchievements.cs).</summary>
+	static partial void BuildAchievements(GameObject camera);
 
 	/// <summary>The settings window, the controls, the pause menu, the notices and the HUD (PlaySettings.cs).</summary>
 	static partial void BuildSettings(GameObject camera);
@@ -44,8 +53,14 @@ public static partial class PlayScene
 	/// <summary>The photo button and the picture window (PlayMedia.cs).</summary>
 	static partial void BuildMedia(GameObject camera);
 
+	/// <summary>The crafting grids, furnace, cauldron, anvil and colouring block, the recipe and creative books (PlayCrafting.cs).</summary>
+	static partial void BuildCrafting(GameObject camera);
+
 	/// <summary>The sky and its day and night, the weather, the music and the texture packs (PlayEnvironment.cs).</summary>
 	static partial void BuildEnvironment(GameObject camera);
 	/// <summary>The player's attributes, health, experience and skills, and the camera's feedback (PlayPlayer.cs).</summary>
 	static partial void BuildPlayer(GameObject camera);
+
+	/// <summary>The weapons and tools in hand: swords, bow, gun, staffs, radar, candle, submarine, ticket (PlayCombat.cs).</summary>
+	static partial void BuildCombat(GameObject camera);
 }
