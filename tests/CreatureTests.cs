@@ -145,6 +145,16 @@ public class CreatureTests : PlayTest
 		EngineLoop.Run(0.6f);
 		Vector3 facing = ghost.GetComponent<AICharacterMotor>().lookat * Vector3.forward;
 		Assert.True(Vector3.Dot(facing, Vector3.right) > 0.99f);
+
+		// A pet left far behind comes to the player's side (its first name window closed), facing the player.
+		GameObject dog = (GameObject)Object.Instantiate(Resources.Load<GameObject>("PetPrefabs/Dog"), player.transform.position + new Vector3(0f, 0f, -40f), Quaternion.identity);
+		dog.transform.parent = Object.FindObjectOfType<MOBManagement>().transform;
+		Host.Command("click GUI/petNameWindow/OK", new System.IO.StringWriter());
+		for (int i = 0; i < 60 && Vector3.Distance(dog.transform.position, player.transform.position) > 10f; i++) EngineLoop.Run(1f / 30f);
+		Vector3 toPlayer = player.transform.position - dog.transform.position;
+		toPlayer.y = 0f;
+		facing = dog.GetComponent<AICharacterMotor>().lookat * Vector3.forward;
+		Assert.True(Vector3.Dot(facing, toPlayer.normalized) > 0.99f);
 	}
 
 	/// <summary>The coroutines the engine runs for an object's script.</summary>

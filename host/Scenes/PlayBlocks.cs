@@ -178,7 +178,8 @@ public static partial class PlayScene
 			var piece = new GameObject("Pipe Piece");
 			piece.tag = "Pipe";
 			piece.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
-			MenuScene.Child(piece, "Axis").AddComponent<PipeOrientation>();
+			// Its axis sits on the piece that the elevator finds by its tag.
+			piece.AddComponent<PipeOrientation>();
 			return piece;
 		});
 		return pipe;

@@ -41,14 +41,16 @@ public static partial class PlayScene
 			new MOBManagement.MobSpec { MaxLight = dark, maxCount = 1 },                // Wizard
 			new MOBManagement.MobSpec { MaxLight = dark, maxCount = 2 },                // Ghost
 			new MOBManagement.MobSpec { resource = MOBManagement.ResourceType.PetPrefabs }, // Dog
+			new MOBManagement.MobSpec { resource = MOBManagement.ResourceType.PetPrefabs }, // Mech
 		};
 		EngineLoop.RegisterPrefab("MobsPrefabs/HUMMINGBIRD", () => Wild(Creature("HUMMINGBIRD", BehaviourController.LibraryType.Byrds, "Bird", BehaviourController.MobType.Animal, 60f, 0f, 20)));
 		EngineLoop.RegisterPrefab("MobsPrefabs/Zombie", Zombie);
 		EngineLoop.RegisterPrefab("MobsPrefabs/Deer", () => Wild(Creature("Deer", BehaviourController.LibraryType.Countryside, "Farm", BehaviourController.MobType.Animal, 100f, 0f, 30)));
-		EngineLoop.RegisterPrefab("MobsPrefabs/Horse", () => Wild(Creature("Horse", BehaviourController.LibraryType.Terrestrial, "Passive", BehaviourController.MobType.Animal, 150f, 0f, 30)));
+		EngineLoop.RegisterPrefab("MobsPrefabs/Horse", () => Mounted<Mount>(Wild(Creature("Horse", BehaviourController.LibraryType.Terrestrial, "Passive", BehaviourController.MobType.Animal, 150f, 0f, 30))));
 		EngineLoop.RegisterPrefab("MobsPrefabs/Wizard", Wizard);
 		EngineLoop.RegisterPrefab("MobsPrefabs/Ghost", () => Wild(Creature("Ghost", BehaviourController.LibraryType.Fantasy, "Teleporter", BehaviourController.MobType.Enemy, 150f, 40f, 80)));
-		EngineLoop.RegisterPrefab("PetPrefabs/Dog", Dog);
+		EngineLoop.RegisterPrefab("PetPrefabs/Dog", () => Pet("Dog", PetNames.Type.Dog, "Pet"));
+		EngineLoop.RegisterPrefab("PetPrefabs/Mech", Mech);
 
 		// Where each kind lives, by Biome: the cold lands (tundra, taiga, boreal forest) have deer and horses by
 		// day, zombies, a wizard and ghosts by night; the warm ones (elven forest and space, rain forest, desert,
@@ -70,6 +72,7 @@ public static partial class PlayScene
 		BuildPetName(tools.GetComponent<PetNames>());
 		BuildPetInventory();
 		BuildSummoners(manager);
+		BuildRiding(mobs);
 		var eatSounds = new GameObject("EatSounds");
 		eatSounds.tag = "EatSounds";
 		eatSounds.AddComponent<AudioSource>();
@@ -138,12 +141,23 @@ public static partial class PlayScene
 		dog.revivalSpeedUp = revive;
 		dog.revivalMinutes = 1;
 		dog.revivalCost = 2;
+
+		// The mech, a pet that can be ridden; the boat and the car; the elevator, put on an electric pipe looked at.
+		Summoner<Summoner>(Tool("Mech Egg", out hand), hand, AutoLoadResource.ResourceType.PetPrefabs, "Mech", summon, icon, active);
+		Summoner<Summoner>(Tool("Boat", out hand), hand, AutoLoadResource.ResourceType.Vehicles, "Boat", summon, icon, active);
+		Summoner<Summoner>(Tool("Car", out hand), hand, AutoLoadResource.ResourceType.Vehicles, "Car", summon, icon, active);
+		Summoner<ElevatorSummoner, ElevatorPlacer>(Tool("Elevator", out hand), hand, AutoLoadResource.ResourceType.Vehicles, "Elevator", summon, icon, active);
 	}
 
 	static T Summoner<T>(GameObject tool, GameObject hand, AutoLoadResource.ResourceType type, string prefab, GameObject button, UISlicedSprite icon, UISlicedSprite active) where T : Summoner
 	{
+		return Summoner<T, SpawnPlacer>(tool, hand, type, prefab, button, icon, active);
+	}
+
+	static T Summoner<T, P>(GameObject tool, GameObject hand, AutoLoadResource.ResourceType type, string prefab, GameObject button, UISlicedSprite icon, UISlicedSprite active) where T : Summoner where P : SpawnPlacer
+	{
 		tool.AddComponent<MeshRenderer>();
-		var placer = tool.AddComponent<SpawnPlacer>();
+		var placer = tool.AddComponent<P>();
 		InventoryCollector collector = player.transform.Find("Inventory").GetComponent<InventoryCollector>();
 		placer.collector = collector;
 		placer.equipment = collector.equipment;
@@ -182,6 +196,8 @@ public static partial class PlayScene
 	{
 		var body = new GameObject(name);
 		body.tag = type.ToString();
+		// A pet is on the layer that a tap reaches (Use: its inventory opens), which weapons pass by; the others are hit.
+		if (type == BehaviourController.MobType.Pet) body.layer = 29;
 		body.AddComponent<CharacterController>();
 		body.AddComponent<AABBCharacterController>();
 		Health life = type == BehaviourController.MobType.Pet ? body.AddComponent<PetHealth>() : body.AddComponent<Health>();
@@ -218,17 +234,19 @@ public static partial class PlayScene
 	/// <summary>The pet: it follows the player (and comes to the player's side when far), fights what is near, picks up
 	/// loot into its own inventory, gains experience and levels, gets hungry and eats food, speaks, answers to its name and
 	/// opens its inventory when tapped.</summary>
-	static GameObject Dog()
+	static GameObject Pet(string name, PetNames.Type type, string tree)
 	{
-		GameObject body = Creature("Dog", BehaviourController.LibraryType.Pets, "Pet", BehaviourController.MobType.Pet, 100f, 10f, 0);
+		GameObject body = Creature(name, BehaviourController.LibraryType.Pets, tree, BehaviourController.MobType.Pet, 100f, 10f, 0);
 		GameObject bag = MenuScene.Child(body, "PetInv");
 		bag.tag = "PetInv";
+		// The reach of its pickup, which rays pass through (Ignore Raycast).
+		bag.layer = 2;
 		var reach = bag.AddComponent<SphereCollider>();
 		reach.isTrigger = true;
 		reach.radius = 1f;
 		bag.AddComponent<Rigidbody>().isKinematic = true;
 		var storage = bag.AddComponent<InventoryStorage>();
-		storage.storageName = "Dog";
+		storage.storageName = name;
 		storage.size = 9;
 		var collector = bag.AddComponent<InventoryCollector>();
 		collector.storage = new System.Collections.Generic.List<ItemStorage> { storage };
@@ -240,7 +258,7 @@ public static partial class PlayScene
 		experience.label = MenuScene.Child(body, "Level").AddComponent<UILabel>();
 		experience.levelUpEffect = EngineLoop.Asset(() => Effect("Level Up", 1f, true));
 		var hunger = body.AddComponent<Hunger>();
-		hunger.type = PetNames.Type.Dog;
+		hunger.type = type;
 		hunger.maxHunger = 100f;
 		hunger.hungerPerSec = 0.2f;
 		hunger.hungerBarObject = MenuScene.Child(body, "Hunger");
@@ -253,9 +271,134 @@ public static partial class PlayScene
 		speech.hungerSpeak = new[] { "I could eat.", "I am hungry!", "Food, please!" };
 		speech.lvlUp = new[] { "I am stronger now!" };
 		var button = body.AddComponent<PetInventoryButton>();
-		button.type = PetNames.Type.Dog;
+		button.type = type;
 		button.petInventory = storage;
 		button.nameLabel = body.GetComponent<Health>().NameLabel;
+		return body;
+	}
+
+	/// <summary>Riding: the saddle in hand mounts the creature tapped (left button) that can be ridden; a tap on a vehicle or
+	/// an elevator boards it. The player's keys then steer what is ridden (an elevator: W and S along its pipe, Space
+	/// stops it), and the Unmount key (X) or the HUD's unmount button (GUI/UnmountButton) gets off.</summary>
+	static void BuildRiding(GameObject mobs)
+	{
+		Inventory hub = GameObject.FindWithTag("Settings").GetComponent<Inventory>();
+		InventoryCollector collector = player.transform.Find("Inventory").GetComponent<InventoryCollector>();
+		GameObject hand;
+		var saddle = Tool("Saddle", out hand).AddComponent<Saddle>();
+		// Held, a tap on a pet saddles it rather than open its inventory (PetInventoryButton).
+		saddle.tag = "Weapon";
+		saddle.collector = collector;
+		saddle.handTool = hand;
+		saddle.terrain = Object.FindObjectOfType<MasterDatabase>().terrain;
+		// It reaches the creatures (the default layer) as well as what a tap reaches.
+		saddle.hitLayers = saddle.hitLayers | 1;
+
+		var mounted = player.AddComponent<PlayerMounted>();
+		mounted.tools = new PlayerMounted.HandTools[0];
+		mounted.button = hub.UnmountButton;
+		hub.UnmountButton.AddComponent<BoxCollider>();
+		MenuScene.Label(hub.UnmountButton, "Label", "Unmount");
+		var unmount = hub.UnmountButton.AddComponent<UIButtonMessage>();
+		unmount.target = mobs;
+		unmount.functionName = "UnMount";
+		unmount.includeChildren = true;
+
+		hub.ElevatorButtons = MenuScene.Child(hub.hud, "Elevator").AddComponent<ElevatorActions>();
+		hub.ElevatorButtons.moga = hub.moga;
+		foreach (string move in new[] { "MoveForward", "MoveBackward", "Stop" })
+			MenuScene.Button(hub.ElevatorButtons.gameObject, move, move, hub.ElevatorButtons.gameObject, move);
+		hub.ElevatorButtons.gameObject.SetActive(false);
+
+		EngineLoop.RegisterPrefab("Vehicles/Boat", Boat);
+		EngineLoop.RegisterPrefab("Vehicles/Car", Car);
+		EngineLoop.RegisterPrefab("Vehicles/Elevator", Elevator);
+	}
+
+	/// <summary>A creature that can be ridden: the player sits on its saddle, and its walk, idle and flight clips play.</summary>
+	static GameObject Mounted<T>(GameObject body) where T : Mount
+	{
+		var mount = body.AddComponent<T>();
+		mount.saddlePivot = MenuScene.Child(body, "Saddle").transform;
+		mount.saddlePivot.localPosition = new Vector3(0f, 1f, 0f);
+		mount.healthBar = MenuScene.Child(body, "Bars").AddComponent<UIPanel>();
+		mount.animation = body.GetComponent<BehaviourController>().animation;
+		mount.walkAnimationName = "walk";
+		mount.flyAnimationName = "fly";
+		mount.idleAnimationName = mount.idleFlyAnimationName = "idle";
+		mount.attackAnimationsName = mount.flyAttackAnimationsName = new string[0];
+		return body;
+	}
+
+	/// <summary>The mech: a pet that fires rockets from its stock (its inventory's Rockets) and bites, and that a saddle
+	/// mounts once it is strong enough.</summary>
+	static GameObject Mech()
+	{
+		GameObject body = Mounted<MechMount>(Pet("Mech", PetNames.Type.Mech, "MechPet"));
+		var behaviour = body.GetComponent<BehaviourController>();
+		var mount = body.GetComponent<MechMount>();
+		behaviour.fireballModel = mount.rocketModel = MenuScene.Child(body, "Rocket");
+		behaviour.fireball.fireBalls = mount.fireball.fireBalls = new[] { EngineLoop.Asset(Fireball) };
+		behaviour.fireball.spawnPoint = mount.fireball.spawnPoint = mount.rocketModel.transform;
+		mount.rocketModel.transform.localPosition = new Vector3(0f, 1f, 2f);
+		behaviour.fireball.demage = mount.fireball.demage = 30f;
+		mount.inventory = behaviour.inventory;
+		return body;
+	}
+
+	/// <summary>A vehicle's body: tapped, it is boarded; the player sits on its seat.</summary>
+	static GameObject Vehicle<T>(string name, out T vehicle) where T : Vehicle
+	{
+		var body = new GameObject(name);
+		body.tag = "Vehicle";
+		body.layer = 29;
+		body.AddComponent<CharacterController>();
+		body.AddComponent<AABBCharacterController>();
+		body.AddComponent<AudioSource>();
+		vehicle = body.AddComponent<T>();
+		vehicle.saddlePivot = MenuScene.Child(body, "Seat").transform;
+		vehicle.saddlePivot.localPosition = new Vector3(0f, 0.5f, 0f);
+		vehicle.smoothRotationSpeed = 2f;
+		return body;
+	}
+
+	/// <summary>A boat: it moves only on water.</summary>
+	static GameObject Boat()
+	{
+		GameObject body = Vehicle("Boat", out Boat boat);
+		body.AddComponent<BoatMotor>();
+		return body;
+	}
+
+	/// <summary>A car: it drives on land while the bag holds Fuel, burning one every 10 s; its HUD shows the fuel left and
+	/// its speed.</summary>
+	static GameObject Car()
+	{
+		GameObject body = Vehicle("Car", out Car car);
+		body.AddComponent<CarMotor>().car = car;
+		car.controller = body.GetComponent<CharacterController>();
+		car.wheels = new[] { MenuScene.Child(body, "Wheel") };
+		car.animation = body.AddComponent<Animation>();
+		car.animation.clip = new AnimationClip { name = "idle" };
+		car.idleAnimationName = "idle";
+		car.idleWipersAnimationName = "wipers";
+		car.filledBar = MenuScene.Child(body, "Fuel").AddComponent<UIFilledSprite>();
+		car.countLabel = MenuScene.Label(body, "Fuel Count", "");
+		car.speedLabel = MenuScene.Label(body, "Speed", "");
+		car.audioSource = MenuScene.Child(body, "Engine");
+		car.audioSource.AddComponent<AudioSource>().clip = new AudioClip { name = "Engine", length = 1f };
+		return body;
+	}
+
+	/// <summary>An elevator: it rides along electric pipes, stopping at a generator beside them.</summary>
+	static GameObject Elevator()
+	{
+		var body = new GameObject("Elevator");
+		body.layer = 29;
+		body.AddComponent<BoxCollider>();
+		var elevator = body.AddComponent<Elevator>();
+		elevator.saddlePivot = MenuScene.Child(body, "Seat").transform;
+		elevator.saddlePivot.localPosition = new Vector3(0f, 1f, 0f);
 		return body;
 	}
 

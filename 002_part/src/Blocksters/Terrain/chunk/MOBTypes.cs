@@ -14,6 +14,7 @@ namespace Blocksters.Terrain.chunk
 		Horse,
 		Wizard,
 		Ghost,
-		Dog
+		Dog,
+		Mech
 	}
 }
