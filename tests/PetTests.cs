@@ -91,4 +91,21 @@ public class PetTests : PlayTest
 		Assert.NotNull(Dog());
 		Assert.Equal(diamonds - 2, DiamondManager.value);
 	}
+
+	[Fact]
+	public void TheSoulCatcherTakesACreaturesSoulIntoASpawnerOfItsKind()
+	{
+		Play(() => Object.FindObjectOfType<MOBManagement>().spawnMobs = false);
+		var bag = GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>();
+		bag.Collect("Soul Catcher", 0, 1);
+		var deer = (GameObject)Object.Instantiate(Resources.Load<GameObject>("MobsPrefabs/Deer"), player.transform.position + new Vector3(0f, 0f, 3f), Quaternion.identity);
+		deer.transform.parent = Object.FindObjectOfType<MOBManagement>().transform;
+		deer.GetComponent<BehaviourController>().enabled = false;
+
+		Do("mouse 0 -1", "click GUI/quickSlotBar/Soul Catcher", "key Mouse0 1", "wait 2");
+		Assert.True(deer == null);
+		Assert.Equal(0, bag.Count("Soul Catcher"));
+		Loot soul = System.Array.Find(Object.FindObjectsOfType<Loot>(), l => l.name == "Antique Spawner(Clone)");
+		Assert.True(soul != null ? soul.data == (byte)Blocksters.Terrain.chunk.MOBTypes.Deer : bag.Count("Antique Spawner") == 1);
+	}
 }

@@ -14,8 +14,9 @@ public static partial class PlayScene
 		mobs.SetActive(false);
 		var manager = mobs.AddComponent<MOBManagement>();
 		manager.terrainLoader = Object.FindObjectOfType<MasterDatabase>().terrain;
-		// Creatures go with the chunk they stand in when it is dropped.
+		// Creatures go with the chunk they stand in when it is dropped; the player's death gets them off the creature ridden.
 		manager.terrainLoader.mobManager = mobs;
+		player.GetComponent<PlayerHealth>().mobManager = mobs;
 		manager.player = player.transform;
 		manager.timeManager = Object.FindObjectOfType<DayTimeManager>();
 		manager.summonEffect = EngineLoop.Asset(() => Effect("Summon", 2f, false));
@@ -73,9 +74,6 @@ public static partial class PlayScene
 		BuildPetInventory();
 		BuildSummoners(manager);
 		BuildRiding(mobs);
-		var eatSounds = new GameObject("EatSounds");
-		eatSounds.tag = "EatSounds";
-		eatSounds.AddComponent<AudioSource>();
 
 		// The eyes that look at the player from far away at night.
 		var eyes = new GameObject("Eyes").AddComponent<EyeManager>();
@@ -141,6 +139,28 @@ public static partial class PlayScene
 		dog.revivalSpeedUp = revive;
 		dog.revivalMinutes = 1;
 		dog.revivalCost = 2;
+
+		// The soul catcher: held on a creature (the left button) for a moment, with mana enough for its health, it takes
+		// the creature's soul into an Antique Spawner of its kind, which falls to the bag.
+		var catcher = Tool("Soul Catcher", out hand).AddComponent<SoulCatcher>();
+		catcher.collector = player.transform.Find("Inventory").GetComponent<InventoryCollector>();
+		catcher.mana = GameObject.FindWithTag("Attributes").GetComponent<CharacterAttributeList>().GetScaled(InvStat.Identifier.Mana);
+		catcher.player = player.transform;
+		catcher.staffObj = hand;
+		catcher.attackDistance = 20;
+		catcher.attackLayerMask = ~((1 << 20) | (1 << 26));
+		catcher.magicEffect = catcher.spellEffect = EngineLoop.Asset(() => Effect("Soul", 1f, true));
+		catcher.lineEffect = EngineLoop.Asset(() => {
+			GameObject line = Effect("Soul Line", 0f, true);
+			MenuScene.Child(line, "Wave").AddComponent<LineWave>();
+			return line;
+		});
+		catcher.soundSource = MenuScene.Child(catcher.gameObject, "Sound");
+		catcher.castSoundSource = MenuScene.Child(catcher.gameObject, "Cast Sound");
+		catcher.soundSource.AddComponent<AudioSource>();
+		catcher.castSoundSource.AddComponent<AudioSource>();
+		catcher.doMagicSound = new AudioClip();
+		InvDatabase.FindByName("Antique Spawner").loot = EngineLoop.Asset(() => LootPrefab("Antique Spawner"));
 
 		// The mech, a pet that can be ridden; the boat and the car; the elevator, put on an electric pipe looked at.
 		Summoner<Summoner>(Tool("Mech Egg", out hand), hand, AutoLoadResource.ResourceType.PetPrefabs, "Mech", summon, icon, active);

@@ -112,7 +112,6 @@ public static partial class PlayScene
 		playerHealth.flying = fly;
 		playerHealth.guiShaking = shaking;
 		playerHealth.dayTime = Object.FindObjectOfType<DayTimeManager>();
-		playerHealth.mobManager = GameObject.FindWithTag("MOBManager");
 		playerHealth.hardcore = player.AddComponent<HardcoreMode>();
 		playerHealth.inventory = collector;
 		stats.health = playerHealth;

@@ -11,8 +11,8 @@ public static partial class PlayScene
 
 		BuildWorld(camera);
 		BuildHud(camera);
-		BuildCreatures(camera);
 		BuildPlayer(camera);
+		BuildCreatures(camera);
 		BuildCrafting(camera);
 		BuildQuests(camera);
 		BuildAchievements(camera);
@@ -34,7 +34,7 @@ public static partial class PlayScene
 	/// <summary>The in-game hub, the player's inventory, tools and looks (PlayHud.cs).</summary>
 	static partial void BuildHud(GameObject camera);
 
-	/// <summary>The creatures' manager (PlayCreatures.cs).</summary>
+	/// <summary>The creatures: their manager and kinds, the pets, mounts, vehicles and elevators (PlayCreatures.cs).</summary>
 	static partial void BuildCreatures(GameObject camera);
 
 	/// <summary>The quest manager, its windows, the villager who gives the quests and the crafting grid (PlayQuests.cs).</summary>
