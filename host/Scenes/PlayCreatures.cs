@@ -1,7 +1,7 @@
 // The PlayingMobile scene's creatures: their manager, which spawns the kinds below by biome, light and
 // distance, and the kinds' prefabs under Resources/<resource>/<kind>, each a body moved by its behaviour tree
-// through its AI motor, with its health bar and name (blank art). The kinds are examples.
-using Blocksters.Terrain;
+// through its AI motor, with its health bar and name (blank art). The kinds are examples. The tools in hand that
+// bring pets (eggs, the soul catcher), mounts (the saddle), vehicles and elevators, and the hub's pet windows.
 using Blocksters.Terrain.chunk;
 using UnityEngine;
 
