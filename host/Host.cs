@@ -12,7 +12,7 @@ public static class Host
 	/// <summary>Game time of one frame.</summary>
 	public const float Step = 1f / 30f;
 
-	public const string Usage = "commands: click [right|middle] <object path> | hold <seconds> <object path> | type <object path> <text> | key <KeyCode> [seconds] | mouse <dx> <dy> [wheel] | button <text> | slide <object path> <0..1> | drag <object path> <dx> <dy> <seconds> | touch <x> <y> <dx> <dy> <seconds> | tilt <x> <y> <z> | wait <seconds> | labels | where | block <x> <y> <z> | quit";
+	public const string Usage = "commands: click [right|middle] <object path> | hold <seconds> <object path> | type <object path> <text> | key <KeyCode> [seconds] | mouse <dx> <dy> [wheel] | button <text> | slide <object path> <0..1> | drag <object path> <dx> <dy> <seconds> | touch <x> <y> <dx> <dy> <seconds> | tilt <x> <y> <z> | wait <seconds> | labels | where | creatures | block <x> <y> <z> | quit";
 
 	static void Main(string[] args)
 	{
@@ -193,6 +193,19 @@ public static class Host
 							+ (day.nightEffect.activeSelf ? ", night" : "") + ", weather: " + string.Join(" ", falling.DefaultIfEmpty("dry")) + (weather.GetComponent<Thunder>().enabled ? " and thunder" : ""));
 					}
 					output.WriteLine("playing: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name).DefaultIfEmpty("nothing")));
+					return true;
+				}
+			case "creatures":
+				{
+					// What the view shows of the creatures around: each one's kind, where it stands, how far from the player, its health.
+					GameObject player = GameObject.FindWithTag("Player");
+					foreach (Health creature in UnityEngine.Object.FindObjectsOfType<Health>())
+					{
+						Vector3 at = creature.transform.position;
+						output.WriteLine(creature.name.Replace("(Clone)", "") + " (" + creature.tag + ") at " + at.ToString("F1")
+							+ (player != null ? ", " + Vector3.Distance(at, player.transform.position).ToString("F1", CultureInfo.InvariantCulture) + " m away" : "")
+							+ ", health " + Mathf.FloorToInt(creature.curHealth) + "/" + Mathf.FloorToInt(creature.maxHealth) + (creature.IsDead() ? ", dead" : ""));
+					}
 					return true;
 				}
 			case "block":

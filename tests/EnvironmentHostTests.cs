@@ -18,6 +18,8 @@ public partial class HostTests
 	{
 		Play();
 		DayTimeManager time = UnityEngine.Object.FindObjectOfType<DayTimeManager>();
+		// A quiet night: no creatures come (they would hunt the player, and the die panel stops the clock).
+		UnityEngine.Object.FindObjectOfType<MOBManagement>().spawnMobs = false;
 		Assert.Contains("day 0 06:", Where());
 		Color dayFog = RenderSettings.fogColor;
 

@@ -148,7 +148,7 @@ public class StoreTests : PlayTest
 	public void ACreatureDyingUnderTheCreaturesManagerDropsTheDaysFirstTicket()
 	{
 		Start(100);
-		GameObject prefab = PlayScene.Creature("Zombie", BehaviourController.LibraryType.Terrestrial, "Hostile", BehaviourController.MobType.Enemy);
+		var prefab = Resources.Load<GameObject>("MobsPrefabs/Zombie");
 		var zombie = (GameObject)Object.Instantiate(prefab, player.transform.position + new Vector3(3f, 0f, 0f), Quaternion.identity);
 		zombie.transform.parent = GameObject.FindWithTag("MOBManager").transform;
 		// What a creature's Health sends when it dies.

@@ -178,6 +178,7 @@ public static partial class PlayScene
 		var drop = new GameObject(name);
 		drop.AddComponent<AABBCharacterController>();
 		drop.AddComponent<ItemMotor>();
+		drop.tag = "Loot";
 		drop.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.4f, 0.4f);
 		var body = drop.AddComponent<Rigidbody>();
 		body.isKinematic = true;

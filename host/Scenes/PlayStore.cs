@@ -184,19 +184,20 @@ public static partial class PlayScene
 		return new InvDatabase.GameItem { name = name, count = count };
 	}
 
-	/// <summary>A creature that dies under the creatures' manager may drop a ticket (surely the first of the day) or a diamond.</summary>
+	/// <summary>A creature that dies under the creatures' manager may drop a ticket (surely the first of the day) or a diamond.
+	/// The drops sit on the manager itself: its children are the creatures, counted and sent away when far.</summary>
 	static void BuildTicketLoot()
 	{
 		GameObject mobs = GameObject.FindWithTag("MOBManager");
 		var tickets = mobs.AddComponent<TicketLoot>();
-		tickets.ticketLootInitial = Drop(mobs, "Daily Ticket", "Ticket", 1f);
-		tickets.ticketLootNormal = Drop(mobs, "Ticket", "Ticket", 0.1f);
-		tickets.diamondLoot = Drop(mobs, "Diamond", "Diamond", 0.05f);
+		tickets.ticketLootInitial = Drop(mobs, "Ticket", 1f);
+		tickets.ticketLootNormal = Drop(mobs, "Ticket", 0.1f);
+		tickets.diamondLoot = Drop(mobs, "Diamond", 0.05f);
 	}
 
-	static ItemDropLoot Drop(GameObject parent, string name, string item, float chance)
+	static ItemDropLoot Drop(GameObject parent, string item, float chance)
 	{
-		var drop = MenuScene.Child(parent, name).AddComponent<ItemDropLoot>();
+		var drop = parent.AddComponent<ItemDropLoot>();
 		drop.lootDrop = new LootDrop { prefab = EngineLoop.Asset(() => LootPrefab(item)), chance = chance };
 		return drop;
 	}

@@ -49,7 +49,7 @@ public static partial class PlayScene
 		camera.transform.localPosition = new Vector3(0f, 0.7f, 0f);
 		var spawner = player.AddComponent<TerrainAwareSpawner>();
 		spawner.terrain = terrain;
-		var time = new GameObject("DayTime").AddComponent<DayTimeManager>();
+		var time = new GameObject("DaynightCycleMobile").AddComponent<DayTimeManager>();
 		time.worldLoader = terrain;
 		time.player = player.transform;
 		// The weather (PlayEnvironment.cs gives it its sky, particles and sounds).

@@ -94,6 +94,8 @@ namespace UnityEngine
 			Time.realTime += dt;
 			Input.BeginFrame();
 
+			// As in Unity, the scripts new since the last frame start before its physics steps (and those new in them, before Update).
+			StartNew();
 			fixedAccumulator += dt * Time.timeScale;
 			while (fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
 			{
@@ -104,8 +106,7 @@ namespace UnityEngine
 				Coroutines.AfterFixedUpdate();
 				Time.inFixedStep = false;
 			}
-			foreach (Behaviour b in Scene.LiveBehaviours().Where(b => !b.started).ToArray())
-				if (b.enabled && !b.destroyed && !b.started) { b.started = true; Messages.Call(b, "Start"); }
+			StartNew();
 			foreach (Behaviour b in Scene.LiveBehaviours().Where(b => b.started).ToArray()) if (Live(b)) Messages.Call(b, "Update");
 			Coroutines.AfterUpdate();
 			foreach (Behaviour b in Scene.LiveBehaviours().Where(b => b.started).ToArray()) if (Live(b)) Messages.Call(b, "LateUpdate");
@@ -120,6 +121,12 @@ namespace UnityEngine
 				loadNames.Remove(op);
 				op.done = true;
 			}
+		}
+
+		static void StartNew()
+		{
+			foreach (Behaviour b in Scene.LiveBehaviours().Where(b => !b.started).ToArray())
+				if (b.enabled && !b.destroyed && !b.started) { b.started = true; Messages.Call(b, "Start"); }
 		}
 
 		static bool Live(Behaviour b) { return b.enabled && !b.destroyed && b.gameObject.activeInHierarchy; }

@@ -134,8 +134,8 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center { get; set; }
-		public float radius { get; set; } = 0.5f;
+		[field: SerializeField] public Vector3 center { get; set; }
+		[field: SerializeField] public float radius { get; set; } = 0.5f;
 		protected override Bounds LocalBounds { get { return new Bounds(center, Vector3.one * radius * 2f); } }
 	}
 
