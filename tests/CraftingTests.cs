@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using Blocksters.Terrain.chunk;
 using UnityEngine;
@@ -7,17 +6,6 @@ using Xunit;
 /// <summary>Crafting in the play scene: the grids, the furnace, the anvil, the recipe book and the creative book.</summary>
 public class CraftingTests : PlayTest
 {
-	readonly StringWriter console = new StringWriter();
-	readonly TextWriter standardOutput = Console.Out;
-
-	public CraftingTests() { Console.SetOut(console); }
-
-	public override void Dispose()
-	{
-		Console.SetOut(standardOutput);
-		base.Dispose();
-	}
-
 	InventoryCollector Collector { get { return GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>(); } }
 
 	/// <summary>What a tap on a block of the kind sends the hub (UseBlock).</summary>
@@ -86,8 +74,8 @@ public class CraftingTests : PlayTest
 		Put("Sand", grid + "Slot 0", "middle");
 		Put("Sand", grid + "Slot 1");
 		Assert.Contains(grid + "Output/Name: Glass", Labels());
-		Assert.Contains("Custom recipe added Glass", console.ToString());
-		Assert.DoesNotContain("Unable to load user recipe", console.ToString());
+		Assert.Contains("Custom recipe added Glass", log.ToString());
+		Assert.DoesNotContain("Unable to load user recipe", log.ToString());
 	}
 
 	[Fact]
@@ -141,7 +129,7 @@ public class CraftingTests : PlayTest
 		Do("wait 0.1");
 		DiamondManager.Award(50 - DiamondManager.value);
 		Do("click " + furnace + "Speed Up/Buy");
-		Assert.Single(console.ToString().Split('\n'), line => line.StartsWith("CRAFTING: Purchased"));
+		Assert.Single(log.ToString().Split('\n'), line => line.StartsWith("CRAFTING: Purchased"));
 	}
 
 	[Fact]

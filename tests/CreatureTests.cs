@@ -149,7 +149,7 @@ public class CreatureTests : PlayTest
 		// A pet left far behind comes to the player's side (its first name window closed), facing the player.
 		GameObject dog = (GameObject)Object.Instantiate(Resources.Load<GameObject>("PetPrefabs/Dog"), player.transform.position + new Vector3(0f, 0f, -40f), Quaternion.identity);
 		dog.transform.parent = Object.FindObjectOfType<MOBManagement>().transform;
-		Host.Command("click GUI/petNameWindow/OK", new System.IO.StringWriter());
+		Do("click GUI/petNameWindow/OK");
 		for (int i = 0; i < 60 && Vector3.Distance(dog.transform.position, player.transform.position) > 10f; i++) EngineLoop.Run(1f / 30f);
 		Vector3 toPlayer = player.transform.position - dog.transform.position;
 		toPlayer.y = 0f;

@@ -18,7 +18,12 @@ public abstract class EngineTest : IDisposable
 		// Today's daily diamonds are had, so their window (which a first run opens five seconds in) stays shut.
 		PlayerPrefs.SetString("Daily Diamonds", DateTime.Now.ToString());
 		PlayerPrefs.Save();
+		Console.SetOut(log);
 	}
+
+	/// <summary>What the game writes to the console (the log), for the test to read; the console comes back at the end.</summary>
+	protected readonly StringWriter log = new StringWriter();
+	readonly TextWriter standardOutput = Console.Out;
 
 	protected readonly StringWriter screen = new StringWriter();
 
@@ -35,6 +40,7 @@ public abstract class EngineTest : IDisposable
 
 	public virtual void Dispose()
 	{
+		Console.SetOut(standardOutput);
 		EngineLoop.Reset(Path.GetTempPath());
 		try { Directory.Delete(dataFolder, true); } catch (IOException) { }
 	}

@@ -11,8 +11,6 @@ public class MediaTests : PlayTest
 		return GameObject.FindWithTag("Settings").GetComponent<Inventory>().screenShot;
 	}
 
-	void Do(string line) { Host.Command(line, TextWriter.Null); }
-
 	[Fact]
 	public void ThePhotoButtonSavesAPictureAndTheWindowShowsItWithWhereItWasSaved()
 	{

@@ -10,17 +10,6 @@ using Xunit;
 /// <summary>What the menu starts: logging, profiling and the platform services.</summary>
 public class MenuServicesTests : EngineTest
 {
-	readonly StringWriter console = new StringWriter();
-	readonly TextWriter standardOutput = Console.Out;
-
-	public MenuServicesTests() { Console.SetOut(console); }
-
-	public override void Dispose()
-	{
-		Console.SetOut(standardOutput);
-		base.Dispose();
-	}
-
 	[Fact]
 	public void TheMenuSendsTheEnginesLogToTheConsoleByLevelWithTheBlockTable()
 	{
@@ -31,13 +20,13 @@ public class MenuServicesTests : EngineTest
 		LogManager.Log(typeof(Chunk), Level.Warn, "chunk late");
 		LogManager.Log(typeof(Chunk), Level.Info, "chunk read");
 
-		string log = console.ToString();
-		Assert.DoesNotContain("before the start", log);
-		Assert.Contains("Error: chunk lost", log);
-		Assert.Contains("Warning: chunk late", log);
-		Assert.Contains(Environment.NewLine + "chunk read", log);
-		Assert.Contains("Glass = 0x" + BlockTypes.Glass.id.ToString("x2"), log);
-		Assert.Contains("Warning: Start", log);
+		string written = log.ToString();
+		Assert.DoesNotContain("before the start", written);
+		Assert.Contains("Error: chunk lost", written);
+		Assert.Contains("Warning: chunk late", written);
+		Assert.Contains(Environment.NewLine + "chunk read", written);
+		Assert.Contains("Glass = 0x" + BlockTypes.Glass.id.ToString("x2"), written);
+		Assert.Contains("Warning: Start", written);
 	}
 
 	[Fact]
@@ -49,13 +38,13 @@ public class MenuServicesTests : EngineTest
 		Assert.Equal("profiler.log", Profiler.logFile);
 
 		Host.Command("wait 59", TextWriter.Null);
-		Assert.DoesNotContain("consumes", console.ToString());
+		Assert.DoesNotContain("consumes", log.ToString());
 		Host.Command("wait 2", TextWriter.Null);
-		int[] sizes = Regex.Matches(console.ToString(), @"consumes (\d+) bytes").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+		int[] sizes = Regex.Matches(log.ToString(), @"consumes (\d+) bytes").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
 		Assert.Equal(10, sizes.Length);
 		Assert.Equal(sizes.OrderByDescending(s => s), sizes);
 		Assert.True(sizes[9] > 0);
-		Assert.Contains("From the gc", console.ToString());
+		Assert.Contains("From the gc", log.ToString());
 	}
 
 	[Fact]
@@ -63,7 +52,7 @@ public class MenuServicesTests : EngineTest
 	{
 		GooglePlayServicesManager.instance = null;
 		Host.Start(dataFolder);
-		Assert.Contains("GPGS: failed to authenticate user", console.ToString());
+		Assert.Contains("GPGS: failed to authenticate user", log.ToString());
 		Assert.False(new GPAchievements().Init());
 		Assert.Null(GameObject.Find("Steam"));
 	}

@@ -1,20 +1,8 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class PetTests : PlayTest
 {
-	readonly StringWriter screen = new StringWriter();
-
-	void Do(params string[] lines) { foreach (string line in lines) Host.Command(line, screen); }
-
-	string Labels()
-	{
-		screen.GetStringBuilder().Clear();
-		Do("labels");
-		return screen.ToString();
-	}
-
 	static GameObject Dog() { return GameObject.Find("MOBManager/Dog(Clone)"); }
 
 	/// <summary>With no other creatures about, the Dog Egg taken in hand puts a dog where the player looks, which is named.</summary>

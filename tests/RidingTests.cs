@@ -4,17 +4,6 @@ using Xunit;
 
 public class RidingTests : PlayTest
 {
-	readonly System.IO.StringWriter screen = new System.IO.StringWriter();
-
-	void Do(params string[] lines) { foreach (string line in lines) Host.Command(line, screen); }
-
-	string Labels()
-	{
-		screen.GetStringBuilder().Clear();
-		Do("labels");
-		return screen.ToString();
-	}
-
 	InventoryCollector Bag { get { return GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>(); } }
 
 	/// <summary>No creatures come by themselves.</summary>

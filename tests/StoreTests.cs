@@ -14,31 +14,13 @@ using Object = UnityEngine.Object;
 /// through the play scene as its builders join them and the host's typed commands.</summary>
 public class StoreTests : PlayTest
 {
-	readonly StringWriter screen = new StringWriter(), log = new StringWriter();
-	readonly TextWriter console = Console.Out;
 	Inventory hub;
 	InventoryCollector bag;
 
-	/// <summary>A new run: no diamonds in memory yet, and the log read.</summary>
+	/// <summary>A new run: no diamonds in memory yet.</summary>
 	public StoreTests()
 	{
 		DiamondManager.Spend(DiamondManager.value);
-		Console.SetOut(log);
-	}
-
-	public override void Dispose()
-	{
-		Console.SetOut(console);
-		base.Dispose();
-	}
-
-	void Do(params string[] lines) { foreach (string line in lines) Host.Command(line, screen); }
-
-	string Labels()
-	{
-		screen.GetStringBuilder().Clear();
-		Do("labels");
-		return screen.ToString();
 	}
 
 	/// <summary>Plays with the saved balance of diamonds (none: a first run).</summary>
