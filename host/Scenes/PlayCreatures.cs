@@ -124,7 +124,6 @@ public static partial class PlayScene
 		var active = MenuScene.Child(summon, "Active").AddComponent<UISlicedSprite>();
 		summon.SetActive(false);
 
-		GameObject hand;
 		var revive = MenuScene.Child(hub.hud, "Revive").AddComponent<PurchaseSpeedUp>();
 		revive.displayTime = revive.gameObject.AddComponent<UIDisplayTime>();
 		revive.displayTime.label = MenuScene.Label(revive.gameObject, "Time", "");
@@ -135,14 +134,14 @@ public static partial class PlayScene
 		purchase.target = revive.gameObject;
 		purchase.functionName = "UseButton";
 		revive.gameObject.SetActive(false);
-		var dog = Summoner<SummonerRevive>(Tool("Dog Egg", out hand), hand, AutoLoadResource.ResourceType.PetPrefabs, "Dog", summon, icon, active);
+		var dog = Summoner<SummonerRevive>("Dog Egg", AutoLoadResource.ResourceType.PetPrefabs, "Dog", summon, icon, active);
 		dog.revivalSpeedUp = revive;
 		dog.revivalMinutes = 1;
 		dog.revivalCost = 2;
 
 		// The soul catcher: held on a creature (the left button) for a moment, with mana enough for its health, it takes
 		// the creature's soul into an Antique Spawner of its kind, which falls to the bag.
-		var catcher = Tool("Soul Catcher", out hand).AddComponent<SoulCatcher>();
+		var catcher = Tool("Soul Catcher", out GameObject hand).AddComponent<SoulCatcher>();
 		catcher.collector = player.transform.Find("Inventory").GetComponent<InventoryCollector>();
 		catcher.mana = GameObject.FindWithTag("Attributes").GetComponent<CharacterAttributeList>().GetScaled(InvStat.Identifier.Mana);
 		catcher.player = player.transform;
@@ -163,32 +162,26 @@ public static partial class PlayScene
 		InvDatabase.FindByName("Antique Spawner").loot = EngineLoop.Asset(() => LootPrefab("Antique Spawner"));
 
 		// The mech, a pet that can be ridden; the boat and the car; the elevator, put on an electric pipe looked at.
-		Summoner<Summoner>(Tool("Mech Egg", out hand), hand, AutoLoadResource.ResourceType.PetPrefabs, "Mech", summon, icon, active);
-		Summoner<Summoner>(Tool("Boat", out hand), hand, AutoLoadResource.ResourceType.Vehicles, "Boat", summon, icon, active);
-		Summoner<Summoner>(Tool("Car", out hand), hand, AutoLoadResource.ResourceType.Vehicles, "Car", summon, icon, active);
-		Summoner<ElevatorSummoner, ElevatorPlacer>(Tool("Elevator", out hand), hand, AutoLoadResource.ResourceType.Vehicles, "Elevator", summon, icon, active);
+		Summoner<Summoner>("Mech Egg", AutoLoadResource.ResourceType.PetPrefabs, "Mech", summon, icon, active);
+		Summoner<Summoner>("Boat", AutoLoadResource.ResourceType.Vehicles, "Boat", summon, icon, active);
+		Summoner<Summoner>("Car", AutoLoadResource.ResourceType.Vehicles, "Car", summon, icon, active);
+		Summoner<ElevatorSummoner, ElevatorPlacer>("Elevator", AutoLoadResource.ResourceType.Vehicles, "Elevator", summon, icon, active);
 	}
 
-	static T Summoner<T>(GameObject tool, GameObject hand, AutoLoadResource.ResourceType type, string prefab, GameObject button, UISlicedSprite icon, UISlicedSprite active) where T : Summoner
+	static T Summoner<T>(string item, AutoLoadResource.ResourceType type, string prefab, GameObject button, UISlicedSprite icon, UISlicedSprite active) where T : Summoner
 	{
-		return Summoner<T, SpawnPlacer>(tool, hand, type, prefab, button, icon, active);
+		return Summoner<T, SpawnPlacer>(item, type, prefab, button, icon, active);
 	}
 
-	static T Summoner<T, P>(GameObject tool, GameObject hand, AutoLoadResource.ResourceType type, string prefab, GameObject button, UISlicedSprite icon, UISlicedSprite active) where T : Summoner where P : SpawnPlacer
+	static T Summoner<T, P>(string item, AutoLoadResource.ResourceType type, string prefab, GameObject button, UISlicedSprite icon, UISlicedSprite active) where T : Summoner where P : SpawnPlacer
 	{
-		tool.AddComponent<MeshRenderer>();
-		var placer = tool.AddComponent<P>();
-		InventoryCollector collector = player.transform.Find("Inventory").GetComponent<InventoryCollector>();
-		placer.collector = collector;
-		placer.equipment = collector.equipment;
-		placer.handTool = hand;
-		placer.selectorMaterial = new Material(Shader.Find("Diffuse"));
+		P placer = Placer<P>(item, player.transform.Find("Inventory").GetComponent<InventoryCollector>());
 		placer.placeSound = new AudioClip();
-		var summoner = tool.AddComponent<T>();
+		var summoner = placer.gameObject.AddComponent<T>();
 		summoner.type = type;
 		summoner.prefabName = prefab;
 		summoner.summonEffect = EngineLoop.Asset(() => Effect("Summon", 2f, false));
-		summoner.tool = hand;
+		summoner.tool = placer.handTool;
 		summoner.player = player.transform;
 		summoner.summonMessage = button.GetComponent<UIButtonMessage>();
 		summoner.summonSprite = icon;
@@ -304,8 +297,7 @@ public static partial class PlayScene
 	{
 		Inventory hub = GameObject.FindWithTag("Settings").GetComponent<Inventory>();
 		InventoryCollector collector = player.transform.Find("Inventory").GetComponent<InventoryCollector>();
-		GameObject hand;
-		var saddle = Tool("Saddle", out hand).AddComponent<Saddle>();
+		var saddle = Tool("Saddle", out GameObject hand).AddComponent<Saddle>();
 		// Held, a tap on a pet saddles it rather than open its inventory (PetInventoryButton).
 		saddle.tag = "Weapon";
 		saddle.collector = collector;
