@@ -14,7 +14,7 @@ public static partial class PlayScene
 		GameObject hud = inventory.hud;
 		var collector = player.transform.Find("Inventory").GetComponent<InventoryCollector>();
 		var attributes = GameObject.FindWithTag("Attributes").GetComponent<CharacterAttributeList>();
-		GameObject hand, effect = EngineLoop.Asset(() => Effect("Hit"));
+		GameObject hand, effect = EngineLoop.Asset(() => Effect("Hit", 1f, true));
 		// The rays of the hand and the staffs see every layer but the usable objects' (20) and 26: creatures are on Default.
 		LayerMask creatures = ~((1 << 20) | (1 << 26));
 
@@ -196,10 +196,6 @@ public static partial class PlayScene
 			behaviour.breathEffect.SetActive(false);
 			return dragon;
 		});
-
-		// The items added for these tools lie on the ground as loot of their own.
-		foreach (string name in new[] { "Radar", "Double Swords", "Explosive Arrow", "Teleport Arrow", "Healing Staff" })
-			InvDatabase.FindByName(name).loot = EngineLoop.Asset(() => LootPrefab(name));
 	}
 
 	/// <summary>A blade in hand: its model (ToolsPrefab/name) loads under it, with a trigger that reaches 2.75 m ahead and
@@ -243,13 +239,5 @@ public static partial class PlayScene
 			arrow.speed = speed;
 			return shot;
 		}).GetComponent<T>();
-	}
-
-	/// <summary>A hit's or a spell's effect, which goes after a second.</summary>
-	static GameObject Effect(string name)
-	{
-		var effect = new GameObject(name);
-		effect.AddComponent<destroyThisTimed>().destroyTime = 1f;
-		return effect;
 	}
 }

@@ -159,7 +159,6 @@ public static partial class PlayScene
 		catcher.soundSource.AddComponent<AudioSource>();
 		catcher.castSoundSource.AddComponent<AudioSource>();
 		catcher.doMagicSound = new AudioClip();
-		InvDatabase.FindByName("Antique Spawner").loot = EngineLoop.Asset(() => LootPrefab("Antique Spawner"));
 
 		// The mech, a pet that can be ridden; the boat and the car; the elevator, put on an electric pipe looked at.
 		Summoner<Summoner>("Mech Egg", AutoLoadResource.ResourceType.PetPrefabs, "Mech", summon, icon, active);
