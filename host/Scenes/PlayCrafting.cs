@@ -168,11 +168,12 @@ public static partial class PlayScene
 	}
 
 	/// <summary>The slots shown for a storage's slots, in order.</summary>
-	static void Bind(GameObject panel, ItemStorage storage, params UIStorageSlot[] slots)
+	static UIItemStorageCustom Bind(GameObject panel, ItemStorage storage, params UIStorageSlot[] slots)
 	{
 		var view = panel.AddComponent<UIItemStorageCustom>();
 		view.storage = storage;
 		typeof(UIItemStorageCustom).GetField("slots", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, new List<UIStorageSlot>(slots));
+		return view;
 	}
 
 	/// <summary>A timed crafting panel (furnace or cauldron): its storage at the block, the timer's bar, the speed-up, the

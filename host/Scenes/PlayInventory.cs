@@ -6,7 +6,6 @@
 // invAnvil, invColoringBlock, invPetInventory, invPetStorage, invItemStore). The quick slots choose the item in hand, as
 // do the HUD's three bag slots (Quick Slot 5/6/7), and the cursor shows what a tap picked up.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 public static partial class PlayScene
@@ -109,13 +108,10 @@ public static partial class PlayScene
 	/// <summary>A window's slots (UIItemStorageCustom), named Slot 0 and on, showing the storage's slots from the first.</summary>
 	static void Slots(GameObject window, ItemStorage storage, int first)
 	{
-		var view = window.AddComponent<UIItemStorageCustom>();
-		view.storage = storage;
-		view.slotIndex = first;
-		var slots = new List<UIStorageSlot>();
-		for (int i = 0; i < storage.size - first; i++)
-			slots.Add(Slot<UIStorageSlot>(window, "Slot " + i));
-		typeof(UIItemStorageCustom).GetField("slots", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, slots);
+		var slots = new UIStorageSlot[storage.size - first];
+		for (int i = 0; i < slots.Length; i++)
+			slots[i] = Slot<UIStorageSlot>(window, "Slot " + i);
+		Bind(window, storage, slots).slotIndex = first;
 	}
 
 	/// <summary>A slot: a box to tap, the item's icon, name (the text shown while empty, as its label says) and count, and a
