@@ -3,7 +3,6 @@
 // tab for each category and a row for each achievement, and the HUD's achievements button, which counts the
 // rewards waiting to be claimed.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 public static partial class PlayScene
@@ -26,7 +25,7 @@ public static partial class PlayScene
 
 		// The HUD's button: it opens the window and shows how many rewards wait, with a mark while one is new.
 		GameObject button = MenuScene.Button(inventory.hud, "Achievements", "Achievements", manager.gameObject, "ShowPanel");
-		typeof(AchievementManager).GetField("countLabel", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, MenuScene.Label(button, "Count", ""));
+		SetField(manager, "countLabel", MenuScene.Label(button, "Count", ""));
 		manager.attention = MenuScene.Child(button, "Attention").AddComponent<Attention>();
 		manager.attention.enabled = false;
 		var sounds = new GameObject("Purchase Sounds");

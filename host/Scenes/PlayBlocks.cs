@@ -206,7 +206,7 @@ public static partial class PlayScene
 		var row = new GameObject(name);
 		row.AddComponent<BoxCollider>();
 		UILabel label = MenuScene.Label(row, "Name", "");
-		script.GetField("label").SetValue(row.AddComponent(script), label);
+		SetField(row.AddComponent(script), "label", label);
 		return row;
 	}
 

@@ -81,7 +81,7 @@ public static partial class PlayScene
 		bow.user = player;
 		bow.handTool = MenuScene.Child(hand, "Bow").AddComponent<AssignArrow>();
 		foreach (string arrow in new[] { "regularArrow", "fireArrow", "magicArrow", "explosiveArrow", "teleportArrow" })
-			typeof(AssignArrow).GetField(arrow).SetValue(bow.handTool, MenuScene.Child(bow.handTool.gameObject, arrow));
+			SetField(bow.handTool, arrow, MenuScene.Child(bow.handTool.gameObject, arrow));
 		bow.arrows = new Arrow[6];
 		bow.arrows[(int)ArrowType.Regular] = Projectile<Arrow>("Arrow", effect, 9.8f, 0f);
 		bow.arrows[(int)ArrowType.Explosive] = Projectile<ExplosiveArrow>("Explosive Arrow", effect, 9.8f, 0f);

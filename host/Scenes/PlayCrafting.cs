@@ -4,7 +4,6 @@
 // recipe book (the Recipe Book key, or its button in the bag window) with a page of recipe cards for each of them, the
 // creative book of items (its button shows in Creative worlds), and the completion notices of the device.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 public static partial class PlayScene
@@ -172,7 +171,7 @@ public static partial class PlayScene
 	{
 		var view = panel.AddComponent<UIItemStorageCustom>();
 		view.storage = storage;
-		typeof(UIItemStorageCustom).GetField("slots", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, new List<UIStorageSlot>(slots));
+		SetField(view, "slots", new List<UIStorageSlot>(slots));
 		return view;
 	}
 
@@ -260,7 +259,7 @@ public static partial class PlayScene
 		variant.variantName = "Recipe ";
 		recipe.number = go.AddComponent<NumberExperiment>();
 		recipe.number.element = "price";
-		typeof(ABTestingExperiment).GetField("_variant", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(recipe.number, variant);
+		SetField(recipe.number, "_variant", variant);
 		return go;
 	}
 
