@@ -6,8 +6,6 @@ using Xunit;
 /// <summary>Blocks placed, poured, painted, grown, slept in and used, from the player's hand in the play scene.</summary>
 public class BlockTests : PlayTest
 {
-	InventoryCollector Collector { get { return GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>(); } }
-
 	/// <summary>The item taken in hand from the first quick slot (the bag gives it there first).</summary>
 	void Hold(string item, byte data = 0, int count = 1)
 	{

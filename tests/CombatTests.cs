@@ -3,8 +3,6 @@ using Xunit;
 
 public class CombatTests : PlayTest
 {
-	InventoryCollector Collector { get { return GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>(); } }
-
 	/// <summary>Plays, the player turned round, away from the quest giver who stands by the spawn point.</summary>
 	void Start()
 	{

@@ -6,8 +6,6 @@ using Xunit;
 /// <summary>Crafting in the play scene: the grids, the furnace, the anvil, the recipe book and the creative book.</summary>
 public class CraftingTests : PlayTest
 {
-	InventoryCollector Collector { get { return GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>(); } }
-
 	/// <summary>What a tap on a block of the kind sends the hub (UseBlock).</summary>
 	void Use(string window, int x)
 	{

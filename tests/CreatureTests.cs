@@ -9,9 +9,6 @@ public class CreatureTests : PlayTest
 	/// <summary>The creatures that the manager holds.</summary>
 	static Health[] Creatures() { return Object.FindObjectOfType<MOBManagement>().GetComponentsInChildren<Health>(); }
 
-	/// <summary>No creatures come by themselves (the test brings its own).</summary>
-	static void Quiet() { Object.FindObjectOfType<MOBManagement>().spawnMobs = false; }
-
 	/// <summary>A creature of the kind, as the manager spawns it.</summary>
 	static GameObject Spawn(string kind, Vector3 at)
 	{
@@ -92,7 +89,7 @@ public class CreatureTests : PlayTest
 		Assert.True(zombie == null);
 		Assert.True(experience.curExp > before);
 		// Its food lies where it fell, or has flown to the player when that was near.
-		Assert.True(Object.FindObjectsOfType<Loot>().Any(l => l.name == "Food(Clone)") || GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>().Count("Food") == 1);
+		Assert.True(Object.FindObjectsOfType<Loot>().Any(l => l.name == "Food(Clone)") || Collector.Count("Food") == 1);
 	}
 
 	[Fact]

@@ -8,7 +8,7 @@ public class DiggingTests : PlayTest
 	public void HoldingTheMouseOnABlockDigsItAfterItsStrengthTime()
 	{
 		Play();
-		GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>().Collect("Pickaxe", 0, 100);
+		Collector.Collect("Pickaxe", 0, 100);
 		Host.Command("click GUI/quickSlotBar/Slot 0", System.IO.TextWriter.Null);
 		Transform eye = Camera.main.transform;
 		Vector3 at = eye.position + eye.forward * 2f;

@@ -4,8 +4,6 @@ using Xunit;
 
 public class InventoryTests : PlayTest
 {
-	InventoryCollector Collector { get { return GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>(); } }
-
 	[Fact]
 	public void TheBagShowsItsItemsAndTapsPickUpSplitDropStackSwapAndDescribe()
 	{
@@ -150,7 +148,7 @@ public class InventoryTests : PlayTest
 	public void ItemsStackByStackSizeAndAFullInventoryLeavesLootOnTheGround()
 	{
 		Play();
-		var collector = GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>();
+		var collector = Collector;
 		var bag = collector.storage[0];
 
 		Assert.True(collector.Collect("Dirt", 0, 3));

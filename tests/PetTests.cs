@@ -8,8 +8,8 @@ public class PetTests : PlayTest
 	/// <summary>With no other creatures about, the Dog Egg taken in hand puts a dog where the player looks, which is named.</summary>
 	void SummonRex()
 	{
-		Object.FindObjectOfType<MOBManagement>().spawnMobs = false;
-		GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>().Collect("Dog Egg", 0, 1);
+		Quiet();
+		Collector.Collect("Dog Egg", 0, 1);
 		Do("click GUI/quickSlotBar/Slot 0", "key Mouse1", "wait 1");
 		Assert.Contains("GUI/petNameWindow/Title: Please enter pet name", Labels());
 		Do("type GUI/petNameWindow/Name Rex", "click GUI/petNameWindow/OK");
@@ -83,8 +83,8 @@ public class PetTests : PlayTest
 	[Fact]
 	public void TheSoulCatcherTakesACreaturesSoulIntoASpawnerOfItsKind()
 	{
-		Play(() => Object.FindObjectOfType<MOBManagement>().spawnMobs = false);
-		var bag = GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>();
+		Play(Quiet);
+		var bag = Collector;
 		bag.Collect("Soul Catcher", 0, 1);
 		var deer = (GameObject)Object.Instantiate(Resources.Load<GameObject>("MobsPrefabs/Deer"), player.transform.position + new Vector3(0f, 0f, 3f), Quaternion.identity);
 		deer.transform.parent = Object.FindObjectOfType<MOBManagement>().transform;

@@ -23,6 +23,12 @@ public abstract class PlayTest : EngineTest
 		player = GameObject.FindWithTag("Player");
 	}
 
+	/// <summary>The player's inventory: the quick slots, the bag and what is worn.</summary>
+	protected static InventoryCollector Collector { get { return GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>(); } }
+
+	/// <summary>No creatures come by themselves (the test brings its own).</summary>
+	protected static void Quiet() { Object.FindObjectOfType<MOBManagement>().spawnMobs = false; }
+
 	/// <summary>A window left open pauses the game through statics, and the one cursor is kept in a static; the next test
 	/// starts unpaused and makes its cursor, as a new run does.</summary>
 	public override void Dispose()

@@ -20,7 +20,7 @@ public class PlayerTests : PlayTest
 	{
 		PlayHittable();
 		var playerHealth = player.GetComponent<PlayerHealth>();
-		var collector = GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>();
+		var collector = Collector;
 		var experience = player.GetComponent<Experience>();
 		Vector3 spawn = player.transform.position;
 		Do("key W 1", "key F", "key Space 4", "key F", "wait 3");
@@ -68,7 +68,7 @@ public class PlayerTests : PlayTest
 		Do("click Menu/Main/Play", "click Menu/Worlds/List/New World/Button", "type Menu/NewWorld/Name Cliff", "type Menu/NewWorld/Seed flat",
 			"click Menu/NewWorld/Mode/Hardcore", "click Menu/NewWorld/Create", "click Menu/Profiles/List/New Character/Play",
 			"type Menu/ProfileName/Name Bo", "click Menu/ProfileName/Create", "wait 16");
-		Assert.Equal(9, GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>().Count("Dragon Heart", 0));
+		Assert.Equal(9, Collector.Count("Dragon Heart", 0));
 		GameObject.FindWithTag("Player").GetComponent<PlayerHealth>().Attacked(-500f, null, null);
 		Do("click GUI/dieGameObject/Panel/End World", "wait 8");
 		Assert.Equal("Menu", Application.loadedLevelName);
@@ -130,7 +130,7 @@ public class PlayerTests : PlayTest
 	public void TheCameraBobsWhileWalkingAndShakesWithASoundOnAHitAndTheTorchLights()
 	{
 		PlayHittable();
-		Assert.True(GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>().Collect("Hand Torch", 0, 1));
+		Assert.True(Collector.Collect("Hand Torch", 0, 1));
 		Do("click GUI/quickSlotBar/Slot 0");
 		Assert.Equal(2.3f, player.GetComponent<PlayerLight>().materials[0].GetFloat("_TorchIntensity"), 3);
 		Transform eye = Camera.main.transform;
@@ -178,7 +178,7 @@ public class PlayerTests : PlayTest
 	public void EatingAndDrinkingApplyTheirEffectsAndTheSandClockSlowsTime()
 	{
 		PlayHittable();
-		var collector = GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>();
+		var collector = Collector;
 		var regen = GameObject.FindWithTag("Attributes").GetComponent<CharacterAttributeList>()[InvStat.Identifier.HealthRegen];
 		foreach (string item in new[] { "Apple", "Health Potion", "Spoiled Food", "Sand Clock" })
 			Assert.True(collector.Collect(item, 0, 1));

@@ -10,8 +10,6 @@ public class QuestTests : PlayTest
 	const string Window = "GUI/questNPCGameObject/";
 	const string Rows = "GUI/achieveGameObject/List/Contents/Achievement(Clone)/";
 
-	static InventoryCollector Collector { get { return GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>(); } }
-
 	static Quest Quest(string title) { return QuestManager.instance.questsTitle[title]; }
 
 	/// <summary>The notices that the quests and achievements queued go with the test, as with a new run.</summary>

@@ -4,23 +4,18 @@ using Xunit;
 
 public class RidingTests : PlayTest
 {
-	InventoryCollector Bag { get { return GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>(); } }
-
-	/// <summary>No creatures come by themselves.</summary>
-	static void Quiet() { Object.FindObjectOfType<MOBManagement>().spawnMobs = false; }
-
 	[Fact]
 	public void ASaddledHorseIsRiddenAndSteeredAndTheUnmountKeyGetsOff()
 	{
 		Play(Quiet);
-		Bag.Collect("Saddle", 0, 1);
+		Collector.Collect("Saddle", 0, 1);
 		var horse = (GameObject)Object.Instantiate(Resources.Load<GameObject>("MobsPrefabs/Horse"), player.transform.position + new Vector3(0f, 0f, 3f), Quaternion.identity);
 		horse.transform.parent = Object.FindObjectOfType<MOBManagement>().transform;
 
 		// The saddle in hand, a tap (the left button) on the horse looked at.
 		Do("mouse 0 -1", "click GUI/quickSlotBar/Saddle", "key Mouse0");
 		Assert.True(PlayerMounted.isMounted);
-		Assert.Equal(0, Bag.Count("Saddle"));
+		Assert.Equal(0, Collector.Count("Saddle"));
 		Assert.Contains("GUI/UnmountButton/Label: Unmount", Labels());
 
 		float z = horse.transform.position.z;
@@ -47,13 +42,13 @@ public class RidingTests : PlayTest
 	public void AMechIsSaddledOnlyWhenItHasGrownStrong()
 	{
 		Play(Quiet);
-		Bag.Collect("Mech Egg", 0, 1);
-		Bag.Collect("Saddle", 0, 1);
+		Collector.Collect("Mech Egg", 0, 1);
+		Collector.Collect("Saddle", 0, 1);
 		Do("mouse 0 -3", "click GUI/quickSlotBar/Mech Egg", "key Mouse1", "wait 1", "click GUI/petNameWindow/OK", "click GUI/quickSlotBar/Saddle");
 		var mech = GameObject.Find("MOBManager/Mech(Clone)").GetComponent<PetExperience>();
 		UseOn(mech.gameObject);
 		Assert.False(PlayerMounted.isMounted);
-		Assert.Equal(1, Bag.Count("Saddle"));
+		Assert.Equal(1, Collector.Count("Saddle"));
 
 		// Level 30, from the experience of its fights.
 		while (mech.curLvl < 29) mech.SendMessage("AddjustCurrentExperience", 1000);
@@ -65,8 +60,8 @@ public class RidingTests : PlayTest
 	public void ACarDrivesOnItsFuelAndABoatOnWater()
 	{
 		Play(Quiet);
-		Bag.Collect("Car", 0, 1);
-		Bag.Collect("Fuel", 0, 2);
+		Collector.Collect("Car", 0, 1);
+		Collector.Collect("Fuel", 0, 2);
 		// The car put where the player looks, boarded with a tap, driven and left with the HUD's button.
 		Do("mouse 0 -3", "click GUI/quickSlotBar/Car", "key Mouse1", "wait 1", "click MOBManager/Car(Clone)");
 		GameObject car = GameObject.Find("MOBManager/Car(Clone)");
@@ -74,7 +69,7 @@ public class RidingTests : PlayTest
 		float z = car.transform.position.z;
 		Do("key W 2", "wait 10");
 		Assert.True(car.transform.position.z > z + 3f);
-		Assert.Equal(1, Bag.Count("Fuel"));
+		Assert.Equal(1, Collector.Count("Fuel"));
 		Assert.Contains("MOBManager/Car(Clone)/Fuel Count: 1", Labels());
 		Do("click GUI/UnmountButton");
 		Assert.False(PlayerMounted.isMounted);
@@ -84,7 +79,7 @@ public class RidingTests : PlayTest
 			for (int y = -1; y <= 1; y++)
 				for (int w = 2; w <= 14; w++)
 					terrain.world[x, y, (int)player.transform.position.z + w] = new Block(BlockTypes.Water);
-		Bag.Collect("Boat", 0, 1);
+		Collector.Collect("Boat", 0, 1);
 		Do("wait 1", "mouse 0 1", "click GUI/quickSlotBar/Boat", "key Mouse1", "wait 2", "click MOBManager/Boat(Clone)");
 		GameObject boat = GameObject.Find("MOBManager/Boat(Clone)");
 		Assert.True(PlayerMounted.isMounted);
@@ -99,7 +94,7 @@ public class RidingTests : PlayTest
 	{
 		for (int x = 7; x <= 9; x++) terrain.world[x, 3, 1] = new Block(BlockTypes.ElectricPipe);
 		terrain.world[10, 2, 0] = new Block(BlockTypes.ElectricPipe);
-		Bag.Collect("Elevator", 0, 1);
+		Collector.Collect("Elevator", 0, 1);
 		Do("wait 1", "click GUI/quickSlotBar/Elevator");
 		GameObject tools = GameObject.FindWithTag("Settings").GetComponent<Inventory>().tools;
 		tools.BroadcastMessage("Pressed", new Ray(new Vector3(10.5f, 6f, 0.5f), Vector3.down));
