@@ -12,6 +12,8 @@ public class QuestTests : PlayTest
 
 	static Quest Quest(string title) { return QuestManager.instance.questsTitle[title]; }
 
+	static Inventory Hub { get { return GameObject.FindWithTag("Settings").GetComponent<Inventory>(); } }
+
 	/// <summary>The notices that the quests and achievements queued go with the test, as with a new run.</summary>
 	public override void Dispose()
 	{
@@ -155,6 +157,122 @@ public class QuestTests : PlayTest
 		Assert.Contains("GUI/questGameObject/List/Entry(Clone)/Title: Garden", Labels());
 		Do("key Backspace", "key H", "wait 0.1");
 		Assert.Contains("Contents/Achievement(Clone)/Count: 1/3", Labels());
+	}
+
+	[Fact]
+	public void TheDragonQuestMovesOnStepByStepAsEachOfItsNodesSaysAndTheVillagersStoreRefusesTooFewDiamonds()
+	{
+		// Garden, Chores and today's Errand done, so the villager's next quest is Dragon, once the player is level 2.
+		Play(() => {
+			CharPrefs prefs = CharPrefs.Current();
+			prefs.SetString("Quest: Garden", "#end");
+			prefs.SetString("Quest: Chores", "#end");
+			prefs.SetString("Quest: Errand", "#end");
+			prefs.SetString("Daily: Errand", DateTime.Now.Date.ToShortDateString());
+		});
+		Quest dragon = Quest("Dragon");
+		QuestManager quests = QuestManager.instance;
+		MOBManagement mobs = UnityEngine.Object.FindObjectOfType<MOBManagement>();
+		GameObject villager = GameObject.Find("Villager");
+		GameObject mark = villager.GetComponent<NPCButton>().button;
+		Assert.False(mark.activeSelf);
+		player.SendMessage("AddjustCurrentExperience", 45);
+		Do("wait 0.1", "click Villager");
+		Assert.True(mark.activeSelf);
+		Assert.Contains(Window + "Text: A dragon is coming this way. Will you help me?", Labels());
+
+		// Accept (Chores has ended) puts the quest in the journal, whose HUD mark lights once the window is shut.
+		Do("click " + Window + "Accept", "click " + Window + "Done");
+		Assert.Equal("look", dragon.StepID);
+		Do("click " + Window + "Later");
+		Assert.True(quests.attention.enabled);
+		Do("mouse 30 0", "click Villager", "click " + Window + "Done", "click " + Window + "Done");
+		Assert.Equal("journal", dragon.StepID);
+		Do("click " + Window + "Later", "key J");
+		Assert.Contains("GUI/questGameObject/List/Entry(Clone)/Contents/Label(Clone): Open your journal.", Labels());
+		Do("key Backspace", "click Villager", "click " + Window + "Done");
+		Assert.Equal("store", dragon.StepID);
+
+		// The villager's store: three trades drawn from the NPC stock for the villager, priced by its option.
+		UnityEngine.Random.seed = 3;
+		Do("click " + Window + "Trade", "wait 0.1");
+		var offers = villager.GetComponent<NPCStore>().GetItems();
+		Assert.Equal(3, offers.Count);
+		int diamondOffer = offers.FindIndex(o => o.ask.name == "Diamond");
+		Assert.True(diamondOffer >= 0, "the seed draws a trade that asks diamonds");
+		string row = "GUI/storeNPC/Offer " + (diamondOffer + 1) + "/";
+		Assert.Contains(row + "Price: " + offers[diamondOffer].ask.count, Labels());
+		DiamondManager.Spend(DiamondManager.value - offers[diamondOffer].ask.count + 1);
+		int diamonds = DiamondManager.value;
+		Do("click " + row + "Buy", "click GUI/Verify Purchase/Buy");
+		Assert.True(Hub.moreDiamondWindow.activeSelf);
+		Assert.Equal(diamonds, DiamondManager.value);
+		Assert.Equal(0, Collector.Count(offers[diamondOffer].offer.name));
+		Do("key Backspace", "click Villager", "click " + Window + "Trade");
+		Assert.Equal("store", dragon.StepID);
+
+		// Its Close button moves the step on by itself, and the player stays put until the villager is talked to.
+		Do("click GUI/storeNPC/Close", "wait 0.5");
+		Assert.Equal("dragon", dragon.StepID);
+		Vector3 at = player.transform.position;
+		Do("key W 1");
+		Assert.Equal(at, player.transform.position);
+		Do("click Villager", "click " + Window + "Ready");
+		Assert.Equal("burnt", dragon.StepID);
+		Assert.Empty(mobs.GetComponentsInChildren<Health>());
+		Assert.False(mobs.spawnMobs);
+
+		// The dragon comes 6 m ahead and breathes on the player till the player dies; after the respawn the window
+		// comes back by itself with the dog's egg.
+		Do("click " + Window + "OK", "wait 3", "creatures");
+		Assert.Contains("Dragon (Enemy)", screen.ToString());
+		Do("wait 20");
+		Assert.Contains("Killed by:Dragon(Clone), what:Player", log.ToString());
+		Assert.Equal("burnt", dragon.StepID);
+		Do("click GUI/dieGameObject/Panel/Respawn", "wait 1");
+		Assert.Equal("dog", dragon.StepID);
+		Assert.Contains(Window + "Text: You were burnt! Take my dog's egg and let the dog fight the dragon.", Labels());
+		Do("click " + Window + "Done");
+		Assert.Equal("dog", dragon.StepID);
+
+		// The dog fights the dragon and grows to level 2 as it dies.
+		Do("click " + Window + "Later", "mouse 0 -3", "click GUI/quickSlotBar/Dog Egg", "key Mouse1", "wait 1", "click GUI/petNameWindow/OK");
+		var dog = GameObject.Find("MOBManager/Dog(Clone)").GetComponent<PetExperience>();
+		for (int i = 0; i < 200 && dog.curLvl < 1; i++) Do("wait 0.1");
+		// The dragon's body still lies there a moment, so the next step waits till it has gone.
+		Do("click Villager", "click " + Window + "Done", "click " + Window + "Done");
+		Assert.Equal("gone", dragon.StepID);
+		Do("click " + Window + "Later", "wait 2", "click Villager", "click " + Window + "Done");
+		Assert.Null(GameObject.Find("MOBManager/Dragon(Clone)"));
+		Assert.Equal("saddle", dragon.StepID);
+		Assert.True(mobs.spawnMobs);
+
+		// A saddle from the store in the bag, which the villager opens (with the diamonds spent above given back).
+		Do("click " + Window + "Done");
+		Assert.Equal("saddle", dragon.StepID);
+		DiamondManager.Award(40);
+		Do("click " + Window + "Show me");
+		Assert.True(Hub.inventoryGameObject.activeSelf);
+		Do("click GUI/inventoryGameObject/Store", "wait 0.1", "click GUI/inventoryGameObject/invItemStore/Categories/Vehicles", "wait 0.1",
+			"click GUI/inventoryGameObject/invItemStore/Items/Row(Clone)/Buy", "click GUI/Verify Purchase/Buy", "key I", "click Villager", "click " + Window + "Done");
+		Assert.Equal("ride", dragon.StepID);
+
+		// A horse ridden (the dog sent away first, so that the tap meets the horse).
+		Do("click " + Window + "Done");
+		Assert.Equal("ride", dragon.StepID);
+		var horse = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("MobsPrefabs/Horse"), player.transform.position + player.transform.forward * 3f, Quaternion.identity);
+		horse.transform.parent = mobs.transform;
+		Do("click " + Window + "Later", "click GUI/hud/Summon", "mouse 0 3", "mouse 0 -1", "click GUI/quickSlotBar/Saddle", "key Mouse0", "key X",
+			"click Villager", "click " + Window + "Done");
+		Assert.Equal("bye", dragon.StepID);
+
+		// Farewell: the reward, the end, and the villager goes in a flash.
+		var experience = player.GetComponent<Experience>();
+		int exp = experience.curExp;
+		Do("click " + Window + "Farewell", "wait 1");
+		Assert.True(dragon.IsComplete());
+		Assert.Equal(exp + 30, experience.curExp);
+		Assert.Null(GameObject.Find("Villager"));
 	}
 
 	[Fact]

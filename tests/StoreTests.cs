@@ -166,8 +166,8 @@ public class StoreTests : PlayTest
 		Start(100);
 		bag.Collect("Ticket", 0, 5);
 		bag.Collect("Coal Ore", 0, 10);
-		// The NPC whose quest dialog offers its store.
-		QuestManager.instance.store = new GameObject("Trader").AddComponent<NPCStore>();
+		// The villager, whose quest dialog offers its store.
+		QuestManager.instance.store = GameObject.Find("Villager").GetComponent<NPCStore>();
 		new QuestXml.Store { min = 1f, max = 1f }.Create(null).Activate();
 		Do("wait 0.1");
 		Assert.True(hub.storeNPC.activeSelf);

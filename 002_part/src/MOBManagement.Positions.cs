@@ -1,10 +1,12 @@
 /*
- * The spawn-position searches of MOBManagement. Each tries a few random columns within distance of
- * the spawner (x and z from -distance to distance) and scans each column downward from distance
- * above the spawner to distance below it. Terrestrial wants a solid block with two free blocks above
- * (neither solid nor liquid) and gives the lower free block; Aquatic wants a liquid block with
- * liquid above it and gives the lower one; WaterSurface wants a liquid block with a free block
- * above and gives the liquid block. False when no column has such a place.
+ * The spawn-position searches of MOBManagement. Each tries the spawner's own column first (the
+ * callers choose it: a quest's spot ahead of the player, a random point near the player or around a
+ * summoner), then a few random columns within distance of it (x and z from -distance to distance),
+ * and scans each column downward from distance above the spawner to distance below it. Terrestrial
+ * wants a solid block with two free blocks above (neither solid nor liquid) and gives the lower free
+ * block; Aquatic wants a liquid block with liquid above it and gives the lower one; WaterSurface wants
+ * a liquid block with a free block above and gives the liquid block. False when no column has such a
+ * place.
  */
 using UnityEngine;
 using Blocksters.Terrain;
@@ -41,8 +43,8 @@ public partial class MOBManagement
 	{
 		for (int attempt = 0; attempt < positionAttempts; attempt++)
 		{
-			int x = spawnerPos.X + Random.Range(-distance, distance + 1);
-			int z = spawnerPos.Z + Random.Range(-distance, distance + 1);
+			int x = spawnerPos.X + (attempt == 0 ? 0 : Random.Range(-distance, distance + 1));
+			int z = spawnerPos.Z + (attempt == 0 ? 0 : Random.Range(-distance, distance + 1));
 			for (int y = spawnerPos.Y + distance; y >= spawnerPos.Y - distance; y--)
 			{
 				chunk.Block below = terrainLoader.world[new Vector3i(x, y - 1, z)];

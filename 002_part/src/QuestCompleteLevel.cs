@@ -6,6 +6,7 @@ public class QuestCompleteLevel : QuestComplete {
     }
 
     public override void Start() {
+        QuestManager.instance.playerExp.OnLevelUp -= CheckLevelUp;
         QuestManager.instance.playerExp.OnLevelUp += CheckLevelUp;
     }
 

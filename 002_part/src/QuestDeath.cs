@@ -8,6 +8,7 @@ public class QuestDeath : QuestOptionNode {
 
     public override void Start() {
         health = QuestManager.instance.health;
+        health.OnDeath -= OnDeath;
         health.OnDeath += OnDeath;
     }
 

@@ -13,6 +13,7 @@ public class QuestPetLevel : QuestOptionAction {
     public override void Start() {
         VerifyLevel();
         if(!isComplete) {
+            PetExperience.OnLevelUpCheck -= CheckLevelUp;
             PetExperience.OnLevelUpCheck += CheckLevelUp;
         }
     }

@@ -186,9 +186,8 @@ public static partial class PlayScene
 		// A dragon (a creature kind, MobsPrefabs/Dragon) breathes fire ahead on what it hunts: its breath burns with its
 		// sound for a second (DragonBreath) while its bite hurts.
 		EngineLoop.RegisterPrefab("MobsPrefabs/Dragon", () => {
-			GameObject dragon = Creature("Dragon", BehaviourController.LibraryType.Epic, "Dragon", BehaviourController.MobType.Enemy);
+			GameObject dragon = Creature("Dragon", BehaviourController.LibraryType.Epic, "Dragon", BehaviourController.MobType.Enemy, 60f, 15f, 150);
 			var behaviour = dragon.GetComponent<BehaviourController>();
-			behaviour.attackDamage = 15f;
 			behaviour.breathEffect = MenuScene.Child(dragon, "Breath");
 			behaviour.breathEffect.transform.localPosition = new Vector3(0f, 0.5f, 2f);
 			behaviour.breathEffect.AddComponent<AudioSource>().clip = new AudioClip();

@@ -43,6 +43,7 @@ public static partial class PlayScene
 			new MOBManagement.MobSpec { MaxLight = dark, maxCount = 2 },                // Ghost
 			new MOBManagement.MobSpec { resource = MOBManagement.ResourceType.PetPrefabs }, // Dog
 			new MOBManagement.MobSpec { resource = MOBManagement.ResourceType.PetPrefabs }, // Mech
+			new MOBManagement.MobSpec { maxCount = 1 },                                 // Dragon (PlayCombat.cs; a quest brings it)
 		};
 		EngineLoop.RegisterPrefab("MobsPrefabs/HUMMINGBIRD", () => Wild(Creature("HUMMINGBIRD", BehaviourController.LibraryType.Byrds, "Bird", BehaviourController.MobType.Animal, 60f, 0f, 20)));
 		EngineLoop.RegisterPrefab("MobsPrefabs/Zombie", Zombie);

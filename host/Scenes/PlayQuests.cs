@@ -1,7 +1,8 @@
 // The PlayingMobile scene's quests: the quest manager with the quest files under Resources/Quests, the NPC
 // quest window (the hub's questNPCGameObject) with its text, option buttons and drawables, the journal (the
-// hub's questGameObject, which the Quests key opens), the villager who gives the quests, and the crafting slots
-// (PlayCrafting.cs) that craft objectives watch.
+// hub's questGameObject, which the Quests key opens), the villager who gives the quests and keeps a store, and the
+// crafting slots (PlayCrafting.cs) that craft objectives watch. The buttons, windows and objects that quest files
+// name are set once they are built (PlayQuestTargets.cs).
 using UnityEngine;
 
 public static partial class PlayScene
@@ -40,10 +41,7 @@ public static partial class PlayScene
 		manager.rewardsPrefab = EngineLoop.Asset(() => new GameObject("Rewards").AddComponent<UITable>().gameObject);
 		// The rewards' titles, by QuestRewardDisplay.Type: those given now (Award), those on offer (Display).
 		manager.rewardsTitlePrefabs = new[] { EngineLoop.Asset(() => TitleLabel("Your reward:")), EngineLoop.Asset(() => TitleLabel("You will receive:")) };
-		manager.buttons = new UIButtonColor[0];
 		manager.atlases = new UIAtlas[0];
-		manager.windows = new GameObject[0];
-		manager.functions = new GameObject[0];
 
 		// The journal: a row for each quest the player follows, its title and what its step asks. The HUD's
 		// button opens it too, and shows a mark when a quest has news.
@@ -114,7 +112,7 @@ public static partial class PlayScene
 		return entry.gameObject;
 	}
 
-	/// <summary>The villager: a person (PlayCreatures.cs's body) with the quest mark and its given name over its head.</summary>
+	/// <summary>The villager: a person (PlayCreatures.cs's body) with the quest mark and its given name over its head, and its store.</summary>
 	static GameObject Villager()
 	{
 		GameObject body = Creature("Villager", BehaviourController.LibraryType.NPC, "Villager", BehaviourController.MobType.NPC);
@@ -126,6 +124,10 @@ public static partial class PlayScene
 		names.nameList = Resources.Load<TextAsset>("Names/Villager");
 		names.firstName = "Villager";
 		names.nameLable = MenuScene.Child(body, "Title").AddComponent<UILabel>();
+		// Its store, whose offers a quest's store option draws from the NPC store's stock (PlayStore.cs), and the flash
+		// in which a quest's teleport option takes it away.
+		body.AddComponent<NPCStore>();
+		body.GetComponent<BehaviourController>().teleportEffect = EngineLoop.Asset(() => Effect("Teleport", 1f, true));
 		return body;
 	}
 }

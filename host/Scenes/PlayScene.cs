@@ -22,6 +22,7 @@ public static partial class PlayScene
 		BuildEnvironment(camera);
 		BuildBlocks(camera);
 		BuildCombat(camera);
+		BuildQuestTargets(camera);
 		if (player != null) player.SetActive(true);
 	}
 
@@ -63,4 +64,7 @@ public static partial class PlayScene
 
 	/// <summary>The weapons and tools in hand: swords, bow, gun, staffs, radar, candle, submarine, ticket (PlayCombat.cs).</summary>
 	static partial void BuildCombat(GameObject camera);
+
+	/// <summary>What quest files name: buttons, windows and objects that get messages (PlayQuestTargets.cs).</summary>
+	static partial void BuildQuestTargets(GameObject camera);
 }

@@ -15,6 +15,7 @@ namespace Blocksters.Terrain.chunk
 		Wizard,
 		Ghost,
 		Dog,
-		Mech
+		Mech,
+		Dragon
 	}
 }
