@@ -34,6 +34,26 @@ public class BlockTests : PlayTest
 	}
 
 	[Fact]
+	public void LaddersPlacedOnAShaftsWallAreClimbedWithTheKeysAndLeftAtTheirTop()
+	{
+		Play();
+		// A shaft four blocks deep, dug from where the player stands, which a jump doesn't clear.
+		Do("mouse 0 -500", "key Mouse0 3", "key Mouse0 3", "key Mouse0 3", "key Mouse0 3", "wait 1");
+		Assert.Equal(-1.1f, player.transform.position.y, 1);
+		// Ladders on its north wall: two above the head, then one at the feet (the player steps onto it).
+		Hold("Ladder", 0, 3);
+		Do("mouse 0 5.2", "key Mouse1", "mouse 0 -0.7", "key Mouse1", "mouse 0 -6", "key Mouse1");
+		Assert.Equal(new[] { BlockTypes.Ladder, BlockTypes.None, BlockTypes.Ladder, BlockTypes.Ladder },
+			new[] { terrain.world[0, -2, 0].type, terrain.world[0, -1, 0].type, terrain.world[0, 0, 0].type, terrain.world[0, 1, 0].type });
+
+		Do("key Space 1");
+		Assert.True(player.transform.position.y > 3f);
+		Do("key W 0.5", "wait 1");
+		Assert.Equal(2.9f, player.transform.position.y, 1);
+		Assert.True(player.transform.position.z > 1.5f);
+	}
+
+	[Fact]
 	public void WheatIsSownOnDirtOnlyAndTakesOneSeed()
 	{
 		Play();

@@ -78,11 +78,12 @@ public static partial class PlayScene
 		hub.bedNameMessage.target = locator.gameObject;
 		hub.bedNameMessage.functionName = "OnChangeBedName";
 
-		// The models of fences (a plank towards each solid neighbour), doors (a wing that a tap swings open and shut) and
-		// electric pipes (a piece towards each pipe or generator beside them).
+		// The models of fences (a plank towards each solid neighbour), doors (a wing that a tap swings open and shut),
+		// electric pipes (a piece towards each pipe or generator beside them) and ladders (a trigger that the player climbs in).
 		terrain.chunkPrefab.models[BlockTypes.Fence.model] = EngineLoop.Asset(FencePrefab);
 		terrain.chunkPrefab.models[BlockTypes.WoodDoor.model] = EngineLoop.Asset(DoorPrefab);
 		terrain.chunkPrefab.models[BlockTypes.ElectricPipe.model] = EngineLoop.Asset(PipePrefab);
+		terrain.chunkPrefab.models[BlockTypes.Ladder.model] = EngineLoop.Asset(LadderPrefab);
 		var doorSound = new GameObject("Door Sound");
 		doorSound.tag = "DoorSound";
 		doorSound.AddComponent<AudioSource>();
@@ -183,6 +184,15 @@ public static partial class PlayScene
 			return piece;
 		});
 		return pipe;
+	}
+
+	/// <summary>A ladder: its block is a trigger tagged Ladders, inside which the player's motor climbs.</summary>
+	static GameObject LadderPrefab()
+	{
+		var ladder = new GameObject("Ladder");
+		ladder.tag = "Ladders";
+		ladder.AddComponent<BoxCollider>().isTrigger = true;
+		return ladder;
 	}
 
 	/// <summary>A staff that, used, opens its list: a teleport for its mana (and one use of the staff).</summary>

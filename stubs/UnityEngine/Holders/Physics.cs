@@ -40,7 +40,7 @@ namespace UnityEngine
 
 		/// <summary>The trigger messages of a physics step: when a trigger and another collider start to overlap (one of the
 		/// two moved by a rigidbody or a character controller, as Unity requires), both objects get OnTriggerEnter with the
-		/// other collider, and OnTriggerExit when they part.</summary>
+		/// other collider, OnTriggerStay at each later step while they overlap, and OnTriggerExit when they part.</summary>
 		internal static void SendTriggers()
 		{
 			Collider[] all = Colliders(-1).ToArray();
@@ -49,6 +49,7 @@ namespace UnityEngine
 				foreach (Collider b in all)
 					if (a != b && (a.isTrigger || b.isTrigger) && !now.Contains((b, a)) && a.bounds.Intersects(b.bounds)) now.Add((a, b));
 			foreach (var pair in now.Where(p => !touching.Contains(p))) Tell(pair, "OnTriggerEnter");
+			foreach (var pair in now.Where(p => touching.Contains(p))) Tell(pair, "OnTriggerStay");
 			foreach (var pair in touching.Where(p => !now.Contains(p) && p.Item1 != null && p.Item2 != null)) Tell(pair, "OnTriggerExit");
 			touching = now;
 		}
