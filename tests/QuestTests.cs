@@ -91,6 +91,15 @@ public class QuestTests : PlayTest
 	}
 
 	[Fact]
+	public void ChoresAsksForItsLadderEvenBeforeTheBagsCraftingTabWasShown()
+	{
+		Play(() => CharPrefs.Current().SetString("Quest: Garden", "#end"));
+		Do("click Villager", "click " + Window + "Accept", "click " + Window + "Done");
+		Assert.DoesNotContain("NullReferenceException", log.ToString());
+		Assert.Equal("work", Quest("Chores").StepID);
+	}
+
+	[Fact]
 	public void TheWindowShowsTheStepWithItsRewardsAndTheJournalTheQuestsFollowedWithTheirProgress()
 	{
 		Play();

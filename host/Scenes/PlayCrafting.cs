@@ -29,8 +29,9 @@ public static partial class PlayScene
 		RecipeManager anvilRecipes = Recipes<RecipeManager>(recipes, "Anvil");
 		RecipeManager coloringRecipes = Recipes<ColoringRecipeManager>(recipes, "Coloring");
 
-		// The player's grid beside the bag, and the craft table's (its items kept with the block).
-		Grid(hub.invCraftPlayer, hub.invCraftPlayer.AddComponent<BasicStorage>(), 2, 2, table, collector);
+		// The player's grid beside the bag, and the craft table's (its items kept with the block); each storage is awake from
+		// the start, apart from its panel, so that a quest asks its grid before the bag's tab was shown.
+		Grid(hub.invCraftPlayer, MenuScene.Child(gui, "craftPlayerStorage").AddComponent<BasicStorage>(), 2, 2, table, collector);
 		hub.craftTableStorage.SetActive(true);
 		Grid(hub.invCraftTable, BlockStorage(hub.craftTableStorage, 9), 3, 3, table, collector);
 		hub.coloringStorage.SetActive(true);
