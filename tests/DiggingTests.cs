@@ -28,4 +28,16 @@ public class DiggingTests : PlayTest
 		Assert.Equal("Rock", Object.FindObjectOfType<BlockLoot>().item.name);
 		Assert.NotNull(Object.FindObjectOfType<ParticlesTexture>());
 	}
+
+	[Fact]
+	public void ADugBlockTurnsUpADiamondAtTheDropsChance()
+	{
+		System.IO.Directory.CreateDirectory(dataFolder);
+		System.IO.File.WriteAllText(System.IO.Path.Combine(dataFolder, "splitforce.json"), "{\"Diamond Mine Drop\": {\"Diamond Mine Drop\": 1}}");
+		Play();
+		int diamonds = DiamondManager.value;
+		Do("mouse 0 -500", "key Mouse0 3", "wait 3");
+		Assert.Contains("Diamond dropped!", log.ToString());
+		Assert.Equal(diamonds + 1, DiamondManager.value);
+	}
 }

@@ -168,7 +168,7 @@ public class InventoryTests : PlayTest
 
 		// Loot dropped at the player's feet stays on the ground while the inventory is full...
 		collector.DropLoot(player.transform.position, "Glass", 0, 1, true);
-		EngineLoop.Run(1f);
+		EngineLoop.Run(3f);
 		var loot = Object.FindObjectOfType<BlockLoot>();
 		Assert.Equal("Glass", loot.item.name);
 		Assert.Equal(0, collector.Count("Glass"));
@@ -176,7 +176,7 @@ public class InventoryTests : PlayTest
 		// ...and flies in when a slot is free.
 		bag[5].item = null;
 		collector.DropLoot(player.transform.position, "Sand", 0, 2, true);
-		EngineLoop.Run(1f);
+		EngineLoop.Run(3f);
 		Assert.Equal(2, collector.Count("Sand"));
 		Assert.True(loot != null);
 	}

@@ -62,6 +62,25 @@ public class PlayerTests : PlayTest
 	}
 
 	[Fact]
+	public void ASurvivalDeathsDropsWaitOnTheGroundWhereThePlayerDied()
+	{
+		PlayHittable();
+		Quiet();
+		Collector.Collect("Glass", 0, 10);
+		Do("key W 2");
+		player.GetComponent<PlayerHealth>().Attacked(-500f, null, null);
+		Do("wait 1");
+		Assert.Equal(0, Collector.Count("Glass"));
+		Do("click GUI/dieGameObject/Panel/Respawn", "wait 3");
+		Assert.Equal(0, Collector.Count("Glass"));
+		Assert.Contains("BlockLoot(Clone)/Count: 10", Labels());
+
+		// Back where the player died, they fly in.
+		Do("key W 2", "wait 1");
+		Assert.Equal(10, Collector.Count("Glass"));
+	}
+
+	[Fact]
 	public void InAHardcoreWorldDeathEndsTheWorld()
 	{
 		Host.Start(dataFolder);

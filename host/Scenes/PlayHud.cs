@@ -179,12 +179,16 @@ public static partial class PlayScene
 		drop.AddComponent<AABBCharacterController>();
 		drop.AddComponent<ItemMotor>();
 		drop.tag = "Loot";
-		drop.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.4f, 0.4f);
+		var box = drop.AddComponent<BoxCollider>();
+		box.size = new Vector3(0.4f, 0.4f, 0.4f);
+		// Off until the loot's delay has passed (Loot.StartCollider), so that nothing collects it at once.
+		box.enabled = false;
 		var body = drop.AddComponent<Rigidbody>();
 		body.isKinematic = true;
 		body.useGravity = false;
 		Loot loot = name == "BlockLoot" ? drop.AddComponent<BlockLoot>() : drop.AddComponent<Loot>();
 		loot.countLabel = MenuScene.Child(drop, "Count").AddComponent<UILabel>();
+		loot.delay = true;
 		return drop;
 	}
 }

@@ -103,8 +103,11 @@ public static partial class PlayScene
 		inventory.verifyPurchaseWindow = MenuScene.Child(gui, "Verify Purchase").AddComponent<VerifyPurchase>();
 		inventory.verifyPurchaseWindow.gameObject.SetActive(false);
 		inventory.moga = gui.AddComponent<MogaManager>();
+		// The diamond that a dug block may turn up: at its experiment's chance, else at the chance of a creature's (PlayStore.cs).
 		var diamondDrop = new GameObject("Diamond Mine Drop");
 		diamondDrop.tag = "DiamondMineDrop";
+		diamondDrop.AddComponent<SplitforceVariant>().variantName = "Diamond Mine Drop";
+		diamondDrop.AddComponent<NumberExperiment>().Value = 0.05f;
 		diamondDrop.AddComponent<ItemDropLoot>().lootDrop = new LootDrop();
 		return inventory;
 	}
