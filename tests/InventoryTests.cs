@@ -114,6 +114,17 @@ public class InventoryTests : PlayTest
 	}
 
 	[Fact]
+	public void ClosingTheBagWithAnItemPickedUpKeepsTheItem()
+	{
+		Play();
+		Collector.Collect("Glass", 0, 10);
+		Do("key I", "click right GUI/quickSlotBar/Glass", "key I", "wait 3");
+		Assert.DoesNotContain("Exception", log.ToString());
+		Assert.Equal(10, Collector.Count("Glass"));
+		Assert.DoesNotContain("GUI/Cursor/Name: Glass", Labels());
+	}
+
+	[Fact]
 	public void LootLiesOnTheGroundWithItsCountAndFliesToThePlayerNearby()
 	{
 		Play();

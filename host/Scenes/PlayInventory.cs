@@ -75,6 +75,11 @@ public static partial class PlayScene
 		info.info.itemCost = MenuScene.Label(description, "Cost", "");
 		info.info.purchaseButton = MenuScene.Child(description, "Buy");
 		description.SetActive(false);
+		// What falls through the windows (NGUI's fallThrough): a slot that keeps nothing, to which a slot closing with an item
+		// picked up drops it (UIItemSlot.DiscardAll); it describes the item and puts it in that slot, or on the ground.
+		var drop = MenuScene.Child(gui, "Drop").AddComponent<UIInfoSlot>();
+		drop.info = info.info;
+		UICamera.fallThrough = drop.gameObject;
 
 		// The quick slots, on a bar as wide as the modifier's box (all ten fit): a tap, the Quick Slot Prev/Next keys or
 		// the mouse wheel takes up a slot's item (UIEquip) and marks the slot.
