@@ -110,6 +110,23 @@ public class CraftingTests : PlayTest
 	}
 
 	[Fact]
+	public void ABatchThatFinishesWhileThePlayerIsAwayGivesWhatItMakes()
+	{
+		Play();
+		Collector.Collect("Sand", 0, 1);
+		Collector.Collect("Coal Ore", 0, 1);
+		Use("ShowFurnace", 3);
+		Put("Coal Ore", furnace + "Fuel");
+		Put("Sand", furnace + "Slot 0");
+		Do("wait 0.1", "key Backspace");
+		System.Threading.Thread.Sleep(3100);
+		Use("ShowFurnace", 3);
+		Do("wait 0.1", "click " + furnace + "Output");
+		Assert.Equal(1, Collector.Count("Glass"));
+		Assert.Contains(furnace + "Output/Name: Empty", Labels());
+	}
+
+	[Fact]
 	public void AFurnaceDugElsewhereLeavesOnePurchaseHandlerOnThisOne()
 	{
 		Play();

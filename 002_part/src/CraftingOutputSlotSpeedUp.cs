@@ -531,6 +531,9 @@ public class CraftingOutputSlotSpeedUp : CraftingOutputSlot {
 					timedFill.finalTime = finalTime;
 				} else {
 					Debug.Log ("CRAFTING: Cannot create another");
+					// The batch counted ahead above is not made: the grid's change took it away again (getRecipe), except
+					// before didInit (OnEnable, after the player was away), when getRecipe returns first.
+					if(!didInit) available.count -= recipeCount;
 					speedUp.enabled = false;
 					timedFill.enabled = false;
 					RemoveLocation(location);
