@@ -133,6 +133,22 @@ public class BlockTests : PlayTest
 	}
 
 	[Fact]
+	public void ABrushShowsTheColourOfItsDyesRedAndTheGreenOfBlueAndYellow()
+	{
+		Play();
+		Collector.Collect("Brush", 16, 100);
+		Collector.Collect("Brush", 5, 100);
+		Do("click GUI/quickSlotBar/Slot 0");
+		Material paint = Object.FindObjectOfType<Brush>().brushMaterial;
+		Color red = paint.GetColor("_Color");
+		// A part of red dye: white tinted red.
+		Assert.True(red.r > red.g && red.g == red.b);
+		Do("click GUI/quickSlotBar/Slot 1");
+		Color green = paint.GetColor("_Color");
+		Assert.True(green.g > green.r && green.g > green.b);
+	}
+
+	[Fact]
 	public void TntPlacedExplodesAndClearsTheBlocksAroundIt()
 	{
 		Play();

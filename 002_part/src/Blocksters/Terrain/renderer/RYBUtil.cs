@@ -4,19 +4,20 @@ using UnityEngine;
 namespace Blocksters.Terrain.renderer
 {
 	/// <summary>
-	/// Packing of a block's data byte: the low six bits are a RYB colour (red in bits 0-1, yellow
-	/// in bits 2-3, blue in bits 4-5, each 0..3 parts of dye) and the high two bits the facing of
-	/// an oriented block (faces 2..5 of BlockFace; 0 and 1 read back as 4 and 5).
+	/// Packing of a block's data byte: the low six bits are a RYB colour (blue in bits 0-1, yellow
+	/// in bits 2-3, red in bits 4-5, each 0..3 parts of dye, so that a Blue Dye is 1, a Yellow 4 and
+	/// a Red 16) and the high two bits the facing of an oriented block (faces 2..5 of BlockFace; 0
+	/// and 1 read back as 4 and 5).
 	/// </summary>
 	public static class RYBUtil
 	{
-		public static byte getR(byte data) { return (byte)(data & 3); }
+		public static byte getR(byte data) { return (byte)((data >> 4) & 3); }
 		public static byte getY(byte data) { return (byte)((data >> 2) & 3); }
-		public static byte getB(byte data) { return (byte)((data >> 4) & 3); }
+		public static byte getB(byte data) { return (byte)(data & 3); }
 
 		public static byte getRYB(byte r, byte y, byte b)
 		{
-			return (byte)((r & 3) | ((y & 3) << 2) | ((b & 3) << 4));
+			return (byte)((b & 3) | ((y & 3) << 2) | ((r & 3) << 4));
 		}
 
 		/// <summary>The colour bits alone.</summary>
