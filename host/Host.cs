@@ -275,18 +275,23 @@ public static class Host
 	static float Number(string text) { return float.Parse(text, CultureInfo.InvariantCulture); }
 
 	/// <summary>An active object by its path from a root object, each step a child's name or the text that it shows
-	/// (a list's rows are copies of one row, told apart by their labels).</summary>
+	/// (a list's rows are copies of one row, told apart by their labels); `name#2` is the second of the rows that show
+	/// the same (the creative book's dyes).</summary>
 	static GameObject Find(string path, TextWriter output)
 	{
 		string[] steps = path.Trim('/').Split('/');
 		Transform current = null;
-		foreach (string step in steps)
+		foreach (string part in steps)
 		{
+			int nth = 1, hash = part.LastIndexOf('#');
+			string step = part;
+			if (hash > 0 && int.TryParse(part.Substring(hash + 1), out int n)) { step = part.Substring(0, hash); nth = n; }
 			var candidates = current == null
 				? UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)
 				: current.Cast<Transform>();
 			Transform[] active = candidates.Where(t => t.gameObject.activeInHierarchy).ToArray();
-			current = active.FirstOrDefault(t => t.name == step) ?? active.FirstOrDefault(t => Shows(t, step));
+			Transform[] named = active.Where(t => t.name == step).ToArray();
+			current = (named.Length > 0 ? named : active.Where(t => Shows(t, step)).ToArray()).ElementAtOrDefault(nth - 1);
 			if (current == null) { output.WriteLine("no active object: " + path); return null; }
 		}
 		return current.gameObject;

@@ -255,4 +255,25 @@ public class CraftingTests : PlayTest
 		Assert.Equal(1, Collector.Count("Pickaxe"));
 		Assert.Equal(100, Collector.storage[0][0].item.count);
 	}
+
+	[Fact]
+	public void TheCreativeBooksRedBrushPaintsGlassAndItsDyesMixAtTheColouringBlock()
+	{
+		Play(mode: WorldMode.Creative);
+		Do("click GUI/hud/Inventory", "click GUI/inventoryGameObject/Creative Book", "wait 0.1",
+			"click GUI/creativeBookGo/Categories/Tools", "wait 0.1", "click GUI/creativeBookGo/Items/Brush#2",
+			"click GUI/creativeBookGo/Categories/Items", "wait 0.1", "click GUI/creativeBookGo/Items/Dye#2", "click GUI/creativeBookGo/Items/Dye#3",
+			"click GUI/creativeBookGo/Categories/Blocks", "wait 0.1", "click GUI/creativeBookGo/Items/Glass", "click GUI/creativeBookGo/Items/Coloring Block",
+			"key Backspace");
+		Assert.Equal(new byte[] { 16, 1, 4 }, new[] { Collector.storage[0][0].item.data, Collector.storage[0][1].item.data, Collector.storage[0][2].item.data });
+
+		Do("click GUI/quickSlotBar/Glass", "mouse 0 -2", "key Mouse1", "click GUI/quickSlotBar/Brush", "key Mouse1");
+		Assert.Equal(16, terrain.world[0, 2, 2].data);
+
+		Do("click GUI/quickSlotBar/Coloring Block", "key Mouse1", "key Mouse0");
+		Put("Slot 1", "GUI/inventoryGameObject/invColoringBlock/Slot 0");
+		Put("Slot 2", "GUI/inventoryGameObject/invColoringBlock/Slot 1");
+		Do("click GUI/inventoryGameObject/invColoringBlock/Output");
+		Assert.Equal(1, Collector.Count("Dye", 5));
+	}
 }

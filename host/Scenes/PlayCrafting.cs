@@ -110,7 +110,8 @@ public static partial class PlayScene
 		creative.creativeBook = MenuScene.Child(hub.creativeBookGo, "Items").AddComponent<CreativeBook>();
 		creative.creativeBook.databases = new[] { Object.FindObjectOfType<InvDatabase>() };
 		creative.creativeBook.items = new List<InvBaseItem>();
-		creative.creativeBook.extraItems = new CreativeBook.CategoryItems[0];
+		// Beside the items of the table (the dyes among them, as Dye 1, 4 and 16), a brush of red dye (an example).
+		creative.creativeBook.extraItems = new[] { new CreativeBook.CategoryItems { name = "Brush", category = InvBaseItem.CreativeCategory.Tools, data = 16 } };
 		creative.creativeBook.template = EngineLoop.Asset(CreativeItem);
 		creative.creativeBook.gameObject.AddComponent<UITable>();
 
