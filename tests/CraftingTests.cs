@@ -276,4 +276,22 @@ public class CraftingTests : PlayTest
 		Do("click GUI/inventoryGameObject/invColoringBlock/Output");
 		Assert.Equal(1, Collector.Count("Dye", 5));
 	}
+
+	[Fact]
+	public void ATreeOfTheLandGivesBarkWhichMakesWoodAndThenALadder()
+	{
+		// The seed 213 grows a tree of four bark (2, 10 to 13, 3) under its leaves, two blocks right and three ahead of the spawn.
+		Play(seed: "213");
+		Assert.Equal(BlockTypes.Leaves, terrain.world[2, 14, 3].type);
+		Do("key D 1", "key W 1", "key Mouse0 3", "wait 3");
+		Assert.Equal(BlockTypes.None, terrain.world[2, 11, 3].type);
+		Assert.Equal(1, Collector.Count("Bark"));
+
+		Do("click GUI/hud/Inventory", "click GUI/inventoryGameObject/invPlayerTabs/Crafting");
+		Put("Bark", grid + "Slot 0");
+		Do("click " + grid + "Output");
+		Assert.Equal(4, Collector.Count("Wood"));
+		Do("click right GUI/quickSlotBar/Wood", "click " + grid + "Slot 0", "click right " + grid + "Slot 2", "click " + grid + "Output");
+		Assert.Equal(2, Collector.Count("Ladder"));
+	}
 }

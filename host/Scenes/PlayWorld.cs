@@ -1,6 +1,7 @@
 // The PlayingMobile scene's terrain and player: the chosen world streams around the player, who spawns on
 // its surface, walks with the keys, and saves with the world; the settings window leads back to the menu.
 using System.Collections.Generic;
+using Blocksters.Terrain;
 using System.Reflection;
 using UnityEngine;
 
@@ -19,8 +20,12 @@ public static partial class PlayScene
 		var terrainObject = new GameObject("Terrain");
 		terrainObject.tag = "Terrain";
 		terrainObject.AddComponent<FGWorker>();
+		// The structures that the land's generator places: a tree of bark and leaves (Resources/Structures/Tree, an example)
+		// in half of the 32-block cells of the forests.
 		var structures = terrainObject.AddComponent<StructureLoader>();
-		structures.Structures = new StructureLoader.StructureSpec[0];
+		var tree = new StructureLoader.StructurePlacement { structure = Resources.Load<TextAsset>("Structures/Tree"), Probability = 50 };
+		structures.Structures = System.Array.ConvertAll(new[] { Biome.taiga, Biome.borialForest, Biome.elvenForest, Biome.rainForest },
+			biome => new StructureLoader.StructureSpec { biome = biome, Placement = new[] { tree } });
 		var manager = terrainObject.AddComponent<WorldManager>();
 		var player = new GameObject("Player");
 		player.tag = "Player";
