@@ -1,8 +1,8 @@
 // The PlayingMobile scene's terrain and player: the chosen world streams around the player, who spawns on
 // its surface, walks with the keys, and saves with the world; the settings window leads back to the menu.
 using System.Collections.Generic;
-using Blocksters.Terrain;
 using System.Reflection;
+using Blocksters.Terrain;
 using UnityEngine;
 
 public static partial class PlayScene
