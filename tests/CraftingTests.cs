@@ -110,6 +110,23 @@ public class CraftingTests : PlayTest
 	}
 
 	[Fact]
+	public void ABatchThatFinishesWhileThePlayerIsAwayGivesWhatItMakes()
+	{
+		Play();
+		Collector.Collect("Sand", 0, 1);
+		Collector.Collect("Coal Ore", 0, 1);
+		Use("ShowFurnace", 3);
+		Put("Coal Ore", furnace + "Fuel");
+		Put("Sand", furnace + "Slot 0");
+		Do("wait 0.1", "key Backspace");
+		System.Threading.Thread.Sleep(3100);
+		Use("ShowFurnace", 3);
+		Do("wait 0.1", "click " + furnace + "Output");
+		Assert.Equal(1, Collector.Count("Glass"));
+		Assert.Contains(furnace + "Output/Name: Empty", Labels());
+	}
+
+	[Fact]
 	public void AFurnaceDugElsewhereLeavesOnePurchaseHandlerOnThisOne()
 	{
 		Play();
@@ -237,5 +254,44 @@ public class CraftingTests : PlayTest
 		Do("click GUI/creativeBookGo/Items/Pickaxe");
 		Assert.Equal(1, Collector.Count("Pickaxe"));
 		Assert.Equal(100, Collector.storage[0][0].item.count);
+	}
+
+	[Fact]
+	public void TheCreativeBooksRedBrushPaintsGlassAndItsDyesMixAtTheColouringBlock()
+	{
+		Play(mode: WorldMode.Creative);
+		Do("click GUI/hud/Inventory", "click GUI/inventoryGameObject/Creative Book", "wait 0.1",
+			"click GUI/creativeBookGo/Categories/Tools", "wait 0.1", "click GUI/creativeBookGo/Items/Brush#2",
+			"click GUI/creativeBookGo/Categories/Items", "wait 0.1", "click GUI/creativeBookGo/Items/Dye#2", "click GUI/creativeBookGo/Items/Dye#3",
+			"click GUI/creativeBookGo/Categories/Blocks", "wait 0.1", "click GUI/creativeBookGo/Items/Glass", "click GUI/creativeBookGo/Items/Coloring Block",
+			"key Backspace");
+		Assert.Equal(new byte[] { 16, 1, 4 }, new[] { Collector.storage[0][0].item.data, Collector.storage[0][1].item.data, Collector.storage[0][2].item.data });
+
+		Do("click GUI/quickSlotBar/Glass", "mouse 0 -2", "key Mouse1", "click GUI/quickSlotBar/Brush", "key Mouse1");
+		Assert.Equal(16, terrain.world[0, 2, 2].data);
+
+		Do("click GUI/quickSlotBar/Coloring Block", "key Mouse1", "key Mouse0");
+		Put("Slot 1", "GUI/inventoryGameObject/invColoringBlock/Slot 0");
+		Put("Slot 2", "GUI/inventoryGameObject/invColoringBlock/Slot 1");
+		Do("click GUI/inventoryGameObject/invColoringBlock/Output");
+		Assert.Equal(1, Collector.Count("Dye", 5));
+	}
+
+	[Fact]
+	public void ATreeOfTheLandGivesBarkWhichMakesWoodAndThenALadder()
+	{
+		// The seed 213 grows a tree of four bark (2, 10 to 13, 3) under its leaves, two blocks right and three ahead of the spawn.
+		Play(seed: "213");
+		Assert.Equal(BlockTypes.Leaves, terrain.world[2, 14, 3].type);
+		Do("key D 1", "key W 1", "key Mouse0 3", "wait 3");
+		Assert.Equal(BlockTypes.None, terrain.world[2, 11, 3].type);
+		Assert.Equal(1, Collector.Count("Bark"));
+
+		Do("click GUI/hud/Inventory", "click GUI/inventoryGameObject/invPlayerTabs/Crafting");
+		Put("Bark", grid + "Slot 0");
+		Do("click " + grid + "Output");
+		Assert.Equal(4, Collector.Count("Wood"));
+		Do("click right GUI/quickSlotBar/Wood", "click " + grid + "Slot 0", "click right " + grid + "Slot 2", "click " + grid + "Output");
+		Assert.Equal(2, Collector.Count("Ladder"));
 	}
 }

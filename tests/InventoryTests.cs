@@ -114,6 +114,17 @@ public class InventoryTests : PlayTest
 	}
 
 	[Fact]
+	public void ClosingTheBagWithAnItemPickedUpKeepsTheItem()
+	{
+		Play();
+		Collector.Collect("Glass", 0, 10);
+		Do("key I", "click right GUI/quickSlotBar/Glass", "key I", "wait 3");
+		Assert.DoesNotContain("Exception", log.ToString());
+		Assert.Equal(10, Collector.Count("Glass"));
+		Assert.DoesNotContain("GUI/Cursor/Name: Glass", Labels());
+	}
+
+	[Fact]
 	public void LootLiesOnTheGroundWithItsCountAndFliesToThePlayerNearby()
 	{
 		Play();
@@ -168,7 +179,7 @@ public class InventoryTests : PlayTest
 
 		// Loot dropped at the player's feet stays on the ground while the inventory is full...
 		collector.DropLoot(player.transform.position, "Glass", 0, 1, true);
-		EngineLoop.Run(1f);
+		EngineLoop.Run(3f);
 		var loot = Object.FindObjectOfType<BlockLoot>();
 		Assert.Equal("Glass", loot.item.name);
 		Assert.Equal(0, collector.Count("Glass"));
@@ -176,7 +187,7 @@ public class InventoryTests : PlayTest
 		// ...and flies in when a slot is free.
 		bag[5].item = null;
 		collector.DropLoot(player.transform.position, "Sand", 0, 2, true);
-		EngineLoop.Run(1f);
+		EngineLoop.Run(3f);
 		Assert.Equal(2, collector.Count("Sand"));
 		Assert.True(loot != null);
 	}

@@ -29,8 +29,9 @@ public static partial class PlayScene
 		RecipeManager anvilRecipes = Recipes<RecipeManager>(recipes, "Anvil");
 		RecipeManager coloringRecipes = Recipes<ColoringRecipeManager>(recipes, "Coloring");
 
-		// The player's grid beside the bag, and the craft table's (its items kept with the block).
-		Grid(hub.invCraftPlayer, hub.invCraftPlayer.AddComponent<BasicStorage>(), 2, 2, table, collector);
+		// The player's grid beside the bag, and the craft table's (its items kept with the block); each storage is awake from
+		// the start, apart from its panel, so that a quest asks its grid before the bag's tab was shown.
+		Grid(hub.invCraftPlayer, MenuScene.Child(gui, "craftPlayerStorage").AddComponent<BasicStorage>(), 2, 2, table, collector);
 		hub.craftTableStorage.SetActive(true);
 		Grid(hub.invCraftTable, BlockStorage(hub.craftTableStorage, 9), 3, 3, table, collector);
 		hub.coloringStorage.SetActive(true);
@@ -109,7 +110,8 @@ public static partial class PlayScene
 		creative.creativeBook = MenuScene.Child(hub.creativeBookGo, "Items").AddComponent<CreativeBook>();
 		creative.creativeBook.databases = new[] { Object.FindObjectOfType<InvDatabase>() };
 		creative.creativeBook.items = new List<InvBaseItem>();
-		creative.creativeBook.extraItems = new CreativeBook.CategoryItems[0];
+		// Beside the items of the table (the dyes among them, as Dye 1, 4 and 16), a brush of red dye (an example).
+		creative.creativeBook.extraItems = new[] { new CreativeBook.CategoryItems { name = "Brush", category = InvBaseItem.CreativeCategory.Tools, data = 16 } };
 		creative.creativeBook.template = EngineLoop.Asset(CreativeItem);
 		creative.creativeBook.gameObject.AddComponent<UITable>();
 

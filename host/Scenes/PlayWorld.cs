@@ -2,6 +2,7 @@
 // its surface, walks with the keys, and saves with the world; the settings window leads back to the menu.
 using System.Collections.Generic;
 using System.Reflection;
+using Blocksters.Terrain;
 using UnityEngine;
 
 public static partial class PlayScene
@@ -19,8 +20,12 @@ public static partial class PlayScene
 		var terrainObject = new GameObject("Terrain");
 		terrainObject.tag = "Terrain";
 		terrainObject.AddComponent<FGWorker>();
+		// The structures that the land's generator places: a tree of bark and leaves (Resources/Structures/Tree, an example)
+		// in half of the 32-block cells of the forests.
 		var structures = terrainObject.AddComponent<StructureLoader>();
-		structures.Structures = new StructureLoader.StructureSpec[0];
+		var tree = new StructureLoader.StructurePlacement { structure = Resources.Load<TextAsset>("Structures/Tree"), Probability = 50 };
+		structures.Structures = System.Array.ConvertAll(new[] { Biome.taiga, Biome.borialForest, Biome.elvenForest, Biome.rainForest },
+			biome => new StructureLoader.StructureSpec { biome = biome, Placement = new[] { tree } });
 		var manager = terrainObject.AddComponent<WorldManager>();
 		var player = new GameObject("Player");
 		player.tag = "Player";
@@ -103,8 +108,11 @@ public static partial class PlayScene
 		inventory.verifyPurchaseWindow = MenuScene.Child(gui, "Verify Purchase").AddComponent<VerifyPurchase>();
 		inventory.verifyPurchaseWindow.gameObject.SetActive(false);
 		inventory.moga = gui.AddComponent<MogaManager>();
+		// The diamond that a dug block may turn up: at its experiment's chance, else at the chance of a creature's (PlayStore.cs).
 		var diamondDrop = new GameObject("Diamond Mine Drop");
 		diamondDrop.tag = "DiamondMineDrop";
+		diamondDrop.AddComponent<SplitforceVariant>().variantName = "Diamond Mine Drop";
+		diamondDrop.AddComponent<NumberExperiment>().Value = 0.05f;
 		diamondDrop.AddComponent<ItemDropLoot>().lootDrop = new LootDrop();
 		return inventory;
 	}
