@@ -144,7 +144,10 @@ public class QuestTests : PlayTest
 		// The daily completion of yesterday counts for the achievement of daily quests.
 		Assert.Contains("GUI/hud/Achievements/Count: 1", Labels());
 		Collector.Collect("Dirt", 0, 2);
-		Do("click Villager", "click " + Window + "Accept", "click " + Window + "Here you are");
+		// Its bigger reward waits for two completions before this one.
+		Do("click Villager", "click " + Window + "Accept", "click " + Window + "My third");
+		Assert.Equal("fetch", Quest("Errand").StepID);
+		Do("click " + Window + "Here you are");
 		Assert.True(Quest("Errand").IsComplete());
 		Assert.Equal(0, Collector.Count("Dirt"));
 		Assert.Equal(2, CharPrefs.Current().GetInt("Quest Complete: Errand", 0));
