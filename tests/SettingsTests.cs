@@ -48,12 +48,14 @@ public partial class HostTests
 		Do("click GUI/Settings/General/Creatures", "click GUI/Settings/Resume", "key W 4");
 		Assert.True(UnityEngine.Object.FindObjectOfType<TerrainLoader>().world.ChunkCount < chunks / 2);
 
-		Do("click GUI/hud/Settings", "click GUI/Settings/Menu", "wait 8", "click Menu/Main/Play", "click Menu/Worlds/List/Hill/Play",
-			"click Menu/Profiles/List/Ann/Play", "wait 6");
+		Do("click GUI/hud/Settings", "click GUI/Settings/General/ShowFPS", "click GUI/Settings/Menu", "wait 8", "click Menu/Main/Play",
+			"click Menu/Worlds/List/Hill/Play", "click Menu/Profiles/List/Ann/Play", "wait 6");
 		Assert.Equal(36, UnityEngine.Object.FindObjectOfType<TerrainLoader>().world.MaxVisibleRadius.X);
+		// The saved switches apply from the start, before the window is opened.
+		Assert.Equal(-1f, GameObject.FindWithTag("Player").GetComponent<MouseLook>().yfactor);
+		Assert.Contains(" FPS\n", Labels());
 		Do("click GUI/hud/Settings");
 		Assert.Contains("GUI/Settings/General/InvertY/Checked: [x]", Labels());
-		Assert.Equal(-1f, GameObject.FindWithTag("Player").GetComponent<MouseLook>().yfactor);
 	}
 
 	[Fact]

@@ -132,10 +132,22 @@ public static partial class MenuScene
 		Translated(row).AddComponent<UIDragPanelContents>();
 		// Its mark shows while it is checked, from its first state on.
 		row.AddComponent<UICheckboxControlledComponent>().target = Label(row, "Checked", "[x]");
-		var box = row.AddComponent<UICheckbox>();
+		// The page sleeps in a closed window: a box of the same key on a holder beside the preferences, which is always
+		// awake, applies what was saved from the start, as the sliders' preferences do.
+		GameObject holder = Child(page.transform.root.Find("Preferences").gameObject, name);
+		holder.SetActive(false);
+		SavedBox(holder, key, value, receiver, function);
+		holder.SetActive(true);
+		return SavedBox(row, key, value, receiver, function);
+	}
+
+	/// <summary>A checkbox kept in PlayerPrefs under key, which sends its state to receiver's function.</summary>
+	static UICheckbox SavedBox(GameObject owner, string key, bool value, GameObject receiver, string function)
+	{
+		var box = owner.AddComponent<UICheckbox>();
 		box.eventReceiver = receiver;
 		box.functionName = function;
-		var save = row.AddComponent<UICheckboxSave>();
+		var save = owner.AddComponent<UICheckboxSave>();
 		save.key = key;
 		save.defaultValue = value;
 		return box;
