@@ -49,6 +49,9 @@ public class PlayerTests : PlayTest
 		Assert.True(collector.Collect("Dragon Heart", 0, 1));
 		playerHealth.Attacked(-500f, null, null);
 		Assert.Contains("GUI/dieGameObject/Panel/Message: You DIED!!!", Labels());
+		// Only a Hardcore world's die panel can end the world.
+		Do("click GUI/dieGameObject/Panel/End World");
+		Assert.Contains("no active object: GUI/dieGameObject/Panel/End World", screen.ToString());
 		Assert.Equal(0, collector.Count("Dragon Heart", 0));
 		Assert.Equal(0, collector.Count("Shield", 0));
 		Assert.Equal(1, experience.curLvl);

@@ -130,9 +130,14 @@ public static partial class PlayScene
 		inventory.nonRewardedDieLabel = MenuScene.Label(die, "Message", "");
 		MenuScene.Button(die, "Respawn", "Respawn", player, "RespawnPlayer");
 		// In a Hardcore world death ends it: HardcoreMode deletes the world and the mode's character data, the hub leaves unsaved.
-		var leave = MenuScene.Button(die, "End World", "End World", player, "HardcoreReset").AddComponent<UIButtonMessage>();
-		leave.target = inventory.gameObject;
-		leave.functionName = "ExitToMenuWithoutSaving";
+		// HardcoreMode works in that mode alone (elsewhere it turns itself off, knowing no world to delete), so only a Hardcore
+		// world's panel has the button.
+		if (TerrainLoader.Mode == Blocksters.Terrain.chunk.WorldMode.Hardcore)
+		{
+			var leave = MenuScene.Button(die, "End World", "End World", player, "HardcoreReset").AddComponent<UIButtonMessage>();
+			leave.target = inventory.gameObject;
+			leave.functionName = "ExitToMenuWithoutSaving";
+		}
 
 		// Food and drink in the right hand: the Use key eats or drinks it, its effects go to the player. The Sand Clock in the
 		// left hand slows time on the Use Offhand key.
