@@ -38,6 +38,14 @@ public abstract class EngineTest : IDisposable
 		return screen.ToString();
 	}
 
+	/// <summary>What the `where` command prints: where the player stands, the time and weather, the sounds playing.</summary>
+	protected string Where()
+	{
+		screen.GetStringBuilder().Clear();
+		Do("where");
+		return screen.ToString();
+	}
+
 	public virtual void Dispose()
 	{
 		Console.SetOut(standardOutput);

@@ -6,13 +6,6 @@ using Xunit;
 /// <summary>The environment as a person meets it: the day and night, the music, the texture packs.</summary>
 public partial class HostTests
 {
-	string Where()
-	{
-		screen.GetStringBuilder().Clear();
-		Do("where");
-		return screen.ToString();
-	}
-
 	[Fact]
 	public void TheDayTurnsToNightSleepBringsTheMorningAndTheTimeComesBackAfterLoading()
 	{

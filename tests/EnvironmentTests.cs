@@ -77,15 +77,15 @@ public class EnvironmentTests : PlayTest
 		EngineLoop.Run(6f);
 		Assert.True(music.isPlaying);
 
-		var boss = new GameObject("Boss");
-		boss.transform.position = player.transform.position;
-		boss.AddComponent<BossSoundCheck>();
+		// A dragon, the boss of the creature kinds, 40 m off: its music while it is near, the biome's once it is gone.
+		var dragon = (GameObject)Object.Instantiate(Resources.Load("MobsPrefabs/Dragon"), player.transform.position + new Vector3(40f, 0f, 0f), Quaternion.identity);
 		EngineLoop.Run(8f);
-		Assert.Equal("Boss Music", music.clip.name);
-		Object.Destroy(boss);
+		Assert.Contains("Boss Music", Where());
+		Assert.DoesNotContain("borialForest Music", Where());
+		Object.Destroy(dragon);
 		EngineLoop.Run(6f);
-		Assert.Equal("borialForest Music", music.clip.name);
-		Assert.True(music.isPlaying);
+		Assert.Contains("borialForest Music", Where());
+		Assert.DoesNotContain("Boss Music", Where());
 	}
 
 	/// <summary>The settings window's sound switch.</summary>

@@ -184,9 +184,11 @@ public static partial class PlayScene
 		ticket.handTool = hand;
 
 		// A dragon (a creature kind, MobsPrefabs/Dragon) breathes fire ahead on what it hunts: its breath burns with its
-		// sound for a second (DragonBreath) while its bite hurts.
+		// sound for a second (DragonBreath) while its bite hurts. It is a boss (the Epic library's): near the player, the
+		// boss music plays (BossSoundCheck).
 		EngineLoop.RegisterPrefab("MobsPrefabs/Dragon", () => {
 			GameObject dragon = Creature("Dragon", BehaviourController.LibraryType.Epic, "Dragon", BehaviourController.MobType.Enemy);
+			dragon.AddComponent<BossSoundCheck>();
 			var behaviour = dragon.GetComponent<BehaviourController>();
 			behaviour.attackDamage = 15f;
 			behaviour.breathEffect = MenuScene.Child(dragon, "Breath");
