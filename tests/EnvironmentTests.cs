@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -86,6 +87,32 @@ public class EnvironmentTests : PlayTest
 		EngineLoop.Run(6f);
 		Assert.Contains("borialForest Music", Where());
 		Assert.DoesNotContain("Boss Music", Where());
+	}
+
+	[Fact]
+	public void StepsAHitAndThunderAreHeardAsTheyPlay()
+	{
+		Play(Quiet);
+		// The player can be hurt from 10 s after the start.
+		EngineLoop.Run(7.5f);
+		Assert.Contains("Grass Step", Heard(0f, "key W 0.5", "key W 0.5", "key W 0.5", "key W 0.5"));
+		Assert.DoesNotContain("Grass Step", Heard(0f, "wait 1"));
+		// A fall from 18 blocks hurts.
+		Assert.Contains("Hit", Heard(3f, "key F", "key Space 4", "key F"));
+		Weather(0.9f);
+		Assert.Contains("Thunder", Heard(5f));
+	}
+
+	/// <summary>What `where` says is playing after each line, then every 0.1 s over the seconds after.</summary>
+	string Heard(float seconds, params string[] lines)
+	{
+		var heard = new System.Text.StringBuilder();
+		foreach (string line in lines.Concat(Enumerable.Repeat("wait 0.1", (int)(seconds * 10f))))
+		{
+			Do(line);
+			heard.AppendLine(Where().Split('\n').First(l => l.StartsWith("playing: ")));
+		}
+		return heard.ToString();
 	}
 
 	/// <summary>The settings window's sound switch.</summary>

@@ -102,7 +102,7 @@ public static partial class PlayScene
 		teleport.guiShaking = hub.hud.GetComponent<GUIShaking>();
 		teleport.soundSource = MenuScene.Child(teleport.gameObject, "Sound");
 		teleport.soundSource.AddComponent<AudioSource>();
-		teleport.teleportSounds = new[] { new AudioClip() };
+		teleport.teleportSounds = new[] { new AudioClip { name = "Teleport", length = 1f } };
 		teleport.teleportEffect = EngineLoop.Asset(() => new GameObject("Teleport Effect"));
 		CharacterAttributeScaled mana = GameObject.FindWithTag("Attributes").GetComponent<CharacterAttributeList>().GetScaled(InvStat.Identifier.Mana);
 		Staff<TeleportTool>("Teleport Staff", "TeleportTool", teleport, mana, hub, collector);

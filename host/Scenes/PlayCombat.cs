@@ -35,7 +35,7 @@ public static partial class PlayScene
 		punch.attackLayerMask = creatures;
 		punch.attackDistance = 3f;
 		punch.attackEffect = effect;
-		punch.attackSounds = new[] { new AudioClip() };
+		punch.attackSounds = new[] { new AudioClip { name = "Punch", length = 0.5f } };
 		punch.soundSource = bare;
 		punch.indicator = cooldown;
 
@@ -70,7 +70,7 @@ public static partial class PlayScene
 			attack.handTool = Blade(hand, name);
 			if (attack is DoubleSwords) ((DoubleSwords)attack).handToolLeft = Blade(hand, "Left Sword");
 			attack.attackEffect = effect;
-			attack.attackSounds = attack.hitSounds = new[] { new AudioClip() };
+			attack.attackSounds = attack.hitSounds = new[] { new AudioClip { name = name + " Swing", length = 0.5f } };
 			attack.soundSource = attack.hitSoundSource = tool;
 		}
 
@@ -110,7 +110,7 @@ public static partial class PlayScene
 			gun.AddComponent<Gun>();
 			var shoot = gun.AddComponent<GunShoot>();
 			shoot.ProjectilePrefab = bullet.gameObject;
-			shoot.SoundFire = new AudioClip();
+			shoot.SoundFire = new AudioClip { name = "Gun Shot", length = 0.5f };
 			return gun;
 		});
 
@@ -131,7 +131,7 @@ public static partial class PlayScene
 			magic.coolDown = 1f;
 			magic.spellCastTime = 0.5f;
 			magic.magicEffect = effect;
-			magic.doMagicSound = new AudioClip();
+			magic.doMagicSound = new AudioClip { name = name + " Cast", length = 1f };
 			magic.soundSource = magic.castSoundSource = tool;
 			magic.indicator = cooldown;
 			if (magic is PlayerMagic)
@@ -193,7 +193,7 @@ public static partial class PlayScene
 			behaviour.attackDamage = 15f;
 			behaviour.breathEffect = MenuScene.Child(dragon, "Breath");
 			behaviour.breathEffect.transform.localPosition = new Vector3(0f, 0.5f, 2f);
-			behaviour.breathEffect.AddComponent<AudioSource>().clip = new AudioClip();
+			behaviour.breathEffect.AddComponent<AudioSource>().clip = new AudioClip { name = "Dragon Breath", length = 1f };
 			behaviour.breathEffect.AddComponent<DragonBreath>();
 			behaviour.breathEffect.SetActive(false);
 			return dragon;

@@ -158,7 +158,7 @@ public static partial class PlayScene
 		catcher.castSoundSource = MenuScene.Child(catcher.gameObject, "Cast Sound");
 		catcher.soundSource.AddComponent<AudioSource>();
 		catcher.castSoundSource.AddComponent<AudioSource>();
-		catcher.doMagicSound = new AudioClip();
+		catcher.doMagicSound = new AudioClip { name = "Soul Catch", length = 1f };
 
 		// The mech, a pet that can be ridden; the boat and the car; the elevator, put on an electric pipe looked at.
 		Summoner<Summoner>("Mech Egg", AutoLoadResource.ResourceType.PetPrefabs, "Mech", summon, icon, active);
@@ -175,7 +175,7 @@ public static partial class PlayScene
 	static T Summoner<T, P>(string item, AutoLoadResource.ResourceType type, string prefab, GameObject button, UISlicedSprite icon, UISlicedSprite active) where T : Summoner where P : SpawnPlacer
 	{
 		P placer = Placer<P>(item, player.transform.Find("Inventory").GetComponent<InventoryCollector>());
-		placer.placeSound = new AudioClip();
+		placer.placeSound = new AudioClip { name = "Summon", length = 0.5f };
 		var summoner = placer.gameObject.AddComponent<T>();
 		summoner.type = type;
 		summoner.prefabName = prefab;

@@ -63,7 +63,7 @@ public static partial class PlayScene
 		thunder.enableGroundThunder = true;
 		thunder.groundMaterials = new[] { atlas };
 		thunder.thunderColor = Color.white;
-		thunder.lightningSound = new[] { new AudioClip { name = "Thunder" } };
+		thunder.lightningSound = new[] { new AudioClip { name = "Thunder", length = 3f } };
 		thunder.thunderSound = MenuScene.Child(camera, "Thunder Sound");
 		thunder.thunderSound.AddComponent<AudioSource>();
 		thunder.lightningBolts = new[] { EngineLoop.Asset(LightningPrefab) };

@@ -69,10 +69,11 @@ public static partial class PlayScene
 		sounds.terrain = terrain;
 		sounds.motor = motor;
 		sounds.cameraEffect = cameraEffect;
-		var step = new[] { new AudioClip() };
-		sounds.walkSounds = new PlayerSoundController.WalkSounds { grassStep = step, dirtStep = step, stoneStep = step, sandStep = step,
-			woodStep = step, snowStep = step, glassStep = step, iceStep = step, ironStep = step, climbStep = step };
-		sounds.jumpSound = new AudioClip();
+		AudioClip[] Step(string ground) { return new[] { new AudioClip { name = ground + " Step", length = 0.3f } }; }
+		sounds.walkSounds = new PlayerSoundController.WalkSounds { grassStep = Step("Grass"), dirtStep = Step("Dirt"), stoneStep = Step("Stone"),
+			sandStep = Step("Sand"), woodStep = Step("Wood"), snowStep = Step("Snow"), glassStep = Step("Glass"), iceStep = Step("Ice"),
+			ironStep = Step("Iron"), climbStep = Step("Climb") };
+		sounds.jumpSound = new AudioClip { name = "Jump", length = 0.5f };
 		sounds.walkSoundsSource = Sound(player, "Steps").audio;
 		sounds.waterSoundsSource = Sound(player, "Water");
 		sounds.waterSplashSoundSource = Sound(player, "Splash");
@@ -104,7 +105,8 @@ public static partial class PlayScene
 		playerHealth.worldLoader = terrain;
 		playerHealth.cameraEffect = cameraEffect;
 		playerHealth.Player = player.transform;
-		playerHealth.damageSounds = playerHealth.dieSounds = new[] { new AudioClip() };
+		playerHealth.damageSounds = new[] { new AudioClip { name = "Hit", length = 0.5f } };
+		playerHealth.dieSounds = new[] { new AudioClip { name = "Death", length = 1f } };
 		playerHealth.soundSource = Sound(player, "Voice");
 		playerHealth.earthQuakeSoundSource = Sound(player, "Earthquake");
 		playerHealth.earthQuakeMinFreaquency = 600;
@@ -121,7 +123,7 @@ public static partial class PlayScene
 		shield.shieldTool = shieldInHand;
 		shield.random = 6f;
 		shield.attackedAnimationName = new[] { "Block" };
-		shield.protectSounds = new[] { new AudioClip() };
+		shield.protectSounds = new[] { new AudioClip { name = "Shield Block", length = 0.5f } };
 		shield.soundSource = playerHealth.soundSource;
 		shield.inventoryCollector = collector;
 		shield.health = playerHealth;
@@ -167,7 +169,7 @@ public static partial class PlayScene
 		MenuScene.Child(hud, "Experience Max").AddComponent<ExpMaxValueDisplay>().stat = experience;
 		MenuScene.Child(hud, "Experience").AddComponent<ExpValueDisplay>().stat = experience;
 		MenuScene.Label(hud, "Level", "").gameObject.AddComponent<LvlValueDisplay>().stat = experience;
-		experience.levelUpSound = new AudioClip();
+		experience.levelUpSound = new AudioClip { name = "Level Up", length = 1f };
 		experience.levelUpEffect = EngineLoop.Asset(() => new GameObject("Level Up").AddComponent<destroyThisTimed>().gameObject);
 		experience.diamondAward = 5;
 
@@ -253,7 +255,7 @@ public static partial class PlayScene
 	static GameObject Sound(GameObject parent, string name)
 	{
 		GameObject source = MenuScene.Child(parent, name);
-		source.AddComponent<AudioSource>().clip = new AudioClip();
+		source.AddComponent<AudioSource>().clip = new AudioClip { name = name, length = 1f };
 		return source;
 	}
 

@@ -27,7 +27,7 @@ public static partial class PlayScene
 		splitforce.appKey = "app-key";
 		var sounds = new GameObject("PurchaseSounds");
 		sounds.tag = "PurchaseSounds";
-		sounds.AddComponent<AudioSource>().clip = new AudioClip();
+		sounds.AddComponent<AudioSource>().clip = new AudioClip { name = "Purchase", length = 1f };
 
 		// An experiment of the ads that the packs' purchases report to, with its retention goals.
 		var showAds = new GameObject("Show Ads");
@@ -140,7 +140,7 @@ public static partial class PlayScene
 		wheel.settings = inventory;
 		wheel.inventory = collector;
 		wheel.lootSound = wheel.gameObject.AddComponent<AudioSource>();
-		wheel.purchaseSound = new AudioClip();
+		wheel.purchaseSound = new AudioClip { name = "Spin Purchase", length = 1f };
 		wheel.baseItem = EngineLoop.Asset(() => WheelItem(new GameObject("Prize")).gameObject);
 		wheel.availablePrizes = new List<FortunaWheelItemData> { Prize("Apple", 3, 10), Prize("Bread", 2, 10), Prize("Arrow", 10, 8),
 			Prize("Bullet", 10, 6), Prize("GunPowder", 3, 5), Prize("Fuel", 5, 5), Prize("Hand Torch", 1, 3), Prize("Food", 5, 8) };

@@ -1,4 +1,5 @@
-// Stand-in of the Unity engine: audio holders. Nothing is heard; Play makes isPlaying true until Stop or the clip's end.
+// Stand-in of the Unity engine: audio holders. Nothing is heard; Play makes isPlaying true until Stop or the clip's end,
+// and PlayOneShot plays its clip the same way (the source's clip becomes the one shot).
 namespace UnityEngine
 {
 	public class AudioClip : Object
@@ -24,8 +25,8 @@ namespace UnityEngine
 		public void Play(ulong delay) { Play(); }
 		public void Stop() { playing = false; }
 		public void Pause() { playing = false; }
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+		public void PlayOneShot(AudioClip clip) { clipValue = clip; Play(); }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { PlayOneShot(clip); }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
 	}
