@@ -65,6 +65,45 @@ public class PlayerTests : PlayTest
 	}
 
 	[Fact]
+	public void ArmourAShieldAndADragonHeartBoughtInTheStoreLessenBlockAndOutliveAZombiesBites()
+	{
+		Play(Quiet);
+		Object.FindObjectOfType<DayTimeManager>().Sleep(0.6f);
+		EngineLoop.Run(7.5f);
+		const string store = "click GUI/inventoryGameObject/invItemStore/";
+		Do("key I", "click GUI/inventoryGameObject/Store", "wait 0.1");
+		foreach (string category in new[] { "Armor", "Weapons", "Items" })
+			Do(store + "Categories/" + category, "wait 0.1", store + "Items/X 2/Buy", "click GUI/Verify Purchase/Buy");
+		Do(store + "Back", "click middle GUI/quickSlotBar/Iron Armor", "click right GUI/inventoryGameObject/invPlayerSlots/Shirt", "key I");
+
+		// A zombie's bite (16) less the armour worn (4).
+		var playerHealth = player.GetComponent<PlayerHealth>();
+		Object.Instantiate(Resources.Load("MobsPrefabs/Zombie"), player.transform.position + new Vector3(3f, 0f, 3f), Quaternion.identity);
+		float before = Health.value;
+		for (int i = 0; i < 100 && Health.value > before - 1f; i++) EngineLoop.Run(0.1f);
+		Assert.Contains("GUI/hud/Health Change/Hit(Clone)/Label: -12", Labels());
+
+		// The shield in the left hand takes some of the bites (its sound is heard), not all.
+		Do("click GUI/quickSlotBar/Shield");
+		int bitten = 0, blocked = 0;
+		for (int i = 0; i < 300; i++)
+		{
+			EngineLoop.Run(0.1f);
+			if (Health.value < Health.maxValue - 1f) bitten++;
+			if (Where().Contains("Shield Block")) blocked++;
+			Health.value = Health.maxValue;
+		}
+		Assert.True(bitten > 0 && blocked > 0);
+
+		// A bite too many: a Dragon Heart is used up instead of a level.
+		Do("click GUI/quickSlotBar/Shield");
+		Health.value = 10f;
+		for (int i = 0; i < 100 && !playerHealth.IsDead(); i++) EngineLoop.Run(0.1f);
+		Assert.Contains("GUI/dieGameObject/Panel/Message: You DIED!!!", Labels());
+		Assert.Equal(1, Collector.Count("Dragon Heart", 0));
+	}
+
+	[Fact]
 	public void InAHardcoreWorldDeathEndsTheWorld()
 	{
 		Host.Start(dataFolder);

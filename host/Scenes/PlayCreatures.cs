@@ -44,12 +44,14 @@ public static partial class PlayScene
 			new MOBManagement.MobSpec { resource = MOBManagement.ResourceType.PetPrefabs }, // Dog
 			new MOBManagement.MobSpec { resource = MOBManagement.ResourceType.PetPrefabs }, // Mech
 		};
+		// A wild kind's health and bite grow with its level (near the world's middle they are about a tenth of those below):
+		// the hostile ones bite the player for 12 to 16 there, above the least hit (5), so that worn armour lessens a bite.
 		EngineLoop.RegisterPrefab("MobsPrefabs/HUMMINGBIRD", () => Wild(Creature("HUMMINGBIRD", BehaviourController.LibraryType.Byrds, "Bird", BehaviourController.MobType.Animal, 60f, 0f, 20)));
 		EngineLoop.RegisterPrefab("MobsPrefabs/Zombie", Zombie);
 		EngineLoop.RegisterPrefab("MobsPrefabs/Deer", () => Wild(Creature("Deer", BehaviourController.LibraryType.Countryside, "Farm", BehaviourController.MobType.Animal, 100f, 0f, 30)));
 		EngineLoop.RegisterPrefab("MobsPrefabs/Horse", () => Mounted<Mount>(Wild(Creature("Horse", BehaviourController.LibraryType.Terrestrial, "Passive", BehaviourController.MobType.Animal, 150f, 0f, 30))));
 		EngineLoop.RegisterPrefab("MobsPrefabs/Wizard", Wizard);
-		EngineLoop.RegisterPrefab("MobsPrefabs/Ghost", () => Wild(Creature("Ghost", BehaviourController.LibraryType.Fantasy, "Teleporter", BehaviourController.MobType.Enemy, 150f, 40f, 80)));
+		EngineLoop.RegisterPrefab("MobsPrefabs/Ghost", () => Wild(Creature("Ghost", BehaviourController.LibraryType.Fantasy, "Teleporter", BehaviourController.MobType.Enemy, 150f, 120f, 80)));
 		EngineLoop.RegisterPrefab("PetPrefabs/Dog", () => Pet("Dog", PetNames.Type.Dog, "Pet"));
 		EngineLoop.RegisterPrefab("PetPrefabs/Mech", Mech);
 
@@ -416,7 +418,7 @@ public static partial class PlayScene
 	/// <summary>The hostile one of night and the dark: it burns in daylight.</summary>
 	static GameObject Zombie()
 	{
-		GameObject body = Wild(Creature("Zombie", BehaviourController.LibraryType.Terrestrial, "Hostile", BehaviourController.MobType.Enemy, 200f, 50f, 50));
+		GameObject body = Wild(Creature("Zombie", BehaviourController.LibraryType.Terrestrial, "Hostile", BehaviourController.MobType.Enemy, 200f, 150f, 50));
 		var burn = body.AddComponent<DieAtNight>();
 		burn.MaxLight = new Color32(64, 64, 64, 255);
 		burn.fireEffect = EngineLoop.Asset(() => Effect("Burning", 0f, true));
@@ -427,7 +429,7 @@ public static partial class PlayScene
 	/// fireballs from its hand; it speaks as it goes.</summary>
 	static GameObject Wizard()
 	{
-		GameObject body = Wild(Creature("Wizard", BehaviourController.LibraryType.Fantasy, "Wizard", BehaviourController.MobType.Enemy, 300f, 60f, 150));
+		GameObject body = Wild(Creature("Wizard", BehaviourController.LibraryType.Fantasy, "Wizard", BehaviourController.MobType.Enemy, 300f, 150f, 150));
 		var behaviour = body.GetComponent<BehaviourController>();
 		behaviour.attackRange = 4f;
 		behaviour.fireball.fireBalls = new[] { EngineLoop.Asset(Fireball) };
