@@ -67,6 +67,8 @@ public class PlayerTests : PlayTest
 	[Fact]
 	public void ArmourAShieldAndADragonHeartBoughtInTheStoreLessenBlockAndOutliveAZombiesBites()
 	{
+		// A new run, with no diamonds in memory yet: the first run's 500 pay for the store's offers.
+		DiamondManager.Spend(DiamondManager.value);
 		Play(Quiet);
 		Object.FindObjectOfType<DayTimeManager>().Sleep(0.6f);
 		EngineLoop.Run(7.5f);
