@@ -1,3 +1,4 @@
+using System.Linq;
 using System.IO;
 using Blocksters.Terrain.chunk;
 using UnityEngine;
@@ -176,7 +177,9 @@ public class PlayerTests : PlayTest
 		PlayHittable();
 		Assert.True(Collector.Collect("Hand Torch", 0, 1));
 		Do("click GUI/quickSlotBar/Slot 0");
-		Assert.Equal(2.3f, player.GetComponent<PlayerLight>().materials[0].GetFloat("_TorchIntensity"), 3);
+		// Its light is on the terrain: the material of the chunk the player stands in.
+		ChunkLoader ground = Object.FindObjectsOfType<ChunkLoader>().OrderBy(c => Vector3.Distance(c.transform.position, player.transform.position)).First();
+		Assert.Equal(2.3f, ground.GetComponent<MeshRenderer>().sharedMaterial.GetFloat("_TorchIntensity"), 3);
 		Transform eye = Camera.main.transform;
 		float low = eye.localPosition.y, high = low;
 		EngineLoop.SetKey(KeyCode.W, true);

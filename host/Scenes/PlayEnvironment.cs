@@ -29,6 +29,8 @@ public static partial class PlayScene
 		mipMaps.sampleTexture = (Texture2D)atlas.mainTexture;
 		GameObject chunk = terrain.chunkPrefab.gameObject;
 		chunk.AddComponent<MeshRenderer>().material = atlas;
+		// The player's light (a torch, a candle) lights it.
+		player.GetComponent<PlayerLight>().materials = new[] { atlas };
 		var lod = chunk.AddComponent<ShaderLOD>();
 		lod.close = new[] { atlas };
 		lod.far = new[] { new Material(Shader.Find("Terrain Far")) };

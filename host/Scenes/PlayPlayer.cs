@@ -78,12 +78,11 @@ public static partial class PlayScene
 		sounds.waterSoundsSource = Sound(player, "Water");
 		sounds.waterSplashSoundSource = Sound(player, "Splash");
 
-		// The player's light: the light of what is held or worn (no torch under water) on the terrain's materials; the torch
-		// in hand swings as the player walks, its flame burning.
+		// The player's light: the light of what is held or worn (no torch under water) on the terrain's material (the chunks',
+		// PlayEnvironment.cs); the torch in hand swings as the player walks, its flame burning.
 		var light = player.AddComponent<PlayerLight>();
 		light.equipment = equipment;
 		light.motor = head;
-		light.materials = new[] { new Material(Shader.Find("Diffuse")) };
 		equipment.playerLight = light;
 		Tool("Hand Torch", out GameObject torch);
 		torch.AddComponent<Animation>();

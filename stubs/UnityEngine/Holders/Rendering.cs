@@ -7,7 +7,8 @@ namespace UnityEngine
 	{
 		[SerializeField] bool enabledValue = true;
 		public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
-		public Material material { get; set; } = new Material((Shader)null);
+		/// <summary>A copy (Instantiate) shares its original's material, as a prefab's copies share its material asset.</summary>
+		[field: SerializeField] public Material material { get; set; } = new Material((Shader)null);
 		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials { get { return new[] { material }; } set { if (value.Length > 0) material = value[0]; } }
 		public bool castShadows { get; set; }
