@@ -26,6 +26,20 @@ public class QuestTests : PlayTest
 	void PlayQuest(string xml) { Play(() => QuestManager.instance.questFiles = new[] { TextAsset.FromText(xml) }); }
 
 	[Fact]
+	public void TheVillagerStandsOnTheGroundAtTheStartOfHillyLand()
+	{
+		// Seed s16: hills, the start twelve blocks up.
+		Play(Quiet, "s16");
+		Do("creatures", "block 0 11 0", "block 0 12 0");
+		string shown = screen.ToString();
+		Assert.Contains("Villager (NPC) at (0.5, 12.9, 0.5), 0.0 m away", shown);
+		Assert.Contains("Sod at (0, 11, 0)", shown);
+		Assert.Contains("None at (0, 12, 0)", shown);
+		Do("click Villager");
+		Assert.Contains(Window + "Text: Hello, neighbour!", Labels());
+	}
+
+	[Fact]
 	public void TheVillagerOffersItsQuestTracksEachObjectiveStepByStepAndGivesTheRewards()
 	{
 		Play();
