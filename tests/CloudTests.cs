@@ -83,12 +83,19 @@ public class CloudTests : EngineTest
 		Do("click Menu/Question/OK", "wait 1");
 		Assert.False(Directory.Exists(Cloud("sandbox")));
 
+		// Bought (by the test: billing never completes a purchase); a world made since the window opened is synced too,
+		// and the window's list of your worlds is read again at the end.
 		IfPremium.Activate();
-		Do("click Menu/Cloud/Sync", "wait 2");
+		Object.FindObjectOfType<WorldManager>().Create("Dale", "seed", WorldMode.Survival);
+		Assert.DoesNotContain("MyWorlds/Table/Row(Clone)/Name: Dale", Do());
+		string screen = Do("click Menu/Cloud/Sync", "wait 2");
 		Assert.True(File.Exists(Cloud("sandbox", "worlds", "Castle.zip")));
+		Assert.True(File.Exists(Cloud("sandbox", "worlds", "Dale.zip")));
 		Assert.True(File.Exists(Cloud("sandbox", "characters", "Ann.chr")));
 		var sync = Object.FindObjectOfType<SynchronizeZip>();
 		Assert.Equal(1f, sync.fillLevel.fillAmount);
 		Assert.False(sync.indicator.activeSelf);
+		Assert.Contains("MyWorlds/Table/Row(Clone)/Name: Dale", screen);
+		Assert.DoesNotContain("has no receiver", log.ToString());
 	}
 }

@@ -27,7 +27,8 @@ public static partial class MenuScene
 		CloudList<ListAvailableWorlds>(cloud, "AvailableWorlds", "Worlds in the cloud", actions, client, login);
 		CloudList<ListAvailableChars>(cloud, "AvailableChars", "Characters in the cloud", actions, client, login);
 
-		// The sync of every world and character with the app folder; when it is done the worlds list is read again.
+		// The sync of every world and character with the app folder; when it is done the window's lists of your worlds
+		// and characters, which it may have changed, are read again.
 		GameObject syncButton = Child(cloud, "Sync");
 		var sync = syncButton.AddComponent<SynchronizeZip>();
 		syncButton.AddComponent<BoxCollider>();
@@ -39,7 +40,7 @@ public static partial class MenuScene
 		sync.fillLevel = Child(syncButton, "Fill").AddComponent<UIFilledSprite>();
 		sync.indicator = Child(syncButton, "Indicator");
 		sync.indicator.SetActive(false);
-		sync.target = new[] { actions.worldList.gameObject };
+		sync.target = new[] { cloud.transform.Find("MyWorlds").gameObject, cloud.transform.Find("MyChars").gameObject };
 		sync.targetMethod = "Refresh";
 	}
 
