@@ -4,6 +4,7 @@
 // level on the HUD, the skills window with its reset, the camera's shake and bob with the sounds of steps and hits,
 // the player's light and the torch in hand.
 using System.Collections.Generic;
+using Blocksters.Terrain.chunk;
 using UnityEngine;
 
 public static partial class PlayScene
@@ -133,7 +134,7 @@ public static partial class PlayScene
 		// In a Hardcore world death ends it: HardcoreMode deletes the world and the mode's character data, the hub leaves unsaved.
 		// HardcoreMode works in that mode alone (elsewhere it turns itself off, knowing no world to delete), so only a Hardcore
 		// world's panel has the button.
-		if (TerrainLoader.Mode == Blocksters.Terrain.chunk.WorldMode.Hardcore)
+		if (TerrainLoader.Mode == WorldMode.Hardcore)
 		{
 			var leave = MenuScene.Button(die, "End World", "End World", player, "HardcoreReset").AddComponent<UIButtonMessage>();
 			leave.target = inventory.gameObject;

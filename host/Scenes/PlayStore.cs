@@ -253,7 +253,7 @@ public static partial class PlayScene
 		items.AddComponent<UITable>();
 		var book = items.AddComponent<StoreBook>();
 		book.soldBlocks = Sold(("Glass", 10, 5), ("Brick", 20, 8), ("TNT", 1, 15));
-		// An offer is told apart from the others of its category by its count, which shows on its row.
+		// An offer is named by its count (its row's first label), so each of a category has a count of its own.
 		book.soldItems = Sold(("Apple", 5, 4), ("Bread", 3, 4), ("Sand Clock", 1, 30), ("Dragon Heart", 2, 60));
 		book.soldWeapons = Sold(("Sword", 1, 25), ("Arrow", 20, 10), ("Shield", 2, 40));
 		book.soldTools = Sold(("Pickaxe", 1, 20), ("Bucket", 1, 10));
