@@ -28,13 +28,16 @@ public class QuestTests : PlayTest
 	[Fact]
 	public void TheVillagerStandsOnTheGroundAtTheStartOfHillyLand()
 	{
-		// Seed s16: hills, the start twelve blocks up.
+		// Seed s16: hills, the start twelve blocks up; the villager stands two blocks off it, its feet (0.9 below its
+		// middle) on the ground.
 		Play(Quiet, "s16");
-		Do("creatures", "block 0 11 0", "block 0 12 0");
+		Vector3 at = GameObject.Find("Villager").transform.position;
+		int feet = Mathf.RoundToInt(at.y - 0.9f);
+		Do("creatures", "block 2 " + (feet - 1) + " 2", "block 2 " + feet + " 2");
 		string shown = screen.ToString();
-		Assert.Contains("Villager (NPC) at (0.5, 12.9, 0.5), 0.0 m away", shown);
-		Assert.Contains("Sod at (0, 11, 0)", shown);
-		Assert.Contains("None at (0, 12, 0)", shown);
+		Assert.Contains("Villager (NPC) at (2.5, " + at.y.ToString("F1") + ", 2.5)", shown);
+		Assert.Contains("Sod at (2, " + (feet - 1) + ", 2)", shown);
+		Assert.Contains("None at (2, " + feet + ", 2)", shown);
 		Do("click Villager");
 		Assert.Contains(Window + "Text: Hello, neighbour!", Labels());
 	}

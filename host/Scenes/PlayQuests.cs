@@ -63,11 +63,10 @@ public static partial class PlayScene
 		quests.SetActive(true);
 
 		// The villager who gives the quests, by the start: the mark over its head shows while it has a quest
-		// to offer, and a tap on it shows that quest in the window. The game's spawner puts it on the ground where the
-		// player comes into the world, whatever the land's height there (the spawn point the first time).
+		// to offer, and a tap on it shows that quest in the window. It stands on the ground there, whatever the land's height.
 		var villager = (GameObject)Object.Instantiate(EngineLoop.Asset(Villager), new Vector3(2.5f, 4f, 2.5f), Quaternion.identity);
 		villager.name = "Villager";
-		villager.AddComponent<TerrainAwareSpawner>().terrain = database.terrain;
+		villager.AddComponent<StandOnTerrain>().terrain = database.terrain;
 	}
 
 	/// <summary>The data files of a Resources folder, as text assets in the order of their names.</summary>
