@@ -1,5 +1,5 @@
-using System.Linq;
 using System.IO;
+using System.Linq;
 using Blocksters.Terrain.chunk;
 using UnityEngine;
 using Xunit;
