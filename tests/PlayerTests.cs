@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Blocksters.Terrain.chunk;
 using UnityEngine;
 using Xunit;
@@ -49,6 +50,9 @@ public class PlayerTests : PlayTest
 		Assert.True(collector.Collect("Dragon Heart", 0, 1));
 		playerHealth.Attacked(-500f, null, null);
 		Assert.Contains("GUI/dieGameObject/Panel/Message: You DIED!!!", Labels());
+		// Only a Hardcore world's die panel can end the world.
+		Do("click GUI/dieGameObject/Panel/End World");
+		Assert.Contains("no active object: GUI/dieGameObject/Panel/End World", screen.ToString());
 		Assert.Equal(0, collector.Count("Dragon Heart", 0));
 		Assert.Equal(0, collector.Count("Shield", 0));
 		Assert.Equal(1, experience.curLvl);
@@ -78,6 +82,47 @@ public class PlayerTests : PlayTest
 		// Back where the player died, they fly in.
 		Do("key W 2", "wait 1");
 		Assert.Equal(10, Collector.Count("Glass"));
+	}
+
+	[Fact]
+	public void ArmourAShieldAndADragonHeartBoughtInTheStoreLessenBlockAndOutliveAZombiesBites()
+	{
+		// A new run, with no diamonds in memory yet: the first run's 500 pay for the store's offers.
+		DiamondManager.Spend(DiamondManager.value);
+		Play(Quiet);
+		Object.FindObjectOfType<DayTimeManager>().Sleep(0.6f);
+		EngineLoop.Run(7.5f);
+		const string store = "click GUI/inventoryGameObject/invItemStore/";
+		Do("key I", "click GUI/inventoryGameObject/Store", "wait 0.1");
+		foreach (string category in new[] { "Armor", "Weapons", "Items" })
+			Do(store + "Categories/" + category, "wait 0.1", store + "Items/X 2/Buy", "click GUI/Verify Purchase/Buy");
+		Do(store + "Back", "click middle GUI/quickSlotBar/Iron Armor", "click right GUI/inventoryGameObject/invPlayerSlots/Shirt", "key I");
+
+		// A zombie's bite (16) less the armour worn (4).
+		var playerHealth = player.GetComponent<PlayerHealth>();
+		Object.Instantiate(Resources.Load("MobsPrefabs/Zombie"), player.transform.position + new Vector3(3f, 0f, 3f), Quaternion.identity);
+		float before = Health.value;
+		for (int i = 0; i < 100 && Health.value > before - 1f; i++) EngineLoop.Run(0.1f);
+		Assert.Contains("GUI/hud/Health Change/Hit(Clone)/Label: -12", Labels());
+
+		// The shield in the left hand takes some of the bites (its sound is heard), not all.
+		Do("click GUI/quickSlotBar/Shield");
+		int bitten = 0, blocked = 0;
+		for (int i = 0; i < 300; i++)
+		{
+			EngineLoop.Run(0.1f);
+			if (Health.value < Health.maxValue - 1f) bitten++;
+			if (Where().Contains("Shield Block")) blocked++;
+			Health.value = Health.maxValue;
+		}
+		Assert.True(bitten > 0 && blocked > 0);
+
+		// A bite too many: a Dragon Heart is used up instead of a level.
+		Do("click GUI/quickSlotBar/Shield");
+		Health.value = 10f;
+		for (int i = 0; i < 100 && !playerHealth.IsDead(); i++) EngineLoop.Run(0.1f);
+		Assert.Contains("GUI/dieGameObject/Panel/Message: You DIED!!!", Labels());
+		Assert.Equal(1, Collector.Count("Dragon Heart", 0));
 	}
 
 	[Fact]
@@ -151,7 +196,9 @@ public class PlayerTests : PlayTest
 		PlayHittable();
 		Assert.True(Collector.Collect("Hand Torch", 0, 1));
 		Do("click GUI/quickSlotBar/Slot 0");
-		Assert.Equal(2.3f, player.GetComponent<PlayerLight>().materials[0].GetFloat("_TorchIntensity"), 3);
+		// Its light is on the terrain: the material of the chunk the player stands in.
+		ChunkLoader ground = Object.FindObjectsOfType<ChunkLoader>().OrderBy(c => Vector3.Distance(c.transform.position, player.transform.position)).First();
+		Assert.Equal(2.3f, ground.GetComponent<MeshRenderer>().sharedMaterial.GetFloat("_TorchIntensity"), 3);
 		Transform eye = Camera.main.transform;
 		float low = eye.localPosition.y, high = low;
 		EngineLoop.SetKey(KeyCode.W, true);

@@ -28,6 +28,23 @@ public class QuestTests : PlayTest
 	void PlayQuest(string xml) { Play(() => QuestManager.instance.questFiles = new[] { TextAsset.FromText(xml) }); }
 
 	[Fact]
+	public void TheVillagerStandsOnTheGroundAtTheStartOfHillyLand()
+	{
+		// Seed s16: hills, the start twelve blocks up; the villager stands two blocks off it, its feet (0.9 below its
+		// middle) on the ground.
+		Play(Quiet, "s16");
+		Vector3 at = GameObject.Find("Villager").transform.position;
+		int feet = Mathf.RoundToInt(at.y - 0.9f);
+		Do("creatures", "block 2 " + (feet - 1) + " 2", "block 2 " + feet + " 2");
+		string shown = screen.ToString();
+		Assert.Contains("Villager (NPC) at (2.5, " + at.y.ToString("F1") + ", 2.5)", shown);
+		Assert.Contains("Sod at (2, " + (feet - 1) + ", 2)", shown);
+		Assert.Contains("None at (2, " + feet + ", 2)", shown);
+		Do("click Villager");
+		Assert.Contains(Window + "Text: Hello, neighbour!", Labels());
+	}
+
+	[Fact]
 	public void TheVillagerOffersItsQuestTracksEachObjectiveStepByStepAndGivesTheRewards()
 	{
 		Play();

@@ -29,6 +29,8 @@ public static partial class PlayScene
 		mipMaps.sampleTexture = (Texture2D)atlas.mainTexture;
 		GameObject chunk = terrain.chunkPrefab.gameObject;
 		chunk.AddComponent<MeshRenderer>().material = atlas;
+		// The player's light (a torch, a candle) lights it.
+		player.GetComponent<PlayerLight>().materials = new[] { atlas };
 		var lod = chunk.AddComponent<ShaderLOD>();
 		lod.close = new[] { atlas };
 		lod.far = new[] { new Material(Shader.Find("Terrain Far")) };
@@ -63,7 +65,7 @@ public static partial class PlayScene
 		thunder.enableGroundThunder = true;
 		thunder.groundMaterials = new[] { atlas };
 		thunder.thunderColor = Color.white;
-		thunder.lightningSound = new[] { new AudioClip { name = "Thunder" } };
+		thunder.lightningSound = new[] { new AudioClip { name = "Thunder", length = 3f } };
 		thunder.thunderSound = MenuScene.Child(camera, "Thunder Sound");
 		thunder.thunderSound.AddComponent<AudioSource>();
 		thunder.lightningBolts = new[] { EngineLoop.Asset(LightningPrefab) };

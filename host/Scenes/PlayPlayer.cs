@@ -4,6 +4,7 @@
 // level on the HUD, the skills window with its reset, the camera's shake and bob with the sounds of steps and hits,
 // the player's light and the torch in hand.
 using System.Collections.Generic;
+using Blocksters.Terrain.chunk;
 using UnityEngine;
 
 public static partial class PlayScene
@@ -69,20 +70,20 @@ public static partial class PlayScene
 		sounds.terrain = terrain;
 		sounds.motor = motor;
 		sounds.cameraEffect = cameraEffect;
-		var step = new[] { new AudioClip() };
-		sounds.walkSounds = new PlayerSoundController.WalkSounds { grassStep = step, dirtStep = step, stoneStep = step, sandStep = step,
-			woodStep = step, snowStep = step, glassStep = step, iceStep = step, ironStep = step, climbStep = step };
-		sounds.jumpSound = new AudioClip();
+		AudioClip[] Step(string ground) { return new[] { new AudioClip { name = ground + " Step", length = 0.3f } }; }
+		sounds.walkSounds = new PlayerSoundController.WalkSounds { grassStep = Step("Grass"), dirtStep = Step("Dirt"), stoneStep = Step("Stone"),
+			sandStep = Step("Sand"), woodStep = Step("Wood"), snowStep = Step("Snow"), glassStep = Step("Glass"), iceStep = Step("Ice"),
+			ironStep = Step("Iron"), climbStep = Step("Climb") };
+		sounds.jumpSound = new AudioClip { name = "Jump", length = 0.5f };
 		sounds.walkSoundsSource = Sound(player, "Steps").audio;
 		sounds.waterSoundsSource = Sound(player, "Water");
 		sounds.waterSplashSoundSource = Sound(player, "Splash");
 
-		// The player's light: the light of what is held or worn (no torch under water) on the terrain's materials; the torch
-		// in hand swings as the player walks, its flame burning.
+		// The player's light: the light of what is held or worn (no torch under water) on the terrain's material (the chunks',
+		// PlayEnvironment.cs); the torch in hand swings as the player walks, its flame burning.
 		var light = player.AddComponent<PlayerLight>();
 		light.equipment = equipment;
 		light.motor = head;
-		light.materials = new[] { new Material(Shader.Find("Diffuse")) };
 		equipment.playerLight = light;
 		Tool("Hand Torch", out GameObject torch);
 		torch.AddComponent<Animation>();
@@ -104,7 +105,8 @@ public static partial class PlayScene
 		playerHealth.worldLoader = terrain;
 		playerHealth.cameraEffect = cameraEffect;
 		playerHealth.Player = player.transform;
-		playerHealth.damageSounds = playerHealth.dieSounds = new[] { new AudioClip() };
+		playerHealth.damageSounds = new[] { new AudioClip { name = "Hit", length = 0.5f } };
+		playerHealth.dieSounds = new[] { new AudioClip { name = "Death", length = 1f } };
 		playerHealth.soundSource = Sound(player, "Voice");
 		playerHealth.earthQuakeSoundSource = Sound(player, "Earthquake");
 		playerHealth.earthQuakeMinFreaquency = 600;
@@ -121,7 +123,7 @@ public static partial class PlayScene
 		shield.shieldTool = shieldInHand;
 		shield.random = 6f;
 		shield.attackedAnimationName = new[] { "Block" };
-		shield.protectSounds = new[] { new AudioClip() };
+		shield.protectSounds = new[] { new AudioClip { name = "Shield Block", length = 0.5f } };
 		shield.soundSource = playerHealth.soundSource;
 		shield.inventoryCollector = collector;
 		shield.health = playerHealth;
@@ -130,9 +132,14 @@ public static partial class PlayScene
 		inventory.nonRewardedDieLabel = MenuScene.Label(die, "Message", "");
 		MenuScene.Button(die, "Respawn", "Respawn", player, "RespawnPlayer");
 		// In a Hardcore world death ends it: HardcoreMode deletes the world and the mode's character data, the hub leaves unsaved.
-		var leave = MenuScene.Button(die, "End World", "End World", player, "HardcoreReset").AddComponent<UIButtonMessage>();
-		leave.target = inventory.gameObject;
-		leave.functionName = "ExitToMenuWithoutSaving";
+		// HardcoreMode works in that mode alone (elsewhere it turns itself off, knowing no world to delete), so only a Hardcore
+		// world's panel has the button.
+		if (TerrainLoader.Mode == WorldMode.Hardcore)
+		{
+			var leave = MenuScene.Button(die, "End World", "End World", player, "HardcoreReset").AddComponent<UIButtonMessage>();
+			leave.target = inventory.gameObject;
+			leave.functionName = "ExitToMenuWithoutSaving";
+		}
 
 		// Food and drink in the right hand: the Use key eats or drinks it, its effects go to the player. The Sand Clock in the
 		// left hand slows time on the Use Offhand key.
@@ -162,7 +169,7 @@ public static partial class PlayScene
 		MenuScene.Child(hud, "Experience Max").AddComponent<ExpMaxValueDisplay>().stat = experience;
 		MenuScene.Child(hud, "Experience").AddComponent<ExpValueDisplay>().stat = experience;
 		MenuScene.Label(hud, "Level", "").gameObject.AddComponent<LvlValueDisplay>().stat = experience;
-		experience.levelUpSound = new AudioClip();
+		experience.levelUpSound = new AudioClip { name = "Level Up", length = 1f };
 		experience.levelUpEffect = EngineLoop.Asset(() => new GameObject("Level Up").AddComponent<destroyThisTimed>().gameObject);
 		experience.diamondAward = 5;
 
@@ -248,7 +255,7 @@ public static partial class PlayScene
 	static GameObject Sound(GameObject parent, string name)
 	{
 		GameObject source = MenuScene.Child(parent, name);
-		source.AddComponent<AudioSource>().clip = new AudioClip();
+		source.AddComponent<AudioSource>().clip = new AudioClip { name = name, length = 1f };
 		return source;
 	}
 

@@ -27,7 +27,7 @@ public static partial class PlayScene
 		splitforce.appKey = "app-key";
 		var sounds = new GameObject("PurchaseSounds");
 		sounds.tag = "PurchaseSounds";
-		sounds.AddComponent<AudioSource>().clip = new AudioClip();
+		sounds.AddComponent<AudioSource>().clip = new AudioClip { name = "Purchase", length = 1f };
 
 		// An experiment of the ads that the packs' purchases report to, with its retention goals.
 		var showAds = new GameObject("Show Ads");
@@ -140,7 +140,7 @@ public static partial class PlayScene
 		wheel.settings = inventory;
 		wheel.inventory = collector;
 		wheel.lootSound = wheel.gameObject.AddComponent<AudioSource>();
-		wheel.purchaseSound = new AudioClip();
+		wheel.purchaseSound = new AudioClip { name = "Spin Purchase", length = 1f };
 		wheel.baseItem = EngineLoop.Asset(() => WheelItem(new GameObject("Prize")).gameObject);
 		wheel.availablePrizes = new List<FortunaWheelItemData> { Prize("Apple", 3, 10), Prize("Bread", 2, 10), Prize("Arrow", 10, 8),
 			Prize("Bullet", 10, 6), Prize("GunPowder", 3, 5), Prize("Fuel", 5, 5), Prize("Hand Torch", 1, 3), Prize("Food", 5, 8) };
@@ -253,10 +253,11 @@ public static partial class PlayScene
 		items.AddComponent<UITable>();
 		var book = items.AddComponent<StoreBook>();
 		book.soldBlocks = Sold(("Glass", 10, 5), ("Brick", 20, 8), ("TNT", 1, 15));
-		book.soldItems = Sold(("Apple", 5, 4), ("Bread", 3, 4), ("Sand Clock", 1, 30));
-		book.soldWeapons = Sold(("Sword", 1, 25), ("Arrow", 20, 10));
+		// An offer is named by its count (its row's first label), so each of a category has a count of its own.
+		book.soldItems = Sold(("Apple", 5, 4), ("Bread", 3, 4), ("Sand Clock", 1, 30), ("Dragon Heart", 2, 60));
+		book.soldWeapons = Sold(("Sword", 1, 25), ("Arrow", 20, 10), ("Shield", 2, 40));
 		book.soldTools = Sold(("Pickaxe", 1, 20), ("Bucket", 1, 10));
-		book.soldArmor = Sold(("Iron Helmet", 1, 30));
+		book.soldArmor = Sold(("Iron Helmet", 1, 30), ("Iron Armor", 2, 50));
 		book.soldAnimals = Sold();
 		book.soldPlants = Sold(("Oak Sapling", 2, 6));
 		book.soldVehicles = Sold(("Saddle", 1, 40));
