@@ -283,7 +283,7 @@ public class CraftingTests : PlayTest
 		// The seed 213 grows a tree of four bark (2, 10 to 13, 3) under its leaves, two blocks right and three ahead of the spawn.
 		Play(seed: "213");
 		Assert.Equal(BlockTypes.Leaves, terrain.world[2, 14, 3].type);
-		Do("key D 1", "key W 1", "key Mouse0 3", "wait 3");
+		Do("key D 1", "key Space", "key W 1", "key Mouse0 3", "wait 3");
 		Assert.Equal(BlockTypes.None, terrain.world[2, 11, 3].type);
 		Assert.Equal(1, Collector.Count("Bark"));
 

@@ -35,11 +35,11 @@ public class QuestTests : PlayTest
 		Play(Quiet, "s16");
 		Vector3 at = GameObject.Find("Villager").transform.position;
 		int feet = Mathf.RoundToInt(at.y - 0.9f);
-		Do("creatures", "block 2 " + (feet - 1) + " 2", "block 2 " + feet + " 2");
+		Do("creatures", "block -2 " + (feet - 1) + " 2", "block -2 " + feet + " 2");
 		string shown = screen.ToString();
-		Assert.Contains("Villager (NPC) at (2.5, " + at.y.ToString("F1") + ", 2.5)", shown);
-		Assert.Contains("Sod at (2, " + (feet - 1) + ", 2)", shown);
-		Assert.Contains("None at (2, " + feet + ", 2)", shown);
+		Assert.Contains("Villager (NPC) at (-1.5, " + at.y.ToString("F1") + ", 2.5)", shown);
+		Assert.Contains("Sod at (-2, " + (feet - 1) + ", 2)", shown);
+		Assert.Contains("None at (-2, " + feet + ", 2)", shown);
 		Do("click Villager");
 		Assert.Contains(Window + "Text: Hello, neighbour!", Labels());
 	}
@@ -289,9 +289,9 @@ public class QuestTests : PlayTest
 		// A horse ridden (the dog sent away first, so that the tap meets the horse).
 		Do("click " + Window + "Done");
 		Assert.Equal("ride", dragon.StepID);
-		var horse = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("MobsPrefabs/Horse"), player.transform.position + player.transform.forward * 3f, Quaternion.identity);
+		var horse = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("MobsPrefabs/Horse"), player.transform.position + player.transform.forward * 2f, Quaternion.identity);
 		horse.transform.parent = mobs.transform;
-		Do("click " + Window + "Later", "click GUI/hud/Summon", "mouse 0 3", "mouse 0 -1", "click GUI/quickSlotBar/Saddle", "key Mouse0", "key X",
+		Do("click " + Window + "Later", "click GUI/hud/Summon", "mouse 0 3", "mouse 0 -2", "click GUI/quickSlotBar/Saddle", "key Mouse0", "key X",
 			"click Villager", "click " + Window + "Done");
 		Assert.Equal("bye", dragon.StepID);
 

@@ -62,7 +62,7 @@ public static partial class PlayScene
 
 		// The villager who gives the quests, by the start: the mark over its head shows while it has a quest
 		// to offer, and a tap on it shows that quest in the window. It stands on the ground there, whatever the land's height.
-		var villager = (GameObject)Object.Instantiate(EngineLoop.Asset(Villager), new Vector3(2.5f, 4f, 2.5f), Quaternion.identity);
+		var villager = (GameObject)Object.Instantiate(EngineLoop.Asset(Villager), new Vector3(-1.5f, 4f, 2.5f), Quaternion.identity);
 		villager.name = "Villager";
 		villager.AddComponent<StandOnTerrain>().terrain = database.terrain;
 	}
