@@ -36,7 +36,10 @@ public class DiggingTests : PlayTest
 		System.IO.File.WriteAllText(System.IO.Path.Combine(dataFolder, "splitforce.json"), "{\"Diamond Mine Drop\": {\"Diamond Mine Drop\": 1}}");
 		Play();
 		int diamonds = DiamondManager.value;
-		Do("mouse 0 -500", "key Mouse0 3", "wait 3");
+		// A block in the air before the eyes, so that the diamond (dropped a little off its corner, at random) falls to the
+		// ground within the player's reach.
+		terrain.world[0, 3, 1] = new Block(BlockTypes.Dirt);
+		Do("key Mouse0 3", "wait 3");
 		Assert.Contains("Diamond dropped!", log.ToString());
 		Assert.Equal(diamonds + 1, DiamondManager.value);
 	}
