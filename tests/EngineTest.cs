@@ -46,6 +46,9 @@ public abstract class EngineTest : IDisposable
 		return screen.ToString();
 	}
 
+	/// <summary>The play scene's hub (GUI): its windows, the tools in hand, the player's motor.</summary>
+	protected static Inventory Hub { get { return GameObject.FindWithTag("Settings").GetComponent<Inventory>(); } }
+
 	public virtual void Dispose()
 	{
 		Console.SetOut(standardOutput);

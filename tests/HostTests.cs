@@ -193,7 +193,7 @@ public partial class HostTests : EngineTest
 	public void TheGamesOwnButtonsFromTheInputSettingsReachTheHub()
 	{
 		Play();
-		Inventory hub = GameObject.FindWithTag("Settings").GetComponent<Inventory>();
+		Inventory hub = Hub;
 		Do("key I");
 		Assert.True(hub.inventoryGameObject.activeInHierarchy);
 		Do("key Backspace");

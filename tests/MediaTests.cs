@@ -8,7 +8,7 @@ public class MediaTests : PlayTest
 	HiResScreenShots Photo()
 	{
 		Play();
-		return GameObject.FindWithTag("Settings").GetComponent<Inventory>().screenShot;
+		return Hub.screenShot;
 	}
 
 	[Fact]

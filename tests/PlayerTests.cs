@@ -224,7 +224,7 @@ public class PlayerTests : PlayTest
 	public void TheAutosaveWaitsAsLongAsTheSettingsSay()
 	{
 		// GameSettings.AutoSaveFrequensy writes the saver's saveEvery.
-		Play(() => GameObject.FindWithTag("Settings").GetComponent<Inventory>().motor.GetComponent<PlayerStateSave>().saveEvery = 2f);
+		Play(() => Hub.motor.GetComponent<PlayerStateSave>().saveEvery = 2f);
 		Assert.True(File.Exists(Path.Combine(dataFolder, "characters", "Tester.chr")));
 	}
 

@@ -12,8 +12,6 @@ public class QuestTests : PlayTest
 
 	static Quest Quest(string title) { return QuestManager.instance.questsTitle[title]; }
 
-	static Inventory Hub { get { return GameObject.FindWithTag("Settings").GetComponent<Inventory>(); } }
-
 	/// <summary>The notices that the quests and achievements queued go with the test, as with a new run.</summary>
 	public override void Dispose()
 	{

@@ -33,7 +33,7 @@ public class RidingTests : PlayTest
 	/// <summary>The tool in hand used on the object, from 5 m beyond it (the tool messages that the mouse looks send).</summary>
 	static void UseOn(GameObject target)
 	{
-		GameObject tools = GameObject.FindWithTag("Settings").GetComponent<Inventory>().tools;
+		GameObject tools = Hub.tools;
 		tools.BroadcastMessage("Pressed", new Ray(target.transform.position + new Vector3(0f, 0.5f, 5f), Vector3.back));
 		tools.BroadcastMessage("Releasing");
 	}
@@ -96,7 +96,7 @@ public class RidingTests : PlayTest
 		terrain.world[10, 2, 0] = new Block(BlockTypes.ElectricPipe);
 		Collector.Collect("Elevator", 0, 1);
 		Do("wait 1", "click GUI/quickSlotBar/Elevator");
-		GameObject tools = GameObject.FindWithTag("Settings").GetComponent<Inventory>().tools;
+		GameObject tools = Hub.tools;
 		tools.BroadcastMessage("Pressed", new Ray(new Vector3(10.5f, 6f, 0.5f), Vector3.down));
 		tools.BroadcastMessage("Placing");
 		Do("wait 0.5");

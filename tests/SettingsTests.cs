@@ -5,8 +5,6 @@ using Xunit;
 /// <summary>Settings, language, controls and the game's screens, played through the host's scenes and typed commands.</summary>
 public partial class HostTests
 {
-	static Inventory Hub { get { return GameObject.FindWithTag("Settings").GetComponent<Inventory>(); } }
-
 	[Fact]
 	public void TheMenusSettingsApplyComeBackInTheNextRunAndAResetAsksFirst()
 	{
