@@ -99,6 +99,10 @@ public class EnvironmentTests : PlayTest
 		Assert.DoesNotContain("Grass Step", Heard(0f, "wait 1"));
 		// A fall from 18 blocks hurts.
 		Assert.Contains("Hit", Heard(3f, "key F", "key Space 4", "key F"));
+		// The thunder starts with its first clap when a weather update (2 s) finds the air humid after dry air;
+		// the start's own weather may have started it already, with its next clap up to 30 s away.
+		Weather(0.3f);
+		EngineLoop.Run(2.1f);
 		Weather(0.9f);
 		Assert.Contains("Thunder", Heard(5f));
 	}

@@ -238,7 +238,7 @@ public class QuestTests : PlayTest
 		Do("key Backspace", "click Villager", "click " + Window + "Trade");
 		Assert.Equal("store", dragon.StepID);
 
-		// Its Close button moves the step on by itself, and the player stays put until the villager is talked to.
+		// Its Close button moves the step on by itself and opens the villager's window, and the player stays put while it is open.
 		Do("click GUI/storeNPC/Close", "wait 0.5");
 		Assert.Equal("dragon", dragon.StepID);
 		Vector3 at = player.transform.position;
