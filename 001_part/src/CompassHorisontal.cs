@@ -19,8 +19,8 @@ public class CompassHorisontal : MonoBehaviour
 	    public virtual void  Start ()
 	{
 		// Sized so the strip spans 360 degrees. With a 60-degree field of view, an aspect of 16/9
-		// and a width of 1920, this is about 20480 pixels.
-		texWidth = (360 / Camera.main.fieldOfView * Camera.main.aspect) * Screen.width;	
+		// and a width of 1920, this is about 6480 pixels.
+		texWidth = (360 / (Camera.main.fieldOfView * Camera.main.aspect)) * Screen.width;	
 		texHeight = (compTex.height * texWidth) / compTex.width;
 	} 
 
