@@ -23,7 +23,7 @@ public class ABTestingStorageExperiment : MonoBehaviour
 
                 if (e != null)
                 {
-                    if (variant.Length > 0)
+                    if (variant.Length > index)
                     {
                         e._variant = variant[index++];
                     }
@@ -39,7 +39,7 @@ public class ABTestingStorageExperiment : MonoBehaviour
         {
             foreach (ABTestingExperiment e in experiment)
             {
-                if (variant.Length > 0)
+                if (variant.Length > index)
                 {
                     e._variant = variant[index++];
                 }
@@ -64,9 +64,11 @@ public class ABTestingStorageExperiment : MonoBehaviour
 
                 if (e != null)
                 {
-                    if (variant.Length > index && variant[index] != null)
+                    if (variant.Length > index)
                     {
-                        variant[index++].Deactivate();
+                        if (variant[index] != null)
+                            variant[index].Deactivate();
+                        index++;
                     }
 
                     e.Deactivate();
@@ -77,9 +79,11 @@ public class ABTestingStorageExperiment : MonoBehaviour
         {
             foreach (ABTestingExperiment e in experiment)
             {
-                if (variant.Length > 0)
+                if (variant.Length > index)
                 {
-                    variant[index++].Deactivate();
+                    if (variant[index] != null)
+                        variant[index].Deactivate();
+                    index++;
                 }
 
                 e.Deactivate();
