@@ -17,6 +17,11 @@ public sealed class AchieveRewardItem : AchieveReward
 
 	public override bool Verify()
 	{
+		if (item == null)
+		{
+			return true;
+		}
+
 		if (item.name == "Diamond")
 		{
 			return true;
@@ -33,6 +38,8 @@ public sealed class AchieveRewardItem : AchieveReward
 
 	public override void Activate()
 	{
+		if (item == null)
+			return;
 		if (item.name == "Diamond")
 		{
 			DiamondManager.Award( item.count );
@@ -46,6 +53,8 @@ public sealed class AchieveRewardItem : AchieveReward
 
 	public override void CreateDrawable( Transform parent )
 	{
+		if (item == null)
+			return;
 		AchievementManager manager = AchievementManager.instance;
 		GameObject obj = GameObject.Instantiate( manager.rewardItemPrefab ) as GameObject;
 		obj.transform.parent = parent;
