@@ -17,6 +17,8 @@ public sealed class AchieveRewardRecipe : AchieveReward
 
 	public override void Activate()
 	{
+		if (recipe == null)
+			return;
 		recipe.Unlock();
 		Debug.Log("ACHIEVE REWARD: Recipe "+recipe.name);
 	}
@@ -29,7 +31,7 @@ public sealed class AchieveRewardRecipe : AchieveReward
 		obj.transform.localScale = Vector3.one;
 		
 		DisplayRecipe display = obj.GetComponent<DisplayRecipe>();
-		if (display != null)
+		if (display != null && recipe != null)
 		{
 			display.ShowRecipe( recipe, null );
 		}
