@@ -70,7 +70,7 @@ public class BiomeSpawner : MonoBehaviour
 	}
 
 	void Start () {
-		mobManager = mobManager ?? GetComponent<MOBManagement>();
+		if (mobManager == null) mobManager = GetComponent<MOBManagement>();
 		CreateIndex ();
 		StartCoroutine (SpawnMobs ());
 	}
