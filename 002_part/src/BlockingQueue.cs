@@ -27,7 +27,7 @@ class BlockingQueue<T> : IQueue<T> {
 	{
         lock (_queue) 
 		{
-            if (_queue.Count == 0) Monitor.Wait(_queue);
+            while (_queue.Count == 0) Monitor.Wait(_queue);
             return _queue.Dequeue();
         }
     }
