@@ -26,6 +26,7 @@ public class CandleTool : MonoBehaviour {
 				if (!fireSound.isPlaying)
 					fireSound.Play();
 			} else if(motor.swimming.headUnderwater){
+				if(fire != null)
 				fire.SetActiveRecursively(false);
 				if(fireSound != null)
 				if (fireSound.isPlaying)
