@@ -38,7 +38,8 @@ public class Car : Vehicle
 		if (mounted) return;
 		base.OnMount();
 
-        StartCoroutine(ConsumeFuel());
+        StopCoroutine("ConsumeFuel");
+        StartCoroutine("ConsumeFuel");
         UpdateFuelCount();
     }
 
@@ -100,7 +101,7 @@ public class Car : Vehicle
 			int count = fuelCount;
 			// can't drive if out of fuel, if player swims or it isn't player's car
 			canDrive = count > 0 && !vehicleMotor.swimming.swimming && mounted;
-			if (count <= 0) fuelWarning.Send ();
+			if (count <= 0 && mounted) fuelWarning.Send ();
 			if (vehicleMotor.swimming.swimming && mounted) waterWarning.Send();
             
 			if (canDrive) { 	// if player mounted this car and car isn't in water - play audio and animation
@@ -115,7 +116,7 @@ public class Car : Vehicle
 				// Play animation if it isn't already playing
                 if (!animation.isPlaying)
                     animation.Play();
-				if (!WeatherController.isWeather && animation.clip.name != idleAnimationName)
+				if (!WeatherController.isWeather)
 					animation.CrossFade(idleAnimationName, 0.3f);
 				else
 					animation.CrossFade(idleWipersAnimationName, 0.3f);
