@@ -162,7 +162,7 @@ public sealed class CharPrefs
                     double dblVal = (double)val;
                     return (float)dblVal;
                 }
-                return (float)val;
+                return Convert.ToSingle(val);
             }
         }
         if (PlayerPrefs.HasKey(key))
