@@ -457,10 +457,6 @@ public class CharacterMotor : MonoBehaviour {
 		{
 			climb.climb = true;
 		}
-		else
-		{
-			climb.climb = false;
-		}
 	}
 	
 	void OnTriggerExit (Collider hit) {
@@ -642,6 +638,14 @@ public class CharacterMotor : MonoBehaviour {
 			StartCoroutine(SubtractNewPlatformVelocity());
 			
 			SendMessage("OnLand", SendMessageOptions.DontRequireReceiver);
+		}
+		
+		// Remember where the character stands on the platform for the next step.
+		if (MoveWithPlatform()) {
+			movingPlatform.activeGlobalPoint = tr.position;
+			movingPlatform.activeLocalPoint = movingPlatform.activePlatform.InverseTransformPoint(movingPlatform.activeGlobalPoint);
+			movingPlatform.activeGlobalRotation = tr.rotation;
+			movingPlatform.activeLocalRotation = Quaternion.Inverse(movingPlatform.activePlatform.rotation) * movingPlatform.activeGlobalRotation;
 		}
 	}
 
