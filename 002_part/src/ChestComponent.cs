@@ -9,7 +9,7 @@ public class ChestComponent : MonoBehaviour {
 		Debug.Log("Clicked chest");
 		Blocksters.MathLib.Vector3i ipos = new Blocksters.MathLib.Vector3i(Mathf.FloorToInt(pos.x),Mathf.FloorToInt(pos.y),Mathf.FloorToInt(pos.z));
 		GameObject.FindGameObjectWithTag("ChestStorage").SendMessage("LoadChest",ipos);
-		if(message != null)
+		if(!string.IsNullOrEmpty(message))
 			GameObject.FindGameObjectWithTag("Settings").SendMessage(message, gameObject);
 		animation.CrossFade("open", 0.5f);
 	}
