@@ -67,7 +67,7 @@ public class ControllerCheck : MonoBehaviour {
 	
 	string GetControllerName() {
 		foreach(var str in Input.GetJoystickNames()){
-			if(str != null && str != string.Empty)
+			if(str != null && str != string.Empty && str != "ats_input")
 				return str;
 		}
 		return T.UI("Controller Connected");
