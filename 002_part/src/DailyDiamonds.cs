@@ -66,6 +66,10 @@ public class DailyDiamonds : MonoBehaviour {
                     gift.diamond.SetActive(false);
                     gift.count.enabled = false;
                 }
+                else {
+                    gift.diamond.SetActive(true);
+                    gift.count.enabled = true;
+                }
 
                 if (gift.back != null) {
                     gift.back.color = Color.green;
