@@ -150,9 +150,9 @@ public class DisplayRecipe : MonoBehaviour
                     if (itemCounts != null)
                     {
                         itemCounts[ingredient.name] -= count;
-                        if (indicator != null && itemCounts[ingredient.name] > 0)
+                        if (indicator != null && itemCounts[ingredient.name] < 0)
                         {
-                            indicator.enabled = false;
+                            indicator.enabled = true;
                         }
                     }
                     icon.color = ingredient.baseItem.isRYB ? Blocksters.Terrain.renderer.RYBUtil.ToColor(ingredient.data) : ingredient.color;
