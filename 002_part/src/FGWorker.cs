@@ -31,7 +31,7 @@ public class FGWorker : MonoBehaviour {
 
     void Update()
     {
-		float start = Time.time - Time.deltaTime;
+		float start = Time.realtimeSinceStartup;
 		do
 		{ 
 		    // Stops as soon as the queue is empty.
@@ -39,7 +39,7 @@ public class FGWorker : MonoBehaviour {
             if (job == null)
                 break;
 			job.Invoke();
-		}while((Time.time - start) < 0.02f); // 20 mS
+		}while((Time.realtimeSinceStartup - start) < 0.02f); // 20 mS
     }
 	
 	object lockObj = new object();
