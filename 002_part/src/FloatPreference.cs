@@ -27,7 +27,7 @@ public class FloatPreference : MonoBehaviour
             if (string.IsNullOrEmpty(translatedLabel))
                 Debug.LogWarning("No translation for " + sliderlabel);
         }
-        if(translatedLabel == null)
+        if(string.IsNullOrEmpty(translatedLabel))
             translatedLabel = sliderlabel;
 
         var value = Get();
