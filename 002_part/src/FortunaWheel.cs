@@ -296,7 +296,7 @@ public class FortunaWheel : MonoBehaviour
                 else if (t.phase == TouchPhase.Moved)
                 {
                     currentAngle = currentTouchAngle - startTouchAngle;
-                    deltaTouchAngle = currentTouchAngle - lastAngle;
+                    deltaTouchAngle = Mathf.DeltaAngle(lastAngle, currentTouchAngle);
                     currentRotationSpeed = Mathf.Max(deltaTouchAngle, rotationSpeed);
                 }
             }
@@ -305,7 +305,7 @@ public class FortunaWheel : MonoBehaviour
                 SpinWheel();
             }
 
-            if (t.phase == TouchPhase.Canceled && Mathf.Abs(deltaTouchAngle) > touchSensitivity)
+            if (!isSpinning && t.phase == TouchPhase.Canceled && Mathf.Abs(deltaTouchAngle) > touchSensitivity)
             {
                 SpinWheel();
             }

@@ -120,6 +120,13 @@ namespace UnityEngine
 			return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
 		}
 
+		// The shortest turn from current to target, in -180..180 degrees.
+		public static float DeltaAngle(float current, float target)
+		{
+			float delta = Repeat(target - current, 360f);
+			return delta > 180f ? delta - 360f : delta;
+		}
+
 		// Steps by Time.deltaTime.
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
 		{
