@@ -24,7 +24,7 @@ public class GPAchievements : IAchievementHandler
 		Social.LoadAchievements( (IAchievement[] achievements) =>
 		{
 			string list = string.Empty;
-			if (achievements.Length > 0)
+			if (achievements != null && achievements.Length > 0)
 			{
 				if (OnLoadSuccessful != null)
 				{
@@ -35,6 +35,10 @@ public class GPAchievements : IAchievementHandler
 				{
 					list += i.id +" "+ i.percentCompleted +" "+ i.completed +" "+ i.lastReportedDate+"\n";
 				}
+			}
+			else if (OnLoadFailed != null)
+			{
+				OnLoadFailed();
 			}
 
 			Debug.Log("GP ACHIEVE: Achievements\n"+list);
