@@ -264,7 +264,10 @@ public class Gun : MonoBehaviour
 
 	public void SnapZoom()
 	{
-		this.m_WeaponCamera.gameObject.camera.fov = this.RenderingFieldOfView;
+		if (this.m_WeaponCamera != null)
+		{
+			this.m_WeaponCamera.gameObject.camera.fov = this.RenderingFieldOfView;
+		}
 	}
 
 	private void UpdateShakes()
