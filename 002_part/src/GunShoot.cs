@@ -87,7 +87,7 @@ public class GunShoot : MonoBehaviour
 			Debug.LogError("Camera is null.");
 			return;
 		}
-		if (this.MuzzleFlashPrefab != null)
+		if (this.MuzzleFlashPrefab != null && this.m_MuzzleFlash == null)
 		{
 			this.m_MuzzleFlash = (GameObject)UnityEngine.Object.Instantiate(this.MuzzleFlashPrefab, this.m_Camera.transform.position, this.m_Camera.transform.rotation);
 			this.m_MuzzleFlash.name = base.transform.name + "MuzzleFlash";
@@ -151,7 +151,7 @@ public class GunShoot : MonoBehaviour
 		{
 			gameObject.rigidbody.AddForce(base.transform.TransformDirection(this.ShellEjectDirection) * this.ShellEjectVelocity, ForceMode.Impulse);
 		}
-		if (this.ShellEjectSpin > 0f)
+		if (this.ShellEjectSpin > 0f && gameObject.rigidbody)
 		{
 			if (UnityEngine.Random.value > 0.5f)
 			{
