@@ -20,7 +20,7 @@ public class HandBlock : MonoBehaviour {
 
     Mesh makeCube(BlockType type, byte data) {
 
-        Mesh cubeMesh = this.cubeMesh;
+        Mesh cubeMesh = new Mesh();
 
         /// Note: each corner of a block gets three (3) vertices in order for tangent normal mapping to work properly
         Vector3[] normals = new Vector3[]{
@@ -181,6 +181,8 @@ public class HandBlock : MonoBehaviour {
         byte data = block.data;
 
         var mf = GetComponent<MeshFilter>();
+        if (mf.sharedMesh != null && mf.sharedMesh != cubeMesh)
+            Destroy(mf.sharedMesh);
         mf.mesh = makeCube(type, data);
 
         Surface top = type.GetSurface(0, data);
@@ -190,6 +192,13 @@ public class HandBlock : MonoBehaviour {
         var gr = GetComponent<MeshRenderer>();
         gr.materials[0] = materials[mat];
         gr.material = materials[mat];
+    }
+
+    void OnEnable() {
+
+        var mf = GetComponent<MeshFilter>();
+        if (mf.sharedMesh == null)
+            SelectBlock(block);
     }
 
     void OnDisable() {
