@@ -158,6 +158,7 @@ public class Hunger : MonoBehaviour
                 Vector3 barObjectScale = hungerBarObject.transform.localScale;
                 barObjectScale.x = hungerBarLength;
                 hungerBarObject.transform.localScale = barObjectScale;
+                hungerBarObject.SetActiveRecursively(true);
             }
             else
             {
