@@ -36,7 +36,10 @@ public class IfController : MonoBehaviour
             comp = !comp;
         if (!comp)
         {
-            gameObject.SetActive(false);
+            if (behaviour != null)
+                behaviour.enabled = false;
+            else
+                gameObject.SetActive(false);
         }
     }
 
