@@ -236,6 +236,8 @@ public class InvEffect
 			// new one starts.
 			case Identifier.SlowTime:
 			HealthBase healthBase = target.GetComponent<HealthBase>();
+			if (healthBase == null)
+				break;
 			InvEffectTimed existing = healthBase.FindTimedEffect(this);
 			if (existing != null)
             {
