@@ -330,7 +330,7 @@ public class InvEquipment : PlayerItemStorage
 			yield break;
         }
 		
-		if (leftHand.item == itemSlot.item || leftHand.item == UIItemSlot.draggedItem)
+		if (leftHand.item != null && (leftHand.item == itemSlot.item || leftHand.item == UIItemSlot.draggedItem))
         {
             Unequip(InvBaseItem.Slot.LeftHand);
         }
