@@ -68,7 +68,7 @@ public class ItemMotor : MonoBehaviour {
 			float stickySpeed = (stickyVelocity * stickyVelocity);
 			
 			// bouncing a very small amount is not so fun, so let's just glue 'em
-			if (groundFriction >= 1.0f || ((currSpeed > stickySpeed) && (stickySpeed > 0))) {
+			if (groundFriction >= 1.0f || ((currSpeed < stickySpeed) && (stickySpeed > 0))) {
 				velocity = Vector3.zero;
 				controller.enabled = false;
 				enabled = false;
