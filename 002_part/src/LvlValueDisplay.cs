@@ -17,6 +17,6 @@ public class LvlValueDisplay : MonoBehaviour {
 
 	void UpdateLevel(int curLvl)
 	{
-        label.text = (curLvl<10 ? " " : System.String.Empty) +(curLvl + 1).ToString();
+        label.text = (curLvl + 1 < 10 ? " " : System.String.Empty) +(curLvl + 1).ToString();
 	}
 }
