@@ -48,6 +48,8 @@ public class MagicAttack : MonoBehaviour {
 			attackTimer-=Time.deltaTime;	
 		if (attackTimer<0)
 			attackTimer=0;
+		if (attackTimer>0)
+			return;
 
         if (Physics.Raycast(ray, out hit, attackDistance, attackLayerMask)) {
 			GameObject target = hit.collider.gameObject;
