@@ -16,7 +16,7 @@ public class MessageDispatcher : MonoBehaviour
 
     private void Update()
     {
-        var start = Time.time;
+        var start = Time.realtimeSinceStartup;
         do
         {
             if (!queue.dispatch())
@@ -24,7 +24,7 @@ public class MessageDispatcher : MonoBehaviour
                 return;
             }
 
-        } while (Time.time - start < maxLatency);
+        } while (Time.realtimeSinceStartup - start < maxLatency);
     }
 
     public void Send(string go, string method, object key, object data)
@@ -91,7 +91,10 @@ public class MessageQueue
             }
         }
         var go = GameObject.Find(m.gameObject);
-        go.SendMessage(m.method, m.data);
+        if (go != null)
+        {
+            go.SendMessage(m.method, m.data);
+        }
         return true;
     }
 }
