@@ -33,8 +33,8 @@ public class MipMapTextureSelector : MonoBehaviour {
 		int mipMapCount = 0;
 		int maxMipMapLevel = log2(width) -1;
 		
-		while(width > 0 && height > 0) {
-			Color[] color = new Color[width * height];
+		while(width > 0 || height > 0) {
+			Color[] color = new Color[Mathf.Max(width, 1) * Mathf.Max(height, 1)];
 			float colorValue = (mipMapCount > maxMipMapLevel ? maxMipMapLevel : mipMapCount) / 32f ;
 			fillArray(new Color(colorValue, colorValue, colorValue, colorValue),color);
 			
