@@ -252,8 +252,10 @@ public class Mount : MonoBehaviour {
         if(!mounted || health == null)
             return;
 
-        if(health.value <= 1.0f)
+        if(health.value <= 1.0f) {
             UnMount();
+            return;
+        }
 
         Vector3 playerMountPosition = Vector3.zero;
         playerMountPosition.x = saddlePivot.position.x;
