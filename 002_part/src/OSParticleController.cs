@@ -50,10 +50,10 @@ public class OSParticleController : MonoBehaviour {
 			if (i < animationColor.Length - 1) {
 				float thisStep = 0.0f;
 				while (thisStep < timeStep) {
-					// The lerp weight is the seconds spent in this step, which Color.Lerp clamps
-					// to [0, 1].
-					_material.SetColor("_TintColor", Color.Lerp(animationColor[i], animationColor[i+1], thisStep));
-					_material.color = Color.Lerp(animationColor[i], animationColor[i+1], thisStep);
+					// The lerp weight is the fraction of this step already spent, which Color.Lerp
+					// clamps to [0, 1].
+					_material.SetColor("_TintColor", Color.Lerp(animationColor[i], animationColor[i+1], thisStep / timeStep));
+					_material.color = Color.Lerp(animationColor[i], animationColor[i+1], thisStep / timeStep);
 					thisStep += Time.deltaTime;
 					yield return null;
 				}
