@@ -107,8 +107,7 @@ public class ParticlesTexture : MonoBehaviour {
             east = top;
             west = top;
 
-        }
-        if (type == Blocksters.Terrain.chunk.BlockTypes.Water) {
+        } else if (type == Blocksters.Terrain.chunk.BlockTypes.Water) {
             north = GetUV(19);
             south = GetUV(19);
             east = GetUV(19);
@@ -208,7 +207,6 @@ public class ParticlesTexture : MonoBehaviour {
         var texture = surface.Material;
 
         var mr = GetComponent<MeshRenderer>();
-        mr.materials[0] = materials[texture];
         mr.material = materials[texture];
 
     }
