@@ -63,6 +63,7 @@ public class PetExperience : MonoBehaviour
         {
             Debug.LogWarning("PET EXP: Current level does not match calculated level", gameObject);
             curLvl = levelCur;
+            maxExp = CalculateMaxExp(curLvl);
         }
 
         health.maxHealth = savedMaxHealth;
@@ -146,10 +147,7 @@ public class PetExperience : MonoBehaviour
 
             StartCoroutine(Talk());
 
-            if (!fixedSize)
-            {
-                AdjustSize();
-            }
+            AdjustSize();
             if (OnLevelUp != null)
             {
                 OnLevelUp();
