@@ -8,6 +8,8 @@ public class PlaceAnimation : MonoBehaviour
 	
 	public Digger digger;
 	
+	private string currentDigAnimation;
+	
 	private void Start()
 	{
 		animation[idleAnimationName].layer = -1;
@@ -27,10 +29,15 @@ public class PlaceAnimation : MonoBehaviour
 	{
 		if (digger != null && digger.percentage > 0.01f)
 		{
-			animation.CrossFade(digAnimationName[Random.Range(0, digAnimationName.Length)], 0.1f);
+			if (currentDigAnimation == null)
+			{
+				currentDigAnimation = digAnimationName[Random.Range(0, digAnimationName.Length)];
+			}
+			animation.CrossFade(currentDigAnimation, 0.1f);
 		}
 		else
 		{
+			currentDigAnimation = null;
 			animation.CrossFade(idleAnimationName, 0.3f);
 		}
 	}
