@@ -63,7 +63,9 @@ public class PlayerItemStorage : ItemStorage
 			lockedSlots = null;
 		} else {
 			collector = GetComponent<InventoryCollector>();
-			AttemptCollect(null);
+			if (collector != null) {
+				AttemptCollect(null);
+			}
 			
 			if (collector != null) {
 				// Subscribed only when a collector exists, since _AttemptCollect uses it directly.
@@ -138,6 +140,7 @@ public class PlayerItemStorage : ItemStorage
 					yield break;
 				}
 			} else {
+				attempting = false;
 				yield break;
 			}
 		}
