@@ -42,7 +42,7 @@ public class QuestCollect : QuestOptionAction {
     public override bool Verify() {
         if(dirty) {
             dirty = false;
-            verify = ignore || QuestManager.instance.collector.CanRemove(item);
+            verify = ignore || (item != null && QuestManager.instance.collector.CanRemove(item));
         }
         return verify;
     }
@@ -61,7 +61,7 @@ public class QuestCollect : QuestOptionAction {
         if(loot == null) {
             loot = UIItemSlot.draggedItem;
         }
-        if(loot != null && loot.baseItem == item.baseItem && loot.data == item.data) {
+        if(loot != null && item != null && loot.baseItem == item.baseItem && loot.data == item.data) {
             dirty = true;
 
             QuestManager manager = QuestManager.instance;
