@@ -24,7 +24,7 @@ public class QuestCompleteStep : QuestComplete {
 
     public override bool Verify() {
         if(!didComplete) {
-            didComplete = verify.StepID == step;
+            didComplete = verify != null && verify.StepID == step;
         }
         return didComplete || ignore;
     }
