@@ -13,19 +13,19 @@ public class QuestCraft : QuestOptionAction {
         if(recipe == null) {
             Debug.LogWarning("QUEST CRAFT: Invalid recipe " + craftsXml.name + " in " + craftsXml.type);
         }
-        result = recipe.result;
+        result = recipe != null ? recipe.result : null;
     }
 
     public override bool Verify() {
         InvGameItem observed = craft.observedItem;
-        bool complete = observed != null && observed.baseItemID == result.baseItemID;
+        bool complete = observed != null && result != null && observed.baseItemID == result.baseItemID;
         if(complete) {
             lastResult = observed;
         }
 
         if(lastComplete && !complete) {
             observed = UIItemSlot.draggedItem;
-            complete = observed != null && observed.baseItemID == result.baseItemID;
+            complete = observed != null && result != null && observed.baseItemID == result.baseItemID;
             if(!complete && observed == null) {
                 complete = QuestManager.instance.collector.CanRemove(lastResult);
             }
