@@ -197,7 +197,10 @@ public class QuestDrawableRow : QuestDrawableColumn
         foreach (QuestDrawable child in drawables)
         {
             drawable = child.Activate(null, rowObject);
-            UObject.Destroy(drawable.GetComponent<UIPanel>());
+            if (drawable != null)
+            {
+                UObject.Destroy(drawable.GetComponent<UIPanel>());
+            }
         }
         var layout = rowObject.GetComponent<UITable>();
         layout.centerX = (align == UIQuestAnchor.Alignment.Center);
