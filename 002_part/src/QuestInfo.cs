@@ -67,6 +67,10 @@ public class QuestInfoCollect : QuestInfoLabel
     }
     public override GameObject Activate(GameObject prefab = null, GameObject parent = null)
     {
+        if (item == null)
+        {
+            return null;
+        }
         var manager = QuestManager.instance;
         int count = manager.collector.Count(item.name, item.data);
         text = QuestCollect.GetDesc(item, count);
