@@ -75,5 +75,7 @@ public class QuestOptionAuto : QuestOption
 			autoActivate = true;
 			quest.Advance(to);
 		}
+		else
+			autoActivate = true;
 	}
 }
