@@ -119,6 +119,11 @@ public class QuestRewardItem : QuestReward
 
     public override bool Verify()
     {
+        if (item == null)
+        {
+            return true;
+        }
+
         if (item.name == "Diamond")
         {
             return true;
@@ -146,6 +151,11 @@ public class QuestRewardItem : QuestReward
 
     public override void Activate()
     {
+        if (item == null)
+        {
+            return;
+        }
+
         if (item.name == "Diamond")
         {
             DiamondManager.Award(item.count);
@@ -177,6 +187,11 @@ public class QuestRewardRecipe : QuestReward
 
     public override void Activate()
     {
+        if (recipe == null)
+        {
+            return;
+        }
+
         recipe.Unlock();
         Debug.Log("REWARD: Recipe " + recipe.name);
     }
