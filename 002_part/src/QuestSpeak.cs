@@ -66,7 +66,7 @@ public sealed class QuestStart : QuestOptionNode
     {
         QuestManager manager = QuestManager.instance;
         
-        if (!quest.IsComplete())
+        if (quest != null && !quest.IsComplete())
         {
             manager.currentQuest = quest;
 
