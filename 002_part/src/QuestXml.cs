@@ -411,7 +411,7 @@ public class QuestXml
 
 		public Label (Label label) : base (label)
 		{
-			text = string.Copy(label.text);
+			text = label.text != null ? string.Copy(label.text) : null;
 			lang = string.Copy(label.lang);
 			pivot = string.Copy(label.pivot);
 		}
@@ -531,6 +531,19 @@ public class QuestXml
 		{
 		}
 
+		public Fade (Fade fade)
+		{
+			start = fade.start;
+			delay = fade.delay;
+			reverse = fade.reverse;
+			color = fade.color.Clone();
+		}
+
+		public override Node Clone ()
+		{
+			return new Fade (this);
+		}
+
 		public override QuestDrawable Create (Quest quest, SheetTitle sheet = SheetTitle.UI)
 		{
 			return new QuestFade(this);
@@ -549,7 +562,7 @@ public class QuestXml
 		{
 		}
 
-		public Action (Action action)
+		public Action (Action action) : base(action)
 		{
 			if (action.ignore != null)
 			{
@@ -693,6 +706,20 @@ public class QuestXml
 
 		public Kill ()
 		{
+		}
+
+		public Kill (Kill kill) : base(kill)
+		{
+			if (!string.IsNullOrEmpty(kill.enemy))
+			{
+				enemy = string.Copy(kill.enemy);
+			}
+			count = kill.count;
+		}
+
+		public override Node Clone ()
+		{
+			return new Kill (this);
 		}
 
 		public override QuestOptionNode Create (Quest quest)
@@ -1511,6 +1538,16 @@ public class QuestXml
 		{
 			target = consume.target;
 		}
+
+		public ConsumeInfo (ConsumeInfo consume) : base(consume)
+		{
+			target = consume.target;
+		}
+
+		public override Node Clone ()
+		{
+			return new ConsumeInfo (this);
+		}
 		
 		public override QuestDrawable Create (Quest quest, SheetTitle sheet = SheetTitle.UI)
 		{
@@ -1568,11 +1605,20 @@ public class QuestXml
 
 		public Info (Info info) : base(info)
 		{
+			if (info.nodes == null)
+			{
+				return;
+			}
 			nodes = new NodeDrawable[info.nodes.Length];
 			for (int i = 0; i < info.nodes.Length; i ++)
 			{
 				nodes[i] = info.nodes[i];
 			}
+		}
+
+		public override Node Clone ()
+		{
+			return new Info (this);
 		}
 	}
 	[Serializable]
