@@ -7,7 +7,6 @@
  * into recipeBook.
  */
 using UnityEngine;
-using System.Linq;
 using System.Collections.Generic;
 
 public class RecipeBookList : MonoBehaviour {
@@ -79,7 +78,7 @@ public class RecipeBookList : MonoBehaviour {
 		first = transform.GetChild(0).gameObject;
 		first.GetComponentInChildren<UICheckbox>().startsChecked = true;
 		first.GetComponent<UIAutoButtonKey>().defaultSelected = true;
-		lastRadio = categories.First().ToString();
+		lastRadio = first.GetComponentInChildren<UIRadioEvent>().value;
 		
 		if (first != null) {
 			UIAutoButtonKey.currentDefault = first.GetComponent<UIAutoButtonKey>();
@@ -96,17 +95,17 @@ public class RecipeBookList : MonoBehaviour {
 			if (i > 0) {
 				UIAutoButtonKey beforeKey = keys[i-1];
 				UIAutoButtonKey afterKey = i < keys.Count - 1 ? keys[i + 1] : keys[0];
-				key.upTarget = upTarget ?? beforeKey;
-				key.downTarget = downTarget ?? afterKey;
-				key.rightTarget = rightTarget ?? afterKey;
-				key.leftTarget = leftTarget ?? beforeKey;
+				key.upTarget = upTarget != null ? upTarget : beforeKey;
+				key.downTarget = downTarget != null ? downTarget : afterKey;
+				key.rightTarget = rightTarget != null ? rightTarget : afterKey;
+				key.leftTarget = leftTarget != null ? leftTarget : beforeKey;
 			} else {
 				UIAutoButtonKey afterKey = keys.Count > 1 ? keys[i + 1] : key;
 				UIAutoButtonKey lastKey = keys[keys.Count - 1];
-				key.upTarget = upTarget ?? lastKey;
-				key.downTarget = downTarget ?? afterKey;
-				key.rightTarget = rightTarget ?? afterKey;
-				key.leftTarget = leftTarget ?? lastKey;
+				key.upTarget = upTarget != null ? upTarget : lastKey;
+				key.downTarget = downTarget != null ? downTarget : afterKey;
+				key.rightTarget = rightTarget != null ? rightTarget : afterKey;
+				key.leftTarget = leftTarget != null ? leftTarget : lastKey;
 			}
 		}
 			
