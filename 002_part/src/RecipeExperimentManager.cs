@@ -34,6 +34,11 @@ public class RecipeExperimentManager : RecipeManager
 		ABTestingManager.OnInit -= Init;
 	}
 	
+	void OnDestroy()
+	{
+		ABTestingManager.OnInit -= Init;
+	}
+	
 	private void Activate()
 	{
 		_didInit = true;
