@@ -407,7 +407,8 @@ public class RepairSlot : UIStorageSlot
 		if (repairItem != null)
 		{
 			Debug.Log("startTime = " + startTime);
-			finalTime = startTime.AddMinutes(ConsumptionTime);
+			double consumptionTime = ConsumptionTime;
+			finalTime = ((consumptionTime > 0.0) ? repairTick.AddMinutes(consumptionTime - consume.minutesPerTick) : startTime);
 			CalculateCost();
 			Debug.Log("finalTime = " + finalTime);
 		}
