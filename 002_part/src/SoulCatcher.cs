@@ -73,6 +73,8 @@ public class SoulCatcher : MonoBehaviour {
             attackTimer -= Time.deltaTime;
         if (attackTimer < 0)
             attackTimer = 0;
+        if (attackTimer > 0)
+            return;
 
         if (lineEffectTemp != null && target != null && player != null && wave != null) {
             center = Vector3.Lerp(target.transform.position, player.transform.position, 0.5f);
