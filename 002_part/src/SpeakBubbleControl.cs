@@ -15,6 +15,7 @@ public class SpeakBubbleControl:MonoBehaviour
     public bool priority;
     [System.NonSerialized]
     public bool canSpeak = true;
+    int priorityId;
 
     public void AttackSpeak()
     {
@@ -77,9 +78,11 @@ public class SpeakBubbleControl:MonoBehaviour
 
     IEnumerator Priority(float time)
     {
+        int id = ++priorityId;
         priority = true;
         yield return StartCoroutine(Helper.WaitForSecondsWithPause(time));
-        priority = false;
+        if (id == priorityId)
+            priority = false;
     }
 
     public void Talk(string text,float textTime,float nextDelay, int typeSpeed)
