@@ -11,6 +11,7 @@ public class StatValueDisplay : MonoBehaviour {
     void Start () {
         transform.localScale = new Vector3(0, 1, 1);
         stat.OnValueChanged += UpdateStat;
+        UpdateStat(0);
 	}
     void OnDestroy()
     {
