@@ -178,7 +178,10 @@ public class StatsCollector : MonoBehaviour
 		ResetAttribute(InvStat.Identifier.Speed, 0);
 		ResetAttribute(InvStat.Identifier.FlySpeed, 0);
 		ResetAttribute(InvStat.Identifier.DigSpeed, 1);
+		foreach(var key in new string[]{"Sword modifier", "Magic modifier", "Bow Force modifier", "Arrow Damage modifier", "Gun Power modifier", "Loot Distance modifier", "Forward Speed modifier", "Fly Speed modifier", "Digging Speed modifier"})
+			CharPrefs.Current().DeleteKey(key);
 		Save();
+		CharPrefs.Current().Save();
 		talents.Refresh();
 		CollectStats();
 	}
