@@ -36,7 +36,8 @@ public class SummonerRevive : Summoner
     protected override void OnEnable()
     {
         string info = CharPrefs.Current().GetString(name, string.Empty);
-		revivalSpeedUp.displayTime.finalTime = !string.IsNullOrEmpty(info) ? DateTime.Parse(info) : DateTime.Now;
+		DateTime storedTime;
+		revivalSpeedUp.displayTime.finalTime = !string.IsNullOrEmpty(info) && DateTime.TryParse(info, out storedTime) ? storedTime : DateTime.Now;
         revivalSpeedUp.OnPurchase += OnPurchase;
 
         if (experimentMinutes != null)
