@@ -40,6 +40,7 @@ public class SwordAttack : Use {
 		}
 
         ToggleSwordButton(false);
+        isUsingButton = false;
 	}
 	
 	protected virtual void OnDestroy() {
