@@ -105,8 +105,8 @@ public class SynchronizeZip : MonoBehaviour {
 			});
 			while(deltaYield.MoveNext())
 				yield return deltaYield.Current;
-			// The error callback cleared success, so paging stops.
-			if(!success) break;
+			// The error callback cleared success, so the sync stops.
+			if(!success) yield break;
 			foreach(MetaData md in SuccessGetDelta(delta))
 			{
 				deltaQ.Enqueue(md);		
@@ -204,7 +204,7 @@ public class SynchronizeZip : MonoBehaviour {
 
 	/// <summary>
 	/// The directory's own write time stands in for the world's modification time, which is why
-	/// DownloadWorld touches the directory after unzipping.
+	/// DownloadWorld stamps the directory with the server's date after unzipping.
 	/// </summary>
 	DateTime GetWorldModifiedDate( string worldName)
 	{
@@ -233,18 +233,18 @@ public class SynchronizeZip : MonoBehaviour {
 		Directory.CreateDirectory(tmpPath);
 		
 		string zipPath = Path.Combine(tmpPath,worldName + ".zip");
-		IEnumerator syncYield = client.DownloadFile( ROOT.AppRoot, remoteWorldPath, zipPath, (m)=>{}, (error)=>{Debug.Log(error);});
+		bool downloadFailed = false;
+		IEnumerator syncYield = client.DownloadFile( ROOT.AppRoot, remoteWorldPath, zipPath, (m)=>{}, (error)=>{Debug.Log(error); downloadFailed = true;});
 
 		while(syncYield.MoveNext())
 			yield return syncYield.Current;
 		
+		if(downloadFailed)
+			yield break;
 		Zipper.UnzipFolder(zipPath,worldPath);
 		
-		//create a dummy directory, which gets deleted, which force the "system" to update the last modified time. 
-		string dummyPath = GetWorldPath(worldName);
-		dummyPath = Path.Combine(dummyPath, "dummy");
-		Directory.CreateDirectory(dummyPath);
-		Directory.Delete(dummyPath);
+		// Stamps the directory with the server's modified date passed in by the caller.
+		Directory.SetLastWriteTime(worldPath, modifiedTime);
 		
 		File.Delete(zipPath);
 	}
@@ -260,12 +260,15 @@ public class SynchronizeZip : MonoBehaviour {
 		string tmpPath = Path.Combine(Application.persistentDataPath,"characters");
 		Directory.CreateDirectory(tmpPath);
 		
-		IEnumerator syncYield = client.DownloadFile( ROOT.AppRoot, remoteCharPath, charPath, (m)=>{}, (error)=>{Debug.Log(error);});
+		bool downloadFailed = false;
+		IEnumerator syncYield = client.DownloadFile( ROOT.AppRoot, remoteCharPath, charPath, (m)=>{}, (error)=>{Debug.Log(error); downloadFailed = true;});
 		
 		while(syncYield.MoveNext())
 			yield return syncYield.Current;
 		
 	
+		if(downloadFailed)
+			yield break;
 		// Stamps the file with the server's modified date passed in by the caller.
 		File.SetLastWriteTime(charPath, modifiedTime);
 	}
