@@ -69,7 +69,7 @@ public class TalentTier : MonoBehaviour {
 	private int _level;
 	public int level {
 		get { return _level; }
-		// Only this setter clamps to [0, modifiers.Length]; Load writes the stored level directly.
+		// This setter clamps to [0, modifiers.Length]; Load also sets the stored level through it.
 		set { _level = Mathf.Clamp(value, 0, modifiers.Length); }
 	}
 	
@@ -77,7 +77,7 @@ public class TalentTier : MonoBehaviour {
 	public int nextLevel;
 	
 	public void Load() {
-		_level = CharPrefs.Current().GetInt(gameObject.name, _level);
+		level = CharPrefs.Current().GetInt(gameObject.name, _level);
 		
 		if (nextTalent != null)
 			nextTalent.Load();
