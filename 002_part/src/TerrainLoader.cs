@@ -74,6 +74,10 @@ public class TerrainLoader : MonoBehaviour {
 	[HideInInspector]
 	private FGWorker fgworker;
 
+	// Changes whenever LoadWorld replaces the world; load jobs queued for an earlier world skip
+	// their scene work.
+	private volatile int worldGeneration = 0;
+
     /// <summary>
     /// Runs through the normal queue; a later job for the same origin replaces this one if it has
     /// not run yet.
@@ -121,8 +125,13 @@ public class TerrainLoader : MonoBehaviour {
 		// thread.
 		MeshParams chunkMesh = ChunkRenderer.Render(chunk);
 
+        int generation = worldGeneration;
         FGWorker.Job job = () =>
         {
+            if (generation != worldGeneration)
+            {
+                return;
+            }
             ChunkLoader chunkLoader = null;
             // Cases: already shown and now empty, so it is recycled; not shown and has a mesh, so
             // it takes a pooled loader or a new instance; shown and has a mesh, so the same loader
@@ -313,6 +322,7 @@ public class TerrainLoader : MonoBehaviour {
         world.ChunkDroppedEvent -= new ChunkDroppedEventHandler(OnChunkDropped);
        
 		world.Stop();
+        worldGeneration++;
         StopAllCoroutines();
 
         DropAllChunks();
