@@ -26,7 +26,10 @@ public class TicketLoot : MonoBehaviour
 		string lastDateS = PlayerPrefs.GetString("Ticket Date", string.Empty);
 		if(!string.IsNullOrEmpty(lastDateS))
 		{
-			System.DateTime lastDate = System.DateTime.Parse(lastDateS).Date;
+			System.DateTime lastDate;
+			if(!System.DateTime.TryParse(lastDateS, out lastDate))
+				lastDate = System.DateTime.MinValue;
+			lastDate = lastDate.Date;
 			Debug.Log("Last Date: " + lastDate.ToString());
 
 			if(todaysDate.Date != lastDate.Date)
