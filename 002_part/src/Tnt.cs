@@ -64,7 +64,7 @@ public class Tnt : MonoBehaviour {
 			}
 			
 			// block was mined
-			if (type.name != "TNT" && !blowed) {
+			if (canBlow && type.name != "TNT" && !blowed) {
 				Destroy(gameObject);
 			}
 			
