@@ -19,6 +19,11 @@ public class TrackRetention : MonoBehaviour
 		ABTestingManager.OnInit -= Init;
 	}
 	
+	private void OnDestroy()
+	{
+		ABTestingManager.OnInit -= Init;
+	}
+	
 	public void Activate()
 	{
 		System.DateTime defaultTime = System.DateTime.Now;
@@ -31,7 +36,11 @@ public class TrackRetention : MonoBehaviour
 		}
 		else
 		{
-			System.TimeSpan elapse = defaultTime - System.DateTime.Parse(startTime);
+			System.DateTime start;
+			if(!System.DateTime.TryParse(startTime, out start))
+				start = defaultTime;
+
+			System.TimeSpan elapse = defaultTime - start;
 			Debug.Log("Started playing: " + startTime);
 			Debug.Log("Elapsed time: " + elapse);
 			
