@@ -23,7 +23,8 @@ public class UIBagSlotStorage : UIItemStorage
 		// Looks up the Settings-tagged Inventory once per frame until it is found.
 		if (settings == null)
 		{
-			settings = GameObject.FindWithTag("Settings").GetComponent<Inventory>();
+			GameObject settingsObject = GameObject.FindWithTag("Settings");
+			settings = (settingsObject != null) ? settingsObject.GetComponent<Inventory>() : null;
 		}
 		if (!(settings != null) || settings.isWindowOpen())
 		{
