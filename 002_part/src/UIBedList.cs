@@ -32,10 +32,11 @@ public class UIBedList : MonoBehaviour
                 item.SetBed(bed);
             }
 
+            GetComponent<UITable>().Reposition();
+            bounds = NGUIMath.CalculateRelativeWidgetBounds(myTransform);
+
             if (background != null)
                 background.transform.localScale = bounds.size;
-            
-            GetComponent<UITable>().Reposition();
         }
     }
 
