@@ -184,6 +184,7 @@ public class UICustomCursor : MonoBehaviour
 		Image = _image;
 		Locked = _locked;
 		Visible = _visible;
+		if (_image == null && Screen.showCursor != _visible) Screen.showCursor = _visible;
 		if(current == null) current = this;
 		// Release writes through current, so current must be assigned first.
 		Release();
