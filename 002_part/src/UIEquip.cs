@@ -130,7 +130,10 @@ public class UIEquip : MonoBehaviour
 	{
 		UIStorageSlot uIStorageSlot = slot as UIStorageSlot;
 		bool flag = equipment.IsHolding(uIStorageSlot.slot);
-		indicator.SetActive(flag);
+		if (indicator != null)
+		{
+			indicator.SetActive(flag);
+		}
 		InvGameItem item = uIStorageSlot.slot.item;
 		if (lastEquipped != null && item == null)
 		{
@@ -195,6 +198,24 @@ public class UIEquip : MonoBehaviour
 		MasterDatabase.instance.StartCoroutine(LoadEquipment());
 	}
 
+	private void OnDestroy()
+	{
+		if ((object)slot != null)
+		{
+			slot.OnClicked -= OnClicked;
+			UIStorageSlot uIStorageSlot = slot as UIStorageSlot;
+			if ((object)uIStorageSlot != null)
+			{
+				uIStorageSlot.slot.OnItemChange -= OnItemChanged;
+			}
+		}
+		if ((object)equipment != null)
+		{
+			equipment.EquippedRightHand -= OnItemEquipped;
+			equipment.EquippedLeftHand -= OnItemEquipped;
+		}
+	}
+
 	/// <summary>
 	/// Waits two frames before reading equipment state. Without an indicator, neither the
 	/// item-change listener nor a hand event is hooked.
@@ -203,7 +224,7 @@ public class UIEquip : MonoBehaviour
 	{
 		yield return new WaitForEndOfFrame();
 		yield return new WaitForEndOfFrame();
-		if (indicator == null)
+		if (this == null || indicator == null)
 		{
 			yield break;
 		}
