@@ -103,7 +103,7 @@ public class UIItemStorage : MonoBehaviour, IEnumerable<UIStorageSlot>
 			int index = 0;
 			Bounds b = new Bounds();
 
-			for (int y = 0; y < maxRows; ++y)
+			for (int y = 0; y < maxRows && index < maxItemCount; ++y)
 			{
 				for (int x = 0; x < maxColumns; ++x)
 				{
@@ -113,7 +113,7 @@ public class UIItemStorage : MonoBehaviour, IEnumerable<UIStorageSlot>
 					
 					UIStorageSlot slot = go.GetComponent<UIStorageSlot>();
 					
-					slot.OnClicked += OnClickedSlot;
+					if (slot != null) slot.OnClicked += OnClickedSlot;
 					
 					if (slot != null)
 					{
