@@ -85,7 +85,7 @@ public class UIProfileStorage : MonoBehaviour {
             UIAutoButtonKey ub = (slots[i]).GetComponent<ReferenceObject>().GetComponent<UIAutoButtonKey>();
             if (i > 0)
                 ub.upTarget = slots[i - 1].GetComponent<ReferenceObject>().GetComponent<UIAutoButtonKey>();
-            if (i < slots.Count -2)
+            if (i < slots.Count - 1)
                 ub.downTarget = slots[i + 1].GetComponent<ReferenceObject>().GetComponent<UIAutoButtonKey>();
             ub.leftTarget = defaultKey;
         }
