@@ -79,6 +79,12 @@ public class UIStorageSlot : UIItemSlot
 
 	public override void UpdateItem()
 	{
+		if (slot == null)
+		{
+			base.UpdateItem();
+			return;
+		}
+
         if(LockedSprite != null)
             LockedSprite.gameObject.SetActive(slot.Locked);
 
