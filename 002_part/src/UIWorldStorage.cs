@@ -92,7 +92,7 @@ public class UIWorldStorage : MonoBehaviour
                 UIAutoButtonKey ub = (slots[i]).GetComponent<ReferenceObject>().GetComponent<UIAutoButtonKey>();
                 if (i > 0 && slots[i - 1] != null)
                     ub.upTarget = slots[i - 1].GetComponent<ReferenceObject>().GetComponent<UIAutoButtonKey>();
-                if (i < slots.Count - 2 && slots[i + 1] != null)
+                if (i < slots.Count - 1 && slots[i + 1] != null)
                     ub.downTarget = slots[i + 1].GetComponent<ReferenceObject>().GetComponent<UIAutoButtonKey>();
                 ub.leftTarget = defaultKey;
             }
