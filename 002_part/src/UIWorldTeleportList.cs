@@ -35,10 +35,11 @@ public class UIWorldTeleportList : MonoBehaviour
                 }
             }
 
+            GetComponent<UITable>().Reposition();
+            bounds = NGUIMath.CalculateRelativeWidgetBounds(myTransform);
+
             if (background != null)
                 background.transform.localScale = bounds.size;
-
-            GetComponent<UITable>().Reposition();
         }
     }
 
