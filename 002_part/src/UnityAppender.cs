@@ -17,6 +17,10 @@ public class UnityAppender : IAppender
         if (level >= Level.Error)
         {
             Debug.LogError(message);
+            if (ex != null)
+            {
+                Debug.LogException(ex);
+            }
         }
         else if (level >= Level.Warn)
         {
