@@ -190,7 +190,6 @@ public class HandBlock : MonoBehaviour {
         int mat = top.Material;
 
         var gr = GetComponent<MeshRenderer>();
-        gr.materials[0] = materials[mat];
         gr.material = materials[mat];
     }
 
