@@ -20,7 +20,7 @@ public class DisplayCurrency : MonoBehaviour {
 	
 	void OnEnable() {
 		DiamondManager.OnChange += OnCurrencyChange;
-		label = label ?? GetComponent<UILabel>();
+		if (label == null) label = GetComponent<UILabel>();
 		SetLabel(prevPoints);
 		StartCoroutine(GradualChangeCurrency());
 	}

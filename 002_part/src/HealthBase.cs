@@ -57,8 +57,8 @@ public abstract class HealthBase : MonoBehaviour
 
     protected virtual void Start()
     {
-        controller = controller ?? GetComponent<TerrainCharacterController>();
-        motor = motor ?? GetComponent<CharacterMotor>();
+        if (controller == null) controller = GetComponent<TerrainCharacterController>();
+        if (motor == null) motor = GetComponent<CharacterMotor>();
 
         controller.OnTouching += OnTouch;
 

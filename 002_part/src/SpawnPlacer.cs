@@ -9,7 +9,7 @@ public class SpawnPlacer : Placer {
 	
 	public override void OnEnable() {
 		base.OnEnable();
-		summoner = summoner ?? GetComponent<Summoner>();
+		if (summoner == null) summoner = GetComponent<Summoner>();
 	}
 	
 	protected override void Releasing() {

@@ -67,7 +67,7 @@ public class SwordAttack : Use {
         while (isUsingButton) {
             // Firing reads pressRay and terrain, which only a press (Use.Pressed) sets otherwise.
             pressRay = Helper.GetCameraRay();
-            terrain = terrain ?? MasterDatabase.instance.terrain;
+            if (terrain == null) terrain = MasterDatabase.instance.terrain;
             Firing(pressRay);
             yield return new WaitForEndOfFrame();
         }

@@ -397,7 +397,7 @@ public class TerrainLoader : MonoBehaviour {
     void Awake()
     {
         Debug.Log(string.Format("Sizeof(SurfaceProperties) == {0}", System.Runtime.InteropServices.Marshal.SizeOf(typeof(SurfaceProperties))));
-        mobManager = mobManager ?? GameObject.FindGameObjectWithTag("MOBManager");
+        if (mobManager == null) mobManager = GameObject.FindGameObjectWithTag("MOBManager");
 
         fgworker = GetComponent<FGWorker>();
         SetGenerator();

@@ -193,7 +193,7 @@ public class UIEquip : MonoBehaviour
 	private void Start()
 	{
 		slot = GetComponent<UIItemSlot>();
-		equipment = equipment ?? GameObject.FindWithTag("Inventory").GetComponent<InvEquipment>();
+		if (equipment == null) equipment = GameObject.FindWithTag("Inventory").GetComponent<InvEquipment>();
 		slot.OnClicked += OnClicked;
 		MasterDatabase.instance.StartCoroutine(LoadEquipment());
 	}

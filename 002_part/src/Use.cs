@@ -18,7 +18,7 @@ public class Use : MonoBehaviour {
 		Placer.isUsing = false;
 		pressStart = Time.time;
 		pressRay = ray;
-		terrain = terrain ?? MasterDatabase.instance.terrain;
+		if (terrain == null) terrain = MasterDatabase.instance.terrain;
 	}
 	
 	protected virtual void Releasing() {
