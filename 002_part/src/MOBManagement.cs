@@ -66,7 +66,7 @@ public partial class MOBManagement : MonoBehaviour
     UnityEngine.Color32 toRGB(chunk.BlockLight light)
     {
         Color sun = timeManager.realSun;
-        return new Color32((byte)((light.R + sun.r * light.S) * 16), (byte)((light.G + sun.g * light.S) * 16), (byte)((light.B + sun.b * light.S) * 16), 255);
+        return new Color32((byte)Mathf.Clamp((light.R + sun.r * light.S) * 16, 0, 255), (byte)Mathf.Clamp((light.G + sun.g * light.S) * 16, 0, 255), (byte)Mathf.Clamp((light.B + sun.b * light.S) * 16, 0, 255), 255);
     }
 
     IEnumerator SpawnMobs()
