@@ -25,7 +25,7 @@ public class QuestCompleteItem : QuestComplete {
     public override bool Verify() {
         if(dirty) {
             dirty = false;
-            verify = ignore || QuestManager.instance.collector.CanRemove(item);
+            verify = ignore || (item != null && QuestManager.instance.collector.CanRemove(item));
         }
         return verify;
     }
@@ -44,7 +44,7 @@ public class QuestCompleteItem : QuestComplete {
         if(loot == null) {
             loot = UIItemSlot.draggedItem;
         }
-        if(loot != null && loot.baseItem == item.baseItem && loot.data == item.data) {
+        if(loot != null && item != null && loot.baseItem == item.baseItem && loot.data == item.data) {
             dirty = true;
             quest.CheckAvailable();
         }

@@ -10,6 +10,9 @@ public class QuestRemove : QuestCollect {
         InventoryCollector inventory = manager.collector;
 
         ItemSlot.OnAnyItemChange -= OnItemCollected;
+        if(item == null) {
+            return;
+        }
         if(!ignore) {
             inventory.Remove(item.name, item.data, item.count);
         }
