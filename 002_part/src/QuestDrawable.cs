@@ -25,6 +25,10 @@ public class QuestItem : QuestDrawable
     }
     public override GameObject Activate(GameObject prefab = null, GameObject parent = null)
     {
+        if (item == null)
+        {
+            return null;
+        }
         QuestManager manager = QuestManager.instance;
         GameObject itemObject = Object.Instantiate((prefab ?? manager.itemPrefab)) as GameObject;
         QuestItemDisplay display = itemObject.GetComponent<QuestItemDisplay>();
@@ -106,7 +110,7 @@ public class QuestRecipe : QuestDrawable
     {
         var item = Object.Instantiate((prefab ?? this.prefab)) as GameObject;
         var display = item.GetComponent<DisplayRecipe>();
-        if (display != null)
+        if (display != null && recipe != null)
         {
             display.ShowRecipe(recipe, null);
         }
