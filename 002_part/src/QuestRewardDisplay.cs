@@ -130,7 +130,10 @@ public class QuestRewardDisplayRow : QuestRewardDisplay
         foreach (var child in rewards)
         {
             drawable = child.Activate(null, rewardsObject);
-            UObject.Destroy(drawable.GetComponent<UIPanel>());
+            if (drawable != null)
+            {
+                UObject.Destroy(drawable.GetComponent<UIPanel>());
+            }
         }
         var layout = rewardsObject.GetComponent<UITable>();
         layout.Reposition();
