@@ -10,7 +10,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 
 public class AchievementCategories : MonoBehaviour
 {
@@ -64,7 +63,7 @@ public class AchievementCategories : MonoBehaviour
         first.GetComponent<UIAutoButtonKey>().defaultSelected = true;
 
         // Seeds the remembered category so the first OnEnable has something to load.
-        lastRadio = cate.First().ToString();
+        lastRadio = first.GetComponentInChildren<UIRadioEvent>().value;
 
         // Wraps navigation at both ends: with tabs A, B, C, A goes up to C and down to B, B goes
         // up to A and down to C, and C goes up to B and down to A. A single tab points to itself
