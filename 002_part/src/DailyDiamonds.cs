@@ -39,7 +39,8 @@ public class DailyDiamonds : MonoBehaviour {
         giftIndex = PlayerPrefs.GetInt(keyIndex, 0);
 
         if (!string.IsNullOrEmpty(date)) {
-            lastGiftDate = DateTime.Parse(date);
+            if (!DateTime.TryParse(date, out lastGiftDate))
+                lastGiftDate = DateTime.MinValue;
             // Moving the last date back one day makes the wait coroutine fire almost at once,
             // offering day 1 again.
             if ((DateTime.Now - lastGiftDate).TotalDays >= 2) {

@@ -48,7 +48,9 @@ public class DeviceNotificationManager : MonoBehaviour
         string stamp = PlayerPrefs.GetString( subdir+type, string.Empty );
         if (!string.IsNullOrEmpty( stamp ))
         {
-            System.DateTime dueTime = System.DateTime.Parse( stamp );
+            System.DateTime dueTime;
+            if (!System.DateTime.TryParse( stamp, out dueTime ))
+                dueTime = System.DateTime.MinValue;
             if (dueTime > System.DateTime.Now)
             {
                 System.TimeSpan span = dueTime - System.DateTime.Now;

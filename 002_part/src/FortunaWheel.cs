@@ -107,7 +107,9 @@ public class FortunaWheel : MonoBehaviour
         
         if (!string.IsNullOrEmpty(time))
         {
-            DateTime lastSpin = DateTime.Parse(time);
+            DateTime lastSpin;
+            if (!DateTime.TryParse(time, out lastSpin))
+                lastSpin = DateTime.MinValue;
             TimeSpan difference = DateTime.Now.Date - lastSpin.Date;
             
             if (difference.Days > 0)
@@ -118,7 +120,9 @@ public class FortunaWheel : MonoBehaviour
             }
 
             string initial = CharPrefs.Current().GetString("FortunaInitial", string.Empty);
-            DateTime startSpin = DateTime.Parse(initial);
+            DateTime startSpin;
+            if (!DateTime.TryParse(initial, out startSpin))
+                startSpin = DateTime.MinValue;
             difference = DateTime.Now.Date - startSpin.Date;
             
             if (difference.Days >= 5)
@@ -206,7 +210,9 @@ public class FortunaWheel : MonoBehaviour
         
         if (!string.IsNullOrEmpty(time))
         {
-            DateTime lastSpin = DateTime.Parse(time);
+            DateTime lastSpin;
+            if (!DateTime.TryParse(time, out lastSpin))
+                lastSpin = DateTime.MinValue;
             TimeSpan difference = DateTime.Now.Date - lastSpin.Date;
             CharPrefs.Current().SetString("FortunaCurrent", DateTime.Now.ToShortDateString());
 
@@ -217,7 +223,9 @@ public class FortunaWheel : MonoBehaviour
             else
             {
                 string initial = CharPrefs.Current().GetString("FortunaInitial", string.Empty);
-                DateTime startSpin = DateTime.Parse(initial);
+                DateTime startSpin;
+                if (!DateTime.TryParse(initial, out startSpin))
+                    startSpin = DateTime.MinValue;
                 difference = DateTime.Now.Date - startSpin.Date;
 
                 if (difference.Days >= 5)

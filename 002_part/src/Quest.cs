@@ -128,7 +128,8 @@ public class Quest
 	{
 		string daily = CharPrefs.Current().GetString("Daily: "+title, null);
 		// With no stored date, today is used, so a reset waits for the next day boundary.
-		DateTime lastDay = !string.IsNullOrEmpty(daily) ? DateTime.Parse(daily) : DateTime.Now;
+		DateTime storedDay;
+		DateTime lastDay = !string.IsNullOrEmpty(daily) && DateTime.TryParse(daily, out storedDay) ? storedDay : DateTime.Now;
 		while(true)
 		{
 			// The quest resets only when the day has changed and it sits at "#end".
