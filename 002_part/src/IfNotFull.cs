@@ -12,6 +12,7 @@ public class IfNotFull : MonoBehaviour
 	void Start ()
     {
 		stat.OnValueChanged += OnChanged;
+		OnChanged(0);
 	}
 
 	void OnDestroy ()
