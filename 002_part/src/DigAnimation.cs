@@ -10,6 +10,8 @@ public class DigAnimation : MonoBehaviour {
 
 	private Hoe hoe;
 
+	private string currentDigAnimation;
+
 	void Start () {
 		animation[idleAnimationName].layer = -1;
 	}
@@ -21,8 +23,12 @@ public class DigAnimation : MonoBehaviour {
 
 	void Update () {
 		if((digger != null && digger.percentage > 0.01f) || (hoe != null && hoe.percentage > 0.01f)) {
-			animation.CrossFade(digAnimationName[(Random.Range(0, digAnimationName.Length))], 0.1f);
+			if(currentDigAnimation == null) {
+				currentDigAnimation = digAnimationName[(Random.Range(0, digAnimationName.Length))];
+			}
+			animation.CrossFade(currentDigAnimation, 0.1f);
 		} else {
+			currentDigAnimation = null;
 			animation.CrossFade(idleAnimationName, 0.3f);
 		}
 	}
