@@ -31,6 +31,11 @@ public class BlockTests : PlayTest
 		Hold("Ladder");
 		Do("mouse 0 2", "key Mouse1");
 		Assert.Equal(BlockTypes.Ladder, terrain.world[0, 3, 3].type);
+
+		// Taken up again after another tool, the block in hand is still drawn.
+		Hold("Pickaxe");
+		Do("click GUI/quickSlotBar/Glass");
+		Assert.True(Inventory.Instance.tools.GetComponentInChildren<HandBlock>().GetComponent<MeshFilter>().sharedMesh != null);
 	}
 
 	[Fact]

@@ -68,6 +68,9 @@ public class CombatTests : PlayTest
 		Do("key Mouse0 0.6");
 		Assert.Equal(12f, other.curHealth);
 		Assert.Equal(90f, attributes.GetScaled(InvStat.Identifier.Mana).value, 0);
+		// Held on, it casts again only after its cooldown.
+		Do("key Mouse0 2");
+		Assert.Equal(4f, other.curHealth);
 
 		CharacterAttributeScaled health = attributes.GetScaled(InvStat.Identifier.Health);
 		health.value = 50f;
