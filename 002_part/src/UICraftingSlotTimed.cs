@@ -12,14 +12,14 @@ public class UICraftingSlotTimed : UICraftingSlot
 	{
 		get
 		{
-			InvGameItem invGameItem = observedItem;
-			if (invGameItem != null)
+			InvGameItem fuel = observedItem;
+			if (fuel != null)
 			{
-				int energy = invGameItem.baseItem.energy;
+				int energy = fuel.baseItem.energy;
 				if (energy > 0)
 				{
 					// Example: energy 4, stackCount 3 and rate 2 give 6 minutes.
-					return (double)energy * (double)invGameItem.stackCount / energyConsumptionRate;
+					return (double)energy * fuel.stackCount / energyConsumptionRate;
 				}
 			}
 			return 0.0;
@@ -33,17 +33,17 @@ public class UICraftingSlotTimed : UICraftingSlot
 
 	public virtual void ConsumeEnergy(double minutes)
 	{
-		InvGameItem invGameItem = observedItem;
-		if (invGameItem != null)
+		InvGameItem fuel = observedItem;
+		if (fuel != null)
 		{
-			int energy = invGameItem.baseItem.energy;
+			int energy = fuel.baseItem.energy;
 			if (energy > 0)
 			{
 				// Each item lasts energy / rate minutes. With energy 4 and rate 2 an item lasts 2
 				// minutes, so 3 minutes burn ceil(1.5) = 2 items.
-				float num = (float)((double)energy / energyConsumptionRate);
-				int num2 = Mathf.CeilToInt((float)minutes / num);
-				invGameItem.count -= num2;
+				float minutesPerItem = (float)(energy / energyConsumptionRate);
+				int burnt = Mathf.CeilToInt((float)minutes / minutesPerItem);
+				fuel.count -= burnt;
 				UpdateItem();
 			}
 		}

@@ -12,19 +12,19 @@ public class UICraftingSlotTimedItem : UICraftingSlotTimed
 	{
 		get
 		{
-			InvGameItem invGameItem = observedItem;
-			if (invGameItem != null && invGameItem.name.Contains("Hammer"))
+			InvGameItem hammer = observedItem;
+			if (hammer != null && hammer.name.Contains("Hammer"))
 			{
-				InvGameItem invGameItem2 = repairSlot.observedItem;
-				if (invGameItem2 != null)
+				InvGameItem tool = repairSlot.observedItem;
+				if (tool != null)
 				{
 					// Usable hammers are min(durability − topStack, count). With durability 100,
 					// topStack 90 and 4 hammers, 4 are usable, which gives 4 minutes at rate 1.
-					int a = invGameItem2.durability - invGameItem2.topStack;
-					int num = Mathf.Min(a, invGameItem.count);
-					if (num > 0)
+					int damage = tool.durability - tool.topStack;
+					int usable = Mathf.Min(damage, hammer.count);
+					if (usable > 0)
 					{
-						return (double)num / energyConsumptionRate;
+						return usable / energyConsumptionRate;
 					}
 				}
 			}
@@ -34,23 +34,23 @@ public class UICraftingSlotTimedItem : UICraftingSlotTimed
 
 	public override void ConsumeEnergy(double minutes)
 	{
-		InvGameItem invGameItem = observedItem;
-		if (invGameItem == null || !invGameItem.name.Contains("Hammer"))
+		InvGameItem hammer = observedItem;
+		if (hammer == null || !hammer.name.Contains("Hammer"))
 		{
 			return;
 		}
-		InvGameItem invGameItem2 = repairSlot.observedItem;
-		if (invGameItem2 != null)
+		InvGameItem tool = repairSlot.observedItem;
+		if (tool != null)
 		{
-			int a = invGameItem2.durability - invGameItem2.topStack;
-			int num = Mathf.Min(a, invGameItem.count);
-			if (num > 0)
+			int damage = tool.durability - tool.topStack;
+			int usable = Mathf.Min(damage, hammer.count);
+			if (usable > 0)
 			{
-				float num2 = (float)(1.0 / energyConsumptionRate);
+				float minutesPerHammer = (float)(1.0 / energyConsumptionRate);
 				// Each usable unit lasts 1 / rate minutes, as TotalBurnTime counts them, so 2 minutes
 				// at rate 1 burn 2 hammers.
-				int num3 = Mathf.CeilToInt((float)minutes / num2);
-				invGameItem.count -= num3;
+				int burnt = Mathf.CeilToInt((float)minutes / minutesPerHammer);
+				hammer.count -= burnt;
 				UpdateItem();
 			}
 		}
