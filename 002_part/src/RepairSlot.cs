@@ -100,18 +100,18 @@ public class RepairSlot : UIStorageSlot
 		// cleared without starting a repair.
 		set
 		{
-			InvGameItem invGameItem = _repairItem;
-			InvGameItem invGameItem2 = (_repairItem = value);
-			if (invGameItem2 == null)
+			InvGameItem oldItem = _repairItem;
+			InvGameItem newItem = (_repairItem = value);
+			if (newItem == null)
 			{
 				StopRepair();
 				return;
 			}
-			if (invGameItem != null && invGameItem2.baseItem != invGameItem.baseItem)
+			if (oldItem != null && newItem.baseItem != oldItem.baseItem)
 			{
 				StopRepair();
 			}
-			if (ignore != null && ignore.Contains(invGameItem2.baseItem))
+			if (ignore != null && ignore.Contains(newItem.baseItem))
 			{
 				_repairItem = null;
 			}
@@ -202,10 +202,10 @@ public class RepairSlot : UIStorageSlot
 		{
 			if (consume != null)
 			{
-				InvGameItem invGameItem = hammer;
-				if (invGameItem != null && invGameItem.count > 0 && repairItem != null && !repairItem.filledStack)
+				InvGameItem hammers = hammer;
+				if (hammers != null && hammers.count > 0 && repairItem != null && !repairItem.filledStack)
 				{
-					return Mathf.Min(invGameItem.count, repairItem.damage);
+					return Mathf.Min(hammers.count, repairItem.damage);
 				}
 			}
 			return 0;
@@ -221,18 +221,18 @@ public class RepairSlot : UIStorageSlot
 		int damage = repairItem.damage;
 		if (damage > 0)
 		{
-			InvGameItem invGameItem = hammer;
-			if (invGameItem == null)
+			InvGameItem hammers = hammer;
+			if (hammers == null)
 			{
 				return;
 			}
 			if (damage >= count)
 			{
-				invGameItem.count -= count;
+				hammers.count -= count;
 				repairItem.count += count;
 				return;
 			}
-			invGameItem.count -= damage;
+			hammers.count -= damage;
 			repairItem.count += damage;
 		}
 		else
@@ -289,17 +289,17 @@ public class RepairSlot : UIStorageSlot
 		ignore = new HashSet<InvBaseItem>();
 		foreach (string item in ignoreRepair)
 		{
-			InvBaseItem invBaseItem = InvDatabase.FindByName(item);
-			if (invBaseItem == null)
+			InvBaseItem ignored = InvDatabase.FindByName(item);
+			if (ignored == null)
 			{
 				Debug.LogWarning("Item to ignore does not exist", base.gameObject);
 				continue;
 			}
-			if (invBaseItem.durability == 1)
+			if (ignored.durability == 1)
 			{
-				Debug.LogWarning("Ignore repiar item has no durability: " + invBaseItem.name);
+				Debug.LogWarning("Ignore repiar item has no durability: " + ignored.name);
 			}
-			if (!ignore.Add(invBaseItem))
+			if (!ignore.Add(ignored))
 			{
 				Debug.LogWarning("Duplicate item added to ignore repair list", base.gameObject);
 			}
@@ -439,9 +439,9 @@ public class RepairSlot : UIStorageSlot
 		{
 			return;
 		}
-		ConsumableItem consumableItem = consume;
+		ConsumableItem previousConsume = consume;
 		CheckConsume(hammer);
-		if (consume != consumableItem)
+		if (consume != previousConsume)
 		{
 			StopRepair();
 		}
@@ -472,8 +472,8 @@ public class RepairSlot : UIStorageSlot
 		CalculateRepairTime();
 		if (finalTime > DateTime.Now)
 		{
-			Notify.DelayedMessage obj = Notify.DelayedNotification(finalTime, "Finished repairing...\n" + repairItem.name + "\nLocation: " + Notify.location, Color.green, 5f);
-			AddLocation(location, obj);
+			Notify.DelayedMessage notice = Notify.DelayedNotification(finalTime, "Finished repairing...\n" + repairItem.name + "\nLocation: " + Notify.location, Color.green, 5f);
+			AddLocation(location, notice);
 			AddCraftTime();
 		}
 		else
@@ -491,13 +491,13 @@ public class RepairSlot : UIStorageSlot
 		DateTime result = DateTime.MinValue;
 		foreach (Notify.DelayedMessage message in messages)
 		{
-			int num = Notify.message.IndexOfValue(message);
-			if (num >= 0 && num < Notify.message.Count)
+			int index = Notify.message.IndexOfValue(message);
+			if (index >= 0 && index < Notify.message.Count)
 			{
-				KeyValuePair<DateTime, Notify.DelayedMessage> keyValuePair = Notify.message.ElementAt(Notify.message.IndexOfValue(message));
-				if (keyValuePair.Key > result)
+				KeyValuePair<DateTime, Notify.DelayedMessage> entry = Notify.message.ElementAt(index);
+				if (entry.Key > result)
 				{
-					result = keyValuePair.Key;
+					result = entry.Key;
 				}
 			}
 		}
