@@ -136,11 +136,11 @@ public class Brush : Placer
         IWorld world = Placer.terrain.world;
         foreach (RayTracer.Hit hit in RayTracer.trace(pos, dir))
         {
-            double num = (double)hit.x + 0.5 - (double)pos.x;
-            double num2 = (double)hit.y + 0.5 - (double)pos.y;
-            double num3 = (double)hit.z + 0.5 - (double)pos.z;
-            double num4 = num * num + num2 * num2 + num3 * num3;
-            if (num4 > (double)(reach * reach))
+            double dx = hit.x + 0.5 - pos.x;
+            double dy = hit.y + 0.5 - pos.y;
+            double dz = hit.z + 0.5 - pos.z;
+            double distanceSquared = dx * dx + dy * dy + dz * dz;
+            if (distanceSquared > reach * reach)
             {
                 base.renderer.enabled = false;
                 return;

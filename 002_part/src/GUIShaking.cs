@@ -34,11 +34,11 @@ public class GUIShaking : MonoBehaviour
 				this.percentage = 0f;
 			}
 			float d = this.shakeSpeed;
-			float num = this.initialLocalPos.x + this.shakeDistance.x * Mathf.Sin(Time.time * d + 1.57079637f);
-			float y = this.initialLocalPos.x * (1f - this.percentage) + num * this.percentage;
-			float num2 = this.initialLocalPos.y + this.shakeDistance.y * Mathf.Sin(Time.time * 2f * d);
-			float num3 = this.initialLocalPos.y * (1f - this.percentage) + num2 * this.percentage;
-			this.t.localPosition = new Vector3(y, num3, this.t.localPosition.z);
+			float shakenX = this.initialLocalPos.x + this.shakeDistance.x * Mathf.Sin(Time.time * d + 1.57079637f);
+			float x = this.initialLocalPos.x * (1f - this.percentage) + shakenX * this.percentage;
+			float shakenY = this.initialLocalPos.y + this.shakeDistance.y * Mathf.Sin(Time.time * 2f * d);
+			float y = this.initialLocalPos.y * (1f - this.percentage) + shakenY * this.percentage;
+			this.t.localPosition = new Vector3(x, y, this.t.localPosition.z);
 		}
 	}
 }

@@ -290,28 +290,28 @@ public class Gun : MonoBehaviour
 		{
 			speed = this.m_LastBobSpeed * 0.93f;
 		}
-		float num = speed * (this.BobAmplitude.y * -0.0001f);
-		float num2 = Mathf.Cos(Time.time * (this.BobRate.y * 10f)) * num;
-		float num3 = speed * (this.BobAmplitude.x * 0.0001f);
-		float num4 = Mathf.Cos(Time.time * (this.BobRate.x * 10f)) * num3;
-		float num5 = speed * (this.BobAmplitude.z * 0.0001f);
-		float y = Mathf.Cos(Time.time * (this.BobRate.z * 10f)) * num5;
-		float num6 = speed * (this.BobAmplitude.w * 0.0001f);
-		float num7 = Mathf.Cos(Time.time * (this.BobRate.w * 10f)) * num6;
-		this.m_RotationSpring.AddForce(new Vector3(num2, num4, y));
-		this.m_PositionSpring.AddForce(new Vector3(0f, 0f, num7));
+		float pitchAmplitude = speed * (this.BobAmplitude.y * -0.0001f);
+		float pitch = Mathf.Cos(Time.time * (this.BobRate.y * 10f)) * pitchAmplitude;
+		float yawAmplitude = speed * (this.BobAmplitude.x * 0.0001f);
+		float yaw = Mathf.Cos(Time.time * (this.BobRate.x * 10f)) * yawAmplitude;
+		float rollAmplitude = speed * (this.BobAmplitude.z * 0.0001f);
+		float roll = Mathf.Cos(Time.time * (this.BobRate.z * 10f)) * rollAmplitude;
+		float forwardAmplitude = speed * (this.BobAmplitude.w * 0.0001f);
+		float forward = Mathf.Cos(Time.time * (this.BobRate.w * 10f)) * forwardAmplitude;
+		this.m_RotationSpring.AddForce(new Vector3(pitch, yaw, roll));
+		this.m_PositionSpring.AddForce(new Vector3(0f, 0f, forward));
 		this.m_LastBobSpeed = speed;
 	}
 
 	private void DoWeaponSwaying(Vector3 velocity)
 	{
 		Vector3 a = base.transform.InverseTransformDirection(velocity / 60f);
-		Vector3 a2 = this.RotationFallSway * (velocity.y * 0.005f);
+		Vector3 fallSway = this.RotationFallSway * (velocity.y * 0.005f);
 		if (this.motor.IsGrounded())
 		{
-			a2 *= this.RotationSlopeSway;
+			fallSway *= this.RotationSlopeSway;
 		}
-		this.m_RotationSpring.AddForce(new Vector3(a2.x, a2.y, Mathf.Max(0f, a2.z)));
+		this.m_RotationSpring.AddForce(new Vector3(fallSway.x, fallSway.y, Mathf.Max(0f, fallSway.z)));
 		this.m_PositionSpring.AddForce(new Vector3(0f, 0f, -Mathf.Abs(velocity.y * (this.PositionFallRetract * 2.5E-05f))));
 		this.m_PositionSpring.AddForce(new Vector3(a.x * (this.PositionWalkSlide.x * 0.0016f), -Mathf.Abs(a.x * (this.PositionWalkSlide.y * 0.0016f)), -a.z * (this.PositionWalkSlide.z * 0.0016f)));
 		this.m_RotationSpring.AddForce(new Vector3(-Mathf.Abs(a.x * (this.RotationStrafeSway.x * 0.16f)), -(a.x * (this.RotationStrafeSway.y * 0.16f)), a.x * (this.RotationStrafeSway.z * 0.16f)));
