@@ -128,13 +128,13 @@ public class UIEquip : MonoBehaviour
 	/// </summary>
 	private void OnItemEquipped()
 	{
-		UIStorageSlot uIStorageSlot = slot as UIStorageSlot;
-		bool flag = equipment.IsHolding(uIStorageSlot.slot);
+		UIStorageSlot storageSlot = slot as UIStorageSlot;
+		bool holding = equipment.IsHolding(storageSlot.slot);
 		if (indicator != null)
 		{
-			indicator.SetActive(flag);
+			indicator.SetActive(holding);
 		}
-		InvGameItem item = uIStorageSlot.slot.item;
+		InvGameItem item = storageSlot.slot.item;
 		if (lastEquipped != null && item == null)
 		{
 			Debug.Log("UIEQUIP: Unequipping " + lastEquipped.name);
@@ -155,7 +155,7 @@ public class UIEquip : MonoBehaviour
 			switch (item.baseItem.slot)
 			{
 			case InvBaseItem.Slot.Weapon:
-				if (flag)
+				if (holding)
 				{
 					Debug.Log("UIEQUIP: Equipping " + item.name);
 					equipment.EquippedRightHand += OnItemEquipped;
@@ -169,7 +169,7 @@ public class UIEquip : MonoBehaviour
 				}
 				break;
 			case InvBaseItem.Slot.LeftHand:
-				if (flag)
+				if (holding)
 				{
 					Debug.Log("UIEQUIP: Equipping " + item.name);
 					equipment.EquippedLeftHand += OnItemEquipped;

@@ -54,9 +54,9 @@ public class UIInfoSlot : UIItemSlot
 		{
 			// Describes a fresh copy set to full durability (count = durability), not the dragged
 			// item itself.
-			InvGameItem invGameItem = InvDatabase.CreateItem(UIItemSlot.mDraggedItem);
-			invGameItem.count = invGameItem.durability;
-			info.Initialize(invGameItem, invGameItem.color, null);
+			InvGameItem copy = InvDatabase.CreateItem(UIItemSlot.mDraggedItem);
+			copy.count = copy.durability;
+			info.Initialize(copy, copy.color, null);
 			if (source != null)
 			{
 				source.OnCancelDrag();

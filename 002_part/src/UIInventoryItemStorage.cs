@@ -16,10 +16,10 @@ public class UIInventoryItemStorage : UIItemStorage
 
 	private void EnableUnlocking()
 	{
-		int num = InvStorage.unlocked + maxColumns;
-		if (num > maxItemCount)
+		int unlockable = InvStorage.unlocked + maxColumns;
+		if (unlockable > maxItemCount)
 		{
-			num = maxItemCount;
+			unlockable = maxItemCount;
 		}
 	}
 

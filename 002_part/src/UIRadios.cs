@@ -74,42 +74,42 @@ public class UIRadios : MonoBehaviour
 	private void Init()
 	{
 		ClearChildren();
-		int num = 0;
-		int num2 = 0;
-		int num3 = 1;
+		int y = 0;
+		int x = 0;
+		int column = 1;
 		foreach (Option option in options)
 		{
 			GameObject gameObject = UnityEngine.Object.Instantiate(prefab) as GameObject;
 			gameObject.transform.parent = base.transform;
-			gameObject.transform.localPosition = new Vector3(num2, -num, 0f);
+			gameObject.transform.localPosition = new Vector3(x, -y, 0f);
 			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
 			gameObject.transform.localRotation = Quaternion.identity;
 			// With colums 2 and cpacing and padding 30, option one goes at (0,0) and two at
 			// (30,0). The row then ends, so option three lands at (0,-30).
-			if (colums > num3)
+			if (colums > column)
 			{
-				num2 += cpacing;
+				x += cpacing;
 			}
-			else if (colums == num3)
+			else if (colums == column)
 			{
-				num2 = 0;
-				num += padding;
-				num3 = 0;
+				x = 0;
+				y += padding;
+				column = 0;
 			}
-			UILabel componentInChildren = gameObject.GetComponentInChildren<UILabel>();
-			componentInChildren.text = option.name;
-			componentInChildren.translate = option.translate;
-			UICheckbox componentInChildren2 = gameObject.GetComponentInChildren<UICheckbox>();
-			componentInChildren2.radioButtonRoot = base.transform;
-			option.checkbox = componentInChildren2;
+			UILabel label = gameObject.GetComponentInChildren<UILabel>();
+			label.text = option.name;
+			label.translate = option.translate;
+			UICheckbox checkbox = gameObject.GetComponentInChildren<UICheckbox>();
+			checkbox.radioButtonRoot = base.transform;
+			option.checkbox = checkbox;
 			// Starts the option that matches the current value checked.
-			componentInChildren2.startsChecked = option.value == value;
-			UIRadioEvent componentInChildren3 = gameObject.GetComponentInChildren<UIRadioEvent>();
+			checkbox.startsChecked = option.value == value;
+			UIRadioEvent radioEvent = gameObject.GetComponentInChildren<UIRadioEvent>();
 			// Each pick goes to OnRadio on this object rather than straight to the outer receiver.
-			componentInChildren3.eventReceiver = base.gameObject;
-			componentInChildren3.functionName = "OnRadio";
-			componentInChildren3.value = option.value;
-			num3++;
+			radioEvent.eventReceiver = base.gameObject;
+			radioEvent.functionName = "OnRadio";
+			radioEvent.value = option.value;
+			column++;
 		}
 	}
 
