@@ -1,52 +1,35 @@
-using System.Xml.Serialization;
-using UnityEngine;
-
-#region AchieveOption*
-public abstract class AchieveAction
+public class AchieveOption
 {
-	public abstract void Activate();
-	
-	public virtual void OnDestroy() {}
-}
-
-public class AchieveNotify : AchieveAction
-{
-	protected string text;
-	
-	public AchieveNotify(AchieveXml.Notify notifyXml)
+	protected Achievement achieve;
+	protected AchieveOption( Achievement achieve )
 	{
-		text = notifyXml.text;
+		this.achieve = achieve;
 	}
 
-	public override void Activate()
+	public virtual string GetDesc()
 	{
-		Notify.Notification(T.Achievements(text), Color.white, 2f);
+		return null;
 	}
-}
 
-public abstract class AchieveReward : AchieveAction
-{
-	public abstract void CreateDrawable(Transform parent);
-	
-	protected AchieveReward() {}
-	
-	public static AchieveReward Create(AchieveXml.Reward rewardXml)
+	public virtual void SetBar( UIFilledSprite bar, UILabel count )
 	{
-		if(!string.IsNullOrEmpty(rewardXml.recipe))
-			return new AchieveRewardRecipe(rewardXml);
-		if(!string.IsNullOrEmpty(rewardXml.item))
-			return new AchieveRewardItem(rewardXml);
-		if(rewardXml.exp > 0)
-			return new AchieveRewardExp(rewardXml);
-		else
-		{
-			Debug.LogWarning("ACHIEVE REWARD: Invalid reward type");
-			return null;
-		}
 	}
-	
-	public override void OnDestroy() {}
-	
-	public virtual bool Verify() { return true; }
+
+	public virtual void Start()
+	{
+	}
+
+	public virtual void OnDestroy()
+	{
+	}
+
+	public virtual bool Verify()
+	{
+		return true;
+	}
+
+	public void Activate()
+	{
+		achieve.Activate();
+	}
 }
-#endregion
