@@ -28,20 +28,20 @@ public class UIEquip : MonoBehaviour
 	/// </summary>
 	public bool Empty()
 	{
-		UIStorageSlot uIStorageSlot = slot as UIStorageSlot;
-		if (uIStorageSlot != null)
+		UIStorageSlot storageSlot = slot as UIStorageSlot;
+		if (storageSlot != null)
 		{
-			return uIStorageSlot.slot.item == null;
+			return storageSlot.slot.item == null;
 		}
 		return false;
 	}
 
 	public bool IsEquipped()
 	{
-		UIStorageSlot uIStorageSlot = slot as UIStorageSlot;
-		if (uIStorageSlot != null)
+		UIStorageSlot storageSlot = slot as UIStorageSlot;
+		if (storageSlot != null)
 		{
-			return equipment.IsEquipped(uIStorageSlot.slot);
+			return equipment.IsEquipped(storageSlot.slot);
 		}
 		return false;
 	}
@@ -52,10 +52,10 @@ public class UIEquip : MonoBehaviour
 	/// </summary>
 	private bool EquipItem()
 	{
-		UIStorageSlot uIStorageSlot = slot as UIStorageSlot;
-		if (uIStorageSlot != null)
+		UIStorageSlot storageSlot = slot as UIStorageSlot;
+		if (storageSlot != null)
 		{
-			ItemSlot itemSlot = uIStorageSlot.slot;
+			ItemSlot itemSlot = storageSlot.slot;
 			if (equipment.IsEquipped(itemSlot))
 			{
 				equipment.Unequip(itemSlot.item.baseItem.slot);
@@ -203,10 +203,10 @@ public class UIEquip : MonoBehaviour
 		if ((object)slot != null)
 		{
 			slot.OnClicked -= OnClicked;
-			UIStorageSlot uIStorageSlot = slot as UIStorageSlot;
-			if ((object)uIStorageSlot != null)
+			UIStorageSlot storageSlot = slot as UIStorageSlot;
+			if ((object)storageSlot != null)
 			{
-				uIStorageSlot.slot.OnItemChange -= OnItemChanged;
+				storageSlot.slot.OnItemChange -= OnItemChanged;
 			}
 		}
 		if ((object)equipment != null)

@@ -113,10 +113,9 @@ public class UIItemStorage : MonoBehaviour, IEnumerable<UIStorageSlot>
 					
 					UIStorageSlot slot = go.GetComponent<UIStorageSlot>();
 					
-					if (slot != null) slot.OnClicked += OnClickedSlot;
-					
 					if (slot != null)
 					{
+						slot.OnClicked += OnClickedSlot;
 						slot.Bind(storage[index + slotIndex]);
 					}
 					slots.Add(slot);
