@@ -65,9 +65,7 @@ public class PlayerItemStorage : ItemStorage
 			collector = GetComponent<InventoryCollector>();
 			if (collector != null) {
 				AttemptCollect(null);
-			}
-			
-			if (collector != null) {
+				
 				// Subscribed only when a collector exists, since _AttemptCollect uses it directly.
 				ItemSlot.OnAnyItemChange += AttemptCollect;
 			}
