@@ -31,10 +31,13 @@ public class PetTests : PlayTest
 		Do("click GUI/hud/Summon", "wait 1");
 		Assert.NotNull(Dog());
 
-		Do("click MOBManager/Dog(Clone)");
+		// An anvil's panel opened and shut before does not show beside the pet's inventory.
+		Inventory.Instance.SendMessage("ShowAnvil", new BlockHit(terrain.world[0, 1, 0], new Blocksters.MathLib.Vector3i(0, 1, 0)));
+		Do("key Backspace", "click MOBManager/Dog(Clone)");
 		string screen = Labels();
 		Assert.Contains("GUI/inventoryGameObject/invPetInventory/Name: Rex", screen);
 		Assert.Contains("GUI/inventoryGameObject/invPetInventory/invPetStorage/Slot(Clone)/Name: Empty", screen);
+		Assert.DoesNotContain("invAnvil", screen);
 	}
 
 	[Fact]

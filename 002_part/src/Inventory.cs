@@ -952,7 +952,7 @@ public class Inventory : MonoBehaviour {
         invFurnace.SetActive(false);
         invChest.SetActive(false);
         invCraftTable.SetActive(false);
-        invFurnace.SetActive(false);
+        invAnvil.SetActive(false);
         invInventory.SetActive(true);
         UIItemStorage storageHelper = invPetStorage.GetComponent<UIItemStorage>();
         if (storageHelper.storage != storage) {
