@@ -124,6 +124,10 @@ public class StoreTests : PlayTest
 
 		Do("click GUI/fortunaWheelPanel/Prize/OK", "wait 0.1", "click GUI/hud/Wheel", "click GUI/fortunaWheelPanel/Spin Again");
 		Assert.Equal(90, DiamondManager.value);
+		// A swipe that lets go on the wheel spins it as well.
+		Assert.True(hub.fortunaWheelObject.activeSelf);
+		Do("touch 540 460 -100 -60 0.3", "wait 20");
+		Assert.False(hub.fortunaWheelObject.activeSelf);
 	}
 
 	[Fact]

@@ -313,7 +313,7 @@ public class FortunaWheel : MonoBehaviour
                 SpinWheel();
             }
 
-            if (!isSpinning && t.phase == TouchPhase.Canceled && Mathf.Abs(deltaTouchAngle) > touchSensitivity)
+            if (!isSpinning && (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) && Mathf.Abs(deltaTouchAngle) > touchSensitivity)
             {
                 SpinWheel();
             }
