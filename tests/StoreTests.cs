@@ -172,10 +172,14 @@ public class StoreTests : PlayTest
 		bag.Collect("Coal Ore", 0, 10);
 		// The villager, whose quest dialog offers its store.
 		QuestManager.instance.store = GameObject.Find("Villager").GetComponent<NPCStore>();
-		new QuestXml.Store { min = 1f, max = 1f }.Create(null).Activate();
+		// A store option that names no price range, as a quest's file writes it, sells at the stock's prices.
+		var option = (QuestXml.Store)new System.Xml.Serialization.XmlSerializer(typeof(QuestXml.Store)).Deserialize(new StringReader("<Store/>"));
+		option.Create(null).Activate();
 		Do("wait 0.1");
 		Assert.True(hub.storeNPC.activeSelf);
 		Assert.Contains("GUI/storeNPC/Offer 3/Price: ", Labels());
+		foreach (StoreInventory.Item trade in QuestManager.instance.store.GetItems())
+			Assert.Equal(QuestManager.instance.storeInv.possibleItems.First(stock => stock.offer.name == trade.offer.name).ask.count, trade.ask.count);
 
 		Do("click GUI/storeNPC/Offer 1/Buy");
 		string offer = hub.verifyPurchaseWindow.offerName.text;

@@ -987,11 +987,11 @@ public class QuestXml
 	{
 		[XmlAttribute]
 		[DefaultValue(1.0f)]
-		public float min;
+		public float min = 1.0f;
 		
 		[XmlAttribute]
 		[DefaultValue(1.0f)]
-		public float max;
+		public float max = 1.0f;
 
 		public Store ()
 		{
