@@ -233,5 +233,10 @@ public class BlockTests : PlayTest
 		Hold("Electric Pipe");
 		Do("key Mouse1", "wait 0.5");
 		Assert.Equal(PipeOrientation.Axis.X, Object.FindObjectOfType<Pipe>().GetComponentInChildren<PipeOrientation>().axis);
+		// Put on the side of a wall, it keeps that face (3: the +x side, looked at along -x).
+		terrain.world[-2, 2, 0] = new Block(BlockTypes.Rock);
+		Hold("Electric Pipe");
+		Do("mouse 45 0", "key Mouse1", "wait 0.5");
+		Assert.Equal(3, Blocksters.Terrain.renderer.RYBUtil.getFace(terrain.world[-1, 2, 0].data));
 	}
 }

@@ -15,7 +15,7 @@ public class PipePlacer : Placer
     private void PlacePipe(IWorld world, Vector3i placePos)
     {
         Block b = TakeEquippedBlock();
-        byte data = RYBUtil.setFace(b.data, selectedFaceRay);
+        byte data = RYBUtil.setFace(b.data, selFace);
         b = new Block(b.type, data, b.light);
         world[placePos.X, placePos.Y, placePos.Z] = b;
     }
