@@ -73,6 +73,13 @@ public class InventoryTests : PlayTest
 		Do("click GUI/inventoryGameObject/invPlayerSlots/Hat");
 		Assert.Equal(0f, armor.maxValue);
 		Assert.Contains("GUI/quickSlotBar/Slot 0/Name: Iron Helmet", Labels());
+
+		// Unequipping everything puts it back in the bag as well.
+		Do("click right GUI/quickSlotBar/Iron Helmet", "click right GUI/inventoryGameObject/invPlayerSlots/Hat");
+		Assert.Equal(2f, armor.maxValue);
+		Collector.equipment.UnequipAll();
+		Assert.Equal(0f, armor.maxValue);
+		Assert.Contains("GUI/quickSlotBar/Slot 0/Name: Iron Helmet", Labels());
 	}
 
 	[Fact]

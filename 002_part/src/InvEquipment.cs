@@ -308,7 +308,13 @@ public class InvEquipment : PlayerItemStorage
 				}
 				else
                 {
-					// With no item, only the refresh work in ItemChanged runs.
+					// With no item, the worn item goes back into the inventory when it has room, then
+					// the refresh work in ItemChanged runs.
+					ItemSlot worn = this[slot];
+					if (worn != null && worn.item != null && GetComponent<InventoryCollector>().Collect(worn.item))
+					{
+						worn.item = null;
+					}
 					ItemChanged(itemSlot);
                 }
 				return false;
