@@ -83,6 +83,11 @@ public class EnvironmentTests : PlayTest
 		EngineLoop.Run(8f);
 		Assert.Contains("Boss Music", Where());
 		Assert.DoesNotContain("borialForest Music", Where());
+		SwitchSound();
+		EngineLoop.Run(5f);
+		SwitchSound();
+		EngineLoop.Run(6f);
+		Assert.Contains("Boss Music", Where());
 		Object.Destroy(dragon);
 		EngineLoop.Run(6f);
 		Assert.Contains("borialForest Music", Where());

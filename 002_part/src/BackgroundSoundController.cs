@@ -62,6 +62,7 @@ public class BackgroundSoundController : MonoBehaviour
             else {
             	StartCoroutine(StopPlayer());
             	previousBiome = null;
+            	bossMusicPlaying = false;
             }
 
             
