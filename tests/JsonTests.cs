@@ -16,4 +16,14 @@ public class JsonTests
 		Assert.Equal("", root["d"]);
 		Assert.Equal("2", root["e"]);
 	}
+
+	[Fact]
+	public void SpacesBetweenThePartsAreSkippedAndAnEscapedQuoteStaysInItsString()
+	{
+		Hashtable root = JSON.ParseJSON("{\n  \"a\" : \"say \\\"hi\\\"\",\n  \"b\" : [ 1, 2 ],\n  \"c\" : \"x y\"\n}");
+		Assert.Equal(3, root.Count);
+		Assert.Equal("say \"hi\"", root["a"]);
+		Assert.Equal(new ArrayList { "1", "2" }, (ArrayList)root["b"]);
+		Assert.Equal("x y", root["c"]);
+	}
 }

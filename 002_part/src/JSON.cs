@@ -54,6 +54,11 @@ public class JSON : MonoBehaviour {
                 }
             }
             else if (quoted) {
+                // A backslash takes the character after it into the string, so an escaped quote does
+                // not end the string.
+                if (peek == '\\' && ctr < json.Length - 2) {
+                    peek = json[++ctr];
+                }
                 buffer = buffer + peek;
             }
             else if (peek == "{"[0]) {
@@ -137,7 +142,8 @@ public class JSON : MonoBehaviour {
                     buffer = "";
                 }
             }
-            else {
+            else if (!char.IsWhiteSpace(peek)) {
+                // Spaces and line breaks between the parts are not part of a key or value.
                 buffer = buffer + peek;
             }
         }
